@@ -1,0 +1,10 @@
+using CommunityToolkit.Mvvm.Messaging.Messages;
+using com.dormetro.windows.license.enums;
+
+namespace Pelbenor.ai.Core.Messages;
+
+// 使用 CommunityToolkit.Mvvm 的 ValueChangedMessage
+// 使用方式：
+//   發送：WeakReferenceMessenger.Default.Send(new DeveloperApiSiteModeChangedMessage(mode));
+//   接收：WeakReferenceMessenger.Default.Register<DeveloperApiSiteModeChangedMessage>(this, (r, m) => { var mode = m.Value; ... });
+internal class DeveloperApiSiteModeChangedMessage(LicensePortalApiSiteEnum value) : ValueChangedMessage<LicensePortalApiSiteEnum>(value);

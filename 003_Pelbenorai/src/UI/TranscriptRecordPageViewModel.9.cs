@@ -1,0 +1,490 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Diagnostics.CodeAnalysis;
+using System.Linq;
+using System.Text;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Timers;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.Messaging;
+using DevWinUI;
+using Microsoft.UI.Dispatching;
+using Microsoft.UI.Xaml;
+using Microsoft.UI.Xaml.Automation;
+using Microsoft.UI.Xaml.Controls;
+using Pelbenor.ai.Core.Enums;
+using Pelbenor.ai.Core.Messages;
+using Pelbenor.ai.Core.Models;
+using Pelbenor.ai.Core.Services;
+using Pelbenor.ai.Languages;
+using Pelbenor.ai.Languages.Localization.StringResources;
+using Pelbenor.ai.UI.Base;
+using Pelbenor.ai.UI.Models;
+using Pelbenor.ai.UI.Services;
+using Pelbenor.ai.UI.Views;
+using Timer = System.Timers.Timer;
+using ElapsedEventHandler = System.Timers.ElapsedEventHandler;
+using WinUIVisibility = Microsoft.UI.Xaml.Visibility;
+
+namespace Pelbenor.ai.UI;
+
+public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipient<LogoutMessage>, IRecipient<TranscriptRecordStopMessage>, IRecipient<UiLanguageChangedMessage>, ITranscriberDelegate
+{
+#region Player Block
+
+    #region Properties
+
+    [ObservableProperty] private double _playerPositionPercentage = 0;
+    [ObservableProperty] private string _playerCurrentTime;
+    [ObservableProperty] private string _playerRemainTime;
+    [ObservableProperty] private int _selectedPlayerRateIndex;
+
+    partial void OnSelectedPlayerRateIndexChanged(int oldValue, int newValue)
+    {
+        // The index maps to these playback speeds, e.g. index 3 plays at 1.5x. Out-of-range
+        // indexes, such as -1 when nothing is selected, change neither speed nor speech rate.
+        var speeds = new[] {0.75f, 1.0f, 1.25f, 1.5f, 1.75f, 2.0f};
+        if (newValue >= 0 && newValue < speeds.Length)
+        {
+            MediaPlayer.SetSpeed(speeds[newValue]);
+            SpeechRate speechRate;
+            // Each playback index also picks a matching speech rate, so index 0 maps to
+            // DefaultPlus3 and index 5 to DefaultPlus50.
+            switch (newValue)
+            {
+                case 0:
+                    speechRate = SpeechRate.DefaultPlus3;
+                    break;
+                case 1:
+                    speechRate = SpeechRate.DefaultPlus10;
+                    break;
+                case 2:
+                    speechRate = SpeechRate.DefaultPlus20;
+                    break;
+                case 3:
+                    speechRate = SpeechRate.DefaultPlus30;
+                    break;
+                case 4:
+                    speechRate = SpeechRate.DefaultPlus40;
+                    break;
+                case 5:
+                    speechRate = SpeechRate.DefaultPlus50;
+                    break;
+                default:
+                    speechRate = SpeechRate.DefaultPlus10;
+                    break;
+            }
+            SpeechRate = speechRate;
+        }
+    }
+
+    #endregion
+
+#endregion
+#region Transcribing
+
+    #region Properties
+
+    [ObservableProperty] private bool _isOpenCaptionMode = false;
+    [ObservableProperty] private bool _isEnableRTI = true;
+    [ObservableProperty] private SpeechRate _speechRate;
+
+    /// <summary>
+    /// During transcription only the live transcript flag changes; the stored detail data and the
+    /// color bar are updated only when not transcribing.
+    /// </summary>
+    partial void OnIsOpenCaptionModeChanged(bool value)
+    {
+        if (Transcript.IsTranscribing)
+        {
+            Transcript.IsOpenCaptionMode = value;
+            return;
+        }
+
+        Transcript.IsOpenCaptionMode = value;
+        // Imported transcripts skip saving detail data here.
+        if (!Transcript.IsImport)
+        {
+            UpdateTranscriptDetailData();
+        }
+
+        ColorBar.IsOpenCaptionMode = value;
+    }
+
+    partial void OnIsEnableRTIChanged(bool value)
+    {
+        // RTI cannot be switched on without the local engine, so the toggle reverts itself to
+        // false. That re-entry passes false, which skips this check.
+        if (!LocalService.CheckLocalEngineStatus() && value)
+        {
+            IsEnableRTI = false;
+            return;
+        }
+
+        // While transcribing, the live transcript takes the value; otherwise it goes into the
+        // config used for the next run, if a config exists.
+        if (Transcript.IsTranscribing)
+        {
+            Transcript.IsEnableRTI = value;
+            return;
+        }
+
+        if (Transcript.TranscriberConfig != null)
+        {
+            Transcript.TranscriberConfig.IsEnableRTI = value;
+        }
+    }
+
+    /// <summary>
+    /// Both branches set the transcript's speech rate; detail data is saved only when not
+    /// transcribing and not an import.
+    /// </summary>
+    partial void OnSpeechRateChanged(SpeechRate value)
+    {
+        if (Transcript.IsTranscribing)
+        {
+            Transcript.SpeechRate = value;
+            return;
+        }
+        Transcript.SpeechRate = value;
+
+        if (!Transcript.IsTranscribing && !Transcript.IsImport)
+        {
+            UpdateTranscriptDetailData();
+        }
+    }
+
+    [ObservableProperty] private bool _stoppingTranscriber = false;
+    [ObservableProperty] private bool _isImportFile = false;
+    [ObservableProperty] private string _pauseTimeText;
+    [ObservableProperty] private double _volumeMeter;
+    [ObservableProperty] private string _transcribingTimerText;
+    [ObservableProperty] private double _transcribingFileProgress;
+    [ObservableProperty] private double _transcribingImportFileTotalTicks;
+    [ObservableProperty] private bool _isTranscribePaused;
+    [ObservableProperty] private bool _canShowChannelLevelMonitor;
+    [ObservableProperty] private bool _isLoadingLocalEngine = false;
+    [ObservableProperty] private ObservableCollection<LanguageInfo> _cloudTranslationLanguages;
+    [ObservableProperty] private bool _enableRealtimeCloudTranslation;
+
+    /// <summary>
+    /// Same rule as the other toggles: while transcribing, only the live flag changes; otherwise it
+    /// goes to the config and, for non-imports, to the saved detail data.
+    /// </summary>
+    partial void OnEnableRealtimeCloudTranslationChanged(bool value)
+    {
+        if (Transcript.IsTranscribing)
+        {
+            Transcript.EnableRealtimeCloudTranslation = value;
+            return;
+        }
+
+        if (Transcript.TranscriberConfig != null)
+        {
+            Transcript.TranscriberConfig.EnableRealtimeCloudTranslation = value;
+        }
+
+        if (!Transcript.IsImport)
+        {
+            UpdateTranscriptDetailData();
+        }
+    }
+
+    [ObservableProperty] private bool _enableCloudTranslationTts;
+
+    partial void OnEnableCloudTranslationTtsChanged(bool value)
+    {
+        if (Transcript.IsTranscribing)
+        {
+            Transcript.EnableCloudTranslationTts = value;
+            return;
+        }
+
+        if (Transcript.TranscriberConfig != null)
+        {
+            Transcript.TranscriberConfig.EnableCloudTranslationTts = value;
+        }
+
+        if (!Transcript.IsImport)
+        {
+            UpdateTranscriptDetailData();
+        }
+    }
+
+    [ObservableProperty] private bool _isUnsupportedCloudInstantTranslation;
+
+    [ObservableProperty] private bool _isSttDisconnectedUnexpectedly;
+
+    [ObservableProperty] private bool _isVolumeNotEnough;
+
+    [ObservableProperty] private QualityLevel _volumeQualityLevel = QualityLevel.Unknown;
+    [ObservableProperty] private double _avgDbfs = 0;
+    [ObservableProperty] private QualityLevel _snrQualityLevel = QualityLevel.Unknown;
+    [ObservableProperty] private bool _isAudioAvailable = true;
+
+    [ObservableProperty, NotifyPropertyChangedRecipients]
+    private bool _isTranscribing = false;
+
+    [ObservableProperty, NotifyPropertyChangedRecipients]
+    private bool _isLoadingViewModel = true;
+
+    [ObservableProperty]
+    private Transcript _transcript;
+
+    /// <summary>
+    /// Detaches the inner PropertyChanged handler from the outgoing transcript so it stops driving
+    /// this view model; OnTranscriptChanged then attaches it to the new one.
+    /// </summary>
+    partial void OnTranscriptChanging(Transcript oldValue, Transcript newValue)
+    {
+        if (oldValue != null)
+        {
+            oldValue.PropertyChanged -= OnTranscriptInnerPropertyChanged;
+        }
+    }
+
+    partial void OnTranscriptChanged(Transcript value)
+    {
+        // Assumes the new value is non-null; assigning null here would throw.
+        value.PropertyChanged += OnTranscriptInnerPropertyChanged;
+        NotifyTranscriptDependentProperties();
+        UpdateVisualSummaryAvailability();
+    }
+
+    [ObservableProperty]
+    private string _titleText;
+
+    /// <summary>
+    /// A null old value means the title is being set for the first time on load, so nothing is
+    /// saved or broadcast.
+    /// </summary>
+    partial void OnTitleTextChanged(string oldValue, string newValue)
+    {
+        if (oldValue == null)
+        {
+            return;
+        }
+
+        if (oldValue == newValue)
+        {
+            return;
+        }
+
+        // An empty or null title is rejected by putting the old text back, which re-enters this
+        // handler and returns early because the old and new values then match.
+        if (newValue == null || newValue.Length == 0)
+        {
+            TitleText = oldValue;
+            return;
+        }
+
+        if (Transcript.Title == newValue)
+        {
+            return;
+        }
+
+        Transcript.Title = newValue;
+        IsTitleChanged = true;
+
+        try
+        {
+            // While recording, only the in-memory title changes; the modified time and the update
+            // and re-sort messages are sent only once transcribing has stopped.
+            if (!Transcript.IsTranscribing)
+            {
+                Transcript.ModifiedAt = DateTime.Now;
+                WeakReferenceMessenger.Default.Send(new UpdateTranscriptMessage(Transcript));
+                WeakReferenceMessenger.Default.Send(new UpdateHistoryRecordSortMessage(Transcript));
+            }
+        }
+        catch (Exception ex)
+        {
+            App.LogException(ex, nameof(OnTitleTextChanged));
+        }
+    }
+
+    [ObservableProperty]
+    private string _readMeText;
+
+    [ObservableProperty]
+    private string _noteText;
+
+    partial void OnNoteTextChanged(string oldValue, string newValue)
+    {
+        if (oldValue == newValue)
+        {
+            return;
+        }
+
+        // Skips the save when the detail data already holds this note, which avoids a redundant
+        // write when the note is loaded from it.
+        if (Transcript.DetailData.Note == newValue)
+        {
+            return;
+        }
+
+        Transcript.DetailData.Note = newValue;
+
+        // Notes typed during recording stay in memory and are saved later rather than on every
+        // keystroke.
+        if (!Transcript.IsTranscribing)
+        {
+            UpdateTranscriptDetailData();
+        }
+    }
+
+    #endregion
+
+    #region Commands
+
+    [RelayCommand]
+    private async Task ChangeTranscriberContentType(SummaryTemplateItem item)
+    {
+        SelectedSummaryTemplateItem = item;
+        await DoGptSummarize();
+    }
+
+    [RelayCommand]
+    private void ShowSpeakerAlias()
+    {
+        // Cloud-engine transcripts do not support aliases; an information dialog is shown instead.
+        var currentTranscriberEngine = LocalService.GetCurrentTranscriptEngineType(Transcript.DetailData.Subtype);
+        if (currentTranscriberEngine == Pelbenor.ai.Library.Enums.TranscriptEngineType.Cloud)
+        {
+            DialogService.CreateCommonContentDialog(
+                StringResHelper.GetString("Transcriber_SpeakerAlias_Desc, Title").Split(',')[1],
+                StringResHelper.GetString("Transcriber_SpeakerAlias_Desc, Title").Split(',')[0],
+                StringResHelper.GetString("Transcriber_SpeakerAlias_Desc_OK"),
+                null,
+                null,
+                true
+            );
+            return;
+        }
+
+        MainPageViewModel.SpeakerAliasDialogViewModel.TranscriberSource = Transcript.DetailData.Subtype;
+        MainPageViewModel.SpeakerAliasDialogViewModel.TranscriptId = Transcript.Id;
+
+        if (Transcript.TranscriptContents == null || Transcript.TranscriptContents.Count == 0)
+        {
+            MainPageViewModel.SpeakerAliasDialogViewModel.Speakers = new();
+        }
+        else
+        {
+            var sSpeakers = Transcript.DetailData.SSpeakers;
+
+            // Stored speakers take priority. Otherwise the list comes from transcript lines whose
+            // alias is exactly empty; lines with a null alias are left out.
+            if (sSpeakers is { Count: > 0 })
+            {
+                MainPageViewModel.SpeakerAliasDialogViewModel.Speakers = new(sSpeakers);
+            }
+            else
+            {
+                var currentSpeakers = Transcript.TranscriptContents
+                    .Where(x => x.Alias?.Length == 0)
+                    .Select(x => x.Speaker)
+                    .Distinct()
+                    .ToList();
+                MainPageViewModel.SpeakerAliasDialogViewModel.Speakers = new(currentSpeakers);
+            }
+        }
+
+        // Removing before adding keeps one subscription even if the dialog is opened repeatedly.
+        MainPageViewModel.SpeakerAliasDialogViewModel.OnSpeakerAliasUpdated -= OnSpeakerAliasDialogViewModelOnOnSpeakerAliasUpdated;
+        MainPageViewModel.SpeakerAliasDialogViewModel.OnSpeakerAliasUpdated += OnSpeakerAliasDialogViewModelOnOnSpeakerAliasUpdated;
+
+        var speakerAliasDialog = DialogService.CreateCommonContentDialog(
+            StringResHelper.GetString("Transcriber_SpeakerAlias_Dialog, Title").Split(',')[1],
+            StringResHelper.GetString("Transcriber_SpeakerAlias_Dialog, Title").Split(',')[0],
+            StringResHelper.GetString("History_ReNameDialog_Save"),
+            StringResHelper.GetString("History_ReSummarizeDialog_Cancel"),
+            null,
+            true,
+            userControl: new SpeakerAliasDialog(MainPageViewModel.SpeakerAliasDialogViewModel)
+        );
+        // The alias-updated handler is removed only after Save completes; on Cancel it stays
+        // attached until the next open replaces it.
+        speakerAliasDialog.PrimaryButtonClick += async (dialog, args) =>
+        {
+            await MainPageViewModel.SpeakerAliasDialogViewModel.UpdateAll();
+            MainPageViewModel.SpeakerAliasDialogViewModel.OnSpeakerAliasUpdated -= OnSpeakerAliasDialogViewModelOnOnSpeakerAliasUpdated;
+        };
+    }
+
+    private void OnSpeakerAliasDialogViewModelOnOnSpeakerAliasUpdated(int transcriptId, string transcriberSource)
+    {
+        if (Transcript.Id == transcriptId && Transcript.DetailData.Subtype == transcriberSource)
+        {
+            // Reassigning the same instance is deliberate: OnTranscriptChanged runs again,
+            // re-subscribing and re-raising the dependent properties so the refreshed speaker
+            // aliases show. The handler unsubscribes first, so the event is never attached twice.
+            Transcript = Transcript;
+        }
+    }
+
+    #endregion
+#endregion Block
+
+    #region Regenerate Summary
+
+    /// <summary>
+    /// A null old value means the first selection during load, so no regeneration is offered. A
+    /// selection without an Id is ignored as well.
+    /// </summary>
+    async partial void OnSelectedSummaryTemplateItemChanged(SummaryTemplateItem oldValue, SummaryTemplateItem newValue)
+    {
+        if (oldValue is null || newValue.Id is not { } selectedContentId)
+        {
+            return;
+        }
+
+        ResetVisualizeState();
+
+        // Visual summary state is reset before this check, so it is cleared even when the same
+        // content type is selected again.
+        if (Transcript.ContentType == selectedContentId)
+        {
+            return;
+        }
+
+        Transcript.ContentType = selectedContentId;
+        if (Transcript.TranscriberConfig is { } config)
+        {
+            config.ContentType = selectedContentId;
+        }
+
+        // While transcribing, the new content type is only stored in the transcript and its
+        // config; no confirmation is shown and no summary is regenerated here.
+        if (Transcript.IsTranscribing)
+        {
+            return;
+        }
+
+        var confirmed = await ShowRegenerateSummaryConfirmAsync();
+        // On cancel, both the transcript and its config get the old content type back, and the
+        // selection is restored. That re-enters this handler, which returns at the
+        // equal-content-type check, so no second prompt appears.
+        if (!confirmed && oldValue.Id is { } oldContentType)
+        {
+            Transcript.ContentType = oldContentType;
+            if (Transcript.TranscriberConfig is { } currentConfig)
+            {
+                currentConfig.ContentType = oldContentType;
+            }
+
+            SelectedSummaryTemplateItem = oldValue;
+            return;
+        }
+
+        // Runs only after the user confirms regeneration.
+        await DoGptSummarize(false, true);
+    }
+
+
+    #endregion Regenerate Summary
+}

@@ -1,0 +1,1 @@
+namespace TelnoVio{public static class GlobalConst{public const string DefaultJsonName="prompt_collection.json";}}
