@@ -14,11 +14,7 @@ namespace com.dormetro.windows.suncake.dto {
         /// in the URL path by V1.Channels.SSEEvents.
         /// </summary>
         public class SSEventsReq : ChannelsReq {
-            /// <summary>
-            /// A public field, not a property like the other members, so serializers that only read
-            /// properties may leave it out of the request.
-            /// </summary>
-            public SSETypeEnum type;
+            public SSETypeEnum type { get; set; }
         }
         #endregion
         public class ChannelCreateReq : IDto {

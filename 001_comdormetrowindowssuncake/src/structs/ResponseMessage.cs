@@ -10,7 +10,7 @@ public struct ResponseMessage
 {
   public StatusCodeEnum statusCode { get; set; }
   public string? message { get; set; }
-  public object? data { get; set; }
+  public dynamic? data { get; set; }
 
   public bool isSuccess
   {
