@@ -26,7 +26,6 @@ namespace TelnoVio
         [System.Text.Json.Serialization.JsonPropertyName("role")]
         public Role Role { get; set; }
 
-        [System.Text.Json.Serialization.JsonConverter(typeof(Newtonsoft.Json.Converters.StringEnumConverter))]
         [System.Text.Json.Serialization.JsonPropertyName("content")]
         public String Content { get; set; }
     }
@@ -452,7 +451,7 @@ namespace TelnoVio
             {
                 // The chunk is flushed as soon as the pending sentence would push it past
                 // maxLength, before that sentence ends.
-                segment += c; if (content.Length + segment.Length > maxLength)
+                segment += c; if (content.Length > 0 && content.Length + segment.Length > maxLength)
                 {
                     result.Add(content);
                     content = "";
