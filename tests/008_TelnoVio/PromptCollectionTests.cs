@@ -80,7 +80,7 @@ public class PromptCollectionTests
     [Fact]
     public void MessageRoundTripsThroughSystemTextJson()
     {
-        var json = System.Text.Json.JsonSerializer.Serialize(new Message(Role.assistant, "hi"));
+        var json = System.Text.Json.JsonSerializer.Serialize(new Message(Role.Assistant, "hi"));
 
         var back = System.Text.Json.JsonSerializer.Deserialize<Message>(json);
 

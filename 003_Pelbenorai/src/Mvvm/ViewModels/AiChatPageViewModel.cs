@@ -227,8 +227,8 @@ public partial class AiChatPageViewModel : UI.Base.BasePageViewModel
         foreach (ChatSentence sentence in list.Skip(Math.Max(0, total - maxHistoryMessages)).Take(take).ToList())
         {
             conversation.Add(sentence.IsFromGpt
-                ? new Message(Role.assistant, sentence.Text)
-                : new Message(Role.user, sentence.Text));
+                ? new Message(Role.Assistant, sentence.Text)
+                : new Message(Role.User, sentence.Text));
         }
 
         // responsing
