@@ -168,13 +168,13 @@ namespace Dormetro.LocalASR.Core.Cyberon
             TimeSpan start = sessionBase + TimeSpan.FromMilliseconds(startMs);
             TimeSpan end = sessionBase + TimeSpan.FromMilliseconds(endMs);
             return new AsrResult(
-                text: text,
-                audioStart: start,
-                audioEnd: end,
-                isFinal: true,
-                inferenceTime: inference,
-                totalAudioTime: end - start,
-                tokens: null);
+                Text: text,
+                Start: start,
+                End: end,
+                IsFinal: true,
+                ProcessingTime: inference,
+                AudioLength: end - start,
+                Acoustics: null);
         }
 
         /// <summary>
@@ -192,13 +192,13 @@ namespace Dormetro.LocalASR.Core.Cyberon
             TimeSpan end = TimeSpan.FromSeconds((double)fedSamples / AudioFormat.SampleRate);
 
             return new AsrResult(
-                text: text,
-                audioStart: start,
-                audioEnd: end,
-                isFinal: isFinal,
-                inferenceTime: inference,
-                totalAudioTime: end - start,
-                tokens: null);
+                Text: text,
+                Start: start,
+                End: end,
+                IsFinal: isFinal,
+                ProcessingTime: inference,
+                AudioLength: end - start,
+                Acoustics: null);
         }
 
         /// <inheritdoc />

@@ -15,6 +15,16 @@ namespace Dormetro.LocalASR.Core.NGram
         /// The log-probability of <paramref name="token"/> observed from <paramref name="state"/>,
         /// along with the next state.
         /// </summary>
-        (double Ll, INGramModelState State) Score(INGramModelState state, string token);
+        (double LogProb, INGramModelState NextState) Score(INGramModelState state, string token);
+    }
+}
+
+namespace Dormetro.LocalASR.Core.NGram
+{
+    /// <summary>
+    /// Opaque per-hypothesis state of an <see cref="INGramModel"/>; each model defines its own.
+    /// </summary>
+    internal interface INGramModelState
+    {
     }
 }

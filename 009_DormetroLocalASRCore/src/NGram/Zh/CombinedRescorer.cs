@@ -675,4 +675,18 @@ internal sealed class WordLexicon
 
     public IReadOnlyList<string> WordsStartingWith(char first) =>
         byFirstChar.TryGetValue(first, out var list) ? list : Array.Empty<string>();
+
+    /// <summary>How many lexicon words end with <paramref name="ch"/> appended to <paramref name="prefix"/>.</summary>
+    public int CountSuffixWords(string prefix, char ch)
+    {
+        int count = 0;
+        Span<char> buf = stackalloc char[Math.Max(MaxWordLength, 2)];
+        for (int len = 2; len <= MaxWordLength && len - 1 <= prefix.Length; len++)
+        {
+            prefix.AsSpan(prefix.Length - (len - 1)).CopyTo(buf);
+            buf[len - 1] = ch;
+            if (lookup.Contains(buf[..len])) count++;
+        }
+        return count;
+    }
 }

@@ -387,8 +387,8 @@ internal sealed class NemotronStandardEngine : IAsrEngine, IDisposable
             start,
             end,
             isFinal,
-            InferenceDuration: inference,
-            ProcessingDelay: end - start,
+            ProcessingTime: inference,
+            AudioLength: end - start,
             Acoustics: isFinal ? BuildAcoustics(tokens, candidates) : null);
     }
 
