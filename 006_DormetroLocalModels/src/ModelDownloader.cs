@@ -234,7 +234,7 @@ public sealed class ModelDownloader
                     progress,
                     cancellationToken);
             }
-            catch (HttpRequestException)
+            catch (Exception ex) when (ex is HttpRequestException or IOException)
             {
                 if (++attemptCount > MaxTransferAttempts)
                 {

@@ -8,6 +8,12 @@ public enum ModelPhase
     Downloaded,
     Extracting,
     Available,
+
+    /// <summary>Reported by the app while it verifies an installed model.</summary>
+    Verifying,
+
+    /// <summary>Reported by the app while a model changes between states.</summary>
+    Transitioning,
 }
 
 /// <summary>

@@ -186,7 +186,7 @@ public partial class TranscriberConfigDialogViewModel : BaseWindowPageViewModel,
                 ModelDownloadStatusText = p.Phase switch
                 {
                     ModelPhase.Downloading => $"Downloading… {p.Percent:F0}%",
-                    ModelPhase.Installing or ModelPhase.Verifying => "Installing…",
+                    ModelPhase.Extracting or ModelPhase.Verifying => "Installing…",
                     _ => ModelDownloadStatusText
                 };
             });

@@ -46,10 +46,10 @@ namespace Pelbenor.ai.UI.ModelManager
         /// Shown only when no download is running and the model is not installed, so an active
         /// download shows Cancel instead.
         /// </summary>
-        public bool IsDownloadVisible => !IsDownloadActive && Phase != ModelPhase.Installed;
+        public bool IsDownloadVisible => !IsDownloadActive && Phase != ModelPhase.Available;
         public bool IsCancelVisible => IsDownloadActive;
-        public bool IsDeleteVisible => !IsDownloadActive && Phase == ModelPhase.Installed;
-        public bool IsProgressVisible => Phase is ModelPhase.Downloading or ModelPhase.QueuedInstall or ModelPhase.Installing;
+        public bool IsDeleteVisible => !IsDownloadActive && Phase == ModelPhase.Available;
+        public bool IsProgressVisible => Phase is ModelPhase.Downloading or ModelPhase.Downloaded or ModelPhase.Extracting;
 
         /// <summary>
         /// A Downloading phase with no active download means a partial download was left off, so
@@ -66,12 +66,12 @@ namespace Pelbenor.ai.UI.ModelManager
             // UpdateStatus or the label shows the old state.
             StatusText = status.Phase switch
             {
-                ModelPhase.Installed   => "Installed",
+                ModelPhase.Available   => "Installed",
                 ModelPhase.Downloading => IsDownloadActive
                     ? $"Downloading… {status.Percent:F0}%"
                     : $"Paused at {status.Percent:F0}%",
-                ModelPhase.QueuedInstall => "Installing…",
-                ModelPhase.Installing    => "Installing…",
+                ModelPhase.Downloaded => "Installing…",
+                ModelPhase.Extracting    => "Installing…",
                 _                        => "Not downloaded",
             };
         }

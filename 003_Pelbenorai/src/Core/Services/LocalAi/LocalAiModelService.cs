@@ -396,7 +396,7 @@ namespace Pelbenor.ai.Core.Services.LocalAi
             catch (Exception ex)
             {
                 App.LogException(ex, nameof(GetStatusSafe));
-                return new LocalModelStatus { Phase = ModelPhase.NotDownloaded, BytesDownloaded = 0, TotalBytes = 0 };
+                return new LocalModelStatus { Phase = ModelPhase.NotPresent, BytesDownloaded = 0, TotalBytes = 0 };
             }
         }
 
