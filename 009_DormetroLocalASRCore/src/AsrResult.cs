@@ -20,6 +20,6 @@ namespace Dormetro.LocalASR.Core
     /// <summary>An emitted token piece with its top-K acoustic alternatives.</summary>
     public sealed record AcousticToken(string EmittedPiece, IReadOnlyList<AcousticChar> TopK);
 
-    /// <summary>One acoustic alternative: a piece and its log probability.</summary>
+    /// <summary>One acoustic alternative: a piece and its log10 probability.</summary>
     public readonly record struct AcousticChar(string Piece, double LogProb);
 }

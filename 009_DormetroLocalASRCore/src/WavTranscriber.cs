@@ -25,7 +25,7 @@ public static class WavTranscriber
 
     /// <summary>
     /// Stream overload: reads the WAV header from the current stream position and
-    /// delivers the bytes that follow the start of the data chunk to the engine as PCM.
+    /// delivers the bytes of the data chunk to the engine as PCM.
     /// </summary>
     public static async IAsyncEnumerable<AsrResult> TranscribeAsync(
         Stream wavStream,
@@ -34,10 +34,10 @@ public static class WavTranscriber
     {
         // The header is parsed synchronously when enumeration starts, so a bad file throws on the
         // first MoveNextAsync rather than at the call.
-        SeekToDataChunk(wavStream);
+        int dataSize = SeekToDataChunk(wavStream);
 
         // Nothing is read here; reading starts only when the engine enumerates the PCM sequence.
-        var pcmStream = ReadPcmAsync(wavStream, ct);
+        var pcmStream = ReadPcmAsync(wavStream, dataSize, ct);
 
         await foreach (var result in engine.TranscribeAsync(pcmStream, ct).ConfigureAwait(false))
             yield return result;
@@ -47,9 +47,9 @@ public static class WavTranscriber
 
     /// <summary>
     /// Reads past the RIFF/WAVE header and positions the stream at the first byte
-    /// of the PCM data chunk payload.
+    /// of the PCM data chunk payload, and returns the payload's size in bytes.
     /// </summary>
-    private static void SeekToDataChunk(Stream stream)
+    private static int SeekToDataChunk(Stream stream)
     {
         Span<byte> riffTag = stackalloc byte[4]; // "RIFF"
         Span<byte> sizeBuf = stackalloc byte[4];
@@ -105,9 +105,7 @@ public static class WavTranscriber
                 // 16-bit before any samples are delivered.
                 if (!foundFmt)
                     throw new InvalidOperationException("WAV 'data' chunk appeared before 'fmt' chunk.");
-                // The data chunk's size is not consumed here, so everything from this point to the
-                // end of the stream is handed to the engine as PCM.
-                return; // stream is now positioned at start of PCM samples
+                return chunkSize; // stream is now positioned at start of PCM samples
             }
             else
             {
@@ -120,19 +118,21 @@ public static class WavTranscriber
     }
 
     /// <summary>
-    /// Reads the PCM samples from the current stream position to EOF and yields them in
+    /// Reads <paramref name="dataSize"/> bytes of PCM samples from the current stream position (or up to EOF) and yields them in
     /// chunks of up to 8 KB. The stream must already be positioned at the start of the
     /// PCM data chunk (i.e. call <see cref="SeekToDataChunk"/> first).
     /// </summary>
     private static async IAsyncEnumerable<ReadOnlyMemory<byte>> ReadPcmAsync(
         Stream stream,
+        int dataSize,
         [EnumeratorCancellation] CancellationToken ct = default)
     {
         var buffer = new byte[8192];
         int read;
 
-        while ((read = await stream.ReadAsync(buffer.AsMemory(), ct).ConfigureAwait(false)) > 0)
+        while (dataSize > 0 && (read = await stream.ReadAsync(buffer.AsMemory(0, Math.Min(buffer.Length, dataSize)), ct).ConfigureAwait(false)) > 0)
         {
+            dataSize -= read;
             // The same 8192-byte buffer is reused on every pass, so each yielded slice is only
             // valid until the next item is requested; a consumer that keeps the samples must copy
             // them first.

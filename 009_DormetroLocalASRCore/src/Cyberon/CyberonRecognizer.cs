@@ -98,7 +98,7 @@ namespace Dormetro.LocalASR.Core.Cyberon
                 throw new ArgumentOutOfRangeException(nameof(byteCount));
             }
 
-            return CeasrHLInterop.CeasrHL_Add_Sample(instance, pcm, byteCount);
+            return CeasrHLInterop.CeasrHL_Add_Sample(instance, pcm, byteCount / 2);
         }
 
         /// <summary>Query whether speech has started.</summary>

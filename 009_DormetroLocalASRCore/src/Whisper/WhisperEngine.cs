@@ -190,12 +190,11 @@ internal sealed class WhisperEngine : IAsrEngine, IDisposable
                         inSpeech           = true;
                         silentFrames       = 0;
                         // Back-dates the segment start so it covers the pre-speech padding copied
-                        // into the buffer, keeping reported timestamps aligned with the audio that
-                        // is sent to Whisper.
-                        segmentStartSample = totalFrames - WindowSize - pre.Count;
+                        // into the buffer (which already ends with this window), keeping reported
+                        // timestamps aligned with the audio that is sent to Whisper.
+                        segmentStartSample = totalFrames - pre.Count;
                         buffer.Clear();
                         buffer.AddRange(pre);
-                        buffer.AddRange(windowBuffer);
                         pre.Clear();
                     }
                     continue;
