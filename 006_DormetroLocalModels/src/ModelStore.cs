@@ -9,10 +9,10 @@ public enum ModelPhase
     Extracting,
     Available,
 
-    /// <summary>Reported by the app while it verifies an installed model.</summary>
+    /// <summary>Verifying phase named by the app's progress display; the downloader does not report it.</summary>
     Verifying,
 
-    /// <summary>Reported by the app while a model changes between states.</summary>
+    /// <summary>Transition phase named by the app's progress throttle; the downloader does not report it.</summary>
     Transitioning,
 }
 
