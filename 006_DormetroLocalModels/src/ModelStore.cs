@@ -8,6 +8,12 @@ public enum ModelPhase
     Downloaded,
     Extracting,
     Available,
+
+    /// <summary>Verifying phase named by the app's progress display; the downloader does not report it.</summary>
+    Verifying,
+
+    /// <summary>Transition phase named by the app's progress throttle; the downloader does not report it.</summary>
+    Transitioning,
 }
 
 /// <summary>
