@@ -10,7 +10,7 @@ namespace com.dormetro.windows.license.structs
         public string msg { get; set; }
         public bool err { get; set; }
         public int errno { get; set; }
-        public object data { get; set; }
+        public dynamic data { get; set; }
         public HttpErrorStateEnum httpErrorState { get; set; }
 
     }

@@ -119,7 +119,15 @@ namespace com.dormetro.windows.license.utils {
             _swappableHandler.Swap(newHandler);
         }
 
+        /// <summary>
+        ///   自訂後端 domain（例如 http://127.0.0.1:5080），設定後取代站點對應的 domain；null 還原
+        /// </summary>
+        public static string CustomApiDomain { get; set; }
+
         public static string GetApiSiteDomain (LicenseModeEnum mode) {
+            if (!string.IsNullOrEmpty(CustomApiDomain)) {
+                return CustomApiDomain;
+            }
             if (!_apiSite.HasValue) {
                 return "";
             }
@@ -128,6 +136,9 @@ namespace com.dormetro.windows.license.utils {
         }
 
         public static string GetApiSiteURL (LicenseModeEnum mode) {
+            if (!string.IsNullOrEmpty(CustomApiDomain)) {
+                return CustomApiDomain + "/api";
+            }
             if (!_apiSite.HasValue) {
                 return "";
             }

@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Management;
-using static com.dormetro.windows.license.structs.LicenseLimits;
 
 namespace com.dormetro.windows.license.utils
 {
@@ -220,6 +219,14 @@ namespace com.dormetro.windows.license.utils
             catch (Exception)
             {
             }
+        }
+
+        /// <summary>
+        /// Store the login reply as the last-login record.
+        /// </summary>
+        private void SaveLoginInfoToReg(string strInfo)
+        {
+            RecordLastLoginInfo(strInfo);
         }
 
         /// <summary>

@@ -20,7 +20,7 @@ namespace com.dormetro.windows.license.utils
             var updatedParams = new List<KeyValuePair<string, string>>
             {
                 new KeyValuePair<string, string>("productCode", ((int)productCode).ToString()),
-                new KeyValuePair<string, string>("funcCode", ((int)PointConsumingTypeEnum.AutoTitleCount).ToString()),
+                new KeyValuePair<string, string>("funcCode", ((int)PointConsumingTypeEnum.AutoTitle).ToString()),
                 new KeyValuePair<string, string>("wordCount", wordCount.ToString()),
                 new KeyValuePair<string, string>("planName", planName)
             };
@@ -54,7 +54,7 @@ namespace com.dormetro.windows.license.utils
             var updatedParams = new List<KeyValuePair<string, string>>
             {
                 new KeyValuePair<string, string>("productCode", ((int)productCode).ToString()),
-                new KeyValuePair<string, string>("funcCode", ((int)PointConsumingTypeEnum.ContentQACount).ToString()),
+                new KeyValuePair<string, string>("funcCode", ((int)PointConsumingTypeEnum.ContentQA).ToString()),
                 new KeyValuePair<string, string>("wordCount", wordCount.ToString()),
                 new KeyValuePair<string, string>("planName", planName)
             };
@@ -118,7 +118,7 @@ namespace com.dormetro.windows.license.utils
             var updatedParams = new List<KeyValuePair<string, string>>
             {
                 new KeyValuePair<string, string>("productCode", ((int)productCode).ToString()),
-                new KeyValuePair<string, string>("funcCode", ((int)PointConsumingTypeEnum.VisualSummaryCount).ToString()),
+                new KeyValuePair<string, string>("funcCode", ((int)PointConsumingTypeEnum.VisualSummary).ToString()),
                 new KeyValuePair<string, string>("usage", "0")
             };
 

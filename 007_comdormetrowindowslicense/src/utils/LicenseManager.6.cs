@@ -285,7 +285,7 @@ namespace com.dormetro.windows.license.utils
             {
                 var op = ReadOperationMode();
                 // When no operation mode is stored, the site defaults to Production.
-                return op == OperationModeEnum.None
+                return op == OperationModeEnum.Undefined
                     ? LicensePortalApiSiteEnum.Production
                     : OperationMode.ToApiSite(op);
             }

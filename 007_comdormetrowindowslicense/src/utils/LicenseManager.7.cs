@@ -151,6 +151,7 @@ namespace com.dormetro.windows.license.utils
         {
             if (!loginResult.err)
             {
+                Token = (string)loginResult.data?.token;
                 var detectResult = await DetectLicenseAccessPermissionAsyncEx();
 
                 if (detectResult.Item1 == LicenseDetectStateEnum.Viliable)
@@ -210,7 +211,7 @@ namespace com.dormetro.windows.license.utils
                     return (LicenseDetectStateEnum.ProductNotFeasible, lastLoginResult);
                 }
 
-                if (lastLoginResult.data.hasProduct)
+                if ((bool)lastLoginResult.data.hasProduct)
                 {
                     _ = isPerpetualLicense;
                     return (LicenseDetectStateEnum.Viliable, lastLoginResult);
@@ -236,14 +237,14 @@ namespace com.dormetro.windows.license.utils
 
                     if (!lastLoginInfo.err)
                     {
-                        if (lastLoginInfo.data.hasProduct)
+                        if ((bool)lastLoginInfo.data.hasProduct)
                         {
                             _ = (string)lastLoginInfo.data.endDate;
                             return (LicenseDetectStateEnum.Viliable, LoginResultToMsg(LoginResult.Success));
                         }
                         else
                         {
-                            if (lastLoginInfo.data.hasTrialLicense)
+                            if ((bool)lastLoginInfo.data.hasTrialLicense)
                             {
                                 return (LicenseDetectStateEnum.Expired, LoginResultToMsg(LoginResult.HasTrialLicense));
                             }
@@ -498,6 +499,25 @@ namespace com.dormetro.windows.license.utils
             public CloudTranslationCapabilitySet(CloudTranslationCapabilityFlags capabilities)
             {
                 this.capabilities = capabilities;
+            }
+
+            public IEnumerator<CloudTranslationCapabilityFlags> GetEnumerator()
+            {
+                var remainingFlags = (ulong)capabilities;
+
+                while (remainingFlags != 0)
+                {
+                    var currentFlag = remainingFlags & (~remainingFlags + 1);
+
+                    remainingFlags &= ~currentFlag;
+
+                    yield return (CloudTranslationCapabilityFlags)currentFlag;
+                }
+            }
+
+            System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+            {
+                return (System.Collections.IEnumerator) GetEnumerator();
             }
         }
     }

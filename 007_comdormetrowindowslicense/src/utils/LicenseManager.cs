@@ -373,7 +373,7 @@ namespace com.dormetro.windows.license.utils
             Func<Task<(LicenseDetectStateEnum state, ResponseMessage? responseMessage)>> uploadLocalLicenseFunction = null)
         {
             ResponseMessage responseMessage;
-            if (IsNetworkAvailable())
+            if (IsNetworkAvailable(0))
             {
                 responseMessage = await GetProductLicenseInfoAndRecordAsync();
                 if (responseMessage.err)
@@ -680,9 +680,9 @@ namespace com.dormetro.windows.license.utils
                     else
                     {
                         int? storedDev = key.GetValue("IsDeveloperMode") as int?;
-                        // An IsDeveloperMode value of 1 maps to Beta and any other stored value
-                        // maps to Pre. When neither value exists the site stays Production.
-                        if (storedDev.HasValue) apiSite = (storedDev.Value == 1) ? LicensePortalApiSiteEnum.Beta : LicensePortalApiSiteEnum.Pre;
+                        // An IsDeveloperMode value of 1 maps to Developer and any other stored value
+                        // maps to PreProduction. When neither value exists the site stays Production.
+                        if (storedDev.HasValue) apiSite = (storedDev.Value == 1) ? LicensePortalApiSiteEnum.Developer : LicensePortalApiSiteEnum.PreProduction;
                     }
 
                     // 將 mode 與 site 合併為 OperationMode，加密後存入 registry。
@@ -838,12 +838,12 @@ namespace com.dormetro.windows.license.utils
             try
             {
                 var legacyMode = ReadOperationMode();
-                // When operationMode is NotSet, the current mode and site are used instead, so the
+                // When operationMode is Undefined, the current mode and site are used instead, so the
                 // session that is looked up always matches a stored or in-memory choice.
-                var resolvedMode = legacyMode != OperationModeEnum.NotSet
+                var resolvedMode = legacyMode != OperationModeEnum.Undefined
                     ? OperationMode.ToLicenseMode(legacyMode)
                     : _currentMode;
-                var resolvedSite = legacyMode != OperationModeEnum.NotSet
+                var resolvedSite = legacyMode != OperationModeEnum.Undefined
                     ? OperationMode.ToApiSite(legacyMode)
                     : ApiSiteMode;
                 var session = _sessionStorage?.GetCurrent(resolvedMode, resolvedSite);

@@ -18,7 +18,7 @@ namespace com.dormetro.windows.license.utils
 
         public static string GetOSVersionEnum()
         {
-            OSVersionEnum os = (System.Environment.OSVersion.Version.Build >= 22000) ? OSVersionEnum.Win11 : OSVersionEnum.Win10;
+            OSVersionEnum os = (System.Environment.OSVersion.Version.Build >= 22000) ? OSVersionEnum.Windows11 : OSVersionEnum.Windows10;
             return System.Enum.GetName(typeof(OSVersionEnum), os);
         }
 
@@ -29,7 +29,7 @@ namespace com.dormetro.windows.license.utils
 
         public static int GetOS()
         {
-            return (int)OSENUM.Windows;
+            return (int)OSEnum.Windows;
         }
 
         public static string GetMachineModel()
