@@ -248,8 +248,8 @@ namespace Pelbenor.ai
                 allServices.AddSingleton(typeof(IWordSetService), wordSetService);
 
                 // LicenseManager 需要先創建以取得 SessionCacheBaseDirectory
-                var licenseMode = LicenseModeEnum.Production;
-                var licenseManager = new LicenseManager(ProductCodeEnum.VOCALASSISTANT, "VOCAL Assistant", licenseMode);
+                var licenseMode = LicenseModeEnum.Personal;
+                var licenseManager = new LicenseManager(ProductCodeEnum.VOCAL_ASSISTANT, "VOCAL Assistant", licenseMode);
                 // Word sets are base-level, so their sync runs whether or not a user is signed in.
                 licenseManager.OnWordSetsTimestampDidUpdate += async (sender, e) =>
                 {

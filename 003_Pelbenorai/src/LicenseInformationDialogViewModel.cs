@@ -110,7 +110,7 @@ public partial class LicenseInformationDialogViewModel : BaseWindowPageViewModel
             case LicensePlanType.Credits:
             case LicensePlanType.Unlimited:
                 // Perpetual wins over an end date; with neither, the expiry text stays unset.
-                if (MyLicenseManager.Usage.HasFlag(LicenseManager.UsageFlags.Perpetual))
+                if (MyLicenseManager.Usage.HasFlag(LicenseManager.UsageFlags.Lifetime))
                     ExpiryDateText = "Perpetual";
                 else if (MyLicenseManager.endDateTime.HasValue)
                     ExpiryDateText = MyLicenseManager.endDateTime.Value.ToString("yyyy-MM-dd");

@@ -397,13 +397,13 @@ namespace Pelbenor.ai
         {
             return aiModel switch
             {
-                LicenseManager.AIModelSetFlags.GeminiAdvanced => LlmType.Gemini25Flash,       // aiModel = 2
-                LicenseManager.AIModelSetFlags.GeminiBasic => LlmType.Gemini2FlashLite,  // aiModel = 1
-                LicenseManager.AIModelSetFlags.GptBasic => LlmType.Gpt41,      // aiModel = 4
-                LicenseManager.AIModelSetFlags.Gemini3Basic => LlmType.Gemini3Flash,           // aiModel = 16
-                LicenseManager.AIModelSetFlags.Gpt5Dot1Basic => LlmType.Gpt5Dot1,               // aiModel = 32
-                LicenseManager.AIModelSetFlags.Gpt5MiniBasic => LlmType.Gpt5Mini,                 // aiModel = 64
-                LicenseManager.AIModelSetFlags.Obdelor => LlmType.Obdelor,                  // aiModel = 256
+                LicenseManager.AIModelSetFlags.OpenAI_Advanced => LlmType.Gemini25Flash,       // aiModel = 2
+                LicenseManager.AIModelSetFlags.OpenAI_Medium => LlmType.Gemini2FlashLite,  // aiModel = 1
+                LicenseManager.AIModelSetFlags.OpenAI_Lite => LlmType.Gpt41,      // aiModel = 4
+                LicenseManager.AIModelSetFlags.AzureOpenAI_Medium => LlmType.Gemini3Flash,           // aiModel = 16
+                LicenseManager.AIModelSetFlags.AzureOpenAI_Advanced => LlmType.Gpt5Dot1,               // aiModel = 32
+                LicenseManager.AIModelSetFlags.AzureOpenAI_Lite => LlmType.Gpt5Mini,                 // aiModel = 64
+                LicenseManager.AIModelSetFlags.Buddhist_4o => LlmType.Obdelor,                  // aiModel = 256
                 _ => LlmType.Gpt41
             };
         }
@@ -422,16 +422,16 @@ namespace Pelbenor.ai
             {
                 switch (selectedAiModel)
                 {
-                    case LicenseManager.AIModelSetFlags.GeminiAdvanced:
-                    case LicenseManager.AIModelSetFlags.GeminiBasic:
-                    case LicenseManager.AIModelSetFlags.GptBasic:
-                    case LicenseManager.AIModelSetFlags.Obdelor:
-                        selectedAiModel = LicenseManager.AIModelSetFlags.GeminiAdvanced;
+                    case LicenseManager.AIModelSetFlags.OpenAI_Advanced:
+                    case LicenseManager.AIModelSetFlags.OpenAI_Medium:
+                    case LicenseManager.AIModelSetFlags.OpenAI_Lite:
+                    case LicenseManager.AIModelSetFlags.Buddhist_4o:
+                        selectedAiModel = LicenseManager.AIModelSetFlags.OpenAI_Advanced;
                         break;
-                    case LicenseManager.AIModelSetFlags.Gemini3Basic:
-                    case LicenseManager.AIModelSetFlags.Gpt5Dot1Basic:
-                    case LicenseManager.AIModelSetFlags.Gpt5MiniBasic:
-                        selectedAiModel = LicenseManager.AIModelSetFlags.Gpt5Dot1Basic;
+                    case LicenseManager.AIModelSetFlags.AzureOpenAI_Medium:
+                    case LicenseManager.AIModelSetFlags.AzureOpenAI_Advanced:
+                    case LicenseManager.AIModelSetFlags.AzureOpenAI_Lite:
+                        selectedAiModel = LicenseManager.AIModelSetFlags.AzureOpenAI_Advanced;
                         break;
                 }
             }
@@ -439,15 +439,15 @@ namespace Pelbenor.ai
             {
                 switch (selectedAiModel)
                 {
-                    case LicenseManager.AIModelSetFlags.GeminiAdvanced:
-                    case LicenseManager.AIModelSetFlags.GeminiBasic:
-                    case LicenseManager.AIModelSetFlags.GptBasic:
-                        selectedAiModel = LicenseManager.AIModelSetFlags.GeminiBasic;
+                    case LicenseManager.AIModelSetFlags.OpenAI_Advanced:
+                    case LicenseManager.AIModelSetFlags.OpenAI_Medium:
+                    case LicenseManager.AIModelSetFlags.OpenAI_Lite:
+                        selectedAiModel = LicenseManager.AIModelSetFlags.OpenAI_Medium;
                         break;
-                    case LicenseManager.AIModelSetFlags.Gemini3Basic:
-                    case LicenseManager.AIModelSetFlags.Gpt5Dot1Basic:
-                    case LicenseManager.AIModelSetFlags.Gpt5MiniBasic:
-                        selectedAiModel = LicenseManager.AIModelSetFlags.Gemini3Basic;
+                    case LicenseManager.AIModelSetFlags.AzureOpenAI_Medium:
+                    case LicenseManager.AIModelSetFlags.AzureOpenAI_Advanced:
+                    case LicenseManager.AIModelSetFlags.AzureOpenAI_Lite:
+                        selectedAiModel = LicenseManager.AIModelSetFlags.AzureOpenAI_Medium;
                         break;
                 }
             }
@@ -461,18 +461,18 @@ namespace Pelbenor.ai
             LicenseManager.AIModelSetFlags selectedAiModel = (LicenseManager.AIModelSetFlags)(long)settings.AiModel;
             switch (selectedAiModel)
             {
-                case LicenseManager.AIModelSetFlags.GeminiAdvanced:
-                case LicenseManager.AIModelSetFlags.GeminiBasic:
-                case LicenseManager.AIModelSetFlags.GptBasic:
-                    selectedAiModel = LicenseManager.AIModelSetFlags.GeminiAdvanced;
+                case LicenseManager.AIModelSetFlags.OpenAI_Advanced:
+                case LicenseManager.AIModelSetFlags.OpenAI_Medium:
+                case LicenseManager.AIModelSetFlags.OpenAI_Lite:
+                    selectedAiModel = LicenseManager.AIModelSetFlags.OpenAI_Advanced;
                     return GetLlmType(selectedAiModel);
-                case LicenseManager.AIModelSetFlags.Gemini3Basic:
-                case LicenseManager.AIModelSetFlags.Gpt5Dot1Basic:
-                case LicenseManager.AIModelSetFlags.Gpt5MiniBasic:
-                    selectedAiModel = LicenseManager.AIModelSetFlags.Gpt5Dot1Basic;
+                case LicenseManager.AIModelSetFlags.AzureOpenAI_Medium:
+                case LicenseManager.AIModelSetFlags.AzureOpenAI_Advanced:
+                case LicenseManager.AIModelSetFlags.AzureOpenAI_Lite:
+                    selectedAiModel = LicenseManager.AIModelSetFlags.AzureOpenAI_Advanced;
                     return GetLlmType(selectedAiModel);
-                case LicenseManager.AIModelSetFlags.Obdelor:
-                    return GetLlmType(LicenseManager.AIModelSetFlags.GeminiAdvanced);
+                case LicenseManager.AIModelSetFlags.Buddhist_4o:
+                    return GetLlmType(LicenseManager.AIModelSetFlags.OpenAI_Advanced);
             }
             // Unknown models fall back to the basic translation choice.
             return GetLlmTypeForSttTranslation();
@@ -484,19 +484,19 @@ namespace Pelbenor.ai
             LicenseManager.AIModelSetFlags selectedAiModel = (LicenseManager.AIModelSetFlags)(long)settings.AiModel;
             switch (selectedAiModel)
             {
-                case LicenseManager.AIModelSetFlags.GeminiAdvanced:
-                case LicenseManager.AIModelSetFlags.GeminiBasic:
-                case LicenseManager.AIModelSetFlags.GptBasic:
-                    selectedAiModel = LicenseManager.AIModelSetFlags.GeminiBasic;
+                case LicenseManager.AIModelSetFlags.OpenAI_Advanced:
+                case LicenseManager.AIModelSetFlags.OpenAI_Medium:
+                case LicenseManager.AIModelSetFlags.OpenAI_Lite:
+                    selectedAiModel = LicenseManager.AIModelSetFlags.OpenAI_Medium;
                     return GetLlmType(selectedAiModel);
-                case LicenseManager.AIModelSetFlags.Gemini3Basic:
-                case LicenseManager.AIModelSetFlags.Gpt5Dot1Basic:
-                case LicenseManager.AIModelSetFlags.Gpt5MiniBasic:
-                    selectedAiModel = LicenseManager.AIModelSetFlags.Gemini3Basic;
+                case LicenseManager.AIModelSetFlags.AzureOpenAI_Medium:
+                case LicenseManager.AIModelSetFlags.AzureOpenAI_Advanced:
+                case LicenseManager.AIModelSetFlags.AzureOpenAI_Lite:
+                    selectedAiModel = LicenseManager.AIModelSetFlags.AzureOpenAI_Medium;
                     return GetLlmType(selectedAiModel);
             }
             // Obdelor and unknown models use the Gemini basic model here.
-            return GetLlmType(LicenseManager.AIModelSetFlags.GeminiBasic);
+            return GetLlmType(LicenseManager.AIModelSetFlags.OpenAI_Medium);
         }
 
         public LlmType GetLlmTypeForSttRefinement(SttRefinementConfig.ModelType modelType)
@@ -505,15 +505,15 @@ namespace Pelbenor.ai
             LicenseManager.AIModelSetFlags selectedAiModel = (LicenseManager.AIModelSetFlags)(long)settings.AiModel;
             switch (selectedAiModel)
             {
-                case LicenseManager.AIModelSetFlags.GeminiAdvanced:
-                case LicenseManager.AIModelSetFlags.GeminiBasic:
-                case LicenseManager.AIModelSetFlags.GptBasic:
+                case LicenseManager.AIModelSetFlags.OpenAI_Advanced:
+                case LicenseManager.AIModelSetFlags.OpenAI_Medium:
+                case LicenseManager.AIModelSetFlags.OpenAI_Lite:
                     // The older model family always uses Gemini models for refinement, whatever
                     // model was selected.
                     return modelType == SttRefinementConfig.ModelType.Advanced ? LlmType.Gemini25Flash : LlmType.Gemini2FlashLite;
-                case LicenseManager.AIModelSetFlags.Gemini3Basic:
-                case LicenseManager.AIModelSetFlags.Gpt5Dot1Basic:
-                case LicenseManager.AIModelSetFlags.Gpt5MiniBasic:
+                case LicenseManager.AIModelSetFlags.AzureOpenAI_Medium:
+                case LicenseManager.AIModelSetFlags.AzureOpenAI_Advanced:
+                case LicenseManager.AIModelSetFlags.AzureOpenAI_Lite:
                     return modelType == SttRefinementConfig.ModelType.Advanced ? LlmType.Gpt5Dot1Reasoning : LlmType.Gemini3Flash;
             }
             // Unmatched models, Obdelor included, get the older-family pair.
@@ -526,17 +526,17 @@ namespace Pelbenor.ai
             LicenseManager.AIModelSetFlags selectedAiModel = (LicenseManager.AIModelSetFlags)(long)settings.AiModel;
             switch (selectedAiModel)
             {
-                case LicenseManager.AIModelSetFlags.GeminiAdvanced:
-                case LicenseManager.AIModelSetFlags.GeminiBasic:
-                case LicenseManager.AIModelSetFlags.GptBasic:
-                case LicenseManager.AIModelSetFlags.Obdelor:
-                    selectedAiModel = LicenseManager.AIModelSetFlags.GptBasic;
+                case LicenseManager.AIModelSetFlags.OpenAI_Advanced:
+                case LicenseManager.AIModelSetFlags.OpenAI_Medium:
+                case LicenseManager.AIModelSetFlags.OpenAI_Lite:
+                case LicenseManager.AIModelSetFlags.Buddhist_4o:
+                    selectedAiModel = LicenseManager.AIModelSetFlags.OpenAI_Lite;
                     break;
-                case LicenseManager.AIModelSetFlags.Gemini3Basic:
-                case LicenseManager.AIModelSetFlags.Gpt5Dot1Basic:
-                case LicenseManager.AIModelSetFlags.Gpt5MiniBasic:
+                case LicenseManager.AIModelSetFlags.AzureOpenAI_Medium:
+                case LicenseManager.AIModelSetFlags.AzureOpenAI_Advanced:
+                case LicenseManager.AIModelSetFlags.AzureOpenAI_Lite:
                     // Use 5 mini for title generation with GPT
-                    selectedAiModel = LicenseManager.AIModelSetFlags.Gpt5MiniBasic;
+                    selectedAiModel = LicenseManager.AIModelSetFlags.AzureOpenAI_Lite;
                     break;
             }
             return GetLlmType(selectedAiModel);
@@ -582,7 +582,7 @@ namespace Pelbenor.ai
         public bool IsPlanLimit()
         {
             var licenseManager = App.GetService<LicenseManager>();
-            return licenseManager.Usage.HasFlag(LicenseManager.UsageFlags.Limited_Time_Usage);
+            return licenseManager.Usage.HasFlag(LicenseManager.UsageFlags.Hourly);
         }
 
         public bool IsBasicLimit()
@@ -595,13 +595,13 @@ namespace Pelbenor.ai
         {
 
             var licenseManager = App.GetService<LicenseManager>();
-            return licenseManager.Usage.HasFlag(LicenseManager.UsageFlags.Limited_Point_Usage);
+            return licenseManager.Usage.HasFlag(LicenseManager.UsageFlags.Points);
         }
 
         public bool IsIxdeniaLimitPoint()
         {
             var licenseManager = App.GetService<LicenseManager>();
-            return licenseManager.Usage.HasFlag(LicenseManager.UsageFlags.Limited_Point_Usage) && licenseManager.planName == "limitTPoint";
+            return licenseManager.Usage.HasFlag(LicenseManager.UsageFlags.Points) && licenseManager.planName == "limitTPoint";
         }
 
         public bool IsIxdeniaUnlimitPremium()
@@ -612,34 +612,34 @@ namespace Pelbenor.ai
 
         public bool IsIxdeniaPlan()
         {
-            return GetCustomizedLicense() == LicenseManager.CustomizedLicenseFlags.Ixdenia;
+            return GetCustomizedLicense() == LicenseManager.CustomizedLicenseFlags.TALLEVIK;
         }
 
         public bool IsCysanixPlan()
         {
-            return GetCustomizedLicense() == LicenseManager.CustomizedLicenseFlags.Cysanix;
+            return GetCustomizedLicense() == LicenseManager.CustomizedLicenseFlags.CYSANIX;
         }
 
         public bool IsSolvofenPlan()
         {
-            return GetCustomizedLicense() == LicenseManager.CustomizedLicenseFlags.Solvofen;
+            return GetCustomizedLicense() == LicenseManager.CustomizedLicenseFlags.SOLVOFEN;
         }
 
         public bool IsTaldatecPlan()
         {
-            return GetCustomizedLicense() == LicenseManager.CustomizedLicenseFlags.Taldatec;
+            return GetCustomizedLicense() == LicenseManager.CustomizedLicenseFlags.TALDATEC;
         }
 
         public bool IsPlanPerpetual()
         {
             var licenseManager = App.GetService<LicenseManager>();
-            return licenseManager.Usage.HasFlag(LicenseManager.UsageFlags.Perpetual);
+            return licenseManager.Usage.HasFlag(LicenseManager.UsageFlags.Lifetime);
         }
 
         public bool IsPlanUnlimit()
         {
             var licenseManager = App.GetService<LicenseManager>();
-            return licenseManager.Usage.HasFlag(LicenseManager.UsageFlags.Unlimited_Time_Usage);
+            return licenseManager.Usage.HasFlag(LicenseManager.UsageFlags.Unlimited);
         }
 
         /// <summary>
@@ -671,13 +671,13 @@ namespace Pelbenor.ai
                 {
                     err = true,
                     errno = 45,
-                    httpErrorState = HttpErrorStateEnum.None
+                    httpErrorState = HttpErrorStateEnum.Non
                 };
             }
 
             if (IsPlanLimit())
             {
-                var chargeableFeatureType = isImportMode ? ChargeableFeatureTypeEnum.Stt_import : ChargeableFeatureTypeEnum.Stt_realtime;
+                var chargeableFeatureType = isImportMode ? ChargeableFeatureTypeEnum.TranscribeImport : ChargeableFeatureTypeEnum.TranscribeRecord;
                 var responseMessage = await licenseManager.RecordUsage(chargeableFeatureType, 1, "en-US");
                 var success = !responseMessage.err;
                 // Plan state is refreshed whether the call succeeded or failed, so the displayed
@@ -698,7 +698,7 @@ namespace Pelbenor.ai
             {
                 err = false,
                 errno = 0,
-                httpErrorState = HttpErrorStateEnum.None
+                httpErrorState = HttpErrorStateEnum.Non
             };
         }
 
@@ -930,49 +930,49 @@ namespace Pelbenor.ai
         {
             var licenseManager = App.GetService<LicenseManager>();
 
-            PointConsumingTypeEnum pointConsumingTypeEnum = PointConsumingTypeEnum.STT;
+            PointConsumingTypeEnum pointConsumingTypeEnum = PointConsumingTypeEnum.SpeechRecognition;
 
             // Mark batch STT
             if (isBatchStt)
             {
-                pointConsumingTypeEnum |= PointConsumingTypeEnum.BatchStt;
+                pointConsumingTypeEnum |= PointConsumingTypeEnum.IsBatchSTT;
             }
 
             // Bilingual
-            if (licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.EnableBilingualSpeech) && config.SpokenLanguageLocale2 != string.Empty)
+            if (licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.MultipleTranscriptionLanguage) && config.SpokenLanguageLocale2 != string.Empty)
             {
-                pointConsumingTypeEnum |= PointConsumingTypeEnum.Bilingual;
+                pointConsumingTypeEnum |= PointConsumingTypeEnum.BilingualRecognition;
             }
             // GPT-RTI
-            if (licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.EnableRTI) && config.EnableRTI && config.TranslationConfig.LanguageLocale != LanguageInfo.LocaleForOff)
+            if (licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.RealtimeInterpretation) && config.EnableRTI && config.TranslationConfig.LanguageLocale != LanguageInfo.LocaleForOff)
             {
-                pointConsumingTypeEnum |= PointConsumingTypeEnum.GPTRTI;
+                pointConsumingTypeEnum |= PointConsumingTypeEnum.RealTimeTranslation;
             }
             // 即時翻譯
-            if (licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.EnableTranslation) && config.TranslationConfig.LanguageLocale != LanguageInfo.LocaleForOff)
+            if (licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.TranscriptSingleTranslation) && config.TranslationConfig.LanguageLocale != LanguageInfo.LocaleForOff)
             {
-                pointConsumingTypeEnum |= PointConsumingTypeEnum.STT_TL;
+                pointConsumingTypeEnum |= PointConsumingTypeEnum.AIInterpretation;
             }
             // TL_LLM
-            if (licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.EnableTranslationLLm) && config.TranslationMode > 0 && config.TranslationConfig.LanguageLocale != LanguageInfo.LocaleForOff)
+            if (licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.ContinuousTranslation) && config.TranslationMode > 0 && config.TranslationConfig.LanguageLocale != LanguageInfo.LocaleForOff)
             {
-                pointConsumingTypeEnum |= PointConsumingTypeEnum.TL_LLM;
+                pointConsumingTypeEnum |= PointConsumingTypeEnum.SentenceTranslation;
             }
             // SPK
-            if (licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.EnableSpeakerDiarization) && config.EnableSpeakerDiarization)
+            if (licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.SpeakerDiarzation) && config.EnableSpeakerDiarization)
             {
-                pointConsumingTypeEnum |= PointConsumingTypeEnum.SPK;
+                pointConsumingTypeEnum |= PointConsumingTypeEnum.SpeakerSeparation;
             }
             // refine
-            if (licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.EnableModelBasic) || licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.EnableModelAdv))
+            if (licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.SttRefinementBasic) || licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.SttRefinementAdvanced))
             {
                 if (config.SttRefinementConfig.EnableModelType == SttRefinementConfig.ModelType.Basic)
                 {
-                    pointConsumingTypeEnum |= PointConsumingTypeEnum.Basic;
+                    pointConsumingTypeEnum |= PointConsumingTypeEnum.RefinementBasic;
                 }
                 else if (config.SttRefinementConfig.EnableModelType == SttRefinementConfig.ModelType.Advanced)
                 {
-                    pointConsumingTypeEnum |= PointConsumingTypeEnum.Advanced;
+                    pointConsumingTypeEnum |= PointConsumingTypeEnum.RefinementAdvanced;
                 }
             }
             // 雲端翻譯
@@ -980,11 +980,11 @@ namespace Pelbenor.ai
             {
                 if (config.CloudTranslationConfig.InstantMode)
                 {
-                    pointConsumingTypeEnum |= PointConsumingTypeEnum.CloudTranslationRealtime;
+                    pointConsumingTypeEnum |= PointConsumingTypeEnum.CloudTranslationInstantMode;
                 }
                 if (config.CloudTranslationConfig.TtsAvailability)
                 {
-                    pointConsumingTypeEnum |= PointConsumingTypeEnum.CloudTranslationTts;
+                    pointConsumingTypeEnum |= PointConsumingTypeEnum.CloudTranslationTTS;
                 }
             }
             return pointConsumingTypeEnum;
@@ -998,7 +998,7 @@ namespace Pelbenor.ai
             {
                 enableCloudTranslation = true;
             }
-            else if (licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.EnableCloudTranslationFeature))
+            else if (licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.CloudTranslation))
             {
                 if (IsPointLimit())
                 {
@@ -1018,7 +1018,7 @@ namespace Pelbenor.ai
             if (HasCloudTranslationCapability())
             {
                 var licenseManager = App.GetService<LicenseManager>();
-                result = licenseManager.CloudTranslationCapability.HasFlag(LicenseManager.CloudTranslationCapabilityFlags.EnableSummarization) || App.IsDeveloperForceOpenCloudTranslation();
+                result = licenseManager.CloudTranslationCapability.HasFlag(LicenseManager.CloudTranslationCapabilityFlags.Summarization) || App.IsDeveloperForceOpenCloudTranslation();
             }
             else
             {
@@ -1033,7 +1033,7 @@ namespace Pelbenor.ai
             if (HasCloudTranslationCapability())
             {
                 var licenseManager = App.GetService<LicenseManager>();
-                result = licenseManager.CloudTranslationCapability.HasFlag(LicenseManager.CloudTranslationCapabilityFlags.EnableRealtimeInterpretation) || App.IsDeveloperForceOpenCloudTranslation();
+                result = licenseManager.CloudTranslationCapability.HasFlag(LicenseManager.CloudTranslationCapabilityFlags.RealtimeInterpretation) || App.IsDeveloperForceOpenCloudTranslation();
             }
             else
             {
@@ -1048,7 +1048,7 @@ namespace Pelbenor.ai
             if (HasCloudTranslationCapability())
             {
                 var licenseManager = App.GetService<LicenseManager>();
-                result = licenseManager.CloudTranslationCapability.HasFlag(LicenseManager.CloudTranslationCapabilityFlags.EnableTts);
+                result = licenseManager.CloudTranslationCapability.HasFlag(LicenseManager.CloudTranslationCapabilityFlags.TTS);
             }
             else
             {
@@ -1067,7 +1067,7 @@ namespace Pelbenor.ai
             // Zero or negative minutes are still billed as one.
             var points = totalMinutes > 0 ? totalMinutes : 1;
 
-            if (usage.HasFlag(LicenseManager.UsageFlags.Limited_Point_Usage))
+            if (usage.HasFlag(LicenseManager.UsageFlags.Points))
             {
                 return await this.DecreaseTranscribePointUsage(existing, points, 0, null, null, languages, null, showInsufficientPointMessage: false, isForStatisticsOnly: false);
             }

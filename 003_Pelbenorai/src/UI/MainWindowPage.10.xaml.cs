@@ -75,7 +75,7 @@ public sealed partial class MainWindowPage : BaseWindowPage , ISignInFlowHost
 
         // An error with no HTTP failure means the server rejected the session itself. This is the
         // only path that stops recording and asks the user to sign in again.
-        if (msg.err && msg.httpErrorState == HttpErrorStateEnum.NoError)
+        if (msg.err && msg.httpErrorState == HttpErrorStateEnum.Non)
         {
             LanguageHelper langHelper = App.GetService<LanguageHelper>();
 

@@ -97,13 +97,13 @@ public sealed partial class MainWindowPage : Microsoft.UI.Xaml.Markup.IComponent
     private void OnPlanChanged(object r, PlanChangedMessage m) => MyDispatcherQueue.TryEnqueue(() =>
     {
         AiChatButton.Visibility = MyLicenseManager.Capability.HasFlag(
-            LicenseManager.CapabilityFlags.CPL_LIVE_CHAT) ? Visibility.Visible : Visibility.Collapsed;
+            LicenseManager.CapabilityFlags.AiChat) ? Visibility.Visible : Visibility.Collapsed;
 
         TextAssistantButton.Visibility = MyLicenseManager.Capability.HasFlag(
-            LicenseManager.CapabilityFlags.CPL_TEXT_ASSISTANT) ? Visibility.Visible : Visibility.Collapsed;
+            LicenseManager.CapabilityFlags.TextAssistant) ? Visibility.Visible : Visibility.Collapsed;
 
         TwoWayTranslationButton.Visibility = MyLicenseManager.Capability.HasFlag(
-            LicenseManager.CapabilityFlags.CPL_BILINGUAL_TRANSLATION) ? Visibility.Visible : Visibility.Collapsed;
+            LicenseManager.CapabilityFlags.TranscriptBiDirectionalTranslation) ? Visibility.Visible : Visibility.Collapsed;
 
         ViewModel.IsShowTitleToolbox = AiChatButton.Visibility == Visibility.Visible ||
                            TextAssistantButton.Visibility == Visibility.Visible ||

@@ -156,7 +156,7 @@ namespace Pelbenor.ai.UI
             // A hosted-mode logout is only queued once license detection has left NONE. It runs on
             // the dispatcher and is not awaited, so this method returns true before the logout
             // finishes.
-            if (CurrentLicenseDetectState != LicenseDetectStateEnum.NONE && MyLicenseManager.CurrentMode == LicenseModeEnum.HOSTED)
+            if (CurrentLicenseDetectState != LicenseDetectStateEnum.NONE && MyLicenseManager.CurrentMode == LicenseModeEnum.Enterprise)
             {
                 MyDispatcherQueue.TryEnqueue(async () =>
                 {
@@ -487,7 +487,7 @@ namespace Pelbenor.ai.UI
             }
 
             // MARK: - HTTP Errors
-            if (httpErrorState == HttpErrorStateEnum.ERROR_500)
+            if (httpErrorState == HttpErrorStateEnum.NotAccept)
             {
                 ShowError(() =>
                     (MyLanguageHelper.Server_Temporarily_Unresponsive_,
@@ -495,9 +495,9 @@ namespace Pelbenor.ai.UI
                 return false;
             }
 
-            if (httpErrorState == HttpErrorStateEnum.ERROR_TIMEOUT ||
-                httpErrorState == HttpErrorStateEnum.HTTP_NETWORK_ERROR ||
-                httpErrorState == HttpErrorStateEnum.UNABLE_TO_CONNECT)
+            if (httpErrorState == HttpErrorStateEnum.ServerResponseTimeout ||
+                httpErrorState == HttpErrorStateEnum.NetworkError ||
+                httpErrorState == HttpErrorStateEnum.ConnectionRefused)
             {
                 ShowError(() =>
                     (MyLanguageHelper.Network_Disconnection_Notice_,
@@ -507,7 +507,7 @@ namespace Pelbenor.ai.UI
 
             // Any other non-NONE HTTP state falls back to the raw server message under a generic
             // title.
-            if (httpErrorState != HttpErrorStateEnum.NONE)
+            if (httpErrorState != HttpErrorStateEnum.Non)
             {
                 ShowError("Error", msg);
                 return false;

@@ -123,7 +123,7 @@ public sealed partial class MainWindowPage : BaseWindowPage, ISignInFlowHost
 
         transcript.FeaturesRequiringPoints = (int)MyPelbenorPlanEngine.GetCurrentPointConsuming(config) ;
 
-        if (usage.HasFlag(LicenseManager.UsageFlags.Unlimit)) {
+        if (usage.HasFlag(LicenseManager.UsageFlags.Unlimited)) {
             var res = await MyPelbenorPlanEngine.DecreaseTranscribePointUsage(
                 transcript.FeaturesRequiringPoints, 
                 minutes, 
@@ -146,7 +146,7 @@ public sealed partial class MainWindowPage : BaseWindowPage, ISignInFlowHost
 
             transcript.MaxRecordableMinutes = (int)(config.MaxRecordSeconds / 60d);
         }
-        else if (!usage.HasFlag(LicenseManager.UsageFlags.Unlimit_Plus)){
+        else if (!usage.HasFlag(LicenseManager.UsageFlags.Lifetime)){
             var res = await MyPelbenorPlanEngine.DecreaseTranscribePointUsage(
                 transcript.FeaturesRequiringPoints, 
                 minutes, 

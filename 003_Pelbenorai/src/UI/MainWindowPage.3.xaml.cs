@@ -390,7 +390,7 @@ namespace Pelbenor.ai.UI
             CloseBackgroundTaskManagerWindow();
             ResetTaskBadgeOnLogout();
             App.ResetUserContext();
-            CurrentLicenseDetectState = LicenseDetectStateEnum.DetectFail;
+            CurrentLicenseDetectState = LicenseDetectStateEnum.ProductNotFeasible;
             ViewModel.ApiSite = Api.ApiSite;
             LaunchLoadingProgressRing.Visibility = Visibility.Visible;
             StopCheckPlanTimer();
@@ -478,7 +478,7 @@ namespace Pelbenor.ai.UI
             var (state, msg) = await MyLicenseManager.DetectLicenseAccessPermissionAsync(); 
             if (msg?.err == true)
             {
-                if (msg?.httpErrorState is HttpErrorStateEnum.None)
+                if (msg?.httpErrorState is HttpErrorStateEnum.Non)
                 {
                     WeakReferenceMessenger.Default.Send(new TranscriptRecordStopMessage(""));
                     var languageHelper = MyLanguageHelper;
@@ -665,16 +665,16 @@ namespace Pelbenor.ai.UI
             {
                 SwitchLicenseApiProxy(MyLicenseManager.CurrentMode);
 
-                bool isEnterprise = MyLicenseManager.CurrentMode == LicenseModeEnum.EnterprisePortal;
+                bool isEnterprise = MyLicenseManager.CurrentMode == LicenseModeEnum.Enterprise;
                 var result = await ShowLoginDialogAsync(
-                    isEnterprise ? LicenseModeEnum.EnterprisePortal : LicenseModeEnum.DeveloperSandbox,
+                    isEnterprise ? LicenseModeEnum.Enterprise : LicenseModeEnum.Personal,
                     allowCancel: true).ConfigureAwait(true);
 
                 if (result.Outcome == LoginDialogOutcome.SwitchMode)
                 {
                     MyLicenseManager.SwitchLicenseMode(isEnterprise
-                        ? LicenseModeEnum.DeveloperSandbox
-                        : LicenseModeEnum.EnterprisePortal);
+                        ? LicenseModeEnum.Personal
+                        : LicenseModeEnum.Enterprise);
                     continue;
                 }
 
@@ -693,7 +693,7 @@ namespace Pelbenor.ai.UI
                 return false;
             }
 
-            return result.State == LicenseDetectStateEnum.DetectSuccess &&
+            return result.State == LicenseDetectStateEnum.Viliable &&
                    !string.IsNullOrEmpty(MyLicenseManager.userId);
         }
 

@@ -173,7 +173,7 @@ public sealed partial class MainWindowPage : BaseWindowPage, ISignInFlowHost
         return new Pelbenor.ai.Core.Services.Interfaces.TrayMenuModel
         {
             IsTranscribing = ViewModel.IsRecording,
-            IsLoggedIn = CurrentLicenseDetectState == LicenseDetectStateEnum.Valid,
+            IsLoggedIn = CurrentLicenseDetectState == LicenseDetectStateEnum.Viliable,
             ProfileTitles = profileTitles,
             OpenMainText = MyLanguageHelper.Open_Lanneno_,
             SignInText = WithEllipsis(MyLanguageHelper.Sign_In_),

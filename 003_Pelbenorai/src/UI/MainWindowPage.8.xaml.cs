@@ -39,7 +39,7 @@ namespace Pelbenor.ai.UI
         {
             // 1. detect the result of login page
             LicenseDetectStateEnum state;
-            (LicenseDetectStateEnum, ResponseMessage?) detectResult = (LicenseDetectStateEnum.NotLogin, null);
+            (LicenseDetectStateEnum, ResponseMessage?) detectResult = (LicenseDetectStateEnum.NotAuthorized, null);
 
             var allowCancel = App.TryGetService<IWindowBehaviorService>()?.IsTrayAvailable ?? false;
             detectResult = await MyLicenseManager.DetectLicenseAccessPermissionAsync();
@@ -48,7 +48,7 @@ namespace Pelbenor.ai.UI
             CurrentLicenseDetectState = state;
 
             string utoken = string.Empty;
-            if (state != LicenseDetectStateEnum.NotLogin && state != LicenseDetectStateEnum.LoginFailed)
+            if (state != LicenseDetectStateEnum.NotAuthorized && state != LicenseDetectStateEnum.ProductNotFeasible)
             {
                 // The account address from the registry comes first; the profile address below is
                 // used only when the registry holds none.
@@ -59,7 +59,7 @@ namespace Pelbenor.ai.UI
                 // activation dialog is shown even though detection passed.
                 if (profile.err || string.IsNullOrEmpty(MyLicenseManager.userId))
                 {
-                    state = LicenseDetectStateEnum.LoginFailed;
+                    state = LicenseDetectStateEnum.ProductNotFeasible;
                 }
                 else if (string.IsNullOrEmpty(utoken))
                 {
@@ -69,7 +69,7 @@ namespace Pelbenor.ai.UI
 
             // State is never reassigned in the LoginFailed branch, so that state leaves the loop
             // only by returning a dialog outcome.
-            while (state == LicenseDetectStateEnum.LoginFailed || state == LicenseDetectStateEnum.NotLogin)
+            while (state == LicenseDetectStateEnum.ProductNotFeasible || state == LicenseDetectStateEnum.NotAuthorized)
             {
                 // 2. if there's no internet, show the no internet detect dialog
                 // 3. if the user close the dialog manually, we will continue to show the dialog.
@@ -92,7 +92,7 @@ namespace Pelbenor.ai.UI
                 }
 
                 // 4. if it is login fail state, we will show the activation dialog again.
-                if (state == LicenseDetectStateEnum.LoginFailed)
+                if (state == LicenseDetectStateEnum.ProductNotFeasible)
                 {
                     // Only the catch below ends this loop; a null result from the activation
                     // dialog repeats it, so the flow returns only with a dialog outcome or after
@@ -108,18 +108,18 @@ namespace Pelbenor.ai.UI
                         {
                             switch (MyLicenseManager.CurrentMode)
                             {
-                                case LicenseModeEnum.Normal:
+                                case LicenseModeEnum.Personal:
                                     {
-                                        var dr = await ShowActivationDialogAsync(LicenseModeEnum.Normal, LicenseModeEnum.Custom);
+                                        var dr = await ShowActivationDialogAsync(LicenseModeEnum.Personal, LicenseModeEnum.Enterprise);
                                         if (dr != null)
                                             return dr.Value;
 
                                         break;
                                     }
 
-                                case LicenseModeEnum.Custom:
+                                case LicenseModeEnum.Enterprise:
                                     {
-                                        var dr = await ShowActivationDialogAsync(LicenseModeEnum.Custom, LicenseModeEnum.Normal);
+                                        var dr = await ShowActivationDialogAsync(LicenseModeEnum.Enterprise, LicenseModeEnum.Personal);
                                         if (dr != null)
                                             return dr.Value;
 
@@ -139,7 +139,7 @@ namespace Pelbenor.ai.UI
                 }
 
                 // 5. if the user click the login button, we will manually login the account.
-                if (state == LicenseDetectStateEnum.NotLogin && MyLicenseManager.CurrentMode == LicenseModeEnum.Normal)
+                if (state == LicenseDetectStateEnum.NotAuthorized && MyLicenseManager.CurrentMode == LicenseModeEnum.Personal)
                 {
                     var activationDialog = new LicenseActivationDialog() { RequestedTheme = CurrentTheme, XamlRoot = MyWindowPage.XamlRoot };
                     try
@@ -161,7 +161,7 @@ namespace Pelbenor.ai.UI
 
                     // A successful detection may leave userId empty, so the profile is fetched
                     // here; the address only fills utoken if nothing was read earlier.
-                    if (state == LicenseDetectStateEnum.Success && string.IsNullOrEmpty(MyLicenseManager.userId))
+                    if (state == LicenseDetectStateEnum.Viliable && string.IsNullOrEmpty(MyLicenseManager.userId))
                     {
                         var tmpR = await MyLicenseManager.GetProfileInfo();
                         if (!tmpR.err && string.IsNullOrEmpty(utoken))
@@ -174,7 +174,7 @@ namespace Pelbenor.ai.UI
 
             // With state outside NotLogin and LoginFailed the loop exits; any such state other
             // than Success is only logged and the flow goes on.
-            if (state != LicenseDetectStateEnum.Success)
+            if (state != LicenseDetectStateEnum.Viliable)
             {
                 NLog.LogManager.GetCurrentClassLogger().Warn($"登入成功但 => license mode: {MyLicenseManager.CurrentMode}, state: {state}");
             }

@@ -78,7 +78,7 @@ namespace Pelbenor.ai.UI
             Api.SetProductVersion(ProjectHelper.GetVersion().ToString());
 
             // Switch to plan mode.
-            MyLicenseManager.SwitchLicenseMode(LicenseModeEnum.Plan);
+            MyLicenseManager.SwitchLicenseMode(LicenseModeEnum.Personal);
 
             // Switch to current license mode and prepare HttpClient.
             SwitchLicenseApiProxy(MyLicenseManager.CurrentMode);

@@ -53,7 +53,7 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
 
     private DispatcherTimer mCheckPlanTimer = new DispatcherTimer();
 
-    private com.dormetro.windows.license.enums.LicenseDetectStateEnum CurrentLicenseDetectState = com.dormetro.windows.license.enums.LicenseDetectStateEnum.uninit;
+    private com.dormetro.windows.license.enums.LicenseDetectStateEnum CurrentLicenseDetectState = com.dormetro.windows.license.enums.LicenseDetectStateEnum.NONE;
 
     private readonly SignInFlowState _signInFlowState = new();
 

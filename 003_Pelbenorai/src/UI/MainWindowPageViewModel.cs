@@ -58,7 +58,7 @@ public partial class MainWindowPageViewModel : BaseWindowPageViewModel,
     bool _isRecording = false;
 
     [ObservableProperty]
-    LicensePortalApiSiteEnum _apiSite = LicensePortalApiSiteEnum.NewTestSandbox;
+    LicensePortalApiSiteEnum _apiSite = LicensePortalApiSiteEnum.Production;
     
     [ObservableProperty]
     bool _canCheckUpdateManual = false;
@@ -697,17 +697,17 @@ public partial class MainWindowPageViewModel : BaseWindowPageViewModel,
                         $"{MyLanguageHelper.Your_sign_in_has_expired__Please_sign_in_again_to_continue_using_} ({errNo})")));
                     WeakReferenceMessenger.Default.Send(new LicenseChangedMessage(true));
                 }
-                else if (httpState == HttpErrorStateEnum.Timeout) {
+                else if (httpState == HttpErrorStateEnum.ServerResponseTimeout) {
                     WeakReferenceMessenger.Default.Send(new AlertErrorMessage(() => (
                         MyLanguageHelper.Server_Temporarily_Unresponsive_,
                         MyLanguageHelper.No_server_response_received_at_the_moment__and_the_task_has_been_)));
                 }
-                else if (httpState == HttpErrorStateEnum.NotNetwork) {
+                else if (httpState == HttpErrorStateEnum.NetworkError) {
                     WeakReferenceMessenger.Default.Send(new AlertErrorMessage(() => (
                         MyLanguageHelper.No_internet_connection_available_,
                         MyLanguageHelper.Network_disconnection_detected__Current_operation_will_be_termin_)));
                 }
-                else if (httpState != HttpErrorStateEnum.Success) {
+                else if (httpState != HttpErrorStateEnum.Non) {
                     WeakReferenceMessenger.Default.Send(new AlertErrorMessage(("Error", res.msg)));
                 }
                 else if (errNo != 0) {

@@ -503,56 +503,56 @@ public sealed partial class ScenesPage : BasePage
             List<Func<string>> list = [];
             // Each feature the scene uses but the current plan lacks is collected as a label. The
             // labels are lazy, so the upgrade dialog shows them in the current UI language.
-            if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags._BiT_))
+            if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.MultipleTranscriptionLanguage))
             {
                 if (config.SpokenLanguageLocale2 != "")
                 {
                     list.Add(() => MyLanguageHelper.Bilingual_Recognition_);
                 }
             }
-            if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags._SD_))
+            if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.SpeakerDiarzation))
             {
                 if (config.EnableSpeakerDiarization)
                 {
                     list.Add(() => MyLanguageHelper.Speaker_Diarization_);
                 }
             }
-            if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags._SRF_Basic_))
+            if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.SttRefinementBasic))
             {
                 if (config.SttRefinementConfig.EnableModelType == SttRefinementConfig.ModelType.Basic)
                 {
                     list.Add(() => MyLanguageHelper.Transcript_Enhancement_);
                 }
             }
-            if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags._SRF_Advanced_))
+            if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.SttRefinementAdvanced))
             {
                 if (config.SttRefinementConfig.EnableModelType == SttRefinementConfig.ModelType.Advanced)
                 {
                     list.Add(() => MyLanguageHelper.Transcript_Enhancement_);
                 }
             }
-            if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags._RTI_))
+            if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.RealtimeInterpretation))
             {
                 if (config.EnableRTI)
                 {
                     list.Add(() => MyLanguageHelper.AI_Real_Time_Interpretation_);
                 }
             }
-            if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags._IT_))
+            if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.ContinuousTranslation))
             {
                 if (config.TranslationMode > 0)
                 {
                     list.Add(() => MyLanguageHelper.Translation_Mode___Instant_);
                 }
             }
-            if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags._CAPTION_))
+            if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.Caption))
             {
                 if (config.EnableCaption)
                 {
                     list.Add(() => MyLanguageHelper.Floating_Subtitle_Window_);
                 }
             }
-            if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags._AUC_))
+            if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.SystemAudioSource))
             {
                 if (config.InputSpeaker != "")
                 {
@@ -1028,7 +1028,7 @@ public sealed partial class ScenesPage : BasePage
     {
         var licenseManager = App.GetService<LicenseManager>();
         // 雙語籤 -> 單語籤
-        if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags._BiT_)
+        if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.MultipleTranscriptionLanguage)
             && newConfig.SpeechServiceConfig.SpeechRecognitionLanguages.Length > 0)
         {
             // Without bilingual capability, only the first recognition language is kept. An empty
@@ -1036,47 +1036,47 @@ public sealed partial class ScenesPage : BasePage
             newConfig.SpeechServiceConfig.SpeechRecognitionLanguages = [newConfig.SpeechServiceConfig.SpeechRecognitionLanguages[0]];
         }
         // 說話者分離 -> 無
-        if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags._SD_)
+        if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.SpeakerDiarzation)
             && newConfig.EnableSpeakerDiarization)
         {
             newConfig.SpeechServiceConfig.EnableSpeakerDiarization = false;
         }
         // 基礎字且籤優化 -> 關閉
         // 進階字且籤優化 -> 關閉
-        if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags._SRF_Basic_)
+        if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.SttRefinementBasic)
             && newConfig.SttRefinementConfig.EnableModelType == SttRefinementConfig.ModelType.Basic
-            || (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags._SRF_Advanced_)
+            || (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.SttRefinementAdvanced)
                 && newConfig.SttRefinementConfig.EnableModelType == SttRefinementConfig.ModelType.Advanced))
         {
             newConfig.SttRefinementConfig.EnableModelType = SttRefinementConfig.ModelType.Off;
         }
         // 即時口譯 -> 關閉
-        if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags._RTI_)
+        if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.RealtimeInterpretation)
             && newConfig.EnableRTI)
         {
             newConfig.TranslationConfig.EnableRTI = false;
         }
         // 連續轉換 -> 關閉
-        if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags._IT_)
+        if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.ContinuousTranslation)
             && newConfig.TranslationMode > 0)
         {
             newConfig.TranslationConfig.TranslationMode = 0;
         }
         // 是否啟用浮動字幕視窗 -> 關閉
-        if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags._CAPTION_)
+        if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.Caption)
             && newConfig.EnableCaption)
         {
             newConfig.EnableCaption = false;
         }
         // 擷取裝置音效 -> 關閉
-        if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags._AUC_)
+        if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.SystemAudioSource)
             && newConfig.InputSpeaker != "")
         {
             newConfig.SpeechAudioCapturerConfig.InputSpeaker = "";
         }
         var language = newConfig.LanguageResourcesConfig;
         // 系統稿本 -> 關閉
-        if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags._SG_))
+        if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.ProfessionalGlossary))
         {
             if (language.SystemGlossaryCategory != "Off")
             {
@@ -1084,9 +1084,9 @@ public sealed partial class ScenesPage : BasePage
             }
         }
         // 模糊校正 -> 關閉
-        else if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags._FWS_SBA_)
-            && !licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags._FWS_Meeting_)
-            && !licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags._FWS_Education_))
+        else if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.FuzzyWordCollectionMini)
+            && !licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.FuzzyWordCollectionNormal)
+            && !licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.FuzzyWordCollectionMax))
         {
             if (language.EnableFuzzyWordCorrection)
             {
@@ -1094,9 +1094,9 @@ public sealed partial class ScenesPage : BasePage
             }
         }
         // 翻譯字典 -> 關閉
-        else if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags._TD_Standard_)
-            && !licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags._TD_MultiSet_)
-            && !licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags._TD_AI_))
+        else if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.TranslationDictionaryMini)
+            && !licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.TranslationDictionaryNormal)
+            && !licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.TranslationDictionaryMax))
         {
             if (language.EnableTranslationDictionary)
             {

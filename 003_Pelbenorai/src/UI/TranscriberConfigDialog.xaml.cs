@@ -131,7 +131,7 @@ public partial class TranscriberConfigDialog :
         // Bidirectional translation is offered only with the slot-extend capability and exactly
         // two spoken languages. If locales are already in use, the union of used and spoken
         // locales must still be exactly two.
-        if ((App.GetService<LicenseManager>().Capability & LicenseManager.CapabilityFlags.CLIENT_ASR_SLOT_EXTEND) != 0
+        if ((App.GetService<LicenseManager>().Capability & LicenseManager.CapabilityFlags.TranscriptBiDirectionalTranslation) != 0
             && ViewModel.SttLanguages.Count == 2)
         {
             if (ViewModel.UsedLocales == null)

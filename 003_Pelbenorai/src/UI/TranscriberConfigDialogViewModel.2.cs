@@ -519,7 +519,7 @@ public partial class TranscriberConfigDialogViewModel : BaseWindowPageViewModel,
         // The channel list is rebuilt from scratch each time it loads.
         Channels = [];
         cloudTranslation = new CloudTranslationModule();
-        var licenseMode = MyLicenseManager.CurrentMode == com.dormetro.windows.license.enums.LicenseModeEnum.EDU
+        var licenseMode = MyLicenseManager.CurrentMode == com.dormetro.windows.license.enums.LicenseModeEnum.Enterprise
             ? com.dormetro.windows.suncake.enums.LicenseModeEnum.EDU
             : com.dormetro.windows.suncake.enums.LicenseModeEnum.PELBENOR_INTL;
         cloudTranslation.SetLicenseMode(licenseMode);

@@ -430,24 +430,24 @@ public partial class TranscriberConfigDialogViewModel : BaseWindowPageViewModel,
         // Turning it on mid-session is still allowed.
         CanToggleSpeakerDiarization = !(MyActionType == ActionType.ModifyInTranscribing && MyConfig.EnableSpeakerDiarization);
 
-        CanUseMultiSttLanguage = MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.CLOUD_STT_MULTI_LANGUAGE);
-        CanUseSpeakerDiarization = MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.CLOUD_SPEAKER_DIARIZATION);
+        CanUseMultiSttLanguage = MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.MultipleTranscriptionLanguage);
+        CanUseSpeakerDiarization = MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.SpeakerDiarzation);
         // Several features need a live capture, so an imported file turns them off even when the
         // license has them.
-        CanUseRTI = MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.REAL_TIME_INTERPRETATION) && !IsImportFile;
-        CanUseSimultaneousTranslation = !IsBatchMode && MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.CLOUD_TRANSLATION);
-        CanUseCaption = MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.INCREMENTAL_SUMMARY) && !IsImportFile;
+        CanUseRTI = MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.RealtimeInterpretation) && !IsImportFile;
+        CanUseSimultaneousTranslation = !IsBatchMode && MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.SimultaneousTranslationNormal);
+        CanUseCaption = MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.Caption) && !IsImportFile;
 
         CanUseInputMic = !IsImportFile;
-        CanUseSystemSpeaker = MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.AUDIO_CAP_SYSTEM_SPEAKER) && !IsImportFile;
+        CanUseSystemSpeaker = MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.SystemAudioSource) && !IsImportFile;
 
-        CanUseSystemGlossary = MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.SYSTEM_GLOSSARY);
-        CanUseFuzzyWordCorrection = MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.FUZZY_CORRECTION_SMALL) ||
-                                    MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.FUZZY_CORRECTION_MIDDLE) ||
-                                    MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.FUZZY_CORRECTION_LARGE);
-        CanUseTranslationDictionary = MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.TRANSLATION_DICTIONARY_SMALL) ||
-                                      MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.TRANSLATION_DICTIONARY_MIDDLE) ||
-                                      MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.TRANSLATION_DICTIONARY_LARGE);
+        CanUseSystemGlossary = MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.ProfessionalGlossary);
+        CanUseFuzzyWordCorrection = MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.FuzzyWordCollectionMini) ||
+                                    MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.FuzzyWordCollectionNormal) ||
+                                    MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.FuzzyWordCollectionMax);
+        CanUseTranslationDictionary = MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.TranslationDictionaryMini) ||
+                                      MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.TranslationDictionaryNormal) ||
+                                      MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.TranslationDictionaryMax);
         var pelbenorPlanEngine = App.GetService<PelbenorPlanEngine>();
         // Cloud translation capability comes from the plan engine, not from license flags. It is
         // also turned off for imported files.
@@ -485,15 +485,15 @@ public partial class TranscriberConfigDialogViewModel : BaseWindowPageViewModel,
         int sttLanguageLimit = 1;
         if (CanUseMultiSttLanguage)
         {
-            if (MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.CLOUD_STT_MULTI_LANGUAGE_X10))
+            if (MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.TranscriptionLanguageMax))
             {
                 sttLanguageLimit = 10;
             }
-            else if (MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.CLOUD_STT_MULTI_LANGUAGE_X4))
+            else if (MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.TranscriptionLanguageNormal))
             {
                 sttLanguageLimit = 4;
             }
-            else if (MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.CLOUD_STT_MULTI_LANGUAGE_X2))
+            else if (MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.TranscriptionLanguageMini))
             {
                 sttLanguageLimit = 2;
             }
@@ -580,8 +580,8 @@ public partial class TranscriberConfigDialogViewModel : BaseWindowPageViewModel,
 
         ConfigLanguageResources(config);
 
-        CanUseSttRefinementBasic = MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.ASR_REFINEMENT_BASIC);
-        CanUseSttRefinementAdvanced = MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.ASR_REFINEMENT_ADVANCE);
+        CanUseSttRefinementBasic = MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.SttRefinementBasic);
+        CanUseSttRefinementAdvanced = MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.SttRefinementAdvanced);
         // Refinement is unavailable in batch mode even when the license has it.
         CanUseSttRefinement = !IsBatchMode && (CanUseSttRefinementBasic || CanUseSttRefinementAdvanced);
         if (CanUseSttRefinement)

@@ -247,9 +247,9 @@ namespace Pelbenor.ai.UI
                     var transcriberConfig = ViewModel.Transcript.TranscriberConfig;
                     var translationFeatureOn = transcriberConfig.TranslationConfig.LanguageLocale != Languages.LanguageInfo.LocaleForOff;
                     ViewModel.UpdateFeaturePoints(com.dormetro.windows.license.enums.PointConsumingTypeEnum.RealTimeTranslation, transcriberConfig.EnableRTI && translationFeatureOn);
-                    ViewModel.UpdateFeaturePoints(com.dormetro.windows.license.enums.PointConsumingTypeEnum.AITranslation, translationFeatureOn);
+                    ViewModel.UpdateFeaturePoints(com.dormetro.windows.license.enums.PointConsumingTypeEnum.AIInterpretation, translationFeatureOn);
                     // The non-short-circuit & behaves like && for these two bools.
-                    ViewModel.UpdateFeaturePoints(com.dormetro.windows.license.enums.PointConsumingTypeEnum.PromptTranslation, transcriberConfig.TranslationMode > 0 & translationFeatureOn);
+                    ViewModel.UpdateFeaturePoints(com.dormetro.windows.license.enums.PointConsumingTypeEnum.SentenceTranslation, transcriberConfig.TranslationMode > 0 & translationFeatureOn);
                 }
             }
         }
@@ -599,7 +599,7 @@ namespace Pelbenor.ai.UI
                 ViewModel.cloudTranslation = new CloudTranslationModule();
 
                 // 設定正確的工作模式
-                var isRealLicense = licenseManager.CurrentMode == com.dormetro.windows.license.enums.LicenseModeEnum.LicenseMode;
+                var isRealLicense = licenseManager.CurrentMode == com.dormetro.windows.license.enums.LicenseModeEnum.Enterprise;
                 ViewModel.cloudTranslation.SetLicenseMode(isRealLicense ? com.dormetro.windows.suncake.enums.LicenseModeEnum.LicenseMode : com.dormetro.windows.suncake.enums.LicenseModeEnum.Normal);
                 // 設定 JWT Token
                 ViewModel.cloudTranslation.SetToken(licenseManager.Token);

@@ -319,16 +319,16 @@ namespace Pelbenor.ai.UI
                 _ => (string.Empty, string.Empty, false)
             } switch
             {
-                ("", _, _) when errorInfo.Item2 == HttpErrorStateEnum.ServerTimedOut => (
+                ("", _, _) when errorInfo.Item2 == HttpErrorStateEnum.ServerResponseTimeout => (
                     MyLanguageHelper.Server_Temporarily_Unresponsive_,
                     MyLanguageHelper.No_server_response_received_at_the_moment__and_the_task_has_been_,
                     false),
-                ("", _, _) when errorInfo.Item2 is HttpErrorStateEnum.NoInternetConnection
-                or HttpErrorStateEnum.RequestFailed or HttpErrorStateEnum.PingFailed => (
+                ("", _, _) when errorInfo.Item2 is HttpErrorStateEnum.NetworkError
+                or HttpErrorStateEnum.NetworkError or HttpErrorStateEnum.NetworkError => (
                     MyLanguageHelper.Network_Disconnection_Notice_,
                     MyLanguageHelper.Network_disconnection_detected__Current_operation_will_be_termin_,
                     false),
-                ("", _, _) when errorInfo.Item2 != HttpErrorStateEnum.Success => ("Error", responseMessage.msg,
+                ("", _, _) when errorInfo.Item2 != HttpErrorStateEnum.Non => ("Error", responseMessage.msg,
                     false),
                 var unchanged => unchanged
             };
@@ -896,17 +896,17 @@ namespace Pelbenor.ai.UI
                 // charge.
                 if (Transcript.TranscriberConfig is { EnableRTI: true } transcriberConfig && transcriberConfig.TranslationConfig.LanguageLocale != LanguageInfo.LocaleForOff)
                 {
-                    UpdateFeaturePoints(PointConsumingTypeEnum.Subtitle, true);
+                    UpdateFeaturePoints(PointConsumingTypeEnum.RealTimeTranslation, true);
                 }
                 else
                 {
-                    UpdateFeaturePoints(PointConsumingTypeEnum.Subtitle, false);
+                    UpdateFeaturePoints(PointConsumingTypeEnum.RealTimeTranslation, false);
                 }
                 
             }
             else
             {
-                UpdateFeaturePoints(PointConsumingTypeEnum.Subtitle, false);
+                UpdateFeaturePoints(PointConsumingTypeEnum.RealTimeTranslation, false);
             }
             
             OnStartOrStopRTI(value);

@@ -1110,7 +1110,7 @@ namespace Pelbenor.ai.UI
             cloudTranslation = new CloudTranslationModule();
             // A DevPass licence maps to TestPass on the cloud side. Every other mode maps to
             // Production.
-            var licenseFlags = appDelegate.CurrentMode == com.dormetro.windows.license.enums.LicenseModeEnum.DevPass
+            var licenseFlags = appDelegate.CurrentMode == com.dormetro.windows.license.enums.LicenseModeEnum.Enterprise
                 ? SuncakeLicenseMode.TestPass
                 : SuncakeLicenseMode.Production;
             cloudTranslation.SetLicenseMode(licenseFlags);

@@ -126,7 +126,7 @@ namespace Pelbenor.ai.UI
                     LastDeductionPointMinutes = transcribeMinutes;
 
                     int points = 0;
-                    HttpErrorStateEnum httpErrorState = HttpErrorStateEnum.ConnectionError;
+                    HttpErrorStateEnum httpErrorState = HttpErrorStateEnum.Non;
 
                     TranscriberConfig? transcriberConfig = Transcript.TranscriberConfig;
 
@@ -192,7 +192,7 @@ namespace Pelbenor.ai.UI
 
                             // A ServerError keeps the recording going even though the deduction
                             // failed. Every other failure stops the recording and shows the error.
-                            if (httpErrorState != HttpErrorStateEnum.ServerError)
+                            if (httpErrorState != HttpErrorStateEnum.Accept)
                             {
                                 OnStopTranscriber();
                                 ShowDeductionPointsOrTimeErrorMessage(deductionResult, true);
@@ -217,7 +217,7 @@ namespace Pelbenor.ai.UI
                             // Under the unlimited plan, a failed call is only logged. The one
                             // exception is this combination, which leads to the concurrent-use
                             // alert and stops the recording.
-                            if (httpErrorState == HttpErrorStateEnum.ConnectionError && points == 118)
+                            if (httpErrorState == HttpErrorStateEnum.Non && points == 118)
                             {
                                 OnStopTranscriber();
                                 WeakReferenceMessenger.Default.Send(new AlertErrorMessage(() => (
@@ -321,7 +321,7 @@ namespace Pelbenor.ai.UI
             {
                 err = false,
                 errno = 0,
-                httpErrorState = HttpErrorStateEnum.ConnectionError
+                httpErrorState = HttpErrorStateEnum.Non
             };
         }
 

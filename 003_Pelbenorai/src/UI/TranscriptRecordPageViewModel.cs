@@ -327,11 +327,11 @@ namespace Pelbenor.ai.UI
 
             var licenseManager = App.GetService<LicenseManager>();
             CanUseIntelligentAssistant = licenseManager.Capability.HasFlag(
-                LicenseManager.CapabilityFlags.IntelligentAssistant);
+                LicenseManager.CapabilityFlags.TranscriptAssistant);
             CanUseRTI = licenseManager.Capability.HasFlag(
-                LicenseManager.CapabilityFlags.IPEVOAIRTI);
+                LicenseManager.CapabilityFlags.RealtimeInterpretation);
             CanUseFloatingWindow = licenseManager.Capability.HasFlag(
-                LicenseManager.CapabilityFlags.SubtitlesFlowWindow);
+                LicenseManager.CapabilityFlags.Caption);
 
             Transcript = transcript;
             TitleText = transcript.Title;

@@ -31,7 +31,31 @@ namespace com.dormetro.windows.license.enums
         /// <summary>
         /// The member log-in is not accepted / 會員登入未被接受
         /// </summary>
-        NotAuthorized = 5
+        NotAuthorized = 5,
+        /// <summary>
+        /// No detection has run yet (the app's starting state). LicenseManager does not return it.
+        /// </summary>
+        NONE = 6,
+        /// <summary>
+        /// The licence could not be checked for want of a network. LicenseManager does not return it.
+        /// </summary>
+        NoNetwork = 7,
+        /// <summary>
+        /// The sign-in has expired. LicenseManager does not return it; an expired sign-in (errno 45) clears the token.
+        /// </summary>
+        SignInExpired = 8,
+        /// <summary>
+        /// The account may now take a formal licence. LicenseManager does not return it.
+        /// </summary>
+        READY_TO_GET_FORMAL_LICENSE = 9,
+        /// <summary>
+        /// This device may be activated. LicenseManager does not return it.
+        /// </summary>
+        Active_Device = 10,
+        /// <summary>
+        /// A trial may be granted. LicenseManager does not return it.
+        /// </summary>
+        TrialAuthorized = 11
 
     }
 }

@@ -596,6 +596,11 @@ namespace com.dormetro.windows.license.utils
             return "https://dev-license.portal.example";
         }
 
+        /// <summary>
+        /// The licence portal of the current site, where the user's licence page is shown.
+        /// </summary>
+        public string BaseConfig => GetLicensePortalDomain();
+
         public static string AppleSignInURLString()
         {
             return Api.GetUrl("social/apple/webkit/redirect", "v1", "user");

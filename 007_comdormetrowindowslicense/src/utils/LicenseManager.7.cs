@@ -520,5 +520,32 @@ namespace com.dormetro.windows.license.utils
                 return (System.Collections.IEnumerator) GetEnumerator();
             }
         }
+
+        /// <summary>
+        /// The licensed features by name, read from Capability (Feature.VisualSummary.IsSupported).
+        /// </summary>
+        public LicensedFeatureSet Feature => new LicensedFeatureSet(Capability);
+
+        public class LicensedFeatureSet
+        {
+            private readonly CapabilityFlags capabilities;
+
+            public LicensedFeatureSet(CapabilityFlags capabilities)
+            {
+                this.capabilities = capabilities;
+            }
+
+            public LicensedFeature VisualSummary => new LicensedFeature(capabilities.HasFlag(CapabilityFlags.VisualSummary));
+        }
+
+        public class LicensedFeature
+        {
+            public LicensedFeature(bool isSupported)
+            {
+                IsSupported = isSupported;
+            }
+
+            public bool IsSupported { get; }
+        }
     }
 }

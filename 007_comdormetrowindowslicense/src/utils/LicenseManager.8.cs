@@ -306,6 +306,11 @@ namespace com.dormetro.windows.license.utils
             TALDATEC,
 
             SOLVOFEN,
+
+            /// <summary>
+            /// Customer licence whose icons the app keeps under Svgs_dalvevel.
+            /// </summary>
+            dalvevel,
         }
         #endregion
     }

@@ -33,9 +33,9 @@ public static class ApiSiteHelper
   private static readonly IReadOnlyDictionary<LicensePortalApiSiteEnum, ApiSiteEnum> LicenseToCloudTranslationMapping =
       new Dictionary<LicensePortalApiSiteEnum, ApiSiteEnum>
       {
-      { LicensePortalApiSiteEnum.Tw, ApiSiteEnum.TW },
-      { LicensePortalApiSiteEnum.Us, ApiSiteEnum.US },
-      { LicensePortalApiSiteEnum.Tool1_108, ApiSiteEnum.DevFixIP }
+      { LicensePortalApiSiteEnum.Production, ApiSiteEnum.TW },
+      { LicensePortalApiSiteEnum.PreProduction, ApiSiteEnum.US },
+      { LicensePortalApiSiteEnum.Developer, ApiSiteEnum.DevFixIP }
       };
 
   /// <summary>
@@ -44,9 +44,9 @@ public static class ApiSiteHelper
   private static readonly IReadOnlyDictionary<ApiSiteEnum, LicensePortalApiSiteEnum> CloudTranslationToLicenseMapping =
       new Dictionary<ApiSiteEnum, LicensePortalApiSiteEnum>
       {
-      { ApiSiteEnum.TW, LicensePortalApiSiteEnum.Tw },
-      { ApiSiteEnum.US, LicensePortalApiSiteEnum.Us },
-      { ApiSiteEnum.DevFixIP, LicensePortalApiSiteEnum.Tool1_108 }
+      { ApiSiteEnum.TW, LicensePortalApiSiteEnum.Production },
+      { ApiSiteEnum.US, LicensePortalApiSiteEnum.PreProduction },
+      { ApiSiteEnum.DevFixIP, LicensePortalApiSiteEnum.Developer }
       };
 
   /// <summary>
@@ -144,7 +144,7 @@ public static class ApiSiteHelper
   /// <param name="value">整數值</param>
   /// <param name="defaultValue">預設值</param>
   /// <returns>License Portal API 站點</returns>
-  public static LicensePortalApiSiteEnum ToLicensePortalSiteOrDefault(int value, LicensePortalApiSiteEnum defaultValue = LicensePortalApiSiteEnum.Tw)
+  public static LicensePortalApiSiteEnum ToLicensePortalSiteOrDefault(int value, LicensePortalApiSiteEnum defaultValue = LicensePortalApiSiteEnum.Production)
   {
     // For example, 7 is not defined, so it returns Tw unless another default is passed.
     return TryParseToLicensePortalSite(value, out var site) ? site : defaultValue;

@@ -33,15 +33,15 @@ namespace Pelbenor.ai.Core.Helpers
                 {
                     return 0;
                 }
-                if (licenseManger.Capability.HasFlag(LicenseManager.CapabilityFlags.CustomWordBasePlatinum))
+                if (licenseManger.Capability.HasFlag(LicenseManager.CapabilityFlags.GlossaryMax))
                 {
                     return 150;
                 }
-                else if (licenseManger.Capability.HasFlag(LicenseManager.CapabilityFlags.CustomWordBaseGold))
+                else if (licenseManger.Capability.HasFlag(LicenseManager.CapabilityFlags.GlossaryNormal))
                 {
                     return 30;
                 }
-                else if (licenseManger.Capability.HasFlag(LicenseManager.CapabilityFlags.CustomWordBaseSilver))
+                else if (licenseManger.Capability.HasFlag(LicenseManager.CapabilityFlags.GlossaryMini))
                 {
                     return 3;
                 }
@@ -115,15 +115,15 @@ namespace Pelbenor.ai.Core.Helpers
                 {
                     return 0;
                 }
-                if (licenseManger.Capability.HasFlag(LicenseManager.CapabilityFlags.FuzzyWordCorrectionBasePlatinum))
+                if (licenseManger.Capability.HasFlag(LicenseManager.CapabilityFlags.FuzzyWordCollectionMax))
                 {
                     return 1000;
                 }
-                else if (licenseManger.Capability.HasFlag(LicenseManager.CapabilityFlags.FuzzyWordCorrectionBaseGold))
+                else if (licenseManger.Capability.HasFlag(LicenseManager.CapabilityFlags.FuzzyWordCollectionNormal))
                 {
                     return 500;
                 }
-                else if (licenseManger.Capability.HasFlag(LicenseManager.CapabilityFlags.FuzzyWordCorrectionBaseSilver))
+                else if (licenseManger.Capability.HasFlag(LicenseManager.CapabilityFlags.FuzzyWordCollectionMini))
                 {
                     return 100;
                 }
@@ -185,15 +185,15 @@ namespace Pelbenor.ai.Core.Helpers
                 {
                     return 0;
                 }
-                if (licenseManger.Capability.HasFlag(LicenseManager.CapabilityFlags.TranslationDictionaryPlatinum))
+                if (licenseManger.Capability.HasFlag(LicenseManager.CapabilityFlags.TranslationDictionaryMax))
                 {
                     return 300;
                 }
-                else if (licenseManger.Capability.HasFlag(LicenseManager.CapabilityFlags.TranslationDictionaryGold))
+                else if (licenseManger.Capability.HasFlag(LicenseManager.CapabilityFlags.TranslationDictionaryNormal))
                 {
                     return 150;
                 }
-                else if (licenseManger.Capability.HasFlag(LicenseManager.CapabilityFlags.TranslationDictionarySilver))
+                else if (licenseManger.Capability.HasFlag(LicenseManager.CapabilityFlags.TranslationDictionaryMini))
                 {
                     return 50;
                 }

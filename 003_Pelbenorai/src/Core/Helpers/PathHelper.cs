@@ -38,10 +38,10 @@ internal class PathHelper
     {
         switch (mode)
         {
-            case LicenseModeEnum.PERSONAL:
+            case LicenseModeEnum.Personal:
                 _userWorkspaceFolder = PersonalUserWorkspaceFolder;
                 break;
-            case LicenseModeEnum.ENTERPRISE:
+            case LicenseModeEnum.Enterprise:
                 _userWorkspaceFolder = EnterpriseUserWorkspaceFolder;
                 break;
             default:

@@ -150,7 +150,7 @@ public class AccountSessionQuery : IAccountSessionQuery
 
     private static string EnvironmentName(LicensePortalApiSiteEnum site) => site switch
     {
-        LicensePortalApiSiteEnum.Development => "Development",
+        LicensePortalApiSiteEnum.Developer => "Development",
         LicensePortalApiSiteEnum.PreProduction => "Pre-production",
         _ => "Live",
     };

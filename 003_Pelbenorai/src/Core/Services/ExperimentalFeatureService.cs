@@ -64,7 +64,7 @@ public class ExperimentalFeatureService
     /// <summary>
     /// 站台閘門：採用 ApiSite == Development 判定。
     /// </summary>
-    public static bool IsDeveloperSite => com.dormetro.windows.license.utils.Api.ApiSite == com.dormetro.windows.license.enums.LicensePortalApiSiteEnum.Development;
+    public static bool IsDeveloperSite => com.dormetro.windows.license.utils.Api.ApiSite == com.dormetro.windows.license.enums.LicensePortalApiSiteEnum.Developer;
 
     /// <summary>
     /// 重新從登錄檔讀取實驗性功能開關值。

@@ -64,7 +64,7 @@ public class ServiceKeyProvisioner : IServiceKeyProvisioner
         decryptionEngine.Init(false, privateKeyParam);
 
         var fetchServiceKeysResponse =
-            await _licenseManager.FetchEncryptedServiceKeyAsync(GPTServiceModelEnum.Neko51Bif, "en-US");
+            await _licenseManager.FetchEncryptedServiceKeyAsync(GPTServiceModelEnum.Apim, "en-US");
 
         if (!fetchServiceKeysResponse.err &&
             ((JArray)fetchServiceKeysResponse.data).ToObject<List<Dictionary<string, string>>>() is { } serviceKeys1)

@@ -23,9 +23,9 @@ namespace Pelbenor.ai.Core.Services
     {
         private static readonly IReadOnlyDictionary<LicensePortalApiSiteEnum, string> EndpointMap = new Dictionary<LicensePortalApiSiteEnum, string>
         {
-            { LicensePortalApiSiteEnum.DEV, "https://rp-api-dev.example/core/api/visual-mode/generate" },
-            { LicensePortalApiSiteEnum.PP,  "https://rp-api-pp.example/core/api/visual-mode/generate" },
-            { LicensePortalApiSiteEnum.PRD, "https://rp-api.example/core/api/visual-mode/generate" },
+            { LicensePortalApiSiteEnum.Developer, "https://rp-api-dev.example/core/api/visual-mode/generate" },
+            { LicensePortalApiSiteEnum.PreProduction,  "https://rp-api-pp.example/core/api/visual-mode/generate" },
+            { LicensePortalApiSiteEnum.Production, "https://rp-api.example/core/api/visual-mode/generate" },
         };
 
         private static HttpClientHandler? _httpClientHandler;
@@ -34,7 +34,7 @@ namespace Pelbenor.ai.Core.Services
         /// Starts on PRD until SetApiSite picks another site. ResultEndpoint and
         /// CurrentWebSocketUrl are both derived from this value.
         /// </summary>
-        private static string _endpoint = EndpointMap[LicensePortalApiSiteEnum.PRD];
+        private static string _endpoint = EndpointMap[LicensePortalApiSiteEnum.Production];
         private static string _token = "";
         private static readonly JsonSerializerOptions JsonOptions = new() { PropertyNameCaseInsensitive = true };
         public static string CurrentEndpoint => _endpoint;

@@ -220,9 +220,9 @@ namespace Pelbenor.ai.UI.Diagnostic
 
         private static string FormatSite(LicensePortalApiSiteEnum site) => site switch
         {
-            LicensePortalApiSiteEnum.Development => "Dev",
+            LicensePortalApiSiteEnum.Developer => "Dev",
             LicensePortalApiSiteEnum.PreProduction => "PreProd",
-            LicensePortalApiSiteEnum.Product => "Production",
+            LicensePortalApiSiteEnum.Production => "Production",
             _ => site.ToString()
         };
 

@@ -92,7 +92,7 @@ namespace Pelbenor.ai.UI.Dialogs
 
             // The provider toggle and a non-Gemini provider are only honoured when the license API
             // site is Development; every other site forces Gemini and hides the toggle.
-            bool isVisualSummaryUnlocked = com.dormetro.windows.license.utils.Api.ApiSite == com.dormetro.windows.license.enums.LicensePortalApiSiteEnum.Development;
+            bool isVisualSummaryUnlocked = com.dormetro.windows.license.utils.Api.ApiSite == com.dormetro.windows.license.enums.LicensePortalApiSiteEnum.Developer;
             _selectedProvider = isVisualSummaryUnlocked ? currentProvider : ImageProvider.Gemini;
 
             _batchService = App.TryGetService<IVisualSummaryBatchService>();

@@ -140,7 +140,7 @@ namespace Pelbenor.ai.UI.FeaturePages
         private async Task<bool> DecreasePoints(int wordCount, com.dormetro.windows.license.utils.LicenseManager.UsageFlags planUsage)
         {
             // Content QA Deduction Points
-            if (planUsage.HasFlag(com.dormetro.windows.license.utils.LicenseManager.UsageFlags.Free_Plan))
+            if (planUsage.HasFlag(com.dormetro.windows.license.utils.LicenseManager.UsageFlags.Lifetime))
             {
                 // Free plan users are never charged or reported here, and are always allowed to
                 // ask.
@@ -150,7 +150,7 @@ namespace Pelbenor.ai.UI.FeaturePages
             //CHANGED[Points Management] [control points usage] to support statistics - only users 
             bool justForStatisticsOnly = false;
 
-            if (!planUsage.HasFlag(com.dormetro.windows.license.utils.LicenseManager.UsageFlags.Login_USer)) //CHANGED[Points Management] [control points usage] to support statistics - only users 
+            if (!planUsage.HasFlag(com.dormetro.windows.license.utils.LicenseManager.UsageFlags.Points)) //CHANGED[Points Management] [control points usage] to support statistics - only users 
             {
                 // Users who are not signed in are still reported to the plan engine, but a failed
                 // report does not block them.
@@ -208,15 +208,15 @@ namespace Pelbenor.ai.UI.FeaturePages
                 return;
             }
 
-            if (errorState == HttpErrorStateEnum.NETWORK_ERROR_HTTP_EXCEPTION
-                || errorState == HttpErrorStateEnum.NETWORK_ERROR_SERVER_UNREACHABLE
-                || errorState == HttpErrorStateEnum.NETWORK_ERROR_UNKNOWN_EXCEPTION
-                || errorState == HttpErrorStateEnum.NETWORK_ERROR_TIMEOUT_BY_TASK_CANCELLED)
+            if (errorState == HttpErrorStateEnum.NetworkError
+                || errorState == HttpErrorStateEnum.ConnectionRefused
+                || errorState == HttpErrorStateEnum.NetworkError
+                || errorState == HttpErrorStateEnum.ServerResponseTimeout)
             {
                 ShowAlertMessage?.Invoke(() => (MyLanguageHelper.No_internet_connection_available_, MyLanguageHelper.Network_disconnection_detected__Current_operation_will_be_termin_), true);
                 return;
             }
-            else if (errorState != HttpErrorStateEnum.SUCCESS)
+            else if (errorState != HttpErrorStateEnum.Non)
             {
                 ShowAlertMessage?.Invoke(() => ("Error", responseMessage.msg), true);
                 return;

@@ -248,19 +248,19 @@ namespace Pelbenor.ai.UI.FeaturePages
 
             var capacityMapping = new[]
             {
-                (Flag: LicenseManager.CloudTranslationCapabilityFlags.UpToMaxTen,        Value: 10),
-                (Flag: LicenseManager.CloudTranslationCapabilityFlags.UpToMaxTwentyFive, Value: 25),
-                (Flag: LicenseManager.CloudTranslationCapabilityFlags.UpToMaxFifty,      Value: 50),
-                (Flag: LicenseManager.CloudTranslationCapabilityFlags.UpToMaxHundred,    Value: 100),
-                (Flag: LicenseManager.CloudTranslationCapabilityFlags.UpToMaxFiveHundred,      Value: 500),
-                (Flag: LicenseManager.CloudTranslationCapabilityFlags.UpToMaxOneThousand,      Value: 1000),
-                (Flag: LicenseManager.CloudTranslationCapabilityFlags.UpToMaxTwoThousand,      Value: 2000),
-                (Flag: LicenseManager.CloudTranslationCapabilityFlags.UpToMaxFiveThousand,      Value: 5000),
-                (Flag: LicenseManager.CloudTranslationCapabilityFlags.UpToMaxTenThousand,      Value: 10000),
-                (Flag: LicenseManager.CloudTranslationCapabilityFlags.UpToMaxFifteenThousand,      Value: 15000),
-                (Flag: LicenseManager.CloudTranslationCapabilityFlags.UpToMaxTwentyThousand,      Value: 20000),
-                (Flag: LicenseManager.CloudTranslationCapabilityFlags.UpToMaxTwentyFiveThousand,      Value: 25000),
-                (Flag: LicenseManager.CloudTranslationCapabilityFlags.UpToMaxThirtyThousand,      Value: 30000),
+                (Flag: LicenseManager.CloudTranslationCapabilityFlags.Capacity_10,        Value: 10),
+                (Flag: LicenseManager.CloudTranslationCapabilityFlags.Capacity_25, Value: 25),
+                (Flag: LicenseManager.CloudTranslationCapabilityFlags.Capacity_50,      Value: 50),
+                (Flag: LicenseManager.CloudTranslationCapabilityFlags.Capacity_100,    Value: 100),
+                (Flag: LicenseManager.CloudTranslationCapabilityFlags.Capacity_500,      Value: 500),
+                (Flag: LicenseManager.CloudTranslationCapabilityFlags.Capacity_1000,      Value: 1000),
+                (Flag: LicenseManager.CloudTranslationCapabilityFlags.Capacity_2000,      Value: 2000),
+                (Flag: LicenseManager.CloudTranslationCapabilityFlags.Capacity_5000,      Value: 5000),
+                (Flag: LicenseManager.CloudTranslationCapabilityFlags.Capacity_10000,      Value: 10000),
+                (Flag: LicenseManager.CloudTranslationCapabilityFlags.Capacity_15000,      Value: 15000),
+                (Flag: LicenseManager.CloudTranslationCapabilityFlags.Capacity_20000,      Value: 20000),
+                (Flag: LicenseManager.CloudTranslationCapabilityFlags.Capacity_25000,      Value: 25000),
+                (Flag: LicenseManager.CloudTranslationCapabilityFlags.Capacity_30000,      Value: 30000),
 
             };
 

@@ -88,9 +88,9 @@ public partial class DeveloperPageViewModel : BasePageViewModel
     /// Licence actions need both a non-production site and remote licence mode. Both inputs notify
     /// this property when they change.
     /// </summary>
-    public bool CanControlLicense => SelectedSite != LicensePortalApiSiteEnum.Production && LicenseMode == LicenseModeEnum.Remote;
+    public bool CanControlLicense => SelectedSite != LicensePortalApiSiteEnum.Production && LicenseMode == LicenseModeEnum.Personal;
     
-    public bool IsDeveloperSite => SelectedSite == LicensePortalApiSiteEnum.Dev;
+    public bool IsDeveloperSite => SelectedSite == LicensePortalApiSiteEnum.Developer;
     
     partial void OnSelectedSiteChanged(LicensePortalApiSiteEnum value)
     {

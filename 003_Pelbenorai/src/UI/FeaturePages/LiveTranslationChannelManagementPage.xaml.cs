@@ -65,7 +65,7 @@ public sealed partial class LiveTranslationChannelManagementPage : BaseWindowPag
         ViewModel.cloudTranslation = new CloudTranslationModule();
         // The license-library mode is mapped onto the cloud module's enum. Any mode other than
         // Production is treated as Trail.
-        var licenseMode = licenseManager.CurrentMode == com.dormetro.windows.license.enums.LicenseModeEnum.Production ? 
+        var licenseMode = licenseManager.CurrentMode == com.dormetro.windows.license.enums.LicenseModeEnum.Personal ? 
             com.dormetro.windows.suncake.enums.LicenseModeEnum.Production : com.dormetro.windows.suncake.enums.LicenseModeEnum.Trail;
         ViewModel.cloudTranslation.SetLicenseMode(licenseMode);
         ViewModel.cloudTranslation.SetToken(licenseManager.Token);

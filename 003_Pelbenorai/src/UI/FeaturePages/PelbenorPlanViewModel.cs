@@ -56,7 +56,7 @@ public partial class PelbenorPlanViewModel : BasePageViewModel
             {
                 iconsFoldeName += "_dalvevel";
             }
-            else if (planEngine.GetCustomizedLicense() == CustomizedLicenseFlags.solvofen)
+            else if (planEngine.GetCustomizedLicense() == CustomizedLicenseFlags.SOLVOFEN)
             {
                 iconsFoldeName += "_solvofen";
             }

@@ -214,7 +214,7 @@ public sealed partial class TextAssistantPage : BaseWindowPage
                     return true;
                 }
             }
-            else if (mode.HasFlag(com.dormetro.windows.license.utils.LicenseManager.CapabilityFlags.TextAssistantFree))
+            else if (mode.HasFlag(com.dormetro.windows.license.utils.LicenseManager.CapabilityFlags.TextAssistantStringLengthMini))
             {
                 if (text.Length > 10 * 1000) //10K
                 {

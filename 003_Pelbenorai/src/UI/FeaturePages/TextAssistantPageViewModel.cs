@@ -122,8 +122,8 @@ public partial class TextAssistantPageViewModel : BasePageViewModel
         base.OnActivated();
         // Capabilities are read on each activation, so a license change takes effect when the page
         // is shown again.
-        CanUseTTS = MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.TTS);
-        if (MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.SuperWordLimit))
+        CanUseTTS = MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.TextAssistantTTS);
+        if (MyLicenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.TextAssistantStringLengthMax))
         {
             MaxWordCount = 80000;
         }
@@ -924,12 +924,12 @@ public partial class TextAssistantPageViewModel : BasePageViewModel
         }
 
         // With this flag set the action goes ahead with no server call at all.
-        if (planUsage.HasFlag(LicenseManager.UsageFlags.InvalidLifetime))
+        if (planUsage.HasFlag(LicenseManager.UsageFlags.Lifetime))
         {
             return true;
         }
 
-        var deductionUsageOnOff = planUsage.HasFlag(LicenseManager.UsageFlags.TextAssistantUsageOnOff);
+        var deductionUsageOnOff = planUsage.HasFlag(LicenseManager.UsageFlags.Points);
         // When deduction is off the call still reports statistics, but its failure is only logged
         // and never blocks the action.
         var justForStatisticsOnly = !deductionUsageOnOff;
@@ -957,14 +957,14 @@ public partial class TextAssistantPageViewModel : BasePageViewModel
             return false;
         }
 
-        if (planUsage.HasFlag(LicenseManager.UsageFlags.InvalidLifetime))
+        if (planUsage.HasFlag(LicenseManager.UsageFlags.Lifetime))
         {
             return true;
         }
 
         // Without usage deduction the call only reports statistics, fired without await so
         // playback is not held up by the network.
-        if (!planUsage.HasFlag(LicenseManager.UsageFlags.TextAssistantUsageOnOff))
+        if (!planUsage.HasFlag(LicenseManager.UsageFlags.Points))
         {
             // The discarded task catches its own exceptions, so a failed report is logged and
             // never unobserved.
@@ -1012,12 +1012,12 @@ public partial class TextAssistantPageViewModel : BasePageViewModel
             return false;
         }
 
-        if (planUsage.HasFlag(LicenseManager.UsageFlags.InvalidLifetime))
+        if (planUsage.HasFlag(LicenseManager.UsageFlags.Lifetime))
         {
             return true;
         }
 
-        var deductionUsageOnOff = planUsage.HasFlag(LicenseManager.UsageFlags.TextAssistantUsageOnOff);
+        var deductionUsageOnOff = planUsage.HasFlag(LicenseManager.UsageFlags.Points);
         var justForStatisticsOnly = !deductionUsageOnOff;
         var responseMessage = await MyPelbenorPlanEngine.DecreaseTextAssistantSummaryPointUsage(wordCount, justForStatisticsOnly);
         if (responseMessage.err)
@@ -1043,12 +1043,12 @@ public partial class TextAssistantPageViewModel : BasePageViewModel
             return false;
         }
 
-        if (planUsage.HasFlag(LicenseManager.UsageFlags.InvalidLifetime))
+        if (planUsage.HasFlag(LicenseManager.UsageFlags.Lifetime))
         {
             return true;
         }
 
-        var deductionUsageOnOff = planUsage.HasFlag(LicenseManager.UsageFlags.TextAssistantUsageOnOff);
+        var deductionUsageOnOff = planUsage.HasFlag(LicenseManager.UsageFlags.Points);
         var justForStatisticsOnly = !deductionUsageOnOff;
         var responseMessage = await MyPelbenorPlanEngine.DecreaseTextAssistantPolishPointUsage(wordCount, justForStatisticsOnly);
         if (responseMessage.err)
@@ -1094,17 +1094,17 @@ public partial class TextAssistantPageViewModel : BasePageViewModel
                 true);
             WeakReferenceMessenger.Default.Send(new LicenseChangedMessage(true));
         }
-        else if (httpErrorState == HttpErrorStateEnum.TIME_OUT ||
-            httpErrorState == HttpErrorStateEnum.CANNOT_REACH_HOST ||
-            httpErrorState == HttpErrorStateEnum.NO_CONNECTION ||
-            httpErrorState == HttpErrorStateEnum.INCOMPLETE_HEADER)
+        else if (httpErrorState == HttpErrorStateEnum.ServerResponseTimeout ||
+            httpErrorState == HttpErrorStateEnum.ConnectionRefused ||
+            httpErrorState == HttpErrorStateEnum.NetworkError ||
+            httpErrorState == HttpErrorStateEnum.SslError)
         {
             ShowAlertMessage?.Invoke(() => (
                 MyLanguageHelper.No_internet_connection_available_,
                 MyLanguageHelper.Network_disconnection_detected__Current_operation_will_be_termin_),
                 true);
         }
-        else if (httpErrorState != HttpErrorStateEnum.OK)
+        else if (httpErrorState != HttpErrorStateEnum.Non)
         {
             ShowAlertMessage?.Invoke(() => ("Error",
                 responseMessage.msg),

@@ -33,7 +33,7 @@ namespace Pelbenor.ai.UI.License
 
             // In LOAD mode the dialog is narrower and hides the redeem entry and portal guide, so
             // no key can be entered.
-            bool isLoaded = MyLicenseManager.CurrentMode == LicenseModeEnum.LOAD;
+            bool isLoaded = MyLicenseManager.CurrentMode == LicenseModeEnum.Enterprise;
 
             LicensePortalHyperlink.NavigateUri = new Uri(LicenseManager.GetLicensePortalDomain());
 

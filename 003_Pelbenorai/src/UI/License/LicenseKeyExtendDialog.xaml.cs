@@ -38,7 +38,7 @@ public sealed partial class LicenseKeyExtendDialog : ContentDialog
         string productPeriod = "";
         // A non-expiring licence shows "Perpetual". Otherwise the end date is shown in short date
         // form, and the field stays empty when there is no end date.
-        if (MyLicenseManager.Usage.HasFlag(LicenseManager.UsageFlags.NonExpired))
+        if (MyLicenseManager.Usage.HasFlag(LicenseManager.UsageFlags.Lifetime))
         {
             productPeriod = "Perpetual";
         }
@@ -407,12 +407,12 @@ public sealed partial class LicenseKeyExtendDialog : ContentDialog
             var result = await MyLicenseManager.DetectLicenseAccessPermissionAsync();
             // Activation is attempted only in these two states. In any other state the method ends
             // without showing a result.
-            if (result.state == LicenseDetectStateEnum.DONT_HAVE_LICENSE_IN_LOCAL || result.state == LicenseDetectStateEnum.READY_TO_GET_FORMAL_LICENSE)
+            if (result.state == LicenseDetectStateEnum.NoAnyLicense || result.state == LicenseDetectStateEnum.READY_TO_GET_FORMAL_LICENSE)
             {
                 Tuple<bool, int> isActive = new(false, 0);
                 if (ValidLicenseKey != null)
                 {
-                    isActive = await MyLicenseManager.ActiveFormalLicenseAsync(licenseKey: ValidLicenseKey, isPoint: false);
+                    isActive = await MyLicenseManager.ActiveFormalLicenseAsync(strLicense: ValidLicenseKey, migration: false);
                 }
                 int[] upgradeErrorCodes = new int[] { 82, 86, 87, 88, 89, 90, 91 };
                 int errorCode = isActive.Item2;

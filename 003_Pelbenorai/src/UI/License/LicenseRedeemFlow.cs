@@ -73,7 +73,7 @@ internal sealed class LicenseRedeemFlow
             var permission = await _licenseManager.DetectLicenseAccessPermissionAsync();
             // NoNetwork still proceeds to activation; any other non-Ok detect state ends the flow
             // with false and no dialog.
-            if (permission.Item1 is not LicenseDetectStateEnum.Ok and not LicenseDetectStateEnum.NoNetwork)
+            if (permission.Item1 is not LicenseDetectStateEnum.Viliable and not LicenseDetectStateEnum.NoNetwork)
                 return false;
 
             var result = await _licenseManager.ActiveFormalLicenseAsync(licenseKey);

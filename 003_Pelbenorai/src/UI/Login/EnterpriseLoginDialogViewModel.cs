@@ -49,7 +49,7 @@ namespace Pelbenor.ai.UI.Login
         /// Stays at NULL_EMAIL with no response until a sign-in succeeds.
         /// </summary>
         public (LicenseDetectStateEnum State, ResponseMessage? LoginResponse) DetectResult { get; set; }
-            = (LicenseDetectStateEnum.NULL_EMAIL, null);
+            = (LicenseDetectStateEnum.NONE, null);
 
         /// <summary>
         /// Starts true so the password is hidden by default; PasswordMode follows this value.
@@ -174,7 +174,7 @@ namespace Pelbenor.ai.UI.Login
         /// </summary>
         public async Task HandleLoginResult(LicenseDetectStateEnum state, ResponseMessage? response)
         {
-            if (state is not (LicenseDetectStateEnum.NULL_EMAIL or LicenseDetectStateEnum.FAIL))
+            if (state is not (LicenseDetectStateEnum.NONE or LicenseDetectStateEnum.ProductNotFeasible))
             {
                 // 取得使用者 profile 資料
                 var profileResult = await MyLicenseManager.GetProfileInfo();

@@ -44,7 +44,7 @@ namespace Pelbenor.ai.UI.Login
         /// callers reading it after the dialog hides can tell a completed sign-in from a cancel or
         /// exit.
         /// </summary>
-        public (LicenseDetectStateEnum state, ResponseMessage? response) DetectResult { get; set; } = new(LicenseDetectStateEnum.NoLogin, (ResponseMessage?)null);
+        public (LicenseDetectStateEnum state, ResponseMessage? response) DetectResult { get; set; } = new(LicenseDetectStateEnum.NotAuthorized, (ResponseMessage?)null);
         /// <summary>
         /// Set when the user leaves for enterprise sign-in, so the caller can tell that hide apart
         /// from a completed sign-in.
@@ -395,7 +395,7 @@ namespace Pelbenor.ai.UI.Login
 
             // Both Logged and LoggedAnonymous count as success here, but each still needs the
             // profile and a non-empty user id before the dialog hides.
-            if (state == LicenseDetectStateEnum.Logged || state == LicenseDetectStateEnum.LoggedAnonymous)
+            if (state == LicenseDetectStateEnum.Viliable || state == LicenseDetectStateEnum.NoAnyLicense)
             {
                 ResponseMessage getProfileResult = await MyLicenseManager.GetProfileInfo();
                 if (getProfileResult.err)
@@ -412,7 +412,7 @@ namespace Pelbenor.ai.UI.Login
                     this.Hide();
                 }
             }
-            else if (state == LicenseDetectStateEnum.LoggedAnonymousNotCertified)
+            else if (state == LicenseDetectStateEnum.NotCertified)
             {
                 //使用者帳號未驗證
                 this.AccountNotCertifiedAlertView.Visibility = Visibility.Visible;

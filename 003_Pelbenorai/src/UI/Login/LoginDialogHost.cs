@@ -54,7 +54,7 @@ namespace Pelbenor.ai.UI.Login
 
         internal async Task<LoginDialogResult> ShowAsync(BaseWindow owner, LicenseModeEnum mode, bool allowCancel)
         {
-            if (mode == LicenseModeEnum.ENTERPRISE)
+            if (mode == LicenseModeEnum.Enterprise)
             {
                 var enterpriseDialog = new EnterpriseLoginDialog(owner)
                 {

@@ -132,13 +132,13 @@ public partial class AiFeaturesSettingsPageViewModel : BasePageViewModel
     {
         return model switch
         {
-            LicenseManager.AIModelSetFlags.OpenAI_o1mini => MyLanguageHelper.OpenAI_Lite_,
-            LicenseManager.AIModelSetFlags.OpenAI_4omini => MyLanguageHelper.OpenAI_Medium_,
-            LicenseManager.AIModelSetFlags.OpenAI_o1 => MyLanguageHelper.OpenAI_Advanced_,
-            LicenseManager.AIModelSetFlags.AzureOpenAI_o1mini => MyLanguageHelper.Azure_OpenAI_Lite_,
-            LicenseManager.AIModelSetFlags.AzureOpenAI_4omini => MyLanguageHelper.Azure_OpenAI_Medium_,
-            LicenseManager.AIModelSetFlags.AzureOpenAI_o1 => MyLanguageHelper.Azure_OpenAI_Advanced_,
-            LicenseManager.AIModelSetFlags.Buddhist4o => MyLanguageHelper.Buddhist_4o_,
+            LicenseManager.AIModelSetFlags.OpenAI_Lite => MyLanguageHelper.OpenAI_Lite_,
+            LicenseManager.AIModelSetFlags.OpenAI_Medium => MyLanguageHelper.OpenAI_Medium_,
+            LicenseManager.AIModelSetFlags.OpenAI_Advanced => MyLanguageHelper.OpenAI_Advanced_,
+            LicenseManager.AIModelSetFlags.AzureOpenAI_Lite => MyLanguageHelper.Azure_OpenAI_Lite_,
+            LicenseManager.AIModelSetFlags.AzureOpenAI_Medium => MyLanguageHelper.Azure_OpenAI_Medium_,
+            LicenseManager.AIModelSetFlags.AzureOpenAI_Advanced => MyLanguageHelper.Azure_OpenAI_Advanced_,
+            LicenseManager.AIModelSetFlags.Buddhist_4o => MyLanguageHelper.Buddhist_4o_,
             _ => model.ToEnumMemberAttrValue()
         };
     }

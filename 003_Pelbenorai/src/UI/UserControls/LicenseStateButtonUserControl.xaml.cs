@@ -52,7 +52,7 @@ public sealed partial class LicenseStateButtonUserControl : INotifyPropertyChang
             "ApiSite",
             typeof(LicensePortalApiSiteEnum),
             typeof(LicenseStateButtonUserControl),
-            new PropertyMetadata(LicensePortalApiSiteEnum.Staging_Membership)
+            new PropertyMetadata(LicensePortalApiSiteEnum.Production)
         );
 
     public LicensePortalApiSiteEnum ApiSite
@@ -448,8 +448,8 @@ public sealed partial class LicenseStateButtonUserControl : INotifyPropertyChang
     {
         return apiSiteEnum switch
         {
-            LicensePortalApiSiteEnum.Production_NonUse => new SolidColorBrush(Windows.UI.Color.FromArgb(255, 255, 255, 0)),
-            LicensePortalApiSiteEnum.Development_Membership => new SolidColorBrush(Windows.UI.Color.FromArgb(255, 255, 0, 0)),
+            LicensePortalApiSiteEnum.PreProduction => new SolidColorBrush(Windows.UI.Color.FromArgb(255, 255, 255, 0)),
+            LicensePortalApiSiteEnum.Developer => new SolidColorBrush(Windows.UI.Color.FromArgb(255, 255, 0, 0)),
             _ => new SolidColorBrush(Windows.UI.Color.FromArgb(0, 0, 0, 0))
         };
     }

@@ -182,8 +182,8 @@ public sealed partial class LicenseRedeemInputWindow : BaseModalWindow
             var detection = await _licenseManager.DetectLicenseAccessPermissionAsync();
             // Only Valid and ExpiryOrFuture allow activation; any other detection state returns
             // false without showing a result.
-            if (detection.state != LicenseDetectStateEnum.Valid
-                && detection.state != LicenseDetectStateEnum.ExpiryOrFuture)
+            if (detection.state != LicenseDetectStateEnum.Viliable
+                && detection.state != LicenseDetectStateEnum.Expired)
             {
                 return false;
             }

@@ -704,7 +704,7 @@ public sealed class VisualSummaryBatchService : IVisualSummaryBatchService, IDis
         var licenseManager = App.GetService<LicenseManager>();
         if (licenseManager?.VisualSummaryQuotaInfo != null)
         {
-            if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.PELBENOR_VISUALISED_SUMMARY)) return (false, false, "Feature not available in current plan.");
+            if (!licenseManager.Capability.HasFlag(LicenseManager.CapabilityFlags.VisualSummary)) return (false, false, "Feature not available in current plan.");
 
             ResponseMessage usageResult = await App.GetService<PelbenorPlanEngine>().RecordVisualSummaryUsage();
             // Errno 120 is reported as quota exhaustion so the caller can show the quota-out
