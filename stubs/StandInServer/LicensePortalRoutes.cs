@@ -23,45 +23,48 @@ public static class LicensePortalRoutes
 
     public static void Map(WebApplication app)
     {
-        app.Map("/api/v1/{prefix}/{**name}", async (HttpContext context, string name) =>
+        foreach (var prefix in new[] { "user", "auth" })
+            app.Map($"/api/v1/{prefix}/{{**name}}", Handle);
+    }
+
+    private static async Task<IResult> Handle(HttpContext context, string name)
+    {
+        var fields = context.Request.HasFormContentType
+            ? (IEnumerable<KeyValuePair<string, Microsoft.Extensions.Primitives.StringValues>>)await context.Request.ReadFormAsync()
+            : context.Request.Query;
+        var form = fields.ToDictionary(f => f.Key, f => f.Value.ToString());
+
+        if (SignInRoutes.Contains(name))
         {
-            var fields = context.Request.HasFormContentType
-                ? (IEnumerable<KeyValuePair<string, Microsoft.Extensions.Primitives.StringValues>>)await context.Request.ReadFormAsync()
-                : context.Request.Query;
-            var form = fields.ToDictionary(f => f.Key, f => f.Value.ToString());
+            var account = new[] { "username", "email", "token" }
+                .Select(k => form.GetValueOrDefault(k)).FirstOrDefault(v => !string.IsNullOrEmpty(v));
+            if (account == null || string.IsNullOrEmpty(form.GetValueOrDefault("productCode")))
+                return Reply("account and productCode are required", true, 400);
+            var token = Guid.NewGuid().ToString("N");
+            Tokens[token] = account;
+            return Reply("ok", false, 0, new { token });
+        }
 
-            if (SignInRoutes.Contains(name))
-            {
-                var account = new[] { "username", "email", "token" }
-                    .Select(k => form.GetValueOrDefault(k)).FirstOrDefault(v => !string.IsNullOrEmpty(v));
-                if (account == null || string.IsNullOrEmpty(form.GetValueOrDefault("productCode")))
-                    return Reply("account and productCode are required", true, 400);
-                var token = Guid.NewGuid().ToString("N");
-                Tokens[token] = account;
-                return Reply("ok", false, 0, new { token });
-            }
+        var bearer = context.Request.Headers.Authorization.ToString();
+        var current = bearer.StartsWith("Bearer ") ? bearer.Substring(7) : null;
+        if (current == null || !Tokens.TryGetValue(current, out var user))
+            return Reply("sign-in expired", true, TokenExpired);
 
-            var bearer = context.Request.Headers.Authorization.ToString();
-            var current = bearer.StartsWith("Bearer ") ? bearer.Substring(7) : null;
-            if (current == null || !Tokens.TryGetValue(current, out var user))
-                return Reply("sign-in expired", true, TokenExpired);
-
-            switch (name)
-            {
-                case "logout":
-                    Tokens.TryRemove(current, out _);
-                    return Reply("ok", false, 0);
-                case "refreshToken":
-                    Tokens.TryRemove(current, out _);
-                    var renewed = Guid.NewGuid().ToString("N");
-                    Tokens[renewed] = user;
-                    return Reply("ok", false, 0, new { token = renewed });
-                case "getProfileInfo":
-                    return Reply("ok", false, 0, new { dormetroID = user, email = user });
-                default:
-                    return Reply("refused: the licence-server stand-in grants no licence", true, Refused);
-            }
-        });
+        switch (name)
+        {
+            case "logout":
+                Tokens.TryRemove(current, out _);
+                return Reply("ok", false, 0);
+            case "refreshToken":
+                Tokens.TryRemove(current, out _);
+                var renewed = Guid.NewGuid().ToString("N");
+                Tokens[renewed] = user;
+                return Reply("ok", false, 0, new { token = renewed });
+            case "getProfileInfo":
+                return Reply("ok", false, 0, new { dormetroID = user, email = user });
+            default:
+                return Reply("refused: the licence-server stand-in grants no licence", true, Refused);
+        }
     }
 
     private static IResult Reply(string msg, bool err, int errno, object data = null) =>
