@@ -285,7 +285,7 @@ namespace com.dormetro.windows.license.utils
             {
                 var op = ReadOperationMode();
                 // When no operation mode is stored, the site defaults to Production.
-                return op == OperationModeEnum.None
+                return op == OperationModeEnum.Undefined
                     ? LicensePortalApiSiteEnum.Production
                     : OperationMode.ToApiSite(op);
             }
@@ -595,6 +595,11 @@ namespace com.dormetro.windows.license.utils
             // Any site other than Production or PreProduction maps to the dev domain.
             return "https://dev-license.portal.example";
         }
+
+        /// <summary>
+        /// The licence portal of the current site, where the user's licence page is shown.
+        /// </summary>
+        public string BaseConfig => GetLicensePortalDomain();
 
         public static string AppleSignInURLString()
         {
