@@ -205,7 +205,7 @@ namespace Pelbenor.ai.Core.Audio
             try
             {
                 var result = Mp4Remuxer.RemuxToFile(inputPath, outputPath);
-                if (result.Status != Mp4Remuxer.RemuxResultStatus.Success)
+                if (result.Status != Mp4Remuxer.RemuxStatus.Remuxed)
                 {
                     // A non-success status becomes an exception, so the catch below also removes
                     // partial output in this case.

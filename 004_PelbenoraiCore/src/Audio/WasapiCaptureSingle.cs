@@ -82,6 +82,20 @@ public class WasapiCaptureSingle : IWaveIn
     }
 
     /// <summary>
+    ///     Wraps a client that is already activated, such as a process-loopback client. Such a
+    ///     client has no mix format, so WaveFormat must be set before the first StartRecording.
+    /// </summary>
+    protected WasapiCaptureSingle(AudioClient audioClient, bool useEventSync, int audioBufferMillisecondsLength)
+    {
+        syncContext = SynchronizationContext.Current;
+        this.audioClient = audioClient;
+        ShareMode = AudioClientShareMode.Shared;
+        isUsingEventSync = useEventSync;
+        this.audioBufferMillisecondsLength = audioBufferMillisecondsLength;
+        isLoopbackDevice = true;
+    }
+
+    /// <summary>
     ///     指定音訊擷取 ShareMode 類型
     /// </summary>
     public AudioClientShareMode ShareMode { get; set; }

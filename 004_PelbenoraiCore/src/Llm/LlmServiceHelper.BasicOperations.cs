@@ -16,15 +16,15 @@ public static class LlmServiceHelper
         // and conversation helpers catch that and return it as a result.
         return langModel switch
         {
-            LlmType.Gpt4o or LlmType.GPT4_5P or LlmType.Gpt4oMini
-                or LlmType.O1Preview or LlmType.O1Mini or LlmType.O3Mini or LlmType.O3Mini_Low or LlmType.O3Mini_Medium or LlmType.O3Mini_High
-                or LlmType.O4Mini or LlmType.O4Mini_Low or LlmType.O4Mini_Medium or LlmType.O4Mini_High
-                or LlmType.Gpt4oRealtime
-                or LlmType.Gpt45
-                or LlmType.ThinkingGpt4o
+            LlmType.Gpt5p1 or LlmType.Gpt5 or LlmType.Gpt5Mini or LlmType.Gpt5Nano
+                or LlmType.Aoai5p1 or LlmType.Aoai5 or LlmType.Aoai5Mini or LlmType.Aoai5Nano
+                or LlmType.Gpt4p1 or LlmType.Gpt4p1Mini or LlmType.Gpt4p1Nano
+                or LlmType.Aoai4p1 or LlmType.Aoai4p1Mini or LlmType.Aoai4p1Nano
+                or LlmType.Gpt4O or LlmType.Gpt4OMini or LlmType.Aoai4O or LlmType.Aoai4OMini
                 or LlmType.FgsFineTuned
-                or LlmType.Gpt4_1
-                or LlmType.Gpt4_1_mini => GptService.GetInstance(langModel, LangModelToSysPrompts(langModel), dormetroStone),
+                or LlmType.Gemini2FlashLite or LlmType.Gemini25Flash or LlmType.Gemini_2_5_Flash_Lite or LlmType.Gemini3Flash
+                or LlmType.Gpt5Dot1Reasoning or LlmType.DeepSeekV32 or LlmType.Obdelor
+                or LlmType.Pelbenor_Pilot or LlmType.Dormetro_MarianMTModel => GptService.GetInstance(langModel, LangModelToSysPrompts(langModel), dormetroStone),
             _ => throw new ArgumentOutOfRangeException(nameof(langModel), langModel, null),
         };
     }

@@ -127,5 +127,60 @@ public enum LlmType
     /// Model: gpt-4o-mini-2024-07-18 Fine-tuned
     /// </summary>
     [EnumMember(Value = "FGS Fine-Tuned")]
-    FgsFineTuned
+    FgsFineTuned,
+
+    /// <summary>
+    /// Model: gemini-2.0-flash-lite
+    /// </summary>
+    [EnumMember(Value = "Gemini 2.0 Flash Lite")]
+    Gemini2FlashLite,
+
+    /// <summary>
+    /// Model: gemini-2.5-flash
+    /// </summary>
+    [EnumMember(Value = "Gemini 2.5 Flash")]
+    Gemini25Flash,
+
+    /// <summary>
+    /// Model: gemini-2.5-flash-lite
+    /// </summary>
+    [EnumMember(Value = "Gemini 2.5 Flash Lite")]
+    Gemini_2_5_Flash_Lite,
+
+    /// <summary>
+    /// Model: gemini-3-flash
+    /// </summary>
+    [EnumMember(Value = "Gemini 3 Flash")]
+    Gemini3Flash,
+
+    /// <summary>
+    /// OpenAI GPT-5.1 with reasoning
+    /// Model: gpt-5.1
+    /// </summary>
+    [EnumMember(Value = "GPT-5.1 Reasoning")]
+    Gpt5Dot1Reasoning,
+
+    /// <summary>
+    /// Model: deepseek-v3.2
+    /// </summary>
+    [EnumMember(Value = "DeepSeek V3.2")]
+    DeepSeekV32,
+
+    /// <summary>
+    /// Model: obdelor
+    /// </summary>
+    [EnumMember(Value = "Obdelor")]
+    Obdelor,
+
+    /// <summary>
+    /// Model: pelbenor-pilot
+    /// </summary>
+    [EnumMember(Value = "Pelbenor Pilot")]
+    Pelbenor_Pilot,
+
+    /// <summary>
+    /// Model: dormetro-marianmt
+    /// </summary>
+    [EnumMember(Value = "Dormetro MarianMT")]
+    Dormetro_MarianMTModel
 }

@@ -7,22 +7,6 @@ using System.Threading;
 
 namespace Pelbenor.ai.Core.Stt;
    
-public interface ISttService
-{
-    public delegate void OnTranscribingDelegate           (string text, string languageLocale, long offsetInTicks, long durationInTicks, string speakerId);
-    public delegate void OnTranscribedDelegate            (string text, string languageLocale, long offsetInTicks, long durationInTicks, string speakerId);
-    public delegate void OnStartDelegate                  ();
-    public delegate void OnStoppedDelegate                ();
-    public delegate void OnCanceledDelegate               (CancellationReason reason, string message);
-    public delegate void OnConnectedOver3SecondsDelegate  ();
-    
-    public OnTranscribingDelegate          OnTranscribing          { get; set; }
-    public OnTranscribedDelegate           OnTranscribed           { get; set; }
-    public OnStartDelegate                 OnStart                 { get; set; }
-    public OnStoppedDelegate               OnStopped               { get; set; }
-    public OnCanceledDelegate              OnCanceled              { get; set; }
-    public OnConnectedOver3SecondsDelegate OnConnectedOver3Seconds { get; set; }
-}
 public class SttService : ISttService
 {
     private PushAudioInputStream    sttStream;

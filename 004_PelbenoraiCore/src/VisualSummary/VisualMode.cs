@@ -16,5 +16,15 @@ public enum VisualMode
     Timeline,
     DecisionTree,
     Comic,
-    Storyboard
+    Storyboard,
+    /// <summary>
+    /// No mode allowed or chosen; it has no prompt type name.
+    /// </summary>
+    None,
+    /// <summary>
+    /// The three summary-explanation modes; they have no prompt type name.
+    /// </summary>
+    IntegratedFlow,
+    ProblemToSolution,
+    Circular
 }

@@ -592,7 +592,7 @@ public sealed class ChannelActivityAnalyzer
                 && sysAvg >= winnerEnergy * (float)_opt.LowEnergyFallbackEnergyRatio;
             if (systemDominates)
             {
-                result = new ChannelAttribution([SystemAudioChannel], avg, sysAvg, false, usedSystemAudio: true);
+                result = new ChannelAttribution([SystemAudioChannel], avg, sysAvg, false, IsSystemAudio: true);
                 return true;
             }
 
@@ -618,7 +618,7 @@ public sealed class ChannelActivityAnalyzer
                     && avg[heldChannel] >= absoluteMin
                     && heldVotes >= micWindows * _opt.LockAttributionQuorumRatio)
                 {
-                    result = new ChannelAttribution([heldChannel], avg, sysAvg, usedFallback: false);
+                    result = new ChannelAttribution([heldChannel], avg, sysAvg, UsedFallback: false);
                     return true;
                 }
             }
@@ -639,18 +639,18 @@ public sealed class ChannelActivityAnalyzer
 
             if (active.Count > 0)
             {
-                result = new ChannelAttribution(active, avg, sysAvg, usedFallback: false);
+                result = new ChannelAttribution(active, avg, sysAvg, UsedFallback: false);
                 return true;
             }
 
             // Fallback to the strongest channel.
             if (winnerEnergy >= absoluteMin)
             {
-                result = new ChannelAttribution([winnerIdx], avg, sysAvg, usedFallback: true);
+                result = new ChannelAttribution([winnerIdx], avg, sysAvg, UsedFallback: true);
                 return true;
             }
 
-            result = new ChannelAttribution([], avg, sysAvg, usedFallback: true);
+            result = new ChannelAttribution([], avg, sysAvg, UsedFallback: true);
             return false;
         }
     }

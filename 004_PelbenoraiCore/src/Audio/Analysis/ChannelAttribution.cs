@@ -10,7 +10,7 @@ public readonly record struct ChannelAttribution(
     float[] AverageEnergies,
     float SystemAverageEnergy,
     bool UsedFallback,
-    bool IsSystemAudio);
+    bool IsSystemAudio = false);
 
 /// <summary>
 /// LockedChannel and the dBFS arrays describe one window starting at StartTicks.

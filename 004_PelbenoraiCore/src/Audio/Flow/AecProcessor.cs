@@ -34,7 +34,7 @@ namespace Pelbenor.ai.Core.Audio.Flow
         {
             // The canceller runs at 16 kHz mono; both streams are reduced 3:1 from 48 kHz before
             // they reach it.
-            aec = new WebrtcAec(16000, 1, isMobile: 1);
+            aec = new WebrtcAec(16000, 1, captureChannels: 1);
             aec.SetAudioDelayMs(0);
 
             // 960 bytes is 480 samples at 48 kHz, which become 160 float samples at 16 kHz, so
@@ -191,7 +191,7 @@ namespace Pelbenor.ai.Core.Audio.Flow
         /// </summary>
         protected virtual byte[] RunAec(float[][] render, float[][] capture)
         {
-            return aec.ProcessAudio(render, capture, isPlaying: false);
+            return aec.ProcessAudio(render, capture, levelChange: false);
         }
 
         // Process one frame for AEC algorithm

@@ -37,9 +37,9 @@ namespace Pelbenor.ai.Core.Audio.Flow
                 // Add the soft limiter
                 LookaheadLimiterSampleProvider limiter = new(
                     reSampleBuffer.ToSampleProvider(),
-                    limitLevel: 0.9f,
-                    hardCeiling: 5.0f,
-                    releaseTimeMs: 120f    // Pumping decay time for quiet
+                    threshold: 0.9f,
+                    lookaheadMs: 5.0f,
+                    releaseMs: 120f    // Pumping decay time for quiet
                 );
 
                 WaveFormat mfTargetFormat = WaveFormat.CreateIeeeFloatWaveFormat(tarFormat.SampleRate, tarFormat.Channels);

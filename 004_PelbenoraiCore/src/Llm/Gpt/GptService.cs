@@ -50,6 +50,15 @@ public class GptService : ILlmService
             LlmType.Aoai4O => "gpt-4o-global",
             LlmType.Aoai4OMini => "gpt-4o-mini-global",
             LlmType.FgsFineTuned => "ft:gpt-4o-2024-08-06:dormetro-corp::BGVItSDQ", //微調模型
+            LlmType.Gemini2FlashLite => "gemini-2.0-flash-lite",
+            LlmType.Gemini25Flash => "gemini-2.5-flash",
+            LlmType.Gemini_2_5_Flash_Lite => "gemini-2.5-flash-lite",
+            LlmType.Gemini3Flash => "gemini-3-flash",
+            LlmType.Gpt5Dot1Reasoning => "gpt-5.1",
+            LlmType.DeepSeekV32 => "deepseek-v3.2",
+            LlmType.Obdelor => "obdelor",
+            LlmType.Pelbenor_Pilot => "pelbenor-pilot",
+            LlmType.Dormetro_MarianMTModel => "dormetro-marianmt",
             _ => throw new ArgumentOutOfRangeException(nameof(langModel), langModel, null)
         };
 
@@ -132,6 +141,15 @@ public class GptService : ILlmService
             case LlmType.Gpt4O:
             case LlmType.Gpt4OMini:
             case LlmType.FgsFineTuned:
+            case LlmType.Gemini2FlashLite:
+            case LlmType.Gemini25Flash:
+            case LlmType.Gemini_2_5_Flash_Lite:
+            case LlmType.Gemini3Flash:
+            case LlmType.Gpt5Dot1Reasoning:
+            case LlmType.DeepSeekV32:
+            case LlmType.Obdelor:
+            case LlmType.Pelbenor_Pilot:
+            case LlmType.Dormetro_MarianMTModel:
                 {
                     if (ApimContext.IsUseApim)
                     {
