@@ -399,12 +399,12 @@ namespace Pelbenor.ai
             {
                 LicenseManager.AIModelSetFlags.GeminiAdvanced => LlmType.Gemini25Flash,       // aiModel = 2
                 LicenseManager.AIModelSetFlags.GeminiBasic => LlmType.Gemini2FlashLite,  // aiModel = 1
-                LicenseManager.AIModelSetFlags.GptBasic => LlmType.Gpt41,      // aiModel = 4
+                LicenseManager.AIModelSetFlags.GptBasic => LlmType.Gpt4p1,      // aiModel = 4
                 LicenseManager.AIModelSetFlags.Gemini3Basic => LlmType.Gemini3Flash,           // aiModel = 16
-                LicenseManager.AIModelSetFlags.Gpt5Dot1Basic => LlmType.Gpt5Dot1,               // aiModel = 32
+                LicenseManager.AIModelSetFlags.Gpt5Dot1Basic => LlmType.Gpt5p1,               // aiModel = 32
                 LicenseManager.AIModelSetFlags.Gpt5MiniBasic => LlmType.Gpt5Mini,                 // aiModel = 64
                 LicenseManager.AIModelSetFlags.Obdelor => LlmType.Obdelor,                  // aiModel = 256
-                _ => LlmType.Gpt41
+                _ => LlmType.Gpt4p1
             };
         }
 

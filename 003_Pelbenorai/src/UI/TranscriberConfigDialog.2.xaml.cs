@@ -448,9 +448,9 @@ namespace Pelbenor.ai.UI
         {
             return mode switch
             {
-                SpeakerDiarizationMode.Voice => MyLanguageHelper.By_voiceprint_,
+                SpeakerDiarizationMode.Voiceprint => MyLanguageHelper.By_voiceprint_,
                 SpeakerDiarizationMode.Microphone => MyLanguageHelper.By_microphone_,
-                SpeakerDiarizationMode.MicrophoneAndVoice => MyLanguageHelper.By_microphone_and_voiceprint_,
+                SpeakerDiarizationMode.Combined => MyLanguageHelper.By_microphone_and_voiceprint_,
                 _ => MyLanguageHelper.Off_
             };
         }
@@ -460,13 +460,13 @@ namespace Pelbenor.ai.UI
             // Modes without a description, such as off, yield an empty string.
             return mode switch
             {
-                SpeakerDiarizationMode.Voice =>
+                SpeakerDiarizationMode.Voiceprint =>
                     MyLanguageHelper.Separates_speakers_by_voiceprint__suitable_for_any_audio_setup_,
 
                 SpeakerDiarizationMode.Microphone =>
                     MyLanguageHelper.Separates_speakers_by_microphone_for_the_highest_accuracy__canno_,
 
-                SpeakerDiarizationMode.MicrophoneAndVoice =>
+                SpeakerDiarizationMode.Combined =>
                     MyLanguageHelper.Uses_the_microphone_for_on_site_speakers_and_voiceprints_for_onl_,
 
                 _ => string.Empty

@@ -241,7 +241,7 @@ public partial class TranscriberConfigDialogViewModel : BaseWindowPageViewModel,
 
             // This goes through UserSelectDiarizationMode so that any pending restore of a saved
             // mode is cancelled and cannot bring diarization back for a local engine.
-            UserSelectDiarizationMode(SpeakerDiarizationMode.None);
+            UserSelectDiarizationMode(SpeakerDiarizationMode.Off);
 
             // Every engine recognises one of its own bundled languages, so the bundle this machine does not
             // have means the transcribe button must be held back until the model has been downloaded.
@@ -379,7 +379,7 @@ public partial class TranscriberConfigDialogViewModel : BaseWindowPageViewModel,
         ShowMicSeparation8chGuide = false;
 
         // S0/S1：不需要 8ch 檢查（None/SpeakerDiarization）
-        bool requiresMicSeparation = mode is SpeakerDiarizationMode.MicSeparation or SpeakerDiarizationMode.Combined;
+        bool requiresMicSeparation = mode is SpeakerDiarizationMode.Microphone or SpeakerDiarizationMode.Combined;
         if (!requiresMicSeparation || !CanUseMicSeparation)
             return mode;
 
@@ -438,7 +438,7 @@ public partial class TranscriberConfigDialogViewModel : BaseWindowPageViewModel,
             var effective = SpeakerDiarizationModePolicy.ResolveEffectiveMode(SelectedDiarizationMode, CanUseMicSeparation);
             SelectedDiarizationMode = SpeakerDiarizationModePolicy.IsModeAvailable(effective, CanUseSpeakerDiarization, CanUseMicSeparation)
                 ? effective
-                : SpeakerDiarizationMode.None;
+                : SpeakerDiarizationMode.Off;
         }
     }
 

@@ -144,7 +144,7 @@ namespace Pelbenor.ai.UI
                     if(inputLocale != "zh-TW")
                     {
                         //直接使用 gpt 進行翻譯
-                        llmType = LlmType.gpt_4_o;
+                        llmType = LlmType.Gpt4O;
                     }
                 }
 
@@ -156,7 +156,7 @@ namespace Pelbenor.ai.UI
                 {
                     //先翻譯成英文, 再翻譯成目標語言
                     var info = MyLanguageHelper.GetLanguageInfo("en-US", "");
-                    var result = await PelbenorLlm.TwoStepTranslateTextAsync(text, info.englishTitle, translationLanguageInfo.englishTitle, llmType, LlmType.gpt_4_o, resultHandler, stone, prompts);
+                    var result = await PelbenorLlm.TwoStepTranslateTextAsync(text, info.englishTitle, translationLanguageInfo.englishTitle, llmType, LlmType.Gpt4O, resultHandler, stone, prompts);
                     if (!result.IsSuccess)
                     {
                         // On failure the error text is stored as the sentence's translation and

@@ -120,8 +120,8 @@ namespace Pelbenor.ai.UI
                     sentenceSourceText,
                     englishLanguageInfo.englishTitle,
                     translationLanguageInfo.englishTitle,
-                    LlmType.Gpt41Mini,
-                    LlmType.Chat4o,
+                    LlmType.Gpt4p1Mini,
+                    LlmType.Gpt4O,
                     TwoStepTranslationResultHandler,
                     dormetroStone,
                     pelbenorPromptCollection,
@@ -225,7 +225,7 @@ namespace Pelbenor.ai.UI
                 string inputTranslationLocale = translationLanguageInfo.Locale;
                 List<TelnoVio.TranslationResult> inputPreviousTranslations = previousTranslations;
                 List<string> inputPreviousSentences = previousSentences;
-                LlmType advancedLlmType = LlmType.Chat4o;
+                LlmType advancedLlmType = LlmType.Gpt4O;
                 // Upgrading is only possible when the first model is not already the advanced one.
                 bool canUpgrade = llmType != advancedLlmType;
 

@@ -524,7 +524,7 @@ namespace Pelbenor.ai.UI
                     isJapaneseZhPromptTranslate = true;
                 }
                 if (!isChineseZhInput)
-                    llmType = LlmType.Gemini_2_0_Flash_Lite;
+                    llmType = LlmType.Gemini2FlashLite;
             }
 
 
@@ -710,7 +710,7 @@ namespace Pelbenor.ai.UI
             var advancedLlmType = MyPelbenorPlanEngine.GetAdvancedLlmTypeForSttTranslation();
             // Only the two Flash Lite types may be upgraded, and only when the plan's advanced
             // type differs from the current one.
-            bool isEligibleForManualUpgrade = llmType == LlmType.Gemini_2_0_Flash_Lite || llmType == LlmType.Gemini_2_5_Flash_Lite;
+            bool isEligibleForManualUpgrade = llmType == LlmType.Gemini2FlashLite || llmType == LlmType.Gemini_2_5_Flash_Lite;
             bool canUpgrade = isEligibleForManualUpgrade && advancedLlmType != llmType;
 
             _ = Task.Run(async () =>

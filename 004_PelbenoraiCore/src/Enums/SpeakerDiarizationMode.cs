@@ -60,4 +60,10 @@ public static class SpeakerDiarizationModeExtensions
         }
         return SpeakerDiarizationMode.Off;
     }
+
+    /// <summary>True when the streaming diarization event should fill in speaker ids (Voiceprint, Combined).</summary>
+    public static bool NeedsDiarizationEvent(this SpeakerDiarizationMode mode) => mode.ToFlags().Voiceprint;
+
+    /// <summary>True when the mic-separation pass should run after recording (Microphone, Combined).</summary>
+    public static bool NeedsMicSeparation(this SpeakerDiarizationMode mode) => mode.ToFlags().MicSeparation;
 }

@@ -167,7 +167,7 @@ namespace Pelbenor.ai.Core.Services
 			mode switch
 			{
 				VisualMode.KeyCard      => "_key_card",
-				VisualMode.InfoGraphic  => "_info_graphic",
+				VisualMode.InfoGraph  => "_info_graphic",
 				VisualMode.MindMap      => "_mind_map",
 				VisualMode.Flowchart    => "_flowchart",
 				VisualMode.Timeline     => "_timeline",

@@ -28,7 +28,7 @@ public static class PelbenorLlm
     {
         // PelbenorFgsBot is replaced by DefaultLlmType, and every other value is left as it is. If
         // DefaultLlmType is itself PelbenorFgsBot, the value stays PelbenorFgsBot.
-        model = model == LlmType.PelbenorFgsBot ? DefaultLlmType : model;
+        model = model == LlmType.FgsFineTuned ? DefaultLlmType : model;
     }
 
     /// <summary>
@@ -54,7 +54,7 @@ public static class PelbenorLlm
         // Translation is the one call that keeps PelbenorFgsBot as the model. Instead of swapping it
         // for the default, it turns on the prompt bypass in the helper. Calling FgsModelWorkAround
         // before this line would make isBypassPrompt always false.
-        var isBypassPrompt = model == LlmType.PelbenorFgsBot;
+        var isBypassPrompt = model == LlmType.FgsFineTuned;
         // The helper call is wrapped in Task.Run, so any synchronous work it does before its first
         // await runs off the caller's thread, such as the UI thread.
         return await Task.Run(() =>

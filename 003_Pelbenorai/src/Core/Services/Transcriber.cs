@@ -750,7 +750,7 @@ public class Transcriber : IAudioFileStreamReaderDelegate, ISpeechAudioCapturerD
     public bool TryGetActiveChannels(long startTicks, long endTicks, out ChannelAttribution result)
     {
         if (mAudioCapturer == null) {
-            result = new ChannelAttribution(Array.Empty<int>(), Array.Empty<float>(), 0f, totalSilence: true, hasOverlap: false);
+            result = new ChannelAttribution(Array.Empty<int>(), Array.Empty<float>(), 0f, UsedFallback: true, IsSystemAudio: false);
             return false;
         }
         return mAudioCapturer.TryGetActiveChannels(startTicks, endTicks, out result);

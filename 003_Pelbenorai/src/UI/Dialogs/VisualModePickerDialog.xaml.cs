@@ -111,7 +111,7 @@ namespace Pelbenor.ai.UI.Dialogs
 
             Cards.Add(MakeCloseCard(currentMode, MyLanguageHelper.Off_, isDark, MyLanguageHelper.Do_not_apply_a_visualization_style__Keep_the_original_summary_on_));
             Cards.Add(MakeCard(VisualMode.KeyCard, VisualModeExtensions.GetDisplayName(VisualMode.KeyCard, MyLanguageHelper), "#fff7ed", currentMode, generatedModes, recommended, isDark, MyLanguageHelper.Present_multiple_key_points_as_cards__ideal_for_meeting_conclusi_));
-            Cards.Add(MakeCard(VisualMode.InfoGraphic, VisualModeExtensions.GetDisplayName(VisualMode.InfoGraphic, MyLanguageHelper), "#eef2ff", currentMode, generatedModes, recommended, isDark, MyLanguageHelper.Present_the_summary_in_an_integrated_visual_text_format__ideal_f_));
+            Cards.Add(MakeCard(VisualMode.InfoGraph, VisualModeExtensions.GetDisplayName(VisualMode.InfoGraph, MyLanguageHelper), "#eef2ff", currentMode, generatedModes, recommended, isDark, MyLanguageHelper.Present_the_summary_in_an_integrated_visual_text_format__ideal_f_));
             Cards.Add(MakeCard(VisualMode.MindMap, VisualModeExtensions.GetDisplayName(VisualMode.MindMap, MyLanguageHelper), "#f0fdf4", currentMode, generatedModes, recommended, isDark, MyLanguageHelper.Present_possible_outcomes_through_conditional_branches__ideal_fo_));
             Cards.Add(MakeCard(VisualMode.Flowchart, VisualModeExtensions.GetDisplayName(VisualMode.Flowchart, MyLanguageHelper), "#faf5ff", currentMode, generatedModes, recommended, isDark, MyLanguageHelper.Organize_key_points_outward_from_a_central_topic__ideal_for_mapp_));
             Cards.Add(MakeCard(VisualMode.DecisionTree, VisualModeExtensions.GetDisplayName(VisualMode.DecisionTree, MyLanguageHelper), "#f0f9ff", currentMode, generatedModes, recommended, isDark, MyLanguageHelper.Present_content_in_step_by_step_order__ideal_for_explaining_proc_));
@@ -271,7 +271,7 @@ namespace Pelbenor.ai.UI.Dialogs
             string svgName = mode switch
             {
                 VisualMode.KeyCard => "key_card",
-                VisualMode.InfoGraphic => "info_graphic",
+                VisualMode.InfoGraph => "info_graphic",
                 VisualMode.MindMap => "mind_map",
                 VisualMode.Timeline => "timeline",
                 VisualMode.DecisionTree => "decision_tree",

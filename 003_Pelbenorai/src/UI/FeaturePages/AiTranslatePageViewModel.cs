@@ -246,7 +246,7 @@ public partial class AiTranslatePageViewModel : BasePageViewModel
         // On the nano model, zh-TW into any language other than English goes through English in
         // two LLM calls. Other source languages switch to the default model. zh-TW into English
         // stays on nano.
-        if (llmType == LlmType.Gpt_4_1_nano)
+        if (llmType == LlmType.Gpt4p1Nano)
         {
             // two step translate through English for zh-TW to a non-English language
             var isFromZh = fromLocale == "zh-TW";
@@ -315,7 +315,7 @@ public partial class AiTranslatePageViewModel : BasePageViewModel
                 // The first language argument is always English, so this call assumes the
                 // intermediate language of the two-step translation.
                 var result = await PelbenorLlm.TwoStepTranslateTextAsync(textToTranslate, localeEn.englishTitle,
-                    toLanguageInfo.englishTitle, LlmType.Gpt_4_1_nano, PelbenorLlm.DefaultLlmType, twoStepResultHandler,
+                    toLanguageInfo.englishTitle, LlmType.Gpt4p1Nano, PelbenorLlm.DefaultLlmType, twoStepResultHandler,
                     dormetro, pelbenorPromptCollection, CancellationToken.None);
 
                 if (!result.IsSuccess)

@@ -276,7 +276,7 @@ public sealed partial class LiveTranslationChannelManagementPage : BaseWindowPag
                 : com.dormetro.windows.suncake.enums.VoiceGenderEnum.Female; // 對方的性別與自己相反
 
             var llmType = MyPelbenorPlanEngine.GetLlmType();
-            var isFgs = llmType == LlmType.Fgs;
+            var isFgs = llmType == LlmType.FgsFineTuned;
             var license = MyPelbenorPlanEngine.GetCustomizedLicense().LicenseProtalConvertToCloudLicenseSafely();
 
             try

@@ -14,13 +14,13 @@ public static class VisualModeExtensions
         // Visualize_ label instead of throwing.
         return mode switch
         {
-            VisualMode.KeyTakeawayHierarchy => lang.Key_Takeaways_Cards_,
-            VisualMode.Infographic => lang.Infographic_,
+            VisualMode.KeyCard => lang.Key_Takeaways_Cards_,
+            VisualMode.InfoGraph => lang.Infographic_,
             VisualMode.MindMap => lang.Mind_Map_,
             VisualMode.Flowchart => lang.Flowchart_,
             VisualMode.Timeline => lang.Timeline_,
             VisualMode.DecisionTree => lang.Decision_Tree_,
-            VisualMode.FourPanelComic => lang.Four_panel_comic_,
+            VisualMode.Comic => lang.Four_panel_comic_,
             VisualMode.Storyboard => lang.Storyboard_,
             _ => lang.Visualize_,
         };
