@@ -95,7 +95,7 @@ bool WriteAndProcessAec_FloatInput(void *handle, const float *const *render, con
             for (int k = 0; k < TAPS; k++)
                 estimate += w[k] * reference[k];
             float error = capture[c][n] - estimate;
-            float step = 0.5f * error / energy;
+            float step = 0.05f * error / energy;
             for (int k = 0; k < TAPS; k++)
                 w[k] += step * reference[k];
 
