@@ -1,0 +1,60 @@
+using System.Text;
+using Pelbenor.ai.Core.Diagnostics;
+using Pelbenor.ai.Core.Llm;
+using Pelbenorai.Tests.Common;
+using QuanoDex;
+using StandInServer;
+using TelnoVio;
+using Xunit;
+
+namespace Pelbenorai.Tests.PelbenoraiCore;
+
+[Collection(StandInServerCollection.Name)]
+public class LlmTests(StandInServerFixture server)
+{
+    /// <summary>The hidden table's gateway entries, pointing at the stand-in server.</summary>
+    private sealed class GatewayStone(string host) : IDormetroStone
+    {
+        public string ToString(string index) => Convert.ToBase64String(Encoding.UTF8.GetBytes(index switch
+        {
+            "RallyApimHost" => host,
+            "RallyApimPelbenorKey" => "test-key",
+            _ => string.Empty,
+        }));
+    }
+
+    [Theory]
+    [InlineData(LlmType.Gemini25Flash, false)] // chat completions
+    [InlineData(LlmType.Gpt4p1, true)]         // chat completions, SSE
+    [InlineData(LlmType.Gpt5Mini, false)]      // responses
+    [InlineData(LlmType.Gpt5Mini, true)]       // responses, SSE
+    [InlineData(LlmType.Aoai4p1, true)]        // Azure deployment route, SSE
+    public async Task ConversationReachesTheGatewayAndReturnsTheReply(LlmType model, bool stream)
+    {
+        var parts = new List<string>();
+        string final = null;
+
+        var result = await LlmServiceHelper.ConversationAsync([new Message(Role.User, "Hello")], "Be brief.", model,
+            (text, isCompleted, isFinished) => { if (isFinished) final = text; else parts.Add(text); },
+            new GatewayStone(server.BaseUrl), CancellationToken.None, stream, 10);
+
+        Assert.Null(result.Error);
+        Assert.True(result.IsSuccess);
+        Assert.Equal(LlmRoutes.Reply, final);
+        if (stream)
+            Assert.Equal(LlmRoutes.Reply, string.Concat(parts));
+    }
+}
+
+public class DnsTests
+{
+    [Fact]
+    public async Task LocalhostResolvesAndIsComparedWithExpectedAddresses()
+    {
+        var (match, ips) = await DnsUtils.ResolveAsync("localhost", ["127.0.0.1", "::1"]);
+        Assert.Equal(DnsCheckResultEnum.Match, match);
+        Assert.NotEmpty(ips);
+        Assert.Equal(DnsCheckResultEnum.Mismatch, (await DnsUtils.ResolveAsync("localhost", ["192.0.2.1"])).Result);
+        Assert.Equal(DnsCheckResultEnum.Error, (await DnsUtils.ResolveAsync("localhost", ["not-an-ip"])).Result);
+    }
+}
