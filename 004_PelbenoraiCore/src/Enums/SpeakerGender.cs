@@ -7,5 +7,9 @@ namespace Pelbenor.ai.Core.Enums;
 public enum SpeakerGender
 {
     Male,
-    Female
+    Female,
+    /// <summary>
+    /// No decision could be made, for example before any audio was captured.
+    /// </summary>
+    Unknown
 }

@@ -432,7 +432,7 @@ public class SpeechAudioCapturer
         // The analyzer exists only when channel-based or hybrid separation was requested and the
         // array check passed. Otherwise mAnalyzer stays null, and the channel queries return
         // false.
-        if (requestedMode is SpeakerDiarizationMode.ChannelBased or SpeakerDiarizationMode.Hybrid && arrayPresent)
+        if (requestedMode is SpeakerDiarizationMode.Microphone or SpeakerDiarizationMode.Combined && arrayPresent)
         {
             // The analyzer is given a fixed rate of 48000, not the rate of desireWaveFormat.
             mAnalyzer = new ChannelActivityAnalyzer(micChannels, 48000, null, startOffsetTicks);

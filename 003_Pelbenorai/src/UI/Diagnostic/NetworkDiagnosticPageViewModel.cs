@@ -812,20 +812,20 @@ namespace Pelbenor.ai.UI.Diagnostic
 
                 switch (dnsResult)
                 {
-                    case DnsCheckResultEnum.Success:
+                    case DnsCheckResultEnum.Match:
                         // Success leaves MessageDetail as reset at the start of the run, which is
                         // empty.
                         item.Status = NetworkDiagnosticStatus.Success;
                         break;
-                    case DnsCheckResultEnum.IpMismatch:
+                    case DnsCheckResultEnum.Mismatch:
                         item.MessageDetail = "DNS 解析成功，但 IP 與預期不符。實際解析到：" + string.Join(", ", actualIps);
                         item.Status = NetworkDiagnosticStatus.Warning;
                         break;
-                    case DnsCheckResultEnum.Failed:
+                    case DnsCheckResultEnum.NotResolvable:
                         item.MessageDetail = "DNS 無法解析此網域，可能是 DNS 伺服器無回應或網域被擋下。";
                         item.Status = NetworkDiagnosticStatus.Failure;
                         break;
-                    case DnsCheckResultEnum.Exception:
+                    case DnsCheckResultEnum.Error:
                     default:
                         item.MessageDetail = "檢測過程發生錯誤，請確認網路連線。";
                         item.Status = NetworkDiagnosticStatus.Failure;
