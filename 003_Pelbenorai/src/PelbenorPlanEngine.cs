@@ -399,12 +399,12 @@ namespace Pelbenor.ai
             {
                 LicenseManager.AIModelSetFlags.OpenAI_Advanced => LlmType.Gemini25Flash,       // aiModel = 2
                 LicenseManager.AIModelSetFlags.OpenAI_Medium => LlmType.Gemini2FlashLite,  // aiModel = 1
-                LicenseManager.AIModelSetFlags.OpenAI_Lite => LlmType.Gpt41,      // aiModel = 4
+                LicenseManager.AIModelSetFlags.OpenAI_Lite => LlmType.Gpt4p1,      // aiModel = 4
                 LicenseManager.AIModelSetFlags.AzureOpenAI_Medium => LlmType.Gemini3Flash,           // aiModel = 16
-                LicenseManager.AIModelSetFlags.AzureOpenAI_Advanced => LlmType.Gpt5Dot1,               // aiModel = 32
+                LicenseManager.AIModelSetFlags.AzureOpenAI_Advanced => LlmType.Gpt5p1,               // aiModel = 32
                 LicenseManager.AIModelSetFlags.AzureOpenAI_Lite => LlmType.Gpt5Mini,                 // aiModel = 64
                 LicenseManager.AIModelSetFlags.Buddhist_4o => LlmType.Obdelor,                  // aiModel = 256
-                _ => LlmType.Gpt41
+                _ => LlmType.Gpt4p1
             };
         }
 
