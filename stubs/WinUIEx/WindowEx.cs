@@ -22,19 +22,24 @@ public class WindowEx : Window
     {
         lock (_windows) _windows.Add(this);
         Closed += (_, _) => { lock (_windows) _windows.Remove(this); };
+        AppWindow.Changed += (_, e) => { if (e.DidSizeChange) ApplyLimits(); };
     }
 
     private OverlappedPresenter Overlapped => AppWindow.Presenter as OverlappedPresenter;
 
+    private double Scale => Content?.XamlRoot?.RasterizationScale ?? 1.0;
+
+    /// <summary>Width in device-independent units.</summary>
     public double Width
     {
-        get => AppWindow.Size.Width;
+        get => AppWindow.Size.Width / Scale;
         set => this.SetWindowSize(value, Height);
     }
 
+    /// <summary>Height in device-independent units.</summary>
     public double Height
     {
-        get => AppWindow.Size.Height;
+        get => AppWindow.Size.Height / Scale;
         set => this.SetWindowSize(Width, value);
     }
 
@@ -45,10 +50,10 @@ public class WindowEx : Window
 
     private void ApplyLimits()
     {
-        var size = AppWindow.Size;
-        double w = Math.Clamp(size.Width, _minWidth, Math.Max(_minWidth, _maxWidth));
-        double h = Math.Clamp(size.Height, _minHeight, Math.Max(_minHeight, _maxHeight));
-        if (w != size.Width || h != size.Height) this.SetWindowSize(w, h);
+        double width = Width, height = Height;
+        double w = Math.Clamp(width, _minWidth, Math.Max(_minWidth, _maxWidth));
+        double h = Math.Clamp(height, _minHeight, Math.Max(_minHeight, _maxHeight));
+        if (w != width || h != height) this.SetWindowSize(w, h);
     }
 
     public bool IsAlwaysOnTop
