@@ -12,7 +12,13 @@ public static class Effects
 
     public static AttachedShadowBase GetShadow(FrameworkElement obj) => (AttachedShadowBase)obj.GetValue(ShadowProperty);
 
-    public static void SetShadow(FrameworkElement obj, AttachedShadowBase value) => obj.SetValue(ShadowProperty, value);
+    // Returns the value rather than void: the XAML compiler run on Linux (see winui-linux) takes
+    // an attached property's type from its setter's return type unless that is its own void.
+    public static AttachedShadowBase SetShadow(FrameworkElement obj, AttachedShadowBase value)
+    {
+        obj.SetValue(ShadowProperty, value);
+        return value;
+    }
 }
 
 public abstract partial class AttachedShadowBase : DependencyObject

@@ -16,8 +16,10 @@ public interface IAction
     object Execute(object sender, object parameter);
 }
 
-public static class Interaction
+public sealed class Interaction
 {
+    private Interaction() { }
+
     public static readonly DependencyProperty BehaviorsProperty = DependencyProperty.RegisterAttached(
         "Behaviors", typeof(BehaviorCollection), typeof(Interaction), new PropertyMetadata(null, OnBehaviorsChanged));
 
@@ -32,7 +34,13 @@ public static class Interaction
         return behaviors;
     }
 
-    public static void SetBehaviors(DependencyObject obj, BehaviorCollection value) => obj.SetValue(BehaviorsProperty, value);
+    // Returns the value rather than void: the XAML compiler run on Linux (see winui-linux) takes
+    // an attached property's type from its setter's return type unless that is its own void.
+    public static BehaviorCollection SetBehaviors(DependencyObject obj, BehaviorCollection value)
+    {
+        obj.SetValue(BehaviorsProperty, value);
+        return value;
+    }
 
     private static void OnBehaviorsChanged(DependencyObject sender, DependencyPropertyChangedEventArgs args)
     {
