@@ -189,7 +189,7 @@ namespace Pelbenor.ai.UI
         private async void OpenUserGuide()
         {
             // Pick the help page by locale
-            var helpUrl = MyLanguageHelper.CurrentCulture == LocaleCulture.zh_TW
+            var helpUrl = MyLanguageHelper.CurrentCulture == LocaleCulture.TraditionalChinese
                 ? "https://tw.vendor.example/"
                 : "https://www.vendor.example/help-center";
 

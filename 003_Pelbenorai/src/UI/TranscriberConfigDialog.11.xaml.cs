@@ -132,7 +132,7 @@ public partial class TranscriberConfigDialog : BaseContentDialog
         var url = "https://downloads.example/doc/transcriber/Multichannel-Setup-Guide_us.pdf";
 
         // Traditional Chinese gets its own guide; every other culture gets the US edition.
-        if (MyLanguageHelper.CurrentCulture == LocaleCulture.Traditional_Chinese)
+        if (MyLanguageHelper.CurrentCulture == LocaleCulture.TraditionalChinese)
         {
             url = "https://downloads.example/doc/transcriber/Multichannel-Setup-Guide_cht.pdf";
         }
@@ -149,7 +149,7 @@ public partial class TranscriberConfigDialog : BaseContentDialog
 
         var url = "https://share.example/s/For/material-sheet_us?download=1";
 
-        if (MyLanguageHelper.CurrentCulture == LocaleCulture.Traditional_Chinese)
+        if (MyLanguageHelper.CurrentCulture == LocaleCulture.TraditionalChinese)
         {
             url = "https://share.example/s/For/material-sheet_cht?download=1";
         }

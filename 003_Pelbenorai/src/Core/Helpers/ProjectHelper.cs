@@ -6,14 +6,14 @@ namespace Pelbenor.ai.Core.Helpers;
 public static class ProjectHelper
 {
     /// <summary>
-    /// The packaged check and version come from WinAppTools. Unpackaged builds fall back to the
+    /// The packaged check and version come from PackageHelper. Unpackaged builds fall back to the
     /// assembly version, and to 0.0 if there is none.
     /// </summary>
     public static Version GetVersion()
     {
-        if (WinAppTools.Helper.PackageHelper.IsPackaged)
+        if (PackageHelper.IsAppPackaged())
         {
-            var version = WinAppTools.Helper.PackageHelper.GetPackageVersion();
+            var version = PackageHelper.GetVersion();
             return new Version(version.Major, version.Minor, version.Build, version.Revision);
         }
 

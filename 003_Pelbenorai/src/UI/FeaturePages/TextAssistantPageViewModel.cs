@@ -733,7 +733,7 @@ public partial class TextAssistantPageViewModel : BasePageViewModel
 
             // Any detected Chinese becomes zh-TW unless the UI culture is already zh_TW,
             // overriding the mapped key.
-            if (detectedIso_639_2 == "zho" && MyLanguageHelper.CurrentCulture != LocaleCulture.zh_TW)
+            if (detectedIso_639_2 == "zho" && MyLanguageHelper.CurrentCulture != LocaleCulture.TraditionalChinese)
             {
                 key = "zh-TW";
             }
