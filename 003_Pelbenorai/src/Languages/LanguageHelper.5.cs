@@ -1,5 +1,4 @@
 using WinAppTools.MultiLanguage;
-using WinAppTools.MultiLanguage.LocaleDataBinding;
 
 namespace Pelbenor.ai.Languages;
 

@@ -5,7 +5,6 @@ using Microsoft.UI.Dispatching;
 using Microsoft.UI.Input;
 using Microsoft.UI.Windowing;
 using Microsoft.UI.Xaml;
-using WinAppTools.Helpers;
 using WinUIEx;
 using Pelbenor.ai.Core.Helpers;
 using Pelbenor.ai.Languages;
