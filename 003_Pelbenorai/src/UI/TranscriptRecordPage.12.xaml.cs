@@ -307,7 +307,7 @@ namespace Pelbenor.ai.UI
 
 			// All local engines currently route through LocalAsr -> use
 			// the concrete prewarm path.
-			if (config.SpeechServiceConfig.Engine != global::Pelbenor.ai.Core.Services.SpeechServiceEngine.GoogleCloud
+			if (config.SpeechServiceConfig.Engine != global::Pelbenor.ai.Core.Models.SttEngineType.Azure
 				&& App.GetService<global::Pelbenor.ai.Core.Services.ExperimentalFeatureService>().IsEnabled)
 			{
 				PrewarmLocalEngineThenStartAsync(config);

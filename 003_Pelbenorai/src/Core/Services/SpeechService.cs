@@ -184,7 +184,7 @@ namespace Pelbenor.ai.Core.Services
 
             // The local engine is used only when the experimental feature is on. Otherwise any
             // non-AzureOnline engine falls through to the cloud path.
-            if (config.Engine != SttEngine.AzureOnline && App.GetService<ExperimentalFeatureService>().IsEnabled)
+            if (config.Engine != SttEngineType.Azure && App.GetService<ExperimentalFeatureService>().IsEnabled)
                 return await StartLocalAsrAsync(config, locationOffset, pullAudioInputStreamCallback);
 
             bool isImportFile = false;
@@ -637,7 +637,7 @@ namespace Pelbenor.ai.Core.Services
                 {
                     if (planEngine.IsIxdeniaPlan() && !string.IsNullOrWhiteSpace(runtime.CustomSttEndpoint))
                         speechConfig.EndpointId = runtime.CustomSttEndpoint;
-                    else if (planEngine.IsTaldatecPlan() && runtime.TaldatecCustomStt)
+                    else if (planEngine.IsTaldatecPlan() && runtime.FgsCustomStt)
                         speechConfig.EndpointId = "YOUR_CUSTOM_STT_ENDPOINT_ID";
                 }
 
@@ -670,7 +670,7 @@ namespace Pelbenor.ai.Core.Services
                                 SourceLanguageConfig.FromLanguage(locale, runtime.CustomSttEndpoint));
                             continue;
                         }
-                        if (planEngine.IsTaldatecPlan() && runtime.TaldatecCustomStt)
+                        if (planEngine.IsTaldatecPlan() && runtime.FgsCustomStt)
                         {
                             sourceLanguageConfigs.Add(
                                 SourceLanguageConfig.FromLanguage(locale, "YOUR_CUSTOM_STT_ENDPOINT_ID"));

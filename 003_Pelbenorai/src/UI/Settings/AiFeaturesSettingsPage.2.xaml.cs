@@ -74,7 +74,7 @@ public partial class AiFeaturesSettingsPageViewModel : BasePageViewModel
         BuildCustomSttOptions();
         _selectedVoiceGenderIndex = VoiceGenderToIndex(_appSettings.VoiceGender);
         _selectedAutoTitleLanguageIndex = _appSettings.AutoTitleSummaryLanguageType == AutoTitleSummaryLanguageType.TranscriptMajor ? 1 : 0;
-        _taldatecCustomSttEnabled = _runtimeSettings.TaldatecCustomStt;
+        _taldatecCustomSttEnabled = _runtimeSettings.FgsCustomStt;
     }
 
     private void BuildAiModelOptions()
@@ -263,6 +263,6 @@ public partial class AiFeaturesSettingsPageViewModel : BasePageViewModel
 
     partial void OnTaldatecCustomSttEnabledChanged(bool value)
     {
-        _runtimeSettings.TaldatecCustomStt = value;
+        _runtimeSettings.FgsCustomStt = value;
     }
 }
