@@ -75,6 +75,18 @@ public class CancellationDetails
         : new(CancellationReason.Error, CancellationErrorCode.RuntimeError, result.ErrorDetails);
 }
 
+public enum NoMatchReason { NotRecognized = 1, InitialSilenceTimeout = 2, InitialBabbleTimeout = 3, KeywordNotRecognized = 4, EndSilenceTimeout = 5 }
+
+/// <summary>Why a result recognised nothing; the stand-in has no engine, so nothing is ever recognised.</summary>
+public class NoMatchDetails
+{
+    private NoMatchDetails(NoMatchReason reason) => Reason = reason;
+
+    public NoMatchReason Reason { get; }
+
+    public static NoMatchDetails FromResult(RecognitionResult result) => new(NoMatchReason.NotRecognized);
+}
+
 /// <summary>One alternative of a detailed result.</summary>
 public class DetailedSpeechRecognitionResult
 {
