@@ -1,7 +1,6 @@
 using CommunityToolkit.WinUI.Collections;
 using DocumentFormat.OpenXml.Office2010.Excel;
 using DocumentFormat.OpenXml.Wordprocessing;
-using Dormetro.Open.WinAppSDK.SpeechRecognition;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.UI.Xaml.Media;
 using NLog;

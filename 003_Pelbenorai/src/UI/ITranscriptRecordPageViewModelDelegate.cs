@@ -1,6 +1,5 @@
 using Pelbenor.ai.Core.Models;
 using Pelbenor.ai.UI.Account;
-using Pelbenor.ai.UI.Controls.PelbenorGenieNoteChat;
 
 namespace Pelbenor.ai.UI;
 

@@ -9,8 +9,6 @@ using Pelbenor.ai.UI.Base;
 using Windows.Storage;
 using Pelbenor.ai.Core.Services.Interfaces;
 using Pelbenor.ai.Core.Settings;
-using Pelbenor.ai.Services;
-using Pelbenor.ai.UI.Common;
 using WinUIEx;
 
 namespace Pelbenor.ai.UI;

@@ -2,7 +2,6 @@
 namespace Pelbenor.ai.UI;
 
 using NLog;
-using Pelbenor.ai.Prompts;
 using Pelbenor.ai.Core.Messages;
 using Pelbenor.ai.Core.Services.Interfaces;
 using Microsoft.UI.Windowing;
@@ -17,14 +16,12 @@ using Windows.System;
 using Windows.UI.Core;
 using Microsoft.UI.Xaml.Input;
 using com.dormetro.windows.license.enums;
-using Pelbenor.ai.Enums;
 using Pelbenor.ai.Core.Models;
 using Microsoft.UI.Xaml.Controls;
 using Pelbenor.ai.Languages;
 using Pelbenor.ai.UI.Dialogs;
 using Windows.Graphics;
 using Pelbenor.ai.Core.Services;
-using License_API;
 using com.dormetro.windows.license.structs;
 using Windows.ApplicationModel;
 using DevWinUI;
@@ -34,7 +31,6 @@ using Windows.ApplicationModel.Activation;
 using Pelbenor.ai.UI.Login;
 using Microsoft.Windows.ApplicationModel.Resources;
 using Microsoft.UI.Xaml.Media.Imaging;
-using Pelbenor.ai.Core.Services.LocalCache;
 using Pelbenor.ai.UI.Base;
 
 /// <summary>

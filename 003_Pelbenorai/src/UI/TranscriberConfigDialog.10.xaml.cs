@@ -1,9 +1,7 @@
 using CommunityToolkit.Mvvm.ComponentModel;
-using Pelbenor.ai.Core.Constants;
 using Pelbenor.ai.Core.Helpers;
 using Pelbenor.ai.Core.Models;
 using Pelbenor.ai.Languages;
-using Pelbenor.ai.Models;
 using Pelbenor.ai.UI.Base;
 using Microsoft.UI.Xaml.Controls;
 

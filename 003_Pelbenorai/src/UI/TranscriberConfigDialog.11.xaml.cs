@@ -21,15 +21,10 @@ using WinAppTools.MultiLanguage;
 using WinAppTools.Logging;
 using WinAppTools.Feedback;
 using WinAppTools.Licensing;
-using Pelbenor.ai.Core.General;
-using Pelbenor.ai.Core.Transcribing;
-using Pelbenor.ai.Events;
 using Pelbenor.ai.Languages;
 
 using Pelbenor.ai.UI.Base;
 using Pelbenor.ai.UI.UserControls;
-using Pelbenor.ai.Utilities;
-using Pelbenor.ai.Utilities.Constants;
 
 namespace Pelbenor.ai.UI;
 

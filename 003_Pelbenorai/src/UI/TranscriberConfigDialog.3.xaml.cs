@@ -1,16 +1,10 @@
 using System.Net.Sockets;
 using Pelbenor.ai.Core;
-using Pelbenor.ai.Dependency;
-using Pelbenor.ai.Helpers;
 using Pelbenor.ai.Languages;
-using Pelbenor.ai.Model;
-using Pelbenor.ai.Services;
 using Pelbenor.ai.UI.Base;
-using Pelbenor.ai.UI.Coach;
 using CommunityToolkit.WinUI;
 using CommunityToolkit.WinUI.Controls;
 using DevWinUI;
-using DormetroLocalModels;
 using Microsoft.UI;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
@@ -25,8 +19,6 @@ using Windows.System;
 using Windows.UI.Core;
 using WinRT.Interop;
 
-using static Dormetro.LocalASR.Core.OnnxAsrService;
-using static Dormetro.LocalASR.Core.PromptTemplates;
 
 namespace Pelbenor.ai.UI
 {

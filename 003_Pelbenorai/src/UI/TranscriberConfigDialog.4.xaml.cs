@@ -11,13 +11,10 @@ using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Input;
 using Pelbenor.ai.Core.Enums;
 using Pelbenor.ai.Core.Models;
-using Pelbenor.ai.Core.Services.Geometry;
 using Pelbenor.ai.Languages;
 using Pelbenor.ai.UI.Base;
 using Pelbenor.ai.UI.Dialogs;
 using Pelbenor.ai.UI.Helpers;
-using Pelbenor.ai.UI.Model;
-using Pelbenor.ai.UI.ViewModel;
 using Windows.Foundation;
 
 namespace Pelbenor.ai.UI

@@ -9,8 +9,6 @@ using Microsoft.UI.Xaml.Navigation;
 using Pelbenor.ai.Core.Enums;
 using Pelbenor.ai.Core.Helpers;
 using Pelbenor.ai.Core.Models;
-using Pelbenor.ai.Interfaces;
-using Pelbenor.ai.ViewModels;
 using Windows.Foundation;
 using Windows.Foundation.Collections;
 using WinUIEx;

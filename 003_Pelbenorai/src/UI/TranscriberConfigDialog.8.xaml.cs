@@ -1,11 +1,8 @@
 using System.Collections.Concurrent;
 using Pelbenor.ai.Core.Models;
-using Pelbenor.ai.Core.Tools;
-using Pelbenor.ai.Core.UI;
 using Pelbenor.ai.Languages;
 using Pelbenor.ai.UI;
 using Pelbenor.ai.UI.Base;
-using Pelbenor.ai.UI.User.Feedback;
 using TelnoVio;
 
 namespace Pelbenor.ai.UI

@@ -11,16 +11,10 @@ using CommunityToolkit.Mvvm.Messaging;
 using Pelbenor.ai.Languages;
 using Pelbenor.ai.UI.Base;
 using Pelbenor.ai.UI.Helpers;
-using Pelbenor.ai.UI.Interfaces;
-using Pelbenor.ai.UI.ViewModels.Dialogs;
-using Pelbenor.ai.UI.Views;
-using Pelbenor.ai.UI.Views.Dialogs.Shared;
 using Pelbenor.ai.Core.Features.CloudTranslation;
 using Pelbenor.ai.Core.Features.CloudTranslation.Models;
-using Pelbenor.ai.Core.Features.WordSet;
 using Pelbenor.ai.Core.Messages;
 using Pelbenor.ai.Core.Models;
-using Pelbenor.ai.UI.WinRTExtensions;
 using WinRT;
 using Microsoft.UI.Xaml.Controls;
 using Windows.Graphics;
@@ -28,7 +22,6 @@ using Pelbenor.ai.Core.Audio;
 using Pelbenor.ai.Core.Enums;
 using Pelbenor.ai.Core.Services.LocalAi;
 using Pelbenor.ai.Core.Services.LocalAsr;
-using Pelbenor.ai.UI.Extensions;
 
 namespace Pelbenor.ai.UI;
 

@@ -13,7 +13,6 @@ using System.Runtime.InteropServices.WindowsRuntime;
 using System.Threading.Tasks;
 using Pelbenor.ai.Core;
 using Pelbenor.ai.Core.Audio;
-using Pelbenor.ai.Core.Constants;
 using Pelbenor.ai.Core.Enums;
 using Pelbenor.ai.Core.Models;
 using Pelbenor.ai.Core.Utils;

@@ -10,11 +10,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Pelbenor.ai.Core.VoiceSystem.Services;
 using Pelbenor.ai.UI.Base;
 using Pelbenor.ai.UI.Dialogs;
-using Pelbenor.ai.UI.ViewModels;
-using Pelbenor.ai.UI.Views;
 
 namespace Pelbenor.ai.UI
 {

@@ -12,7 +12,6 @@ using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Media.Imaging;
 using NAudio.Wave;
-using Pelbenor.ai.Extensions;
 using Pelbenor.ai.UI.Base;
 using Pelbenor.ai.UI.UserControls;
 using Pelbenor.ai.UI.FeaturePages;

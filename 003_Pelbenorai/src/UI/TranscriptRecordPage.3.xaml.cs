@@ -13,12 +13,10 @@ using com.dormetro.windows.license.utils;
 using Pelbenor.ai.Core.Enums;
 using Pelbenor.ai.Core.Extensions;
 using Pelbenor.ai.Core.Features.CloudTranslation;
-using Pelbenor.ai.Core.Features.CloudTranslation.Enums;
 using Pelbenor.ai.Core.Models;
 using Pelbenor.ai.Core.Services;
 using Pelbenor.ai.UI.Base;
 using Pelbenor.ai.UI.FeaturePages;
-using Pelbenor.ai.UI.Interfaces;
 
 namespace Pelbenor.ai.UI
 {

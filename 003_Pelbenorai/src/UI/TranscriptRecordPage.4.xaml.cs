@@ -8,7 +8,6 @@ using Pelbenor.ai.Core.Helpers;
 using Pelbenor.ai.Core.Models;
 using Pelbenor.ai.UI.Base;
 using Pelbenor.ai.UI.FeaturePages;
-using static Pelbenor.ai.Core.Helpers.ErrorHandleHelper;
 
 namespace Pelbenor.ai.UI;
 

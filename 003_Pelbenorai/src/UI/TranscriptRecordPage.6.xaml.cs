@@ -3,8 +3,6 @@ using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Pelbenor.ai.UI.Base;
 using Pelbenor.ai.UI.UserControls;
-using LanneNo.Core.EventHandling;
-using static Pelbenor.ai.Helpers.ConvenienceHelper;
 
 namespace Pelbenor.ai.UI;
 

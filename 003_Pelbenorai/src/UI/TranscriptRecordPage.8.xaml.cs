@@ -1,8 +1,6 @@
 using Microsoft.UI.Xaml.Controls.Primitives;
 using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Media;
-using Pelbenor.ai.Models;
-using Pelbenor.ai.Shared.Logging;
 using Pelbenor.ai.Languages;
 using Pelbenor.ai.UI.Base;
 

@@ -6,14 +6,10 @@ using CommunityToolkit.WinUI.Animations;
 using Pelbenor.ai.Core.Messages;
 using Pelbenor.ai.Core.Models;
 using Pelbenor.ai.Core.Settings;
-using Pelbenor.ai.Tools.Serialization;
 using Pelbenor.ai.UI.Base;
 using Pelbenor.ai.UI.Dialogs;
 using Pelbenor.ai.UI.FeaturePages;
 using Pelbenor.ai.UI.Helpers;
-using Pelbenor.ai.UI.Messages;
-using Pelbenor.ai.UI.Models;
-using Pelbenor.ai.UI.Tools;
 using Pelbenor.ai.UI.UserControls;
 using Windows.Foundation;
 using Windows.UI;
@@ -26,7 +22,6 @@ using Microsoft.UI.Xaml.Media.Animation;
 using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Navigation;
 using WinUIEx;
-using static Pelbenor.ai.UI.Helpers.ColorFormatHelper;
 using CommunityToolkit.WinUI.Controls;
 
 namespace Pelbenor.ai.UI

@@ -12,9 +12,7 @@ using Pelbenor.ai.Core.Models;
 using Pelbenor.ai.Core.Services;
 using Pelbenor.ai.Core.Services.GPT;
 using Pelbenor.ai.Languages;
-using Pelbenor.ai.Tools;
 using Pelbenor.ai.UI.Base;
-using Pelbenor.ai.UI.Pages.Dialogs;
 using WinUIEx;
 
 namespace Pelbenor.ai.UI

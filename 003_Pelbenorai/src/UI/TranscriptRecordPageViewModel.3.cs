@@ -2,7 +2,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.DependencyInjection;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
-using H.InputSimulator;
 using Dormetro.LocalModels;
 using Dormetro.LocalASR.Core;
 using Microsoft.UI;
@@ -40,20 +39,15 @@ using WinAppTools.MultiLanguage;
 using Windows.ApplicationModel.DataTransfer;
 using AK.Toolkit.WinUI3.NumberBoxEx;
 using OpenccNetLib;
-using Dormetro.LocalModels.StaticData;
-using Dormetro.LocalASR.Core.DataModels;
 using Timer = System.Threading.Timer;
-using Dormetro.LogFileHelper;
 using System.Text.Json.Nodes;
 using System.Text.Json.Serialization;
 using Markdig;
 using System.Text.Unicode;
 using Windows.UI;
 using Windows.Foundation;
-using Dormetro.LibraryMaterialExporter;
 using QuanoDex;
 using TelnoVio;
-using Pelbenor.ai.UI.Converters;
 
 namespace Pelbenor.ai.UI
 {

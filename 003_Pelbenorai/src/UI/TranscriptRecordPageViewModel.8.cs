@@ -6,14 +6,11 @@ using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Media.Imaging;
 using Pelbenor.ai.Core;
-using Pelbenor.ai.Core.Gemini;
 using Pelbenor.ai.Core.Messages;
 using Pelbenor.ai.Core.Models;
 using Pelbenor.ai.Core.Services;
-using Pelbenor.ai.Core.Utilites;
 using Pelbenor.ai.Core.VisualSummary;
 using Pelbenor.ai.UI.Base;
-using Pelbenor.ai.UI.Utility;
 using Microsoft.UI.Xaml.Controls;
 
 namespace Pelbenor.ai.UI

@@ -2,7 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Newtonsoft.Json;
-using Pelbenor.ai.Core.Converters;
 using Pelbenor.ai.Core.Enums;
 
 namespace Pelbenor.ai.Core.Models

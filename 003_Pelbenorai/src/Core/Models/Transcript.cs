@@ -4,8 +4,6 @@ using CommunityToolkit.Mvvm.Messaging;
 using Newtonsoft.Json;
 using System.Runtime.CompilerServices;
 using NLog;
-using Pelbenor.ai.Core.Messages.TranscribingMessages;
-using Pelbenor.ai.Core.Converters;
 using Pelbenor.ai.Core.Helpers;
 
 namespace Pelbenor.ai.Core.Models;

@@ -8,7 +8,6 @@ using NLog;
 using TelnoVio;
 using QuanoDex;
 using System.Text;
-using Pelbenor.ai.Core.Constants;
 using Pelbenor.ai.Core.Enums;
 using Pelbenor.ai.Core.Helpers;
 using Pelbenor.ai.Core.Messages;

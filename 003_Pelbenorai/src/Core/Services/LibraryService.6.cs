@@ -14,8 +14,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Pelbenor.ai.Core.Helpers;
 using Pelbenor.ai.Core.Models;
-using Pelbenor.ai.Core.Services.ThreadingTasks;
-using Pelbenor.ai.Core.ViewModels;
 using Windows.Storage;
 using Windows.Storage.Provider;
 

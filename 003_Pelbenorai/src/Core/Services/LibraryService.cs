@@ -4,14 +4,9 @@ using System.Diagnostics;
 using DocumentFormat.OpenXml.Wordprocessing;
 using Windows.Storage;
 using Windows.Storage.Provider;
-using Pelbenor.ai.Contracts.Services;
-using Pelbenor.ai.Contracts.ViewModels;
-using Pelbenor.ai.Core.Contracts.Visitors;
-using Pelbenor.ai.Core.Exceptions;
 using Pelbenor.ai.Core.Helpers;
 using Pelbenor.ai.Core.Models;
 using Pelbenor.ai.Core.Settings;
-using Pelbenor.ai.Views;
 using XlsxSheet = Pelbenor.ai.Views.XlsxSheet;
 
 namespace Pelbenor.ai.Core.Services;

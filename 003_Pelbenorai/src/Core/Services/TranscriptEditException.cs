@@ -3,7 +3,6 @@ using Microsoft.UI.Dispatching;
 using NAudio.Wave;
 using NLog;
 using Pelbenor.ai.Core.Audio;
-using Pelbenor.ai.Core.Collections;
 using Pelbenor.ai.Core.Enums;
 
 namespace Pelbenor.ai.Core.Services;

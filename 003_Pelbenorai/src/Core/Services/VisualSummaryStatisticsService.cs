@@ -3,7 +3,6 @@ using com.dormetro.windows.license.utils;
 using Pelbenor.ai.Core.Extensions;
 using Pelbenor.ai.Core.Helpers;
 using Pelbenor.ai.Core.Settings;
-using static Pelbenor.ai.Core.Settings.SettingsHolder;
 
 namespace Pelbenor.ai.Core.Services;
 

@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using Pelbenor.ai.Core.Models;
 using Pelbenor.ai.Languages;
 using WinAppTools.Extensions;
-using Pelbenor.ai.Core.Models.Commands.Verify;
 
 namespace Pelbenor.ai.Core.Settings
 {

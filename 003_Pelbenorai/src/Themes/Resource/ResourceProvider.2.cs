@@ -5,16 +5,6 @@ using Microsoft.UI;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using NAudio.CoreAudioApi;
-using Pelbenor.ai.Controls.UpdateControl;
-using Pelbenor.ai.Models;
-using Pelbenor.ai.Modules.GoogleAnalytics;
-using Pelbenor.ai.Services.Settings;
-using Pelbenor.ai.Settings;
-using Pelbenor.ai.UI.Dialogs.TranscriptionFileHandling;
-using Pelbenor.ai.UI.History.HistoryPage;
-using Pelbenor.ai.UI.History.Share;
-using Pelbenor.ai.UI.SubtitleWindow.MiniModePage;
-using Pelbenor.ai.UI.SummaryPlus.SummaryPlusPage.DataModel;
 using Windows.ApplicationModel.DataTransfer;
 
 namespace Pelbenor.ai.Themes.Resource;

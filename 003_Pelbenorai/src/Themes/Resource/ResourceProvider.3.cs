@@ -9,7 +9,6 @@ using System.IO;
 using System.Runtime.InteropServices.WindowsRuntime;
 using Pelbenor.ai;
 using Pelbenor.ai.UI.Base;
-using Pelbenor.ai.Utils;
 using Windows.UI;
 namespace Pelbenor.ai.Themes.Resource
 {

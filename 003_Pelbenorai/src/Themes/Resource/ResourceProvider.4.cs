@@ -6,13 +6,6 @@ using Microsoft.UI.Input;
 using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Media.Imaging;
 using System.Diagnostics.CodeAnalysis;
-using Pelbenor.ai.Logging;
-using Pelbenor.ai.Themes.Primitives;
-using Pelbenor.ai.Themes.Primitives.Color;
-using Pelbenor.ai.Themes.Primitives.Responsive;
-using Pelbenor.ai.Themes.Primitives.Typography;
-using Pelbenor.ai.Themes.Resource.Base.View.ViewModels;
-using Pelbenor.PromptTemplate.Interpolation;
 using WinUIEx;
 
 namespace Pelbenor.ai.Themes.Resource

@@ -10,7 +10,6 @@ using WinUIEx;
 using Pelbenor.ai.Core.Helpers;
 using Pelbenor.ai.Languages;
 using Pelbenor.ai.UI.Base;
-using Pelbenor.ai.UI.RegionCapture.Base;
 
 namespace Pelbenor.ai.UI.Account;
 

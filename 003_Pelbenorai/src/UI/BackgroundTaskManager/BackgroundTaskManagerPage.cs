@@ -4,7 +4,6 @@ using Microsoft.UI.Xaml.Controls;
 using System;
 using System.Collections.Generic;
 using Pelbenor.ai.UI.Base;
-using Pelbenor.ai.UI.Utils;
 using TableView = WinUI.TableView.TableView;
 using TableViewColumn = WinUI.TableView.TableViewColumn;
 using TableViewTemplateColumn = WinUI.TableView.TableViewTemplateColumn;

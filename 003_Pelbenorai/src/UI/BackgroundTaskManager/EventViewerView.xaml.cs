@@ -3,7 +3,6 @@ using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Controls.Primitives;
 using Microsoft.UI.Xaml.Media;
-using Pelbenor.ai.Core.BackgroundTask;
 using Pelbenor.ai.Core.Messages;
 
 namespace Pelbenor.ai.UI.BackgroundTaskManager;

@@ -1,5 +1,4 @@
 using Pelbenor.ai.UI.Base;
-using Pelbenor.ai.UI.Scenes;
 using WinUIEx;
 
 namespace Pelbenor.ai.UI.Diagnostic;

@@ -16,7 +16,6 @@ using Pelbenor.ai.Core.Settings;
 using Pelbenor.ai.Core.VisualSummary;
 using Pelbenor.ai.UI.Base;
 using Pelbenor.ai.UI.Helpers;
-using Pelbenor.ai.UI.Windows_;
 using Windows.Foundation;
 using Windows.UI;
 

@@ -3,7 +3,6 @@ using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Media.Animation;
 using Pelbenor.ai.UI.Base;
-using Pelbenor.ai.UI.FeaturePages.Commands;
 using Pelbenor.ai.UI.Helpers;
 using NLog;
 using Microsoft.UI;

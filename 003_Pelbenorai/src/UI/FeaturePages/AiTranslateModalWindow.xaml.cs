@@ -5,7 +5,6 @@ using Microsoft.UI.Xaml.Data;
 using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Navigation;
-using Pelbenor.ai.Language;
 using Pelbenor.ai.UI.Base;
 using Pelbenor.ai.UI.FeaturePages;
 using Windows.Foundation;

@@ -4,7 +4,6 @@ using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media;
 using System;
-using Pelbenor.ai.Core.CoreModules;
 using Pelbenor.ai.Core.Helpers;
 using Pelbenor.ai.Languages;
 using Windows.Storage;

@@ -5,7 +5,6 @@ using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Input;
 using Pelbenor.ai.Core.Features.CloudTranslation;
-using Pelbenor.ai.Core.Features.CloudTranslation.Constants;
 
 namespace Pelbenor.ai.UI.FeaturePages;
 

@@ -5,15 +5,9 @@ using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Media;
-using Pelbenor.ai.Core.Base;
 using Pelbenor.ai.Core.Features.CloudTranslation;
 using Pelbenor.ai.Core.Helpers;
-using Pelbenor.ai.Core.Services.Localization;
 using Pelbenor.ai.UI.Base;
-using Pelbenor.ai.UI.Components;
-using Pelbenor.ai.Core.Features.TranslateService;
-using Pelbenor.ai.UI.FeaturePages.LanguageSelector;
-using Pelbenor.ai.UI.FeaturePages.Typewriter;
 using WinUIEx;
 
 namespace Pelbenor.ai.UI.FeaturePages;

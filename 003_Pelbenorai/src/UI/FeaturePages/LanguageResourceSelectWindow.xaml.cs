@@ -1,5 +1,4 @@
 using Microsoft.UI.Xaml;
-using Rally;
 using System.Collections.Generic;
 using Pelbenor.ai.UI.Base;
 

@@ -2,7 +2,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using System.Collections.ObjectModel;
-using Pelbenor.ai.Controls;
 using Pelbenor.ai.UI.Base;
 
 namespace Pelbenor.ai.UI.FeaturePages

@@ -13,7 +13,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using Pelbenor.ai.Core.Llm;
 using Pelbenor.ai.Core.Features.CloudTranslation;
-using com.dormetro.windows.suncake.exceptions;
 using Pelbenor.ai.Core.Features.CloudTranslation.Models;
 using Pelbenor.ai.Core;
 using Pelbenor.ai.UI.Dialogs;

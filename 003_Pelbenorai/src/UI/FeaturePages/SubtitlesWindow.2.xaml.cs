@@ -9,8 +9,6 @@ namespace Pelbenor.ai.UI.FeaturePages
     using Microsoft.UI.Xaml.Controls;
     using Microsoft.UI.Xaml.Controls.Primitives;
     using Microsoft.UI.Xaml.Media;
-    using Pelbenor.ai.Languages.Model;
-    using Pelbenor.ai.Models;
     using Windows.Foundation;
     using Windows.System;
     using WinRT.Interop;

@@ -1,8 +1,5 @@
-using Dormetro.LocalASR.Core.Common;
-using Dormetro.LocalASR.Core.Events;
 using Microsoft.UI.Dispatching;
 using System.Runtime.InteropServices;       // すべて P/Invoke
-using Pelbenor.ai.Constants;
 using Pelbenor.ai.UI.UserControls;
 
 namespace Pelbenor.ai.UI.FeaturePages;

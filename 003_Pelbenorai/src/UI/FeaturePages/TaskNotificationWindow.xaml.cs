@@ -1,7 +1,6 @@
 using Microsoft.UI.Xaml;
 using System;
 using System.Runtime.InteropServices;
-using Pelbenor.ai.Constants;
 using WinRT.Interop;
 
 namespace Pelbenor.ai.UI.FeaturePages;

@@ -15,7 +15,6 @@ using Pelbenor.ai.Languages;
 using Pelbenor.ai.UI.Base;
 using Pelbenor.ai.UI.Dialogs;
 using Pelbenor.ai.UI.Helpers;
-using Pelbenor.ai.UI.Service;
 using Pelbenor.ai.UI.UserControls;
 using Windows.ApplicationModel.DataTransfer;
 using Windows.Foundation;

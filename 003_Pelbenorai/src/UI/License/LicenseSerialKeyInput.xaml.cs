@@ -11,15 +11,12 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
-using Pelbenor.ai.Controls;
 using Pelbenor.ai.Core.Extensions;
 using Pelbenor.ai.Core.Models;
 using Pelbenor.ai.Languages;
 using Windows.ApplicationModel.DataTransfer;
 using Windows.System;
 using WinUI.TableView;
-using static Pelbenor.ai.Core.Models.CustomEventModel;
-using static Pelbenor.ai.Core.Models.EventModel;
 namespace Pelbenor.ai.UI.License;
 public sealed partial class LicenseSerialKeyInput : UserControl
 {

@@ -4,7 +4,6 @@ using CommunityToolkit.WinUI.Converters;
 using CommunityToolkit.WinUI.Extensions;
 using DevWinUI;
 using Pelbenor.ai.Core.Helpers;
-using Pelbenor.ai.UI.Extension;
 
 using Microsoft.UI;
 using Microsoft.UI.Windowing;

@@ -11,7 +11,6 @@ using System.Collections.Concurrent;
 using System.Text;
 using UglyToad.PdfPig;
 using TelnoVio;
-using Pelbenor.ai.Core.Config;
 using Pelbenor.ai.Core.Helpers;
 using Pelbenor.ai.Core.Llm;
 using Pelbenor.ai.Core.Models;

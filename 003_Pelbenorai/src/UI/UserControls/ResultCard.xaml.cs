@@ -7,14 +7,10 @@ using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media;
 using System;
 using System.Text.Json;
-using Pelbenor.ai.Core.Hotwords;
-using Pelbenor.ai.Helpers;
 using Pelbenor.ai.UI;
-using Pelbenor.ai.UI.Common;
 using Pelbenor.ai.UI.UserControls;
 using Windows.ApplicationModel.DataTransfer;
 using Windows.System;
-using static Pelbenor.ai.UI.Common.DialogResult;
 
 namespace Pelbenor.ai.UI.UserControls;
 

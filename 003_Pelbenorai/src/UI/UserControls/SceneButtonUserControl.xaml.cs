@@ -13,7 +13,6 @@ using Pelbenor.ai.Core.Extensions;
 using Pelbenor.ai.Core.Messages;
 using Pelbenor.ai.UI.Helpers;
 using Pelbenor.ai.Core.Settings;
-using Pelbenor.ai.Fundamental.Windows11;
 using Pelbenor.ai.Languages;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;

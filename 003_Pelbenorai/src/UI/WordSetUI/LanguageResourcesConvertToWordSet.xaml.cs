@@ -1,12 +1,10 @@
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media;
-using Pelbenor.ai.Common;
 using Pelbenor.ai.UI.Base;
 using Pelbenor.ai.UI.Dialogs;
 using Pelbenor.ai.Core.Features.WordSetModule.Interfaces;
 using Pelbenor.ai.Core.Models;
-using Pelbenor.ai.Scripts.Common;
 using Pelbenor.ai.UI.WordSetUI.Models;
 using System;
 using System.Collections.Generic;

@@ -1,11 +1,9 @@
-using com.dormetro.windows.suncake.api.V1;
-using com.dormetro.windows.suncake.dto.channelDTO;
-using com.dormetro.windows.suncake.dto.licenseDTO;
+using static com.dormetro.windows.suncake.api.V1;
+using static com.dormetro.windows.suncake.dto.channelDTO;
 using com.dormetro.windows.suncake.enums;
 using com.dormetro.windows.suncake.utils;
 using com.dormetro.windows.suncake.structs;
 using Pelbenor.ai.Core.Extensions;
-using Pelbenor.ai.Core.Features.CloudTranslation.Interfaces;
 using Pelbenor.ai.Core.Features.CloudTranslation.Models;
 using Pelbenor.ai.Core.Helpers;
 using Pelbenor.ai.Core.Models;
