@@ -10,11 +10,11 @@ namespace Pelbenor.ai.UI.FeaturePages
         /// Resolved from the DI container when the window is constructed, so the service must be
         /// registered before the window is created.
         /// </summary>
-        public SubtitlesPageViewModel ViewModel { get; set; } = DependencyInjectionService.GetService<SubtitlesPageViewModel>();
+        public SubtitlesPageViewModel ViewModel { get; set; } = App.SharedSubtitlesPageViewModel;
         /// <summary>
         /// Resolved separately from ViewModel.
         /// </summary>
-        public SharedSubtitlesPageViewModel SharedSubtitlesPageViewModel { get; set; } = DependencyInjectionService.GetService<SharedSubtitlesPageViewModel>();
+        public SubtitlesPageViewModel SharedSubtitlesPageViewModel { get; set; } = App.SharedSubtitlesPageViewModel;
 
         #endregion Data Binding Fields
     }

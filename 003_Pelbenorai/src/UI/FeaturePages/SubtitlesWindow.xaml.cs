@@ -39,6 +39,136 @@ namespace Pelbenor.ai.UI.FeaturePages
     public sealed partial class SubtitlesWindow
     {
         /// <summary>
+        /// The one floating subtitles window, or null while it is closed.
+        /// </summary>
+        public static SubtitlesWindow? Instance { get; private set; }
+
+        private readonly DispatcherQueueTimer mCheckCursorTimer;
+        private bool mCheckCursorTimerHooked;
+
+        private AppWindow _appWindow;
+        private bool _isResizingLeftBottom;
+        private bool _isResizingRightBottom;
+        private Point _startPointerPosition;
+        private Windows.Graphics.RectInt32 _startWindowBounds;
+
+        private readonly NewestFollower _originalFollower;
+        private readonly NewestFollower _translationFollower;
+
+        public SubtitlesWindow()
+        {
+            InitializeComponent();
+
+            ExtendsContentIntoTitleBar = true;
+            SetTitleBar(TitleBar);
+            MinWidth = 300;
+            MinHeight = 200;
+            IsAlwaysOnTop = SharedSubtitlesPageViewModel.IsAlwaysOnTop;
+
+            mCheckCursorTimer = DispatcherQueue.CreateTimer();
+            mCheckCursorTimer.Interval = TimeSpan.FromMilliseconds(300);
+
+            _originalFollower = new NewestFollower(OriginalTextListView, () => ViewModel.IsNewestOnTop, isScrolling => ViewModel.IsOriginalTextListUserScrolling = isScrolling);
+            _translationFollower = new NewestFollower(TranslationTextListView, () => ViewModel.IsNewestOnTop, isScrolling => ViewModel.IsTranslationTextListUserScrolling = isScrolling);
+
+            RegisterDragEvents();
+            InstallKeyboardHook();
+
+            Closed += (_, _) =>
+            {
+                mCheckCursorTimer.Stop();
+                UninstallKeyboardHook();
+                _originalFollower.Detach();
+                _translationFollower.Detach();
+                if (Instance == this)
+                {
+                    Instance = null;
+                }
+            };
+        }
+
+        /// <summary>
+        /// Opens the subtitles window (or brings the open one forward) on the given transcript.
+        /// </summary>
+        public static void Show(Transcript transcript, bool hasTranslation)
+        {
+            Instance ??= new SubtitlesWindow();
+            Instance.ViewModel.Transcript = transcript;
+            Instance.ViewModel.HasTranslation = hasTranslation;
+            Instance.Activate();
+        }
+
+        /// <summary>
+        /// Closes the subtitles window if it is open.
+        /// </summary>
+        public static void Destroy()
+        {
+            var window = Instance;
+            Instance = null;
+            window?.Close();
+        }
+
+        /// <summary>
+        /// Takes the window off always-on-top (so a dialog of the main window can be seen); true when
+        /// it was pinned and must be restored.
+        /// </summary>
+        public static bool SuspendAlwaysOnTop()
+        {
+            if (Instance is { IsAlwaysOnTop: true } window)
+            {
+                window.IsAlwaysOnTop = false;
+                return true;
+            }
+            return false;
+        }
+
+        public static void RestoreAlwaysOnTop(bool suspended)
+        {
+            if (suspended && Instance is { } window)
+            {
+                window.IsAlwaysOnTop = true;
+            }
+        }
+
+        /// <summary>
+        /// Shows the input level on the voice indicator: -60 dBFS and below is empty, 0 dBFS full.
+        /// </summary>
+        public void UpdateVolumeBar(double volumeInDB)
+        {
+            DispatcherQueue.TryEnqueue(() =>
+            {
+                var level = Math.Clamp((volumeInDB + 60.0) / 60.0, 0.0, 1.0);
+                ViewModel.VolumeMaskWidth = VolumeBar.ActualWidth * (1.0 - level);
+            });
+        }
+
+        /// <summary>
+        /// Keeps the last lines of the text for the active line limit (index 0 is unlimited, 1 to 5
+        /// keep that many lines).
+        /// </summary>
+        public string ProcessText(string text, int lineLimitIndex)
+        {
+            if (string.IsNullOrEmpty(text) || lineLimitIndex <= 0)
+            {
+                return text ?? string.Empty;
+            }
+            var lines = text.Split('\n');
+            return lines.Length <= lineLimitIndex ? text : string.Join('\n', lines[^lineLimitIndex..]);
+        }
+
+        private void NewestOriginalButton_Click(object sender, RoutedEventArgs e)
+        {
+            _originalFollower.Reset();
+            _originalFollower.ScrollToNewest(disableAnimation: false);
+        }
+
+        private void NewestTranslationButton_Click(object sender, RoutedEventArgs e)
+        {
+            _translationFollower.Reset();
+            _translationFollower.ScrollToNewest(disableAnimation: false);
+        }
+
+        /// <summary>
         /// 處理文本：
         /// - 收到 Sentence.NaN（清空訊號）→ 隱藏
         /// - 其他 → 顯示
