@@ -408,7 +408,7 @@ namespace Pelbenor.ai.UI
 
             MyDispatcherQueue.TryEnqueue(async () =>
             {
-
+                StartTranscribeHandler(sender);
             });
         }
 
