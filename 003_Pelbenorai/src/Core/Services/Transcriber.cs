@@ -6,6 +6,7 @@ using NAudio.Wave.SampleProviders;
 
 using Pelbenor.ai.Core.Audio;
 using Pelbenor.ai.Core.Audio.Analysis;
+using Pelbenor.ai.Core.Collections;
 using Pelbenor.ai.Core.Enums;
 using Pelbenor.ai.Core.Models;
 
