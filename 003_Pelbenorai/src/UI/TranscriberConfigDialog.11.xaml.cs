@@ -27,11 +27,6 @@ namespace Pelbenor.ai.UI;
 
 public partial class TranscriberConfigDialog : BaseContentDialog
 {
-    TranscriberConfigDialogViewModel ViewModel
-    {
-        get => (TranscriberConfigDialogViewModel)ViewModelInterface;
-    }
-
 
     /// <summary>
     /// Captures the dialog only in batch mode; otherwise ConfirmSnapshot keeps whatever value it

@@ -219,7 +219,7 @@ namespace Pelbenor.ai.UI
         /// One sheet per package, with the columns Glossary, FuzzyWord, Correction, Original and Translation.
         /// The sheet to import is chosen by the user.
         /// </summary>
-        public async partial Task UploadExcelFile(Windows.Storage.StorageFile file)
+        public async Task UploadExcelFile(Windows.Storage.StorageFile file)
         {
             try
             {

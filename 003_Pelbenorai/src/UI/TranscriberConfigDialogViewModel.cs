@@ -1,3 +1,20 @@
+using System.Collections.ObjectModel;
+using com.dormetro.windows.license.utils;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.Messaging;
+using NAudio.CoreAudioApi;
+using NAudio.Wave;
+using Pelbenor.ai.Core.Enums;
+using Pelbenor.ai.Core.Features.CloudTranslation;
+using Pelbenor.ai.Core.Features.CloudTranslation.Models;
+using Pelbenor.ai.Core.Features.WordSetModule.Interfaces;
+using Pelbenor.ai.Core.Features.WordSetModule.Models;
+using Pelbenor.ai.Core.Messages;
+using Pelbenor.ai.Core.Models;
+using Pelbenor.ai.Languages;
+using Pelbenor.ai.UI.Base;
+
 namespace Pelbenor.ai.UI;
 
 public partial class TranscriberConfigDialogViewModel : BaseWindowPageViewModel, IRecipient<UiLanguageChangedMessage>
