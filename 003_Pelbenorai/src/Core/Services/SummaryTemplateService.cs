@@ -504,9 +504,9 @@ namespace Pelbenor.ai.Core.Services
                 }
                 var dataBytes = await EncryptedZip.CreateFromDirectoryAsync(SummaryTemplatesDir, GetCompressPwd(), true);
                 var result = await licenseManager.UploadCustomDataAsync(
-                    customData: localTimestamp.ToString(),
-                    data: dataBytes,
-                    date: "SummaryTemplates.vst",
+                    fileTimeStamp: localTimestamp.ToString(),
+                    zipFileData: dataBytes,
+                    fileName: "SummaryTemplates.vst",
                     lang: "en-US"
                 );
                 if (result.err)
@@ -538,7 +538,7 @@ namespace Pelbenor.ai.Core.Services
                     return false;
                 }
                 var downloadResult = await licenseManager.GetCustomDataAsync(
-                    date: "SummaryTemplates.vst",
+                    fileName: "SummaryTemplates.vst",
                     lang: "en-US"
                 );
                 if (downloadResult.err)

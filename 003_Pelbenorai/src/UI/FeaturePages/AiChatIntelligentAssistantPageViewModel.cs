@@ -286,16 +286,15 @@ namespace Pelbenor.ai.UI.FeaturePages
                 ChatRecord.DetailData.Sentences.ToList());
 
             var stone = App.GetService<DormetroStone>();
-            // The request cannot be cancelled. The local history in the LLM service is cleared
-            // because the full context is sent in messages on every call.
+            // The request cannot be cancelled. The full context is sent in messages on every call.
             var serviceInfo = await PelbenorLlm.ConversationAsync(
                 messages,
                 MyPelbenorPlanEngine.GetLlmType(),
                 HandleResult,
                 stone,
                 CancellationToken.None,
-                clearLocalHistory: true,
-                chatRecordCount: 20);
+                isStreamMode: true,
+                keepCount: 20);
 
             // On failure the error text goes through HandleResult as finished text, so it shows as
             // the assistant's reply.

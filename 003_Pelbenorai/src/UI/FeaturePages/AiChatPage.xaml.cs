@@ -103,7 +103,7 @@ namespace Pelbenor.ai.UI.FeaturePages
             }
 
             LanguagePickerWindow modalWindow = new LanguagePickerWindow(this.GetBaseWindow(), ViewModel.SelectedLanguageInfo.Locale,
-                                    LanguagePickerWindow.SelectionMode.SpeechAIGreetingLanguage, true);
+                                    1, true);
             await modalWindow.ShowModalAsync(BaseModalWindow.ModalType.ParentCenter);
             // An empty locale is treated as no selection, so neither the view model nor the
             // settings are changed.

@@ -663,8 +663,9 @@ public partial class TextAssistantPageViewModel : BasePageViewModel
             ResultHandler,
             quanoDex,
             pelbenorPromptCollection,
-            useStreaming: true,
-            sectionSize: DEFAULT_SECTION_SIZE
+            CancellationToken.None,
+            isStreamMode: true,
+            maxSectionSize: DEFAULT_SECTION_SIZE
             );
 
         // Handle failure
@@ -796,7 +797,8 @@ public partial class TextAssistantPageViewModel : BasePageViewModel
             llmType,
             ResultHandler,
             quanoDex,
-            pelbenorPromptCollection
+            pelbenorPromptCollection,
+            CancellationToken.None
             );
 
         // Handle failure
@@ -902,8 +904,9 @@ public partial class TextAssistantPageViewModel : BasePageViewModel
             ResultHandler,
             quanoDex,
             pelbenorPromptCollection,
-            useStreaming: useStreaming,
-            sectionSize: DEFAULT_SECTION_SIZE
+            CancellationToken.None,
+            isStreamMode: useStreaming,
+            maxSectionSize: DEFAULT_SECTION_SIZE
             );
 
         // Handle failure

@@ -684,8 +684,8 @@ public sealed partial class SummaryTemplateManagerPage : BaseWindowPage
 		// 未儲存檢查:僅在可編輯的選取狀態下提示
 		return ViewModel.HasTemplatePendingChanges
 			&& ViewModel.SelectionState is TemplateSelectionState.SystemTemplate
-				or TemplateSelectionState.MyTemplate
-				or TemplateSelectionState.MyFolder;
+				or TemplateSelectionState.UserTemplate
+				or TemplateSelectionState.UserFolder;
 	}
 
 	private enum UnsavedChangesAction { Save, DontSave, Cancel }
