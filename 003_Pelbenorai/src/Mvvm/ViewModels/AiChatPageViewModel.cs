@@ -285,6 +285,10 @@ public partial class AiChatPageViewModel : UI.Base.BasePageViewModel
 
                     if (_isPageActive)
                     {
+                        if (IsSpeakerOn && showText.Length > 0)
+                        {
+                            _ = RunStartTextToSpeechTask(showText, GetTtsVoice(SelectedLanguageInfo));
+                        }
                         // Listening restarts right away only when nothing is going to be spoken.
                         // Otherwise the playback-completed handler restarts it. The flag is
                         // flipped off first because OnMicrophoneButton toggles it back on and
