@@ -543,7 +543,7 @@ public partial class SummaryTemplateManagerViewModel : BasePageViewModel
 
     private static async Task<string> ExtractTxtTextAsync(StorageFile file) => await FileIO.ReadTextAsync(file);
 
-    private static string ExtractPdfText(string filePath)
+    internal static string ExtractPdfText(string filePath)
     {
         // PdfPig's own handling of encrypted files is not relied on; the check throws first so the
         // caller gets a distinct exception.
@@ -580,7 +580,7 @@ public partial class SummaryTemplateManagerViewModel : BasePageViewModel
         return System.Text.Encoding.Latin1.GetString(buf).Contains("/Encrypt");
     }
 
-    private static string ExtractDocxText(string filePath)
+    internal static string ExtractDocxText(string filePath)
     {
         var sb = new StringBuilder();
         using var doc = WordprocessingDocument.Open(filePath, false);
