@@ -661,8 +661,9 @@ public partial class TextAssistantPageViewModel : BasePageViewModel
             ResultHandler,
             quanoDex,
             pelbenorPromptCollection,
-            useStreaming: true,
-            sectionSize: DEFAULT_SECTION_SIZE
+            CancellationToken.None,
+            isStreamMode: true,
+            maxSectionSize: DEFAULT_SECTION_SIZE
             );
 
         // Handle failure
@@ -794,7 +795,8 @@ public partial class TextAssistantPageViewModel : BasePageViewModel
             llmType,
             ResultHandler,
             quanoDex,
-            pelbenorPromptCollection
+            pelbenorPromptCollection,
+            CancellationToken.None
             );
 
         // Handle failure
@@ -900,8 +902,9 @@ public partial class TextAssistantPageViewModel : BasePageViewModel
             ResultHandler,
             quanoDex,
             pelbenorPromptCollection,
-            useStreaming: useStreaming,
-            sectionSize: DEFAULT_SECTION_SIZE
+            CancellationToken.None,
+            isStreamMode: useStreaming,
+            maxSectionSize: DEFAULT_SECTION_SIZE
             );
 
         // Handle failure
