@@ -18,15 +18,10 @@ using Microsoft.UI.Xaml.Media.Imaging;
 using Microsoft.UI.Xaml.Shapes;
 using WinUIEx;
 using WinAppTools.MultiLanguage;
-using Pelbenor.ai.Core.General;
-using Pelbenor.ai.Core.Transcribing;
-using Pelbenor.ai.Events;
 using Pelbenor.ai.Languages;
 
 using Pelbenor.ai.UI.Base;
 using Pelbenor.ai.UI.UserControls;
-using Pelbenor.ai.Utilities;
-using Pelbenor.ai.Utilities.Constants;
 
 namespace Pelbenor.ai.UI;
 
