@@ -5,6 +5,13 @@ namespace Pelbenor.ai
 {
     internal class Global
     {
+        private static readonly NLog.Logger Logger = NLog.LogManager.GetCurrentClassLogger();
+
+        /// <summary>
+        /// 將例外與說明寫入記錄檔。
+        /// </summary>
+        public static void LogError(Exception exception, string message) => Logger.Error(exception, message);
+
         /// <summary>
         /// Font sizes are in the same units as XAML FontSize; the default must stay within the
         /// minimum and maximum below.

@@ -2,6 +2,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using CommunityToolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.Messaging;
 using DevWinUI;
 using Microsoft.UI;
 using Microsoft.UI.Xaml;
@@ -768,7 +769,7 @@ public sealed partial class WordSetEditor : BaseModalWindow, INotifyPropertyChan
                 var item = CurrentWordSet.PhraseLists.Find(p => p.Locale == value.LocaleString);
                 if (item == null)
                 {
-                    item = new PhraseList(value.LocaleString, []);
+                    item = new PhraseList(value.LocaleString);
                     CurrentWordSet.PhraseLists.Add(item);
                 }
                 CurrentPhrase = item.Phrases;

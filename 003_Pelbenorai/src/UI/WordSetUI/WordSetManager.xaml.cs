@@ -167,7 +167,7 @@ namespace Pelbenor.ai.UI.WordSetUI
         private async Task AddWordSetAsync(WordSet wordSet)
         {
             await this.wordSetService
-                .AddWordSetsAsync(new[] { wordSet }, isUpdateFile: false);
+                .AddWordSetsAsync(new[] { wordSet }, syncWithCloud: false);
 
             // currentWordSets must already be loaded, which the constructor guarantees.
             this.currentWordSets.Add(wordSet);
@@ -222,8 +222,8 @@ namespace Pelbenor.ai.UI.WordSetUI
                 var dlg = new ContentDialog
                 {
                     XamlRoot = this.Content.XamlRoot,
-                    Title = result.isOk ? "Export Success" : "Export Failed",
-                    Content = result.isOk ? saveFile.Path : result.errorMessage,
+                    Title = result.success ? "Export Success" : "Export Failed",
+                    Content = result.success ? saveFile.Path : result.message,
 
                     PrimaryButtonText = this.MyResourceProvider.Locale.OK_,
                 };
@@ -246,8 +246,8 @@ namespace Pelbenor.ai.UI.WordSetUI
                 var dlg = new ContentDialog
                 {
                     XamlRoot = this.Content.XamlRoot,
-                    Title = result.isOk ? "Export Success" : "Export Failed",
-                    Content = result.isOk ? saveFile.Path : result.errorMessage,
+                    Title = result.success ? "Export Success" : "Export Failed",
+                    Content = result.success ? saveFile.Path : result.message,
 
                     PrimaryButtonText = this.MyResourceProvider.Locale.OK_,
                 };
@@ -283,7 +283,7 @@ namespace Pelbenor.ai.UI.WordSetUI
                     {
                         var specialResult = await this.wordSetService.ImportWordSetFromExcelAsync(selectedFile.Path);
 
-                        if (specialResult.isOk && specialResult.wordSet != null)
+                        if (specialResult.success && specialResult.wordSet != null)
                         {
                             isSucceed = true;
                             var wordSet = specialResult.wordSet;
@@ -322,7 +322,7 @@ namespace Pelbenor.ai.UI.WordSetUI
                 {
                     var result = await this.wordSetService.ImportWordSetFromVwsFileAsync(selectedFile.Path);
 
-                    if (result.isOk && result.wordSet != null)
+                    if (result.success && result.wordSet != null)
                     {
                         isSucceed = true;
                         var wordSet = result.wordSet;
@@ -335,7 +335,7 @@ namespace Pelbenor.ai.UI.WordSetUI
                     var result = await this.wordSetService.ImportWordSetsFromVwssFileAsync(selectedFile.Path);
 
                     // A multi-set file opens no editor; success only refreshes the list below.
-                    isSucceed = result.isOk;
+                    isSucceed = result.success;
                 }
 
                 // Every failure, including an empty workbook or an importer returning null, is

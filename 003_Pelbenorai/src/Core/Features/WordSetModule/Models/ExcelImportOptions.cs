@@ -135,3 +135,8 @@ public class ExcelImportOptions
     /// </summary>
     public bool IsValid => Validate().Count == 0;
 }
+
+/// <summary>
+/// 匯入進度回呼：目前進度、總量與階段說明。
+/// </summary>
+public delegate void ImportProgressHandler(int current, int total, string message);
