@@ -1,4 +1,5 @@
 using Microsoft.Web.WebView2.Core;
+using CommunityToolkit.Mvvm.Messaging;
 using System;
 using System.Threading.Tasks;
 using Pelbenor.ai.Core.Helpers;
