@@ -54,7 +54,7 @@ public sealed partial class DiagnosticToolPage : BaseWindowPage
             return desktopPath;
         }
 
-        var picked = await FileAndFolderPickerHelper.PickSingleFolderAsync(GetBaseWindow()!, initialLocationId: PickerLocationId.ComputerFolder);
+        var picked = await FileAndFolderPickerHelper.PickSingleFolderAsync(GetBaseWindow()!, suggestedStartLocation: PickerLocationId.ComputerFolder);
         return picked.Path;
     }
 

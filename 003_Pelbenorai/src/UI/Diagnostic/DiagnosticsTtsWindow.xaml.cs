@@ -1,4 +1,3 @@
-using CommunityToolkit.WinUI.Extensions;
 using DevWinUI;
 using Microsoft.UI;
 using Microsoft.UI.Xaml;

@@ -31,7 +31,7 @@ public partial class NetworkDiagnosticItem : ObservableObject
     [NotifyPropertyChangedFor(nameof(HasMessageDetail))]
     private string _messageDetail = string.Empty;
 
-    public NetworkDiagnosticItem(string title, string description, string typeIconGlyph)
+    public NetworkDiagnosticItem(string title, string description, string typeIconGlyph = "")
     {
         Title = title;
         Description = description;

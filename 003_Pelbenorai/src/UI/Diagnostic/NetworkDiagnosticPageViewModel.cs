@@ -7,6 +7,8 @@ using Pelbenor.ai.UI.Base;
 using com.dormetro.windows.license.enums;
 using com.dormetro.windows.license.structs;
 using com.dormetro.windows.license.utils;
+using LicenseManager = com.dormetro.windows.license.utils.LicenseManager;
+using Pelbenor.ai.Core.NetWorkings;
 
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
@@ -190,7 +192,7 @@ namespace Pelbenor.ai.UI.Diagnostic
 
         private void AddDynamicDnsItem(string title, string host)
         {
-            var target = new Pelbenor.ai.Core.Diagnostics.DomainData(title, host);
+            var target = new Pelbenor.ai.Core.Diagnostics.DomainData(title, host, Array.Empty<string>());
             // Dynamic items get no icon argument, unlike the static targets that go through
             // ResolveIconForTarget.
             var item = new NetworkDiagnosticItem(title, host);
@@ -385,13 +387,13 @@ namespace Pelbenor.ai.UI.Diagnostic
 
                 // ─── 診斷建議 ──────────
                 var advice = DiagnosticAdvisor.Build(new DiagnosticAdvisor.Context(
-                    NetAdapters: _networkAdapterItem,
+                    NetworkAdapter: _networkAdapterItem,
                     LicenseApi: _licenseApiItem,
-                    Clock: _clockOffsetItem,
-                    Proxy: _proxyItem,
+                    ClockOffset: _clockOffsetItem,
+                    ProxyInfo: _proxyItem,
                     Latency: _latencyItem,
                     ExternalIp: _externalIpItem,
-                    Dns: DnsItems,
+                    DnsItems: DnsItems,
                     IpInfo: _ipInfo,
                     DnsAdapters: _dnsAdapters,
                     MitmDetected: _mitmDetected,
