@@ -29,7 +29,7 @@ public class AutoUpdateHelper
       return;
 
     appVersion = ProjectHelper.GetVersion();
-    appAutoUpdater = AutoUpdater.GetSingletonInstance(updateSource, workDirectory);
+    appAutoUpdater = AutoUpdater.GetSingletonInstance(string.IsNullOrEmpty(config.UpdateSourceUrl) ? updateSource : config.UpdateSourceUrl, workDirectory);
     appAutoUpdater.OnCheck += AppAutoUpdater_OnCheck;
     appAutoUpdater.OnTicketProgress += AppAutoUpdater_OnTicketProgress;
     appAutoUpdater.OnTicketCompleted += AppAutoUpdater_OnTicketCompleted;

@@ -20,6 +20,10 @@ public partial class AppSettings : JsonSettings, INotifyPropertyChanged
     public override string FileName { get; set; } = "AppSettings.json";
     public string LastSeenReleaseNoteVersion { get; set; } = "";
     public string MinIgnoreUpdateVersion { get; set; }
+    /// <summary>
+    /// Address of the update version file; empty uses the built-in update server.
+    /// </summary>
+    public string UpdateSourceUrl { get; set; } = "";
     public bool IsAutoDetectSystemProxySettings { get; set; } = true;
     public bool ShouldDisplayCreditConversion { get; set; } = true;
     public bool QuickStartGuideHadSeen { get; set; }

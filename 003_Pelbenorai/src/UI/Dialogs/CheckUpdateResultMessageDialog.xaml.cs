@@ -10,6 +10,7 @@ using Pelbenor.ai.UI.Base;
 using WinAppTools.AutoUpdate;
 using Windows.ApplicationModel;
 using Windows.System;
+using DispatcherQueuePriority = Microsoft.UI.Dispatching.DispatcherQueuePriority;
 
 namespace Pelbenor.ai.UI.Dialogs;
 
