@@ -4,6 +4,7 @@ using CommunityToolkit.Mvvm.DependencyInjection;
 using Microsoft.UI.Dispatching;
 using NLog;
 using Pelbenor.ai.Core.Diagnostics;
+using Pelbenor.ai.Core.NetWorkings;
 using Pelbenor.ai.Core.Helpers;
 using Pelbenor.ai.Core.Services.Interfaces;
 using Pelbenor.ai.Core.Settings;
@@ -257,11 +258,12 @@ public class ReleaseNoteService : IReleaseNoteService
         // The token and HttpClient.Timeout share the same 15-second limit, so whichever fires
         // first aborts the request into the catch below.
         using var cts = new System.Threading.CancellationTokenSource(CgiTimeout);
-        using var client = ProxyHelper.GetWebProxyClient(ReleaseVersionCgiUrl) ?? new HttpClient();
+        string releaseVersionUrl = string.IsNullOrEmpty(_appSettings.ReleaseVersionUrl) ? ReleaseVersionCgiUrl : _appSettings.ReleaseVersionUrl;
+        using var client = ProxyHelper.GetWebProxyClient(releaseVersionUrl) ?? new HttpClient();
         client.Timeout = CgiTimeout;
         try
         {
-            var result = await client.GetFromJsonAsync<ReleaseVersionResponse>(ReleaseVersionCgiUrl, cts.Token);
+            var result = await client.GetFromJsonAsync<ReleaseVersionResponse>(releaseVersionUrl, cts.Token);
             if (result == null || !result.Status || string.IsNullOrEmpty(result.Data))
             {
                 Logger.Warn($"release-version CGI 回應不符預期: status={result?.Status}, data={result?.Data}");

@@ -19,6 +19,10 @@ public partial class AppSettings : JsonSettings, INotifyPropertyChanged
     /// </summary>
     public override string FileName { get; set; } = "AppSettings.json";
     public string LastSeenReleaseNoteVersion { get; set; } = "";
+    /// <summary>
+    /// Address of the release-version check; empty uses the built-in release server.
+    /// </summary>
+    public string ReleaseVersionUrl { get; set; } = "";
     public string MinIgnoreUpdateVersion { get; set; }
     /// <summary>
     /// Address of the update version file; empty uses the built-in update server.
