@@ -110,4 +110,7 @@ public class WindowEx : Window
             }
         }
     }
+
+    /// <summary>Shows the window and brings it to the top of the z-order.</summary>
+    public bool BringToFront() => WindowExtensions.BringToFront(this);
 }

@@ -68,7 +68,7 @@ public class SignInFlowCoordinator(
             }
 
             var outcome = await host.RunLoginAsync();
-            if (outcome == SignInLoginOutcome.Succeeded)
+            if (outcome == SignInLoginOutcome.Completed)
             {
                 break;
             }

@@ -1,7 +1,5 @@
-using CommunityToolkit.WinUI.Animations;
 using CommunityToolkit.WinUI.Behaviors;
 using CommunityToolkit.WinUI.Converters;
-using CommunityToolkit.WinUI.Extensions;
 using DevWinUI;
 using Pelbenor.ai.Core.Helpers;
 
@@ -37,7 +35,7 @@ public sealed partial class ExportSettingsPage : Page
     public ExportSettingsPage()
     {
         // Created before InitializeComponent so the x:Bind bindings find it.
-        ViewModel = new ViewModel.ExportSettingsPageViewModel();
+        ViewModel = new ExportSettingsPageViewModel();
         this.InitializeComponent();
     }
     protected override void OnNavigatedTo(NavigationEventArgs e)
@@ -48,7 +46,7 @@ public sealed partial class ExportSettingsPage : Page
         _ownerWindow = e.Parameter as WindowEx;
     }
 
-    public ViewModel.ExportSettingsPageViewModel ViewModel
+    public ExportSettingsPageViewModel ViewModel
     {
         get;
     }
