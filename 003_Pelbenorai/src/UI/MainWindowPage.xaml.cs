@@ -360,7 +360,7 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
     {
         try
         {
-            await App.GetService<IWordSetService>().EnsurePresetDialogAsync(GetBaseWindow());
+            await ShowPresetGuideDialogAsync();
         }
         catch (Exception ex)
         {
