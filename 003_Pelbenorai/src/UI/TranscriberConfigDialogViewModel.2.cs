@@ -520,8 +520,8 @@ public partial class TranscriberConfigDialogViewModel : BaseWindowPageViewModel,
         Channels = [];
         cloudTranslation = new CloudTranslationModule();
         var licenseMode = MyLicenseManager.CurrentMode == com.dormetro.windows.license.enums.LicenseModeEnum.Enterprise
-            ? com.dormetro.windows.suncake.enums.LicenseModeEnum.EDU
-            : com.dormetro.windows.suncake.enums.LicenseModeEnum.PELBENOR_INTL;
+            ? com.dormetro.windows.suncake.enums.LicenseModeEnum.Enterprise
+            : com.dormetro.windows.suncake.enums.LicenseModeEnum.Standard;
         cloudTranslation.SetLicenseMode(licenseMode);
         cloudTranslation.SetToken(MyLicenseManager.Token);
 

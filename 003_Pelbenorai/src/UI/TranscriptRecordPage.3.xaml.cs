@@ -600,7 +600,7 @@ namespace Pelbenor.ai.UI
 
                 // 設定正確的工作模式
                 var isRealLicense = licenseManager.CurrentMode == com.dormetro.windows.license.enums.LicenseModeEnum.Enterprise;
-                ViewModel.cloudTranslation.SetLicenseMode(isRealLicense ? com.dormetro.windows.suncake.enums.LicenseModeEnum.LicenseMode : com.dormetro.windows.suncake.enums.LicenseModeEnum.Normal);
+                ViewModel.cloudTranslation.SetLicenseMode(isRealLicense ? com.dormetro.windows.suncake.enums.LicenseModeEnum.Enterprise : com.dormetro.windows.suncake.enums.LicenseModeEnum.Standard);
                 // 設定 JWT Token
                 ViewModel.cloudTranslation.SetToken(licenseManager.Token);
 

@@ -13,17 +13,17 @@ namespace Pelbenor.ai.Core.Helpers;
 /// - 擴充方法：提供便捷的擴充方法簡化轉換操作
 /// 
 /// 站點關係說明：
-/// - TW ↔ TW：台灣伺服器
-/// - US ↔ US：美國伺服器  
-/// - DevFixIP ↔ Tool1_108：開發伺服器（開發用途）
+/// - Production ↔ Production
+/// - PreProduction ↔ PreProduction
+/// - Developer ↔ Developer：開發伺服器（開發用途）
 /// 
-/// LicensePortalApiSiteEnum: Tw=0, Us=1, Tool1_108=2
-/// ApiSiteEnum: TW=0, US=1, DevFixIP=2
+/// LicensePortalApiSiteEnum: Developer=0, Production=1, PreProduction=2
+/// ApiSiteEnum: Developer=0, Production=1, PreProduction=2
 /// 
 /// 注意事項：
 /// - 必須使用明確的轉換方法，不能隱式轉換
 /// - 轉換失敗會拋出例外，請適當處理錯誤情況
-/// - 開發站點 (DevFixIP/Tool1_108) 僅供開發和測試使用
+/// - 開發站點 (Developer) 僅供開發和測試使用
 /// </summary>
 public static class ApiSiteHelper
 {
@@ -33,9 +33,9 @@ public static class ApiSiteHelper
   private static readonly IReadOnlyDictionary<LicensePortalApiSiteEnum, ApiSiteEnum> LicenseToCloudTranslationMapping =
       new Dictionary<LicensePortalApiSiteEnum, ApiSiteEnum>
       {
-      { LicensePortalApiSiteEnum.Production, ApiSiteEnum.TW },
-      { LicensePortalApiSiteEnum.PreProduction, ApiSiteEnum.US },
-      { LicensePortalApiSiteEnum.Developer, ApiSiteEnum.DevFixIP }
+      { LicensePortalApiSiteEnum.Production, ApiSiteEnum.Production },
+      { LicensePortalApiSiteEnum.PreProduction, ApiSiteEnum.PreProduction },
+      { LicensePortalApiSiteEnum.Developer, ApiSiteEnum.Developer }
       };
 
   /// <summary>
@@ -44,9 +44,9 @@ public static class ApiSiteHelper
   private static readonly IReadOnlyDictionary<ApiSiteEnum, LicensePortalApiSiteEnum> CloudTranslationToLicenseMapping =
       new Dictionary<ApiSiteEnum, LicensePortalApiSiteEnum>
       {
-      { ApiSiteEnum.TW, LicensePortalApiSiteEnum.Production },
-      { ApiSiteEnum.US, LicensePortalApiSiteEnum.PreProduction },
-      { ApiSiteEnum.DevFixIP, LicensePortalApiSiteEnum.Developer }
+      { ApiSiteEnum.Production, LicensePortalApiSiteEnum.Production },
+      { ApiSiteEnum.PreProduction, LicensePortalApiSiteEnum.PreProduction },
+      { ApiSiteEnum.Developer, LicensePortalApiSiteEnum.Developer }
       };
 
   /// <summary>
@@ -93,7 +93,7 @@ public static class ApiSiteHelper
   /// <returns>轉換是否成功</returns>
   public static bool TryConvertToCloudTranslationSite(this LicensePortalApiSiteEnum licenseSite, out ApiSiteEnum cloudSite)
   {
-    // Non-throwing form; on failure cloudSite is the enum default, which equals TW when TW is 0.
+    // Non-throwing form; on failure cloudSite is the enum default, which is Developer.
     return LicenseToCloudTranslationMapping.TryGetValue(licenseSite, out cloudSite);
   }
 
@@ -146,7 +146,7 @@ public static class ApiSiteHelper
   /// <returns>License Portal API 站點</returns>
   public static LicensePortalApiSiteEnum ToLicensePortalSiteOrDefault(int value, LicensePortalApiSiteEnum defaultValue = LicensePortalApiSiteEnum.Production)
   {
-    // For example, 7 is not defined, so it returns Tw unless another default is passed.
+    // For example, 7 is not defined, so it returns Production unless another default is passed.
     return TryParseToLicensePortalSite(value, out var site) ? site : defaultValue;
   }
 }

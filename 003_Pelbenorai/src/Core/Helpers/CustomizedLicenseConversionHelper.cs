@@ -16,11 +16,11 @@ namespace Pelbenor.ai.Core.Helpers;
 /// - 日誌記錄：安全轉換失敗時使用 NLog 記錄錯誤
 /// 
 /// 支援的授權類型映射：
-/// - None ↔ NONE：無授權類型
-/// - Student ↔ STUDENT：學生授權
-/// - Offline ↔ OFFLINE：離線授權
-/// - AvoidKill ↔ AVOIDKILL：避免終止授權
-/// - Eduroam ↔ EDUROAM：教育漫遊授權
+/// - Standard ↔ Standard
+/// - TALLEVIK ↔ TALLEVIK
+/// - CYSANIX ↔ CYSANIX
+/// - TALDATEC ↔ TALDATEC
+/// - SOLVOFEN ↔ SOLVOFEN
 /// 
 /// 注意事項：
 /// - 所有轉換方法都會驗證輸入參數，無效值會拋出例外
@@ -37,11 +37,11 @@ public static class CustomizedLicenseConversionHelper
   /// 本地授權 Flags 到雲端翻譯授權 Enum 的映射字典
   /// 
   /// 映射關係說明：
-  /// - None ↔ NONE：無授權類型對應空白授權狀態
-  /// - Student ↔ STUDENT：學生授權直接對應
-  /// - Offline ↔ OFFLINE：離線授權直接對應  
-  /// - AvoidKill ↔ AVOIDKILL：避免終止授權直接對應
-  /// - Eduroam ↔ EDUROAM：教育漫遊授權直接對應
+  /// - Standard ↔ Standard
+  /// - TALLEVIK ↔ TALLEVIK
+  /// - CYSANIX ↔ CYSANIX
+  /// - TALDATEC ↔ TALDATEC
+  /// - SOLVOFEN ↔ SOLVOFEN
   /// 
   /// 轉換特性：
   /// - 使用 IReadOnlyDictionary：防止運行時被意外修改
@@ -57,11 +57,11 @@ public static class CustomizedLicenseConversionHelper
   private static readonly IReadOnlyDictionary<LicenseManagerFlags, CustomizedLicenseEnum> LicenseFlagsToCloudEnumMapping =
       new Dictionary<LicenseManagerFlags, CustomizedLicenseEnum>
       {
-      { LicenseManagerFlags.None, CustomizedLicenseEnum.NONE },
-      { LicenseManagerFlags.Student, CustomizedLicenseEnum.STUDENT },
-      { LicenseManagerFlags.Offline, CustomizedLicenseEnum.OFFLINE },
-      { LicenseManagerFlags.AvoidKill, CustomizedLicenseEnum.AVOIDKILL },
-      { LicenseManagerFlags.Eduroam, CustomizedLicenseEnum.EDUROAM }
+      { LicenseManagerFlags.Standard, CustomizedLicenseEnum.Standard },
+      { LicenseManagerFlags.TALLEVIK, CustomizedLicenseEnum.TALLEVIK },
+      { LicenseManagerFlags.CYSANIX, CustomizedLicenseEnum.CYSANIX },
+      { LicenseManagerFlags.TALDATEC, CustomizedLicenseEnum.TALDATEC },
+      { LicenseManagerFlags.SOLVOFEN, CustomizedLicenseEnum.SOLVOFEN }
       };
 
   /// <summary>
@@ -75,11 +75,11 @@ public static class CustomizedLicenseConversionHelper
   private static readonly IReadOnlyDictionary<CustomizedLicenseEnum, LicenseManagerFlags> CloudEnumToLicenseFlagsMapping =
       new Dictionary<CustomizedLicenseEnum, LicenseManagerFlags>
       {
-      { CustomizedLicenseEnum.NONE, LicenseManagerFlags.None },
-      { CustomizedLicenseEnum.STUDENT, LicenseManagerFlags.Student },
-      { CustomizedLicenseEnum.OFFLINE, LicenseManagerFlags.Offline },
-      { CustomizedLicenseEnum.AVOIDKILL, LicenseManagerFlags.AvoidKill },
-      { CustomizedLicenseEnum.EDUROAM, LicenseManagerFlags.Eduroam }
+      { CustomizedLicenseEnum.Standard, LicenseManagerFlags.Standard },
+      { CustomizedLicenseEnum.TALLEVIK, LicenseManagerFlags.TALLEVIK },
+      { CustomizedLicenseEnum.CYSANIX, LicenseManagerFlags.CYSANIX },
+      { CustomizedLicenseEnum.TALDATEC, LicenseManagerFlags.TALDATEC },
+      { CustomizedLicenseEnum.SOLVOFEN, LicenseManagerFlags.SOLVOFEN }
       };
 
   /// <summary>
@@ -95,7 +95,7 @@ public static class CustomizedLicenseConversionHelper
   /// <exception cref="ArgumentException">當授權類型不支援時拋出</exception>
   public static CustomizedLicenseEnum LicenseProtalConvertToCloudLicense(LicenseManagerFlags licenseFlag)
   {
-    // Stops flag combinations and undefined values before the lookup, for example Student|Offline
+    // Stops flag combinations and undefined values before the lookup, for example TALLEVIK|CYSANIX
     // is not a single defined member.
     if (!Enum.IsDefined(typeof(LicenseManagerFlags), licenseFlag))
     {
@@ -137,7 +137,7 @@ public static class CustomizedLicenseConversionHelper
   }
 
   /// <summary>
-  /// 安全地將 License Portal 授權模型轉換為雲端翻譯授權模型，轉換失敗時返回 NONE
+  /// 安全地將 License Portal 授權模型轉換為雲端翻譯授權模型，轉換失敗時返回 Standard
   /// 
   /// 安全轉換特性：
   /// - 永不拋出異常：對於任何輸入值都會返回有效的 CustomizedLicenseEnum
@@ -146,12 +146,12 @@ public static class CustomizedLicenseConversionHelper
   /// 
   /// 行為說明：
   /// - 正常轉換：完全依照標準轉換邏輯
-  /// - 無效輸入：返回 CustomizedLicenseEnum.NONE 而不是拋出異常
-  /// - 未支援值：返回 CustomizedLicenseEnum.NONE 而不是拋出異常
+  /// - 無效輸入：返回 CustomizedLicenseEnum.Standard 而不是拋出異常
+  /// - 未支援值：返回 CustomizedLicenseEnum.Standard 而不是拋出異常
   /// </summary>
   /// <param name="licenseType">授權類型</param>
-  /// <returns>成功時返回對應的雲端翻譯授權 Enum，失敗時返回 CustomizedLicenseEnum.NONE</returns>
-  public static CustomizedLicenseEnum LicenseProtalConvertToCloudLicenseSafely(LicenseManagerFlags licenseType)
+  /// <returns>成功時返回對應的雲端翻譯授權 Enum，失敗時返回 CustomizedLicenseEnum.Standard</returns>
+  public static CustomizedLicenseEnum LicenseProtalConvertToCloudLicenseSafely(this LicenseManagerFlags licenseType)
   {
     try
     {
@@ -159,10 +159,10 @@ public static class CustomizedLicenseConversionHelper
     }
     catch (Exception ex)
     {
-      // Every failure, including an invalid flag, is logged and reported as NONE, so callers
-      // cannot tell it from a real NONE.
+      // Every failure, including an invalid flag, is logged and reported as Standard, so callers
+      // cannot tell it from a real Standard.
       Logger.Error("ConvertToCloudLicenseSafely exception => " + ex.Message);
-      return CustomizedLicenseEnum.NONE;
+      return CustomizedLicenseEnum.Standard;
     }
   }
 }

@@ -43,7 +43,7 @@ public static class QRCodeUtility
     /// <summary>
     /// 生成含 Icon QR Code (跨平台方式)
     /// </summary>
-    public static BitmapImage GenerateQRCodeWithIcon(string text, Bitmap iconImage = null, bool haveWhiteEdge = true, int pixelsPerModule = 20, QRCodeGenerator.ECCLevel eccLevel = QRCodeGenerator.ECCLevel.Q)
+    public static BitmapImage GenerateQRCodeWithIcon(string text, Bitmap iconImage = null, bool haveWhiteEdge = true, int pixelsPerModule = 20, QRCodeGenerator.ECCLevel eccLevel = QRCodeGenerator.ECCLevel.Q, int iconSizePercent = 15)
     {
         if (string.IsNullOrEmpty(text)) { return null; }
 
@@ -53,7 +53,7 @@ public static class QRCodeUtility
             QRCodeData      qrCodeData   = qrGenerator.CreateQrCode(text, eccLevel);
             QRCode          qrCode       = new(qrCodeData);
 
-            using Bitmap qrCodeImage = qrCode.GetGraphic(pixelsPerModule, Color.Black, Color.WhiteSmoke, iconImage);
+            using Bitmap qrCodeImage = qrCode.GetGraphic(pixelsPerModule, Color.Black, Color.WhiteSmoke, iconImage, iconSizePercent);
 
             using MemoryStream stream = new();
             qrCodeImage.Save(stream, System.Drawing.Imaging.ImageFormat.Png);

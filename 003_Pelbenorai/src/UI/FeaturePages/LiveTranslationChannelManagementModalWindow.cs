@@ -24,7 +24,7 @@ namespace Pelbenor.ai.UI.FeaturePages
         public bool IsStartChannel { get; private set; }
         public bool IsStopChannelConnect { get; private set; }
 
-        public LiveTranslationChannelManagementModalWindow(BaseWindow parentWindow, bool isTranscribing,bool isConnected = false)
+        public LiveTranslationChannelManagementModalWindow(BaseWindow parentWindow, bool isTranscribing = false,bool isConnected = false)
             : base(parentWindow)
         {
             // InitializeComponent must run first so the named page exists before SetWindow and the

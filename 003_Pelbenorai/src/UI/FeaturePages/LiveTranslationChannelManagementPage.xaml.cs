@@ -64,9 +64,9 @@ public sealed partial class LiveTranslationChannelManagementPage : BaseWindowPag
         var licenseManager = App.GetService<com.dormetro.windows.license.utils.LicenseManager>();
         ViewModel.cloudTranslation = new CloudTranslationModule();
         // The license-library mode is mapped onto the cloud module's enum. Any mode other than
-        // Production is treated as Trail.
+        // Personal is treated as Enterprise.
         var licenseMode = licenseManager.CurrentMode == com.dormetro.windows.license.enums.LicenseModeEnum.Personal ? 
-            com.dormetro.windows.suncake.enums.LicenseModeEnum.Production : com.dormetro.windows.suncake.enums.LicenseModeEnum.Trail;
+            com.dormetro.windows.suncake.enums.LicenseModeEnum.Standard : com.dormetro.windows.suncake.enums.LicenseModeEnum.Enterprise;
         ViewModel.cloudTranslation.SetLicenseMode(licenseMode);
         ViewModel.cloudTranslation.SetToken(licenseManager.Token);
         // If the API site cannot be resolved, the error is only logged and construction goes on.

@@ -283,8 +283,8 @@ namespace Pelbenor.ai.UI.FeaturePages
                     await Pelbenor.ai.Core.Helpers.QRCodeUtility.GenerateAndSaveQRCodeWithIconAsJpg(
                         channel.QrCodeUrl,
                         file,
-                        qrSize: 1024,
-                        iconPath: App.SharedPelbenorPlanViewModel.LogoForQrCode);
+                        targetSize: 1024,
+                        iconImage: App.SharedPelbenorPlanViewModel.LogoForQrCode);
                 }
             }
             catch (Exception ex)
@@ -316,7 +316,7 @@ namespace Pelbenor.ai.UI.FeaturePages
                     await Pelbenor.ai.Core.Helpers.QRCodeUtility.GenerateVectorQRCodeWithIconAsPdf(
                         channel.QrCodeUrl,
                         file,
-                        iconPath: App.SharedPelbenorPlanViewModel.LogoForQrCode);
+                        iconImage: App.SharedPelbenorPlanViewModel.LogoForQrCode);
                 }
             }
             catch (Exception ex)

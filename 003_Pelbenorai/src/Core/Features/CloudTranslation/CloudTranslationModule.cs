@@ -320,20 +320,20 @@ namespace Pelbenor.ai.Core.Features.CloudTranslation
         {
             // Develop and PP2 share one PLPE host, and every other site uses the default PLPE
             // host.
-            if (_licenseMode == LicenseModeEnum.PLPE)
+            if (_licenseMode == LicenseModeEnum.Enterprise)
             {
                 return _apiSite switch
                 {
-                    ApiSiteEnum.Develop => "live.plpe.viewer.example",
-                    ApiSiteEnum.PP2 => "live.plpe.viewer.example",
+                    ApiSiteEnum.Developer => "live.plpe.viewer.example",
+                    ApiSiteEnum.PreProduction => "live.plpe.viewer.example",
                     _ => "live.lpe.viewer.example"
                 };
             }
 
             return _apiSite switch
             {
-                ApiSiteEnum.Develop => "dev-live.viewer.example",
-                ApiSiteEnum.PP2 => "pp2-live.viewer.example",
+                ApiSiteEnum.Developer => "dev-live.viewer.example",
+                ApiSiteEnum.PreProduction => "pp2-live.viewer.example",
                 _ => "live.viewer.example"
             };
         }

@@ -60,7 +60,7 @@ public class ChannelInfo
             {
                 // Error correction level Q leaves room for the logo covering ten percent of the
                 // code without making it unreadable.
-                _qrCodeImage = QRCodeUtility.GenerateQRCodeWithIcon(QrCodeUrl, logo: App.SharedPelbenorPlanViewModel.LogoForQrCode, enableBase64: false, iconSizePercent: 10, eccLevel: QRCodeGenerator.ECCLevel.Q);
+                _qrCodeImage = QRCodeUtility.GenerateQRCodeWithIcon(QrCodeUrl, iconImage: App.SharedPelbenorPlanViewModel.LogoForQrCode, iconSizePercent: 10, eccLevel: QRCodeGenerator.ECCLevel.Q);
             }
             return _qrCodeImage;
         }

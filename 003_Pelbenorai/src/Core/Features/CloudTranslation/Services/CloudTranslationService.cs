@@ -1,6 +1,5 @@
-using com.dormetro.windows.suncake.api.V1;
-using com.dormetro.windows.suncake.dto.channelDTO;
-using com.dormetro.windows.suncake.dto.licenseDTO;
+using static com.dormetro.windows.suncake.api.V1;
+using static com.dormetro.windows.suncake.dto.channelDTO;
 using com.dormetro.windows.suncake.enums;
 using com.dormetro.windows.suncake.utils;
 using com.dormetro.windows.suncake.structs;
@@ -12,6 +11,7 @@ using Pelbenor.ai.Core.Models;
 using System.Net.WebSockets;
 using System.Text.Json;
 using Newtonsoft.Json.Linq;
+using EnumExtensions = Pelbenor.ai.Core.Extensions.EnumExtensions;
 
 namespace Pelbenor.ai.Core.Features.CloudTranslation.Services;
 
@@ -238,7 +238,7 @@ public class CloudTranslationService : ICloudTranslationService, IDisposable
             genders = genders,
             languages = languages,
             license = (int)customizedLicense,
-            is_fgs = is_fgs
+            is_taldatec = is_fgs
         };
 
         try
@@ -698,7 +698,7 @@ public class CloudTranslationService : ICloudTranslationService, IDisposable
         }
 
         // 使用EnumExtensions將LanguageEnum轉換為語言代碼
-        var localeString = sourceLanguage.GetEnumMemberValue();
+        var localeString = EnumExtensions.GetEnumMemberValue(sourceLanguage);
         eventData["locale"] = localeString;
 
         // 使用System.Text.Json序列化為JSON字串
@@ -753,7 +753,7 @@ public class CloudTranslationService : ICloudTranslationService, IDisposable
         };
 
         // 使用EnumExtensions將LanguageEnum轉換為語言代碼
-        var localeString = sourceLanguage.GetEnumMemberValue();
+        var localeString = EnumExtensions.GetEnumMemberValue(sourceLanguage);
         eventData["locale"] = localeString;
 
         // 使用System.Text.Json序列化為JSON字串
