@@ -371,6 +371,7 @@ namespace Pelbenor.ai
                 // 逐字稿修訂服務（單例）
                 allServices.AddSingleton(typeof(ITranscriptEditService), new TranscriptEditService());
                 allServices.AddSingleton(typeof(Core.Services.ExperimentalFeatureService), new Core.Services.ExperimentalFeatureService());
+                allServices.AddSingleton<UI.FeaturePages.DownstreamManagementViewModel>();
             }
             catch (Exception e)
             {

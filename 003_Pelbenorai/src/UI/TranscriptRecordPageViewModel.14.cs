@@ -356,4 +356,18 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel,
 
         return dialog.IsOK;
     }
+
+    /// <summary>
+    /// Applies the channel chosen in DownstreamManagementWindow to this recording: the transcript's
+    /// config takes its id (empty when the channel was stopped) and the connection follows it.
+    /// </summary>
+    public Task AuditionDownstreamChangeAsync()
+    {
+        if (Transcript?.TranscriberConfig is not { } config)
+            return Task.CompletedTask;
+
+        config.CloudTranslationConfig.ChannelID = App.GetService<FeaturePages.DownstreamManagementViewModel>().SelectedChannel?.Id ?? "";
+        UpdateTranscriptCloudTranslationByConfig();
+        return Task.CompletedTask;
+    }
 }

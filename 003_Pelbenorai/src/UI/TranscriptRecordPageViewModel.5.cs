@@ -1108,11 +1108,11 @@ namespace Pelbenor.ai.UI
             // apply to the new module.
             cloudTranslationEventId = Guid.NewGuid().ToString();
             cloudTranslation = new CloudTranslationModule();
-            // A DevPass licence maps to TestPass on the cloud side. Every other mode maps to
-            // Production.
+            // An Enterprise licence maps to Enterprise on the cloud side. Every other mode maps to
+            // Standard.
             var licenseFlags = appDelegate.CurrentMode == com.dormetro.windows.license.enums.LicenseModeEnum.Enterprise
-                ? SuncakeLicenseMode.TestPass
-                : SuncakeLicenseMode.Production;
+                ? SuncakeLicenseMode.Enterprise
+                : SuncakeLicenseMode.Standard;
             cloudTranslation.SetLicenseMode(licenseFlags);
             cloudTranslation.SetToken(appDelegate.Token);
             try
