@@ -152,7 +152,7 @@ namespace Pelbenor.ai.UI
             LanguageResourceHelper.GetString("CloudTranslationHandlingMode_" + (cloudTranslationInstantMode ? "Instant" : "Standard"));
 
         public string ChannelDisplayTitle(Pelbenor.ai.Core.Features.CloudTranslation.Models.ChannelInfo? channel) =>
-            channel is null ? "-" : $"{channel.Sid} - {channel.Title}";
+            channel is null ? "-" : $"{channel.Id} - {channel.Title}";
 
         /// <summary>
         /// Shown only for a monolingual language whose locale is not "None"; null and every other
@@ -645,9 +645,9 @@ namespace Pelbenor.ai.UI
 
             if (content.Tag is Pelbenor.ai.Core.Features.CloudTranslation.Models.ChannelInfo channelInfo)
             {
-                // Channels are compared by Sid rather than by reference, so an equal channel that
+                // Channels are compared by Id rather than by reference, so an equal channel that
                 // is a different instance is not assigned again.
-                if (ViewModel.SelectedChannel?.Sid != channelInfo.Sid)
+                if (ViewModel.SelectedChannel?.Id != channelInfo.Id)
                 {
                     ViewModel.SelectedChannel = channelInfo;
                 }
