@@ -1,5 +1,6 @@
 using com.dormetro.windows.suncake.enums;
 using com.dormetro.windows.suncake.utils;
+using Pelbenor.ai.Core.Features.CloudTranslation.Interfaces;
 using Pelbenor.ai.Core.Features.CloudTranslation.Models;
 using Pelbenor.ai.Core.Features.CloudTranslation.Services;
 using Pelbenor.ai.Core.Models;

@@ -4,6 +4,7 @@ using com.dormetro.windows.suncake.enums;
 using com.dormetro.windows.suncake.utils;
 using com.dormetro.windows.suncake.structs;
 using Pelbenor.ai.Core.Extensions;
+using Pelbenor.ai.Core.Features.CloudTranslation.Interfaces;
 using Pelbenor.ai.Core.Features.CloudTranslation.Models;
 using Pelbenor.ai.Core.Helpers;
 using Pelbenor.ai.Core.Models;
