@@ -304,9 +304,10 @@ public static class QRCodeUtility
                         using SkiaSharp.SKPaint paintBitmap = new()
                         {
                             IsAntialias = true,
-                            FilterQuality = SkiaSharp.SKFilterQuality.High,
                         };
-                        canvas.DrawBitmap(iconBitmap, iconRect, paintBitmap);
+                        // High-quality (cubic) sampling, which SkiaSharp now takes at draw time.
+                        using SkiaSharp.SKImage iconSkImage = SkiaSharp.SKImage.FromBitmap(iconBitmap);
+                        canvas.DrawImage(iconSkImage, iconRect, new SkiaSharp.SKSamplingOptions(SkiaSharp.SKCubicResampler.Mitchell), paintBitmap);
                     }
                 }
 
