@@ -62,6 +62,12 @@ namespace Pelbenor.ai.Core.Services
             _token = token;
         }
 
+        /// <summary>Points the client at another server, e.g. the stand-in on this machine.</summary>
+        public static void SetEndpoint(string endpoint)
+        {
+            _endpoint = endpoint;
+        }
+
         /// <summary>
         /// A site missing from EndpointMap is ignored silently, and the previous endpoint stays in
         /// force.
@@ -583,6 +589,8 @@ namespace Pelbenor.ai.Core.Services
             public string? JobId { get; private init; }
             public ApiErrorResponse? ErrorResponse { get; private init; }
             public VisualSummaryErrorKind ErrorKind { get; private init; }
+            /// <summary>An error body from the server is final; network and other faults may be retried.</summary>
+            public BatchSubmitError SubmitError => IsSuccess ? BatchSubmitError.None : ErrorKind == VisualSummaryErrorKind.ApiError ? BatchSubmitError.Fatal : BatchSubmitError.Transient;
 
             public static BatchSubmitResult FromJobId(string jobId) =>
                 new() { IsSuccess = true, JobId = jobId };

@@ -60,7 +60,7 @@ public sealed partial class BackgroundTaskManagerPage : Microsoft.UI.Xaml.Contro
     // Any tag other than "VisualSummary" counts as the transcription tab.
     var kind = tag == "VisualSummary"
       ? Core.Services.BatchJobBadgeTracker.TaskKind.VisualSummary
-      : Core.Services.BatchJobBadgeTracker.TaskKind.Transcription;
+      : Core.Services.BatchJobBadgeTracker.TaskKind.FileTranscription;
     Core.Services.BatchJobBadgeTracker.Instance.MarkSeen(kind);
   }
 

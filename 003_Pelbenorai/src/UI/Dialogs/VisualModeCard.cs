@@ -56,7 +56,7 @@ public sealed partial class VisualModeCard : ObservableObject
     /// </summary>
     public Geometry SectorGeometry => BuildSectorGeometry(this.Progress, 20);
 
-    private static Geometry BuildSectorGeometry(double progress, double size)
+    internal static Geometry BuildSectorGeometry(double progress, double size)
     {
         // Zero or negative progress returns null so no wedge is drawn, not even a dot at the
         // centre.

@@ -435,7 +435,7 @@ public sealed class FileTranscriptionBatchService : IFileTranscriptionBatchServi
             var autoTitleSummaryService = App.TryGetService<IAutoTitleSummaryService>();
             if (autoTitleSummaryService is not null)
             {
-                var titleWanted = App.TryGetService<AppSettings>()?.RecordNamingMethod == RecordNamingMethod.AutoGenerate;
+                var titleWanted = App.TryGetService<AppSettings>()?.RecordNamingMethod == RecordNamingMethod.AI;
                 // Not awaited: title and summary run in the background under the user-context
                 // token.
                 autoTitleSummaryService.GenerateTitleAndSummaryAsync(transcript, titleWanted, App.UserContextCancellationToken);
@@ -550,7 +550,7 @@ public sealed class FileTranscriptionBatchService : IFileTranscriptionBatchServi
             }
 
             // Hard non-transient rejection: retrying the same audio won't change the outcome, so fail immediately.
-            if (result.ErrorKind == TranscriptionFetchErrorKind.Rejected)
+            if (result.ErrorKind == TranscriptionErrorKind.Rejected)
             {
                 // For the quota errno the server message is kept, with a fixed fallback. Other
                 // rejections use the server message, which may be null.
@@ -962,7 +962,7 @@ public sealed class FileTranscriptionBatchService : IFileTranscriptionBatchServi
         if (autoTitleSummaryService is not null)
         {
             // 標題只在「記錄命名方式」為自動生成時產生；摘要一律產生。
-            var titleWanted = App.TryGetService<AppSettings>()?.RecordNamingMethod == RecordNamingMethod.AutoGenerate;
+            var titleWanted = App.TryGetService<AppSettings>()?.RecordNamingMethod == RecordNamingMethod.AI;
             autoTitleSummaryService.GenerateTitleAndSummaryAsync(transcript, titleWanted, App.UserContextCancellationToken);
         }
         else

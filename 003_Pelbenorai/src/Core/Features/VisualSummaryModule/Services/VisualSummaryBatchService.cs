@@ -314,7 +314,7 @@ public sealed class VisualSummaryBatchService : IVisualSummaryBatchService, IDis
             }
             else
             {
-                switch (result.ErrorKind)
+                switch (result.SubmitError)
                 {
                     // 暫時性錯誤：退回 Queueing，由輪詢重新上傳
                     case BatchSubmitError.Transient:
