@@ -600,7 +600,7 @@ public partial class MainWindowPageViewModel : BaseWindowPageViewModel,
         if(item != null)
         {
             bool isTggPlan = MyPelbenorPlanEngine.IsTggPlan();
-            await MyLibraryService.ExportTranscriptXlsxAsync(item, isTggPlan);
+            await MyLibraryService.ExportTranscriptXlsxWithPickerAsync(item, isTggPlan);
         }
         await System.Threading.Tasks.Task.CompletedTask;
     }
@@ -630,7 +630,7 @@ public partial class MainWindowPageViewModel : BaseWindowPageViewModel,
     {
         if(item != null)
         {
-            await MyLibraryService.ExportTranscriptTxtAsync(item);
+            await MyLibraryService.ExportTranscriptTxtWithPickerAsync(item);
         }
         await System.Threading.Tasks.Task.CompletedTask;
     }
@@ -640,7 +640,7 @@ public partial class MainWindowPageViewModel : BaseWindowPageViewModel,
     {
         if(item != null)
         {
-            await MyLibraryService.ExportAudio(item);
+            await MyLibraryService.ExportAudioAsync(item);
         }
         await System.Threading.Tasks.Task.CompletedTask;
     }
@@ -650,7 +650,7 @@ public partial class MainWindowPageViewModel : BaseWindowPageViewModel,
     {
         if(item != null)
         {
-            await MyLibraryService.OpenFolderAndSelectFile(item);
+            await LibraryService.RevealTranscriptFileAsync(item);
         }
         await System.Threading.Tasks.Task.CompletedTask;
     }

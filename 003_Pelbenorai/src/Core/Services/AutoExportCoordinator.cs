@@ -53,7 +53,7 @@ public sealed class AutoExportCoordinator : IAutoExportCoordinator
                     }
                     return;
                 }
-                await library.AutoExportAudio(transcript);
+                await library.AutoExportAudioAsync(transcript);
                 await library.AutoExportTranscript(transcript);
             }
             finally

@@ -278,7 +278,7 @@ namespace Pelbenor.ai.Core.Services
 		/// 録音音声を自動エクスポートフォルダへコピーする。
 		/// コピーに失敗した場合は作成したファイルを削除する
 		/// </summary>
-		private async Task AutoExportAudioAsync(Transcript transcript)
+		internal async Task AutoExportAudioAsync(Transcript transcript)
 		{
 			var settings = App.GetService<AutoExportFileSettings>();
 			// Export runs only when auto export and the m4a option are both on, and always writes
@@ -331,7 +331,7 @@ namespace Pelbenor.ai.Core.Services
 		/// <summary>
 		/// 保存先をユーザーに選択させて音声ファイルをエクスポートする
 		/// </summary>
-		private async Task ExportAudioAsync(Transcript transcript)
+		internal async Task ExportAudioAsync(Transcript transcript)
 		{
 			if (transcript.Audio is null) return;
 

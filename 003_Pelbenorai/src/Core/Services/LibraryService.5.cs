@@ -35,8 +35,8 @@ internal partial class LibraryService
             // write.
             StorageFile storageFile = await fsp.PickSaveFileAsync();
 
-            // The third argument is passed as true for picker-driven exports.
-            await ExportTranscriptXlsxAsync(transcript, storageFile, true, hasAdvancedData);
+            // includeTranslation is passed as true for picker-driven exports.
+            await SaveTranscriptXlsxFileAsync(transcript, storageFile, hasAdvancedData, true);
         }
         catch (Exception ex)
         {

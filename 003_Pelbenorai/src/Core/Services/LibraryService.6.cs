@@ -21,7 +21,7 @@ using Windows.Storage.Provider;
 
 namespace Pelbenor.ai.Core.Services;
 
-internal class LibraryService
+internal partial class LibraryService
 {
     private async Task SaveTranscriptXlsxFileAsync(Transcript transcript, StorageFile storageFile, bool hasTggLog, bool includeTranslation = true)
     {
