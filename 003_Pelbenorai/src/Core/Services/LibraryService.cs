@@ -7,7 +7,6 @@ using Windows.Storage.Provider;
 using Pelbenor.ai.Core.Helpers;
 using Pelbenor.ai.Core.Models;
 using Pelbenor.ai.Core.Settings;
-using XlsxSheet = Pelbenor.ai.Views.XlsxSheet;
 
 namespace Pelbenor.ai.Core.Services;
 

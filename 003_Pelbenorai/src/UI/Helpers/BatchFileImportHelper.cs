@@ -185,7 +185,7 @@ public static class BatchFileImportHelper
             WordSetId = selectedConfig.WordSetId,
             Engine = App.GetService<ExperimentalFeatureService>().IsEnabled
                 ? selectedConfig.SpeechServiceConfig.Engine
-                : SttEngineType.Cloud
+                : SttEngineType.Azure
         };
 
         await service.EnqueueAsync(validPaths, options);

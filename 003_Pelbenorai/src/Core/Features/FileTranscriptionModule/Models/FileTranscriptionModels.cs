@@ -132,7 +132,7 @@ public sealed class FileTranscriptionJob
 
     /// <summary>True when <see cref="Option"/>.Engine selects a local engine.</summary>
     [JsonIgnore]
-    public bool RunsLocally => Option.Engine != SttEngineType.CloudAsr;
+    public bool RunsLocally => Option.Engine != SttEngineType.Azure;
 
     /// <summary>True while the job has not reached a terminal state.</summary>
     [JsonIgnore]

@@ -1,4 +1,5 @@
 using Pelbenor.ai.Core.Features.VisualSummaryModule.Models;
+using Pelbenor.ai.Core.Services;
 using Pelbenor.ai.Core.VisualSummary;
 
 namespace Pelbenor.ai.Core.Features.VisualSummaryModule.Interfaces;
