@@ -21,7 +21,7 @@ public sealed class ShowVisualSummaryRequestMessage
     /// <summary>視覺化輸出語系；null 代表未指定。</summary>
     public string? Locale { get; }
 
-    public ShowVisualSummaryRequestMessage(string transcriptUuid, VisualMode? mode, string? locale)
+    public ShowVisualSummaryRequestMessage(string transcriptUuid, VisualMode? mode = null, string? locale = null)
     {
         TranscriptUuid = transcriptUuid;
         Mode = mode;

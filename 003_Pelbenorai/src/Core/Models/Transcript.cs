@@ -89,6 +89,7 @@ public partial class Transcript : ObservableObject
             }
             return _detailData;
         }
+        set => _detailData = value;
     }
 
     public async Task SaveDetailData()

@@ -140,7 +140,7 @@ public sealed class AutoTitleSummaryService : IAutoTitleSummaryService
                         // 只有在真的完成時才標記成功。
                         summaryFinished = true;
                         string confirmedSnapshot = confirmedText.ToString();
-                        var finalSummary = SummaryResponseParser.ExtractSummary(confirmedSnapshot, stripTags: true);
+                        var finalSummary = SummaryResponseParser.ExtractSummary(confirmedSnapshot, isFinished: true);
                         var recommendedTemplates = SummaryResponseParser.ExtractRecommendedTemplates(confirmedSnapshot);
 
                         // The buffers are cleared after taking the snapshot, so any later callback

@@ -111,8 +111,8 @@ internal partial class LibraryService
                     // Quote marks are removed from each term, and the term is used as both the
                     // search text and the replacement. Nothing is rewritten; the replacer only
                     // reports which terms it found and at what indexes.
-                    var sttJargonRules = dormetroStone.TggJargonList.Select(kvp => Tuple.Create(kvp.Replace("\"", ""), kvp.Replace("\"", ""), false)).ToList();
-                    var tttJargonRules = dormetroStone.TggJargonTranslationList.Select(kvp => Tuple.Create(kvp.Replace("\"", ""), kvp.Replace("\"", ""), false)).ToList();
+                    var sttJargonRules = dormetroStone.TggJargonList.Select(kvp => System.Tuple.Create(kvp.Replace("\"", ""), kvp.Replace("\"", ""), false)).ToList();
+                    var tttJargonRules = dormetroStone.TggJargonTranslationList.Select(kvp => System.Tuple.Create(kvp.Replace("\"", ""), kvp.Replace("\"", ""), false)).ToList();
                     sttReplacer = new TextReplacerHelper(sttJargonRules);
                     tttReplacer = new TextReplacerHelper(tttJargonRules);
                 }
@@ -121,8 +121,8 @@ internal partial class LibraryService
                     // With logging off, the replacers get empty rule lists. Both variables are
                     // still assigned, which the compiler requires even though they are only used
                     // when logging is on.
-                    sttReplacer = new TextReplacerHelper(new List<Tuple<string, string, bool>>());
-                    tttReplacer = new TextReplacerHelper(new List<Tuple<string, string, bool>>());
+                    sttReplacer = new TextReplacerHelper(new List<System.Tuple<string, string, bool>>());
+                    tttReplacer = new TextReplacerHelper(new List<System.Tuple<string, string, bool>>());
                 }
 
                 // Each sentence takes the next row index after the header, so the rows run from 2

@@ -42,3 +42,13 @@ public sealed class SafeRetentionPeriodEnumConverter : SafeEnumConverter<Retenti
 {
     protected override RetentionPeriod Fallback => RetentionPeriod.Days30;
 }
+
+public sealed class SafeVoiceGenderEnumConverter : SafeEnumConverter<Pelbenor.ai.Languages.LanguageInfo.VoiceGender>
+{
+    protected override Pelbenor.ai.Languages.LanguageInfo.VoiceGender Fallback => default;
+}
+
+public sealed class SafeElementThemeEnumConverter : SafeEnumConverter<Microsoft.UI.Xaml.ElementTheme>
+{
+    protected override Microsoft.UI.Xaml.ElementTheme Fallback => Microsoft.UI.Xaml.ElementTheme.Default;
+}

@@ -43,6 +43,8 @@ public partial class VisualSummaryTaskItem : BackgroundTaskItemBase
     public override bool IsCompleted => Status == VisualSummaryStatus.Completed;
     public override bool IsFailed => Status == VisualSummaryStatus.Failed;
     public bool IsGenerating => Status == VisualSummaryStatus.Generating;
+    /// <summary>Removing is offered once the job has finished, successfully or not.</summary>
+    public bool CanDelete => IsCompleted || IsFailed;
 
     public string StatusText => Status switch
     {

@@ -50,7 +50,7 @@ namespace Pelbenor.ai.UI.ModelManager
             try
             {
                 var progress = new Progress<DownloadProgress>(p => FeatureProgressPercent = p.Percent);
-                bool ok = await mService.DownloadWhisperAsync(includeInt8: true, progress, ct);
+                bool ok = await mService.DownloadWhisperAsync(includePreview: true, progress, ct);
                 StatusText = ok ? "Speech recognition models installed" :
                     mService.RequiresSignIn ? "Download failed: sign-in required" : "Download stopped (resume anytime)";
             }
@@ -72,7 +72,7 @@ namespace Pelbenor.ai.UI.ModelManager
             // bytesNeeded is 0 when the catalogue doesn't yet know the sizes, so the text asks for
             // a sync rather than showing 0 MB. For example, 157286400 bytes shows as "about 150
             // MB".
-            var (readyAll, ready, total, bytesNeeded) = mService.GetWhisperBundleStatus(includeInt8: true);
+            var (readyAll, ready, total, bytesNeeded) = mService.GetWhisperBundleStatus(includePreview: true);
             IsFeatureReady = readyAll;
             FeatureStatusText = readyAll
                 ? "Ready"

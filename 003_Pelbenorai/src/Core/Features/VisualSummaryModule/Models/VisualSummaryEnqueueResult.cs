@@ -18,5 +18,5 @@ public sealed class VisualSummaryEnqueueResult
     /// QuotaOut is a failure that callers can tell apart from other errors through QuotaExhausted.
     /// </summary>
     public static VisualSummaryEnqueueResult QuotaOut(string message) => new() { Success = false, QuotaExhausted = true, ErrorMessage = message };
-    public static VisualSummaryEnqueueResult Fail(string message) => new() { Success = false, ErrorMessage = message };
+    public static VisualSummaryEnqueueResult Fail(string? message = null) => new() { Success = false, ErrorMessage = message };
 }
