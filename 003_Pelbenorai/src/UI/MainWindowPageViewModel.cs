@@ -599,7 +599,7 @@ public partial class MainWindowPageViewModel : BaseWindowPageViewModel,
     {
         if(item != null)
         {
-            bool isTggPlan = MyPelbenorPlanEngine.IsTggPlan();
+            bool isTggPlan = MyPelbenorPlanEngine.IsIxdeniaPlan();
             await MyLibraryService.ExportTranscriptXlsxWithPickerAsync(item, isTggPlan);
         }
         await System.Threading.Tasks.Task.CompletedTask;

@@ -607,7 +607,7 @@ public sealed partial class TranscriptRecordPage : BasePage, ITranscriptRecordPa
     private void TtsMenuFlyout_Opening(object sender, object e)
     {
         var pelbenorPlanEngine = App.GetService<PelbenorPlanEngine>();
-        if (pelbenorPlanEngine.IsTggPlan())
+        if (pelbenorPlanEngine.IsIxdeniaPlan())
             Rti_PlaybackModeSubItems.Visibility = Visibility.Visible;
         else
             Rti_PlaybackModeSubItems.Visibility = Visibility.Collapsed;

@@ -855,7 +855,7 @@ namespace Pelbenor.ai.UI
 
             // The custom service applies only to TGG plans whose custom translation setting is
             // enabled.
-            bool isTgg = MyPelbenorPlanEngine.IsTggPlan();
+            bool isTgg = MyPelbenorPlanEngine.IsIxdeniaPlan();
             if (isTgg == false)
                 return null;
 

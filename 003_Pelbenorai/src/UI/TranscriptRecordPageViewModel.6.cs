@@ -952,10 +952,10 @@ namespace Pelbenor.ai.UI
         }
 
         public Visibility QualityLevelVisibility(QualityLevel level) =>
-            level != QualityLevel.NoData && MyPelbenorPlanEngine.IsTggPlan() ? Visibility.Visible : Visibility.Collapsed;
+            level != QualityLevel.NoData && MyPelbenorPlanEngine.IsIxdeniaPlan() ? Visibility.Visible : Visibility.Collapsed;
 
         // Visible for TGG plans, collapsed for all other plans.
-        public Visibility TggPlanVisibility => MyPelbenorPlanEngine.IsTggPlan() ? Visibility.Visible : Visibility.Collapsed;
+        public Visibility TggPlanVisibility => MyPelbenorPlanEngine.IsIxdeniaPlan() ? Visibility.Visible : Visibility.Collapsed;
 
         // Three-way label hysteresis: a label is left downward only after dropping 3 dB below its
         // threshold, and upward after rising 0.5 dB above it.
