@@ -154,7 +154,7 @@ public sealed partial class TranscriptRecordPage : BasePage, ITranscriptRecordPa
         }
     }
 
-    public async void OnShowMessageDialog(Func<(string title, string content)> contentProvider)
+    public async void OnShowMessageDialog(Func<(string title, string message)> contentProvider)
     {
         // The provider is called only here, so the title and content are read when the dialog is
         // shown.

@@ -16,8 +16,6 @@ using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Data;
 using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Media.Animation;
-using WindowState = Pelbenor.ai.UI.WindowState;
-using WindowHelper = Pelbenor.ai.UI.WindowHelper;
 
 namespace Pelbenor.ai.UI;
 public sealed partial class TranscriptRecordPage : BasePage, ITranscriptRecordPageViewModelDelegate

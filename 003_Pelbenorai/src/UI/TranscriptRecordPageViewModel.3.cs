@@ -37,7 +37,6 @@ using Pelbenor.ai.Languages;
 using Pelbenor.ai.UI.Base;
 using WinAppTools.MultiLanguage;
 using Windows.ApplicationModel.DataTransfer;
-using AK.Toolkit.WinUI3.NumberBoxEx;
 using OpenccNetLib;
 using Timer = System.Threading.Timer;
 using System.Text.Json.Nodes;

@@ -10,7 +10,6 @@ using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
-using CommunityToolkit.WinUI.Extensions;
 using Microsoft.Extensions.DependencyInjection;
 using com.dormetro.windows.license.enums;
 using com.dormetro.windows.license.structs;

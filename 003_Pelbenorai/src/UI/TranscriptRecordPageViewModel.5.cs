@@ -39,7 +39,6 @@ using WinRT;
 using WinUIEx;
 using static Pelbenor.ai.Core.Helpers.Json;
 using static Pelbenor.ai.Core.Services.Transcriber;
-using AzureSdkConstants = Pelbenor.ai.Core.Azure.Constants.AzureConstants;
 using CloudTranslationModel = Pelbenor.ai.Core.Features.CloudTranslation.Models;
 using SuncakeLicenseMode = com.dormetro.windows.suncake.enums.LicenseModeEnum;
 using static Pelbenor.ai.Core.Helpers.CustomizedLicenseConversionHelper;

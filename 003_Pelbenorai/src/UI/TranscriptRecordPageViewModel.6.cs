@@ -34,7 +34,7 @@ using ToolTip = Microsoft.UI.Xaml.Controls.ToolTip;
 using com.dormetro.windows.license.enums;
 using com.dormetro.windows.license.structs;
 using CommunityToolkit.Mvvm.Messaging;
-using static Pelbenor.ai.UI.FeaturePages.TranscriptRecordPage;
+using static Pelbenor.ai.UI.TranscriptRecordPage;
 using System.ComponentModel.Design;
 using DevWinUI;
 using System.Diagnostics;

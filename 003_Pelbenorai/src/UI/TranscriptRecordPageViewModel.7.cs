@@ -129,9 +129,6 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
     #region Capture+mic state changed
 
     [ObservableProperty]
-    private bool _isGenderIconVisible = false;
-
-    [ObservableProperty]
     private bool _isRecoveringAudio = false;
 
     #endregion
@@ -160,26 +157,8 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
     [ObservableProperty]
     private bool _isUserScrolling = false;
 
-    /// <summary>
-    /// The transcript being displayed/edited in the Transcript Tab.
-    /// </summary>
-    [ObservableProperty]
-    private Transcript _transcript = new();
-
     [ObservableProperty]
     private string? _AudioTotalTime;
-
-    [ObservableProperty]
-    private string _titleText;
-
-    [ObservableProperty]
-    private string _noteText;
-
-    [ObservableProperty]
-    private string _summaryText;
-
-    [ObservableProperty]
-    private List<SummaryTemplateItem> _summaryTemplates;
 
     [ObservableProperty]
     private SummaryTemplateItem _selectedSummaryTemplateItem;
@@ -199,12 +178,6 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
 
     [ObservableProperty]
     private bool _isShowTranslateProgress = false;
-
-    [ObservableProperty]
-    private string _translatingProgressText;
-
-    [ObservableProperty]
-    private double _translatingProgress = 0;
 
     [ObservableProperty]
     private LanguageInfo _selectedSummaryTranslateLanguageInfo = erNotSupported;

@@ -81,9 +81,6 @@ namespace Pelbenor.ai.UI
         [NotifyPropertyChangedFor(nameof(VisualizeGeneratingTitle))]
         private VisualMode? _selectedVisualMode;
 
-        [ObservableProperty]
-        private ImageProvider _selectedImageProvider;
-
         /// <summary>
         /// Generation hides the image and markdown views and blocks other summary operations while
         /// it runs, so those dependents are re-raised on each toggle.
@@ -113,12 +110,6 @@ namespace Pelbenor.ai.UI
         [NotifyPropertyChangedFor(nameof(IsDownloadButtonVisible))]
         private BitmapImage? _visualizedImage;
 
-        /// <summary>
-        /// Every edit re-evaluates whether the summary differs from its saved state, so the
-        /// pending-changes flag follows typing rather than only commit time.
-        /// </summary>
-        partial void OnSummaryEditTextChanged(string value) => UpdateHasSummaryPendingChanges();
-
         [ObservableProperty]
         private bool _isShowSearchOption;
 
@@ -139,23 +130,6 @@ namespace Pelbenor.ai.UI
 
         [ObservableProperty]
         private Sentence? _selectedSentence;
-
-        /// <summary>
-        /// Only one sentence carries the highlight theme at a time: the previous selection is
-        /// cleared before the new one is marked, so switching rows never leaves two highlighted.
-        /// Setting the same sentence again raises no change, so this does not run.
-        /// </summary>
-        partial void OnSelectedSentenceChanged(Sentence? oldValue, Sentence? newValue)
-        {
-            if (oldValue != null)
-            {
-                oldValue.Theme = null;
-            }
-            if (newValue != null)
-            {
-                newValue.Theme = "theme1";
-            }
-        }
 
         [ObservableProperty]
         private bool _isPlaying;

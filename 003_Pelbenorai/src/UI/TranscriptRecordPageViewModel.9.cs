@@ -35,48 +35,6 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
     #region Properties
 
     [ObservableProperty] private double _playerPositionPercentage = 0;
-    [ObservableProperty] private string _playerCurrentTime;
-    [ObservableProperty] private string _playerRemainTime;
-    [ObservableProperty] private int _selectedPlayerRateIndex;
-
-    partial void OnSelectedPlayerRateIndexChanged(int oldValue, int newValue)
-    {
-        // The index maps to these playback speeds, e.g. index 3 plays at 1.5x. Out-of-range
-        // indexes, such as -1 when nothing is selected, change neither speed nor speech rate.
-        var speeds = new[] {0.75f, 1.0f, 1.25f, 1.5f, 1.75f, 2.0f};
-        if (newValue >= 0 && newValue < speeds.Length)
-        {
-            MediaPlayer.SetSpeed(speeds[newValue]);
-            SpeechRate speechRate;
-            // Each playback index also picks a matching speech rate, so index 0 maps to
-            // DefaultPlus3 and index 5 to DefaultPlus50.
-            switch (newValue)
-            {
-                case 0:
-                    speechRate = SpeechRate.DefaultPlus3;
-                    break;
-                case 1:
-                    speechRate = SpeechRate.DefaultPlus10;
-                    break;
-                case 2:
-                    speechRate = SpeechRate.DefaultPlus20;
-                    break;
-                case 3:
-                    speechRate = SpeechRate.DefaultPlus30;
-                    break;
-                case 4:
-                    speechRate = SpeechRate.DefaultPlus40;
-                    break;
-                case 5:
-                    speechRate = SpeechRate.DefaultPlus50;
-                    break;
-                default:
-                    speechRate = SpeechRate.DefaultPlus10;
-                    break;
-            }
-            SpeechRate = speechRate;
-        }
-    }
 
     #endregion
 
@@ -87,129 +45,17 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
 
     [ObservableProperty] private bool _isOpenCaptionMode = false;
     [ObservableProperty] private bool _isEnableRTI = true;
-    [ObservableProperty] private SpeechRate _speechRate;
-
-    /// <summary>
-    /// During transcription only the live transcript flag changes; the stored detail data and the
-    /// color bar are updated only when not transcribing.
-    /// </summary>
-    partial void OnIsOpenCaptionModeChanged(bool value)
-    {
-        if (Transcript.IsTranscribing)
-        {
-            Transcript.IsOpenCaptionMode = value;
-            return;
-        }
-
-        Transcript.IsOpenCaptionMode = value;
-        // Imported transcripts skip saving detail data here.
-        if (!Transcript.IsImport)
-        {
-            UpdateTranscriptDetailData();
-        }
-
-        ColorBar.IsOpenCaptionMode = value;
-    }
-
-    partial void OnIsEnableRTIChanged(bool value)
-    {
-        // RTI cannot be switched on without the local engine, so the toggle reverts itself to
-        // false. That re-entry passes false, which skips this check.
-        if (!LocalService.CheckLocalEngineStatus() && value)
-        {
-            IsEnableRTI = false;
-            return;
-        }
-
-        // While transcribing, the live transcript takes the value; otherwise it goes into the
-        // config used for the next run, if a config exists.
-        if (Transcript.IsTranscribing)
-        {
-            Transcript.IsEnableRTI = value;
-            return;
-        }
-
-        if (Transcript.TranscriberConfig != null)
-        {
-            Transcript.TranscriberConfig.IsEnableRTI = value;
-        }
-    }
-
-    /// <summary>
-    /// Both branches set the transcript's speech rate; detail data is saved only when not
-    /// transcribing and not an import.
-    /// </summary>
-    partial void OnSpeechRateChanged(SpeechRate value)
-    {
-        if (Transcript.IsTranscribing)
-        {
-            Transcript.SpeechRate = value;
-            return;
-        }
-        Transcript.SpeechRate = value;
-
-        if (!Transcript.IsTranscribing && !Transcript.IsImport)
-        {
-            UpdateTranscriptDetailData();
-        }
-    }
 
     [ObservableProperty] private bool _stoppingTranscriber = false;
     [ObservableProperty] private bool _isImportFile = false;
-    [ObservableProperty] private string _pauseTimeText;
-    [ObservableProperty] private double _volumeMeter;
-    [ObservableProperty] private string _transcribingTimerText;
     [ObservableProperty] private double _transcribingFileProgress;
     [ObservableProperty] private double _transcribingImportFileTotalTicks;
     [ObservableProperty] private bool _isTranscribePaused;
     [ObservableProperty] private bool _canShowChannelLevelMonitor;
     [ObservableProperty] private bool _isLoadingLocalEngine = false;
-    [ObservableProperty] private ObservableCollection<LanguageInfo> _cloudTranslationLanguages;
     [ObservableProperty] private bool _enableRealtimeCloudTranslation;
 
-    /// <summary>
-    /// Same rule as the other toggles: while transcribing, only the live flag changes; otherwise it
-    /// goes to the config and, for non-imports, to the saved detail data.
-    /// </summary>
-    partial void OnEnableRealtimeCloudTranslationChanged(bool value)
-    {
-        if (Transcript.IsTranscribing)
-        {
-            Transcript.EnableRealtimeCloudTranslation = value;
-            return;
-        }
-
-        if (Transcript.TranscriberConfig != null)
-        {
-            Transcript.TranscriberConfig.EnableRealtimeCloudTranslation = value;
-        }
-
-        if (!Transcript.IsImport)
-        {
-            UpdateTranscriptDetailData();
-        }
-    }
-
     [ObservableProperty] private bool _enableCloudTranslationTts;
-
-    partial void OnEnableCloudTranslationTtsChanged(bool value)
-    {
-        if (Transcript.IsTranscribing)
-        {
-            Transcript.EnableCloudTranslationTts = value;
-            return;
-        }
-
-        if (Transcript.TranscriberConfig != null)
-        {
-            Transcript.TranscriberConfig.EnableCloudTranslationTts = value;
-        }
-
-        if (!Transcript.IsImport)
-        {
-            UpdateTranscriptDetailData();
-        }
-    }
 
     [ObservableProperty] private bool _isUnsupportedCloudInstantTranslation;
 
@@ -217,9 +63,8 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
 
     [ObservableProperty] private bool _isVolumeNotEnough;
 
-    [ObservableProperty] private QualityLevel _volumeQualityLevel = QualityLevel.Unknown;
-    [ObservableProperty] private double _avgDbfs = 0;
-    [ObservableProperty] private QualityLevel _snrQualityLevel = QualityLevel.Unknown;
+    [ObservableProperty] private QualityLevel _volumeQualityLevel = QualityLevel.NoData;
+    [ObservableProperty] private QualityLevel _snrQualityLevel = QualityLevel.NoData;
     [ObservableProperty] private bool _isAudioAvailable = true;
 
     [ObservableProperty, NotifyPropertyChangedRecipients]
@@ -227,9 +72,6 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
 
     [ObservableProperty, NotifyPropertyChangedRecipients]
     private bool _isLoadingViewModel = true;
-
-    [ObservableProperty]
-    private Transcript _transcript;
 
     /// <summary>
     /// Detaches the inner PropertyChanged handler from the outgoing transcript so it stops driving
@@ -250,9 +92,6 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
         NotifyTranscriptDependentProperties();
         UpdateVisualSummaryAvailability();
     }
-
-    [ObservableProperty]
-    private string _titleText;
 
     /// <summary>
     /// A null old value means the title is being set for the first time on load, so nothing is
@@ -305,9 +144,6 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
 
     [ObservableProperty]
     private string _readMeText;
-
-    [ObservableProperty]
-    private string _noteText;
 
     partial void OnNoteTextChanged(string oldValue, string newValue)
     {

@@ -48,6 +48,52 @@ namespace Pelbenor.ai.UI
         IRecipient<UiLanguageChangedMessage>,
         ITranscriberDelegate
     {
+        #region Services, delegate and run state
+
+        /// <summary>The page that shows this view model; it renders what the view model cannot bind.</summary>
+        public ITranscriptRecordPageViewModelDelegate? MyDelegate { get; set; }
+        /// <summary>The page's sentence list, for scrolling to search results.</summary>
+        public ListView? MySentencesView { get; set; }
+
+        private PelbenorPlanEngine MyPelbenorPlanEngine;
+        private LibraryService MyLibraryService;
+        private IWordSetService MyWordSetService;
+        private IAutoExportCoordinator MyAutoExportCoordinator;
+        private AppSettings MyAppSettings;
+        private RuntimeSettings MyRuntimeSettings;
+        private IVisualSummaryBatchService? _visualBatchService;
+
+        private Transcriber? mTranscriber;
+        private CloudTranslationModule? cloudTranslation;
+        private CancellationTokenSource? m_TranslatorCancellationTokenSource;
+        private long _sttSeqNo;
+
+        // Audio player of a finished transcript.
+        private Windows.Media.Playback.MediaPlayer? mMediaPlayer;
+        private Slider? mPlayerSlider;
+        private bool mIsDraggingSlider;
+        private TimeSpan? mPendingSeekPosition;
+        private Sentence? mCurrentFocusSentence;
+
+        // Visual summary in progress.
+        private DispatcherTimer? _visualProgressTimer;
+        private CancellationTokenSource? _visualizeCts;
+        private long _visualizeStartTickMs;
+        private byte[]? _composedImageBytes;
+
+        // Autosave, pause keep-alive and device unplug watch of a running transcription.
+        private CancellationTokenSource? _autoSaveCts;
+        private Task? _autoSaveTask;
+        private int _isAutoSaving;
+        private CancellationTokenSource? _pauseKeepAliveCts;
+        private bool _abortPendingEngineLoad;
+        private bool _deviceUnplugWatchSubscribed;
+        private string? _watchedMicName;
+        private string? _watchedSpeakerName;
+        private bool _watchedMicSeparation;
+
+        #endregion
+
 
         #region Property
 
@@ -84,8 +130,6 @@ namespace Pelbenor.ai.UI
 
 
 
-        [ObservableProperty]
-        private string _summaryEditText = "";
         private string _summaryEditOriginalText = "";
 
 
@@ -97,7 +141,7 @@ namespace Pelbenor.ai.UI
         /// <summary>
         /// 本次會話已生成的視覺總結模式（用於顯示 Indicator）
         /// </summary>
-        public HashSet<VisualSummary.VisualMode> GeneratedVisualModes { get; } = [];
+        public HashSet<VisualMode> GeneratedVisualModes { get; } = [];
 
         private bool _isPageActive = true;
 
@@ -187,13 +231,7 @@ namespace Pelbenor.ai.UI
         private DateTime LastVolumeEnoughTime = DateTime.Now.AddSeconds(-1);
 
         [ObservableProperty]
-        private QualityLevel _volumeQualityLevel = QualityLevel.NoData;
-
-        [ObservableProperty]
         private double _avgDbfs = -160;
-
-        [ObservableProperty]
-        private QualityLevel _snrQualityLevel = QualityLevel.NoData;
 
         /// <summary>
         /// SNR quality levels change at 6 dB and 15 dB.
