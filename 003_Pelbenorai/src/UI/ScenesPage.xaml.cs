@@ -1,5 +1,4 @@
 using com.dormetro.windows.license.utils;
-using CommunityToolkit.WinUI.Animations;
 using DevWinUI;
 using Microsoft.Extensions.Logging;
 using Microsoft.UI.Input;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.Messaging;
-using CommunityToolkit.WinUI.Animations;
 using Pelbenor.ai.Core.Messages;
 using Pelbenor.ai.Core.Models;
 using Pelbenor.ai.Core.Settings;

@@ -3,7 +3,6 @@ namespace Pelbenor.ai.UI.FeaturePages
     using System;
     using System.Linq;
     using CommunityToolkit.WinUI;
-    using CommunityToolkit.WinUI.Animations;
     using DevWinUI;
     using Microsoft.UI.Xaml;
     using Microsoft.UI.Xaml.Controls;

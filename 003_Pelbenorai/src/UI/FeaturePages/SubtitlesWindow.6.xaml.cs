@@ -1,6 +1,7 @@
 using Microsoft.UI.Dispatching;
 using System.Runtime.InteropServices;       // すべて P/Invoke
 using Pelbenor.ai.UI.UserControls;
+using WinUIEx;
 
 namespace Pelbenor.ai.UI.FeaturePages;
 

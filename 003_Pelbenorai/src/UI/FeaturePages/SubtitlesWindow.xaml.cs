@@ -1,6 +1,5 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using CommunityToolkit.WinUI.Animations;
 using DevWinUI;
 using Microsoft.UI;
 using Microsoft.UI.Input;

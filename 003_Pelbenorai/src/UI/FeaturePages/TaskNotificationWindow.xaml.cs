@@ -2,6 +2,7 @@ using Microsoft.UI.Xaml;
 using System;
 using System.Runtime.InteropServices;
 using WinRT.Interop;
+using WinUIEx;
 
 namespace Pelbenor.ai.UI.FeaturePages;
 
