@@ -98,6 +98,15 @@ namespace Pelbenor.ai.UI.FeaturePages
         }
 
         /// <summary>
+        /// Whether the transcript shown is translated; the shared view model lays the subtitles out
+        /// for it, open window or not.
+        /// </summary>
+        public static void UpdateHasTranslation(bool hasTranslation)
+        {
+            App.SharedSubtitlesPageViewModel.HasTranslation = hasTranslation;
+        }
+
+        /// <summary>
         /// Closes the subtitles window if it is open.
         /// </summary>
         public static void Destroy()
