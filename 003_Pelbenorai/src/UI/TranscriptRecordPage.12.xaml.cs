@@ -74,6 +74,7 @@ namespace Pelbenor.ai.UI
 		}
 
 		[RelayCommand]
+		[global::CommunityToolkit.Mvvm.Input.RelayCommand]
 		private void OnShowSubtitlesWindow(bool isShow)
 		{
 			if (isShow)
@@ -656,6 +657,7 @@ namespace Pelbenor.ai.UI
 		}
 
 		[RelayCommand]
+		[global::CommunityToolkit.Mvvm.Input.RelayCommand]
 		private void OnPauseTranscriber()
 		{
 			if (Transcript.IsTranscribing)
@@ -707,6 +709,7 @@ namespace Pelbenor.ai.UI
 		}
 
 		[RelayCommand]
+		[global::CommunityToolkit.Mvvm.Input.RelayCommand]
 		private void OnResumeTranscriber()
 		{
 			if (Transcript.IsTranscribing)
@@ -732,6 +735,7 @@ namespace Pelbenor.ai.UI
 		}
 
 		[RelayCommand]
+		[global::CommunityToolkit.Mvvm.Input.RelayCommand]
 		private void OnStopTranscriber()
 		{
 			// A stop during local engine prewarm cannot cancel the load itself. It only marks the
