@@ -19,7 +19,15 @@ public partial class AppSettings : JsonSettings, INotifyPropertyChanged
     /// </summary>
     public override string FileName { get; set; } = "AppSettings.json";
     public string LastSeenReleaseNoteVersion { get; set; } = "";
+    /// <summary>
+    /// Address of the release-version check; empty uses the built-in release server.
+    /// </summary>
+    public string ReleaseVersionUrl { get; set; } = "";
     public string MinIgnoreUpdateVersion { get; set; }
+    /// <summary>
+    /// Address of the update version file; empty uses the built-in update server.
+    /// </summary>
+    public string UpdateSourceUrl { get; set; } = "";
     public bool IsAutoDetectSystemProxySettings { get; set; } = true;
     public bool ShouldDisplayCreditConversion { get; set; } = true;
     public bool QuickStartGuideHadSeen { get; set; }
