@@ -21,6 +21,8 @@ public static class StandIn
         ChannelRoutes.Map(app);
         ModelRoutes.Map(app);
         LlmRoutes.Map(app);
+        AppServiceRoutes.Map(app);
+        ReleaseNoteRoutes.Map(app);
         return app;
     }
 
