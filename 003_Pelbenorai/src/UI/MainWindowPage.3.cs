@@ -21,7 +21,6 @@ using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using NLog;
 using WinUIEx;
-using WinUIEx.Messaging;
 using com.dormetro.windows.license.structs;
 using Pelbenor.ai.UI.ModelManager;
 using WinAppTools.AutoUpdate;

@@ -1,7 +1,5 @@
-using CommunityToolkit.WinUI.Animations;
 using CommunityToolkit.WinUI.Behaviors;
 using CommunityToolkit.WinUI.Converters;
-using CommunityToolkit.WinUI.Extensions;
 using DevWinUI;
 using Pelbenor.ai.Core.Helpers;
 
