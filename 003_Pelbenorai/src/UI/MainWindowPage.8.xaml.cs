@@ -29,7 +29,7 @@ namespace Pelbenor.ai.UI
 {
     public sealed partial class MainWindowPage : BaseWindowPage, ISignInFlowHost
     {
-        private async Task<SignInLoginOutcome> RunPostSignInFlow() 
+        private async Task<SignInLoginOutcome> LoginWorker() 
         {
             // 1. detect the result of login page
             LicenseDetectStateEnum state;
@@ -230,7 +230,6 @@ namespace Pelbenor.ai.UI
             return SignInLoginOutcome.Completed;
         }
         #region ISignInFlowHost
-        Task<SignInLoginOutcome> ISignInFlowHost.RunPostSignInFlowAsync() => RunPostSignInFlow();
 
         Task<SignInLoginOutcome?> ISignInFlowHost.ShowActivationDialogAsync(
             LicenseModeEnum selectedFirst,
