@@ -37,8 +37,8 @@ namespace Pelbenor.ai.UI
             // twice for the same recipient throws, so this method must run once per page instance.
             Messenger.Register<LicenseChangedMessage>(this, OnLicenseChanged);
             Messenger.Register<PlanChangedMessage>(this, OnPlanChanged);
-            Messenger.Register<GlobalToastMessage>(this, OnGlobalToastMessage);
-            Messenger.Register<AlertErrorMessage>(this, OnAlertErrorMessage);
+            Messenger.Register<GlobalToastMessage>(this, OnGlobalToast);
+            Messenger.Register<AlertErrorMessage>(this, OnAlertError);
 
             // Messenger events.
             ViewModel.ActivateMessenger();
