@@ -1,6 +1,5 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using CommunityToolkit.WinUI.Animations;
 using DevWinUI;
 using Microsoft.UI;
 using Microsoft.UI.Input;
@@ -96,6 +95,15 @@ namespace Pelbenor.ai.UI.FeaturePages
             Instance.ViewModel.Transcript = transcript;
             Instance.ViewModel.HasTranslation = hasTranslation;
             Instance.Activate();
+        }
+
+        /// <summary>
+        /// Whether the transcript shown is translated; the shared view model lays the subtitles out
+        /// for it, open window or not.
+        /// </summary>
+        public static void UpdateHasTranslation(bool hasTranslation)
+        {
+            App.SharedSubtitlesPageViewModel.HasTranslation = hasTranslation;
         }
 
         /// <summary>
