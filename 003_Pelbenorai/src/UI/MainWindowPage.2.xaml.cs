@@ -643,37 +643,6 @@ namespace Pelbenor.ai.UI
             });
         }
 
-        private async void HistoryListView_SelectionChanged(object sender, SelectionChangedEventArgs e)
-        {
-            // The selection fields and merge availability are updated before the multi-select
-            // check, so Merge stays accurate while Ctrl-selecting.
-            _selectedHistoryItem = HistoryListView.SelectedItem as Transcript;
-            ViewModel.SelectedHistoryItem = _selectedHistoryItem;
-            ViewModel.UpdateCanMergeSelectedTranscripts(
-                HistoryListView.SelectedItems.OfType<Transcript>().ToList());
-
-            // Batch selection (Ctrl+click) is only used to compose Merge on the next right-click;
-            // don't open the record page or interrupt the user's selection in this mode.
-            if (HistoryListView.SelectionMode == ListViewSelectionMode.Multiple)
-                return;
-
-            if (sender is ListView listView && listView.SelectedItem is Transcript item)
-            {
-                if (_selectedHistoryItem != null)
-                {
-                    // Navigation is skipped while the context menu is open, so selecting via
-                    // right-click does not replace the page behind the menu.
-                    if (!HistoryListView.ContextFlyout.IsOpen)
-                    {
-                        _presentedHistoryItem = _selectedHistoryItem;
-                        var tupleForNavigation = new Tuple<Transcript, Action<Transcript>>(_presentedHistoryItem, OnTranscriptRecordPage_StopTranscriber);
-                        TranscriptRecordFrame.Navigate(typeof(TranscriptRecordPage), tupleForNavigation);
-                        ResetRecordPageTransition();
-                    }
-                }
-            }
-        }
-
         private void HistoryListView_Tapped(object sender, TappedRoutedEventArgs e)
         {
             if (sender is ListView listView)

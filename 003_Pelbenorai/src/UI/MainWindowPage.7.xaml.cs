@@ -13,6 +13,7 @@ using Microsoft.UI.Xaml.Media;
 using NLog;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.InteropServices.WindowsRuntime;
 using System.Threading.Tasks;
 using System.Timers;
@@ -97,6 +98,18 @@ namespace Pelbenor.ai.UI
                 return;
             }
 
+            // The selection fields and merge availability are updated before the multi-select
+            // check, so Merge stays accurate while Ctrl-selecting.
+            _selectedHistoryItem = HistoryListView.SelectedItem as Transcript;
+            ViewModel.SelectedHistoryItem = _selectedHistoryItem;
+            ViewModel.UpdateCanMergeSelectedTranscripts(
+                HistoryListView.SelectedItems.OfType<Transcript>().ToList());
+
+            // Batch selection (Ctrl+click) is only used to compose Merge on the next right-click;
+            // don't open the record page or interrupt the user's selection in this mode.
+            if (HistoryListView.SelectionMode == ListViewSelectionMode.Multiple)
+                return;
+
             // SelectedIndex is -1 when the selection is cleared, and such a change is ignored.
             if (sender is ListView listView && listView.SelectedIndex >= 0)
             {
@@ -106,6 +119,10 @@ namespace Pelbenor.ai.UI
                 // stops the re-entrant event raised when the selection is reverted below.
                 if (listView.SelectedItem is Transcript selectedTranscript && selectedTranscript != _presentedHistoryItem)
                 {
+                    // Navigation is skipped while the context menu is open, so selecting via
+                    // right-click does not replace the page behind the menu.
+                    if (HistoryListView.ContextFlyout.IsOpen) return;
+
                     var currentContent = TranscriptRecordFrame.Content as TranscriptRecordPage;
                     // Intercept navigation if summary is in edit mode
                     if (currentContent != null && currentContent.ViewModel.IsSummaryEditing)
@@ -147,6 +164,7 @@ namespace Pelbenor.ai.UI
                     // The page gets a callback so it can ask this window to stop the transcriber.
                     var parameter = new Tuple<Transcript, Action<Transcript>>(selectedTranscript, OnTranscriptRecordPage_StopTranscriber);
                     TranscriptRecordFrame.Navigate(typeof(TranscriptRecordPage), parameter);
+                    ResetRecordPageTransition();
 
                     if (selectedTranscript != null)
                     {
