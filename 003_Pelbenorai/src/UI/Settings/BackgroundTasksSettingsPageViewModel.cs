@@ -137,7 +137,7 @@ public partial class BackgroundTasksSettingsPageViewModel : BasePageViewModel
         }
 
         // Index 1 means Default naming; every other non-negative index means AI naming.
-        var method = value == 1 ? RecordNamingMethod.Default : RecordNamingMethod.AutoGenerate;
+        var method = value == 1 ? RecordNamingMethod.Default : RecordNamingMethod.AI;
         // Skipping an unchanged value avoids a redundant Save when the page first binds.
         if (_appSettings.RecordNamingMethod == method)
         {
