@@ -30,7 +30,6 @@ using Pelbenor.ai.Core.Services;
 using Pelbenor.ai.Core.VisualSummary;
 using Pelbenor.ai.UI.Base;
 using Pelbenor.ai.UI.Dialogs;
-using MediaType = Pelbenor.ai.Core.Services.MediaType;
 using CommunityToolkit.Mvvm.Messaging;
 using System.Threading.Channels;
 using static Pelbenor.ai.Core.Services.VisualizedImageService;
@@ -39,7 +38,6 @@ using Microsoft.UI.Dispatching;
 using Microsoft.UI.Xaml.Media.Imaging;
 using Microsoft.UI.Xaml.Shapes;
 using Windows.UI;
-using Library = Pelbenor.ai.Core.Library;
 using VisualizedImageService = Pelbenor.ai.Core.Services.VisualizedImageService;
 
 namespace Pelbenor.ai.UI;
@@ -340,5 +338,19 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel,
         }
 
         return dialog.IsOK;
+    }
+
+    /// <summary>
+    /// Applies the channel chosen in DownstreamManagementWindow to this recording: the transcript's
+    /// config takes its id (empty when the channel was stopped) and the connection follows it.
+    /// </summary>
+    public Task AuditionDownstreamChangeAsync()
+    {
+        if (Transcript?.TranscriberConfig is not { } config)
+            return Task.CompletedTask;
+
+        config.CloudTranslationConfig.ChannelID = App.GetService<FeaturePages.DownstreamManagementViewModel>().SelectedChannel?.Id ?? "";
+        UpdateTranscriptCloudTranslationByConfig();
+        return Task.CompletedTask;
     }
 }

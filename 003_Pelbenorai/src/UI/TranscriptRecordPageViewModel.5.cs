@@ -39,7 +39,6 @@ using WinRT;
 using WinUIEx;
 using static Pelbenor.ai.Core.Helpers.Json;
 using static Pelbenor.ai.Core.Services.Transcriber;
-using AzureSdkConstants = Pelbenor.ai.Core.Azure.Constants.AzureConstants;
 using CloudTranslationModel = Pelbenor.ai.Core.Features.CloudTranslation.Models;
 using SuncakeLicenseMode = com.dormetro.windows.suncake.enums.LicenseModeEnum;
 using static Pelbenor.ai.Core.Helpers.CustomizedLicenseConversionHelper;
@@ -855,7 +854,7 @@ namespace Pelbenor.ai.UI
 
             // The custom service applies only to TGG plans whose custom translation setting is
             // enabled.
-            bool isTgg = MyPelbenorPlanEngine.IsTggPlan();
+            bool isTgg = MyPelbenorPlanEngine.IsIxdeniaPlan();
             if (isTgg == false)
                 return null;
 
@@ -1092,11 +1091,11 @@ namespace Pelbenor.ai.UI
             // apply to the new module.
             cloudTranslationEventId = Guid.NewGuid().ToString();
             cloudTranslation = new CloudTranslationModule();
-            // A DevPass licence maps to TestPass on the cloud side. Every other mode maps to
-            // Production.
+            // An Enterprise licence maps to Enterprise on the cloud side. Every other mode maps to
+            // Standard.
             var licenseFlags = appDelegate.CurrentMode == com.dormetro.windows.license.enums.LicenseModeEnum.Enterprise
-                ? SuncakeLicenseMode.TestPass
-                : SuncakeLicenseMode.Production;
+                ? SuncakeLicenseMode.Enterprise
+                : SuncakeLicenseMode.Standard;
             cloudTranslation.SetLicenseMode(licenseFlags);
             cloudTranslation.SetToken(appDelegate.Token);
             try

@@ -35,7 +35,7 @@ public sealed partial class ExportSettingsPage : Page
     public ExportSettingsPage()
     {
         // Created before InitializeComponent so the x:Bind bindings find it.
-        ViewModel = new ViewModel.ExportSettingsPageViewModel();
+        ViewModel = new ExportSettingsPageViewModel();
         this.InitializeComponent();
     }
     protected override void OnNavigatedTo(NavigationEventArgs e)
@@ -46,7 +46,7 @@ public sealed partial class ExportSettingsPage : Page
         _ownerWindow = e.Parameter as WindowEx;
     }
 
-    public ViewModel.ExportSettingsPageViewModel ViewModel
+    public ExportSettingsPageViewModel ViewModel
     {
         get;
     }
