@@ -217,8 +217,8 @@ public partial class AiFeaturesSettingsPageViewModel : BasePageViewModel
         _appSettings.Save();
     }
 
-    public bool ShowCustomTranslation => _planEngine.IsTggPlan();
-    public bool ShowTallevikCustomStt => _planEngine.IsTggPlan();
+    public bool ShowCustomTranslation => _planEngine.IsIxdeniaPlan();
+    public bool ShowTallevikCustomStt => _planEngine.IsIxdeniaPlan();
     public bool ShowTaldatecCustomStt => _planEngine.IsTaldatecPlan();
 
     private void BuildCustomSttOptions()
