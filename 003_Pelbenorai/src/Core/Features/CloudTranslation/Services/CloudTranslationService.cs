@@ -4,12 +4,14 @@ using com.dormetro.windows.suncake.enums;
 using com.dormetro.windows.suncake.utils;
 using com.dormetro.windows.suncake.structs;
 using Pelbenor.ai.Core.Extensions;
+using Pelbenor.ai.Core.Features.CloudTranslation.Interfaces;
 using Pelbenor.ai.Core.Features.CloudTranslation.Models;
 using Pelbenor.ai.Core.Helpers;
 using Pelbenor.ai.Core.Models;
 using System.Net.WebSockets;
 using System.Text.Json;
 using Newtonsoft.Json.Linq;
+using EnumExtensions = Pelbenor.ai.Core.Extensions.EnumExtensions;
 
 namespace Pelbenor.ai.Core.Features.CloudTranslation.Services;
 
@@ -236,7 +238,7 @@ public class CloudTranslationService : ICloudTranslationService, IDisposable
             genders = genders,
             languages = languages,
             license = (int)customizedLicense,
-            is_fgs = is_fgs
+            is_taldatec = is_fgs
         };
 
         try
@@ -696,7 +698,7 @@ public class CloudTranslationService : ICloudTranslationService, IDisposable
         }
 
         // 使用EnumExtensions將LanguageEnum轉換為語言代碼
-        var localeString = sourceLanguage.GetEnumMemberValue();
+        var localeString = EnumExtensions.GetEnumMemberValue(sourceLanguage);
         eventData["locale"] = localeString;
 
         // 使用System.Text.Json序列化為JSON字串
@@ -751,7 +753,7 @@ public class CloudTranslationService : ICloudTranslationService, IDisposable
         };
 
         // 使用EnumExtensions將LanguageEnum轉換為語言代碼
-        var localeString = sourceLanguage.GetEnumMemberValue();
+        var localeString = EnumExtensions.GetEnumMemberValue(sourceLanguage);
         eventData["locale"] = localeString;
 
         // 使用System.Text.Json序列化為JSON字串
