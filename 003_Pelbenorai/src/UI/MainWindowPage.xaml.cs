@@ -276,15 +276,8 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
         }
 
         //Need to check machine SN first for Localhost if any existing license SN is present
-        if (CheckLicenseSN())
-        {
-            StartDetectLicenseStateTimer();
-        }
-        else
-        {
-            App.GetService<Pelbenor.ai.Core.Services.FacilityLogger>().LogError($"[Startup] custom cert config not found.");
-            EnterLicenseInvalidState(LicenseDetectState.custom_cert_config_not_found);
-        }
+        // The start: update check, proxy, licence mode, word sets, release notes, then sign-in.
+        OnLoadActionAsync(this, true);
 
         var triggerSwitch = new Action(BeginMultiLanguageTypingToggleBadgeAnimation);
         ScenesPage.ViewModel.SceneSettingsTriggerSwitch = triggerSwitch;
