@@ -1,6 +1,8 @@
 using System.Net;
 using System.Net.Sockets;
+using Microsoft.UI.Xaml.Controls;
 using Pelbenor.ai.Core.Diagnostics;
+using Pelbenor.ai.UI.Diagnostic;
 using Xunit;
 
 namespace Pelbenorai.Tests.App;
@@ -75,5 +77,25 @@ public class NetworkDiagnosticTests
     {
         Assert.Equal(mitm, HttpDiagnosticsHelper.IsKnownMitmCa(subject));
         Assert.Equal(publicCa, HttpDiagnosticsHelper.IsKnownPublicCa(subject));
+    }
+
+    private static NetworkDiagnosticItem Item(NetworkDiagnosticStatus status) => new("t", "d") { Status = status };
+
+    private static DiagnosticAdvisor.Advice Advise(NetworkDiagnosticStatus adapter, NetworkDiagnosticStatus licenseApi, double? clockOffset, bool mitm) =>
+        DiagnosticAdvisor.Build(new DiagnosticAdvisor.Context(
+            NetworkAdapter: Item(adapter), LicenseApi: Item(licenseApi), ClockOffset: Item(NetworkDiagnosticStatus.Info),
+            ProxyInfo: null, Latency: Item(NetworkDiagnosticStatus.Success), ExternalIp: Item(NetworkDiagnosticStatus.Success),
+            DnsItems: new[] { Item(NetworkDiagnosticStatus.Success) }, IpInfo: null, DnsAdapters: null,
+            MitmDetected: mitm, MitmVendorHint: "Zscaler", ClockOffsetSeconds: clockOffset, LatencyAvgMs: 20, LatencyJitterMs: 5));
+
+    [Fact]
+    public void AdviceFollowsTheFirstRuleThatMatches()
+    {
+        const NetworkDiagnosticStatus ok = NetworkDiagnosticStatus.Success, down = NetworkDiagnosticStatus.Failure;
+        Assert.Equal(InfoBarSeverity.Error, Advise(down, down, 600, true).Severity);
+        Assert.Contains("600", Advise(ok, down, 600, true).Text);
+        Assert.Contains("Zscaler", Advise(ok, down, 10, true).Text);
+        Assert.Equal(InfoBarSeverity.Warning, Advise(ok, down, 10, false).Severity);
+        Assert.Equal(InfoBarSeverity.Success, Advise(ok, ok, 600, false).Severity);
     }
 }
