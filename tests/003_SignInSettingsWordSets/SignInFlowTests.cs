@@ -1,0 +1,81 @@
+// Ready for when WordSetService, SignInFlowCoordinator and AppSettings compile in the app build
+// (they wait on App.xaml.cs and the settings/language classes): drop this #if and its #endif.
+#if APP_SERVICES_IN_BUILD
+using CommunityToolkit.Mvvm.Messaging;
+using com.dormetro.windows.license.enums;
+using com.dormetro.windows.license.utils;
+using Pelbenor.ai;
+using Pelbenor.ai.Core.Features.WordSetModule.Services;
+using Pelbenor.ai.Core.Models;
+using Pelbenor.ai.Core.Services;
+using Pelbenor.ai.Core.Services.Interfaces;
+using Pelbenorai.Tests.Common;
+using Xunit;
+using LicenseManager = com.dormetro.windows.license.utils.LicenseManager;
+
+namespace Pelbenorai.Tests.App;
+
+/// <summary>
+/// The sign-in gate: the flow coordinator with a host that signs in the way the login dialog does
+/// (LicenseManager against the licence stand-in, which refuses every licence).
+/// </summary>
+[Collection(StandInServerCollection.Name)]
+public class SignInFlowTests
+{
+    private sealed class Host(LicenseManager licenseManager) : ISignInFlowHost
+    {
+        public LicenseDetectStateEnum State = LicenseDetectStateEnum.NONE;
+        public int Logins, Chooser, Watchdog, Deferred, BusyHidden;
+
+        public void ResetForAttempt() { }
+        public void ResetLoginInterruptRequest() { }
+        public Task<bool> OfferAccountChooserAsync() { Chooser++; return Task.FromResult(true); }
+
+        // The login dialog closes only on Viliable or NoAnyLicense; otherwise it shows the refusal
+        // and the user leaves it.
+        public async Task<SignInLoginOutcome> RunLoginAsync()
+        {
+            Logins++;
+            (State, _) = await licenseManager.LoginFromServerAsyncEx("someone@example.org", "secret");
+            return State is LicenseDetectStateEnum.Viliable or LicenseDetectStateEnum.NoAnyLicense
+                ? SignInLoginOutcome.Completed
+                : SignInLoginOutcome.Cancelled;
+        }
+
+        public void HideLaunchBusyIndicator() => BusyHidden++;
+        public void HideMainWindowToTray() { }
+        public void StartPlanWatchdog() => Watchdog++;
+        public Task RunDeferredLaunchStepsAsync() { Deferred++; return Task.CompletedTask; }
+    }
+
+    private sealed class NoKeys : IServiceKeyProvisioner
+    {
+        public Task ProvisionAsync() => Task.CompletedTask;
+    }
+
+    public SignInFlowTests(StandInServerFixture server)
+    {
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+        Api.CustomApiDomain = server.BaseUrl;
+    }
+
+    [Fact]
+    public async Task RefusedLicenceEndsTheFlowIdleInTrayWithoutTheSignedInSteps()
+    {
+        var licenseManager = new LicenseManager(ProductCodeEnum.VOCAL_ASSISTANT);
+        var coordinator = new SignInFlowCoordinator(licenseManager, new PelbenorPlanEngine(), new WindowBehaviorService(),
+            new NoKeys(), new WordSetService(), () => false, new StrongReferenceMessenger());
+        var host = new Host(licenseManager);
+        var state = new SignInFlowState();
+
+        await coordinator.RunAsync(host, state);
+
+        Assert.Equal(LicenseDetectStateEnum.ProductNotFeasible, host.State);
+        Assert.Equal(1, host.Logins);
+        Assert.True(state.IsIdleInTray);
+        Assert.Equal(0, host.Watchdog);
+        Assert.Equal(0, host.Deferred);
+        Assert.Equal(1, host.BusyHidden);
+    }
+}
+#endif
