@@ -13,16 +13,6 @@ namespace Pelbenorai.Tests.App;
 [Collection(StandInServerCollection.Name)]
 public class PelbenorLlmTests(StandInServerFixture server)
 {
-    private sealed class GatewayStone(string host) : IDormetroStone
-    {
-        public string ToString(string index) => Convert.ToBase64String(Encoding.UTF8.GetBytes(index switch
-        {
-            "RallyApimHost" => host,
-            "RallyApimPelbenorKey" => "test-key",
-            _ => string.Empty,
-        }));
-    }
-
     private static readonly PelbenorPromptCollection Prompts = PelbenorPromptCollection.GetInstance();
 
     [Theory]

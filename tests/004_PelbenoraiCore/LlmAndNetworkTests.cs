@@ -12,17 +12,6 @@ namespace Pelbenorai.Tests.PelbenoraiCore;
 [Collection(StandInServerCollection.Name)]
 public class LlmTests(StandInServerFixture server)
 {
-    /// <summary>The hidden table's gateway entries, pointing at the stand-in server.</summary>
-    private sealed class GatewayStone(string host) : IDormetroStone
-    {
-        public string ToString(string index) => Convert.ToBase64String(Encoding.UTF8.GetBytes(index switch
-        {
-            "RallyApimHost" => host,
-            "RallyApimPelbenorKey" => "test-key",
-            _ => string.Empty,
-        }));
-    }
-
     [Theory]
     [InlineData(LlmType.Gemini25Flash, false)] // chat completions
     [InlineData(LlmType.Gpt4p1, true)]         // chat completions, SSE
