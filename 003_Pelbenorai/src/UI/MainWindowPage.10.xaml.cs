@@ -9,7 +9,6 @@ using CommunityToolkit.Mvvm.Messaging;
 using Page = Microsoft.UI.Xaml.Controls.Page;
 using ListView = Microsoft.UI.Xaml.Controls.ListView;
 using UIXAMLAnimationCollection = Microsoft.UI.Xaml.Media.Animation.ConnectedAnimationService;
-using Colour = Pelbenor.ai.UI.Colours.Colour;
 using System.Net.NetworkInformation;
 using Microsoft.UI.Xaml;
 using Windows.System;

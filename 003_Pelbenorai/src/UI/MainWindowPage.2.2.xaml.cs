@@ -21,11 +21,9 @@ using Microsoft.UI.Xaml.Media.Animation;
 using Microsoft.Windows.AppLifecycle;
 using Microsoft.Windows.AppNotifications;
 using Microsoft.Windows.AppNotifications.Builder;
-using Awareness = Pelbenor.ai.Core.Models.Awareness;
 using Pelbenor.ai.UI.Animations;
 using Pelbenor.ai.UI.Helpers;
 using WinUIEx;
-using FileImportWorkflowService = Pelbenor.ai.Core.Services.FileImportWorkflowService;
 
 #if PROD
 using QuanoDex;

@@ -29,8 +29,6 @@ using Windows.Storage;
 using DispatcherQueue = Microsoft.UI.Dispatching.DispatcherQueue;
 
 #if !PACKAGE
-using HWND = global::Windows.Win32.Foundation.HWND;
-using License = global::com.dormetro.windows.license.structs.License;
 using LicenseManager = com.dormetro.windows.license.utils.LicenseManager;
 #else
 using WindowMessageMonitor = WinUIEx.Messaging.SwapDevicesMonitor;
@@ -41,8 +39,6 @@ namespace Pelbenor.ai.UI;
 
 public sealed partial class MainWindowPage : BaseWindowPage, ISignInFlowHost
 {
-    public BackgroundTaskManagerWindow _backgroundTaskManagerWindow;
-    public ModelManagerWindow _modelManagerWindow;
 
 
     #region -- Handles --

@@ -1,7 +1,6 @@
 using CommunityToolkit.WinUI;
 using com.dormetro.windows.license;
 using com.dormetro.windows.license.enums;
-using LicenseStateButtonMessage = Pelbenor.ai.Core.Messages.LicenseStateButtonMessage;
 using Microsoft.UI.Dispatching;
 using Microsoft.UI.Windowing;
 using Microsoft.UI.Xaml;
@@ -20,7 +19,6 @@ using Pelbenor.ai.UI.UserControls;
 using Pelbenor.ai.UI.Animations;
 using Pelbenor.ai.UI.Helpers;
 using WinUIEx;
-using FileImportWorkflowService = Pelbenor.ai.Core.Services.FileImportWorkflowService;
 
 namespace Pelbenor.ai.UI;
 public sealed partial class MainWindowPage : BaseWindowPage, ISignInFlowHost

@@ -74,7 +74,6 @@ namespace Pelbenor.ai.UI
 		}
 
 		[RelayCommand]
-		[global::CommunityToolkit.Mvvm.Input.RelayCommand]
 		private void OnShowSubtitlesWindow(bool isShow)
 		{
 			if (isShow)
@@ -657,7 +656,6 @@ namespace Pelbenor.ai.UI
 		}
 
 		[RelayCommand]
-		[global::CommunityToolkit.Mvvm.Input.RelayCommand]
 		private void OnPauseTranscriber()
 		{
 			if (Transcript.IsTranscribing)
@@ -709,7 +707,6 @@ namespace Pelbenor.ai.UI
 		}
 
 		[RelayCommand]
-		[global::CommunityToolkit.Mvvm.Input.RelayCommand]
 		private void OnResumeTranscriber()
 		{
 			if (Transcript.IsTranscribing)
@@ -735,7 +732,6 @@ namespace Pelbenor.ai.UI
 		}
 
 		[RelayCommand]
-		[global::CommunityToolkit.Mvvm.Input.RelayCommand]
 		private void OnStopTranscriber()
 		{
 			// A stop during local engine prewarm cannot cancel the load itself. It only marks the

@@ -11,7 +11,7 @@ using Pelbenor.ai.Core.Services.Interfaces;
 using WinAppTools.Extensions;
 using global::com.dormetro.windows.license.enums;
 using global::com.dormetro.windows.license.utils;
-using global::com.dormetro.windows.license.utils.Api;
+using static global::com.dormetro.windows.license.utils.Api;
 
 namespace Pelbenor.ai.Core.Services;
 

@@ -26,6 +26,7 @@ using Windows.System;
 using Microsoft.UI;
 using Microsoft.UI.Xaml.Media.Imaging;
 using com.dormetro.windows.license.utils;
+using LicenseManager = com.dormetro.windows.license.utils.LicenseManager;
 using Pelbenor.ai.Core.Extensions;
 using Microsoft.UI.Xaml.Media;
 

@@ -19,6 +19,7 @@ using Pelbenor.ai.Core.Settings;
 using Pelbenor.ai.Languages;
 using Windows.System;
 using Windows.UI;
+using DispatcherQueue = Microsoft.UI.Dispatching.DispatcherQueue;
 
 namespace Pelbenor.ai.UI.UserControls;
 

@@ -2,28 +2,6 @@ using System.Threading.Tasks;
 
 namespace Pelbenor.ai.Core.Services.Interfaces;
 
-public enum AutoStartStatus
-{
-    /// <summary>開啟（工作存在且已啟用）</summary>
-    Enabled,
-    /// <summary>關閉（工作存在但已停用）</summary>
-    Disabled,
-    /// <summary>工作尚未建立</summary>
-    TaskNotFound,
-    /// <summary>原生層不可用</summary>
-    NotSupported,
-    /// <summary>設定與應用端宣告不符</summary>
-    ManifestMismatch,
-    /// <summary>
-    /// Unknown, EnabledByPolicy, UserEnabled and UnknownStartupTask are all outside CanToggle, so
-    /// the UI cannot switch them.
-    /// </summary>
-    Unknown,
-    EnabledByPolicy,
-    UserEnabled,
-    UnknownStartupTask,
-}
-
 /// <summary>
 /// 開機自啟設定服務：讀取與切換開機自啟狀態。
 /// </summary>
