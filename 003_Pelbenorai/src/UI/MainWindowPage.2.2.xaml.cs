@@ -30,7 +30,7 @@ using QuanoDex;
 #endif
 
 namespace Pelbenor.ai.UI;
-public sealed partial class MainWindowPage : Microsoft.UI.Xaml.Markup.IComponentConnector
+public sealed partial class MainWindowPage
 {
 
 

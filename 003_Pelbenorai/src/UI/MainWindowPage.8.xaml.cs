@@ -229,12 +229,21 @@ namespace Pelbenor.ai.UI
 
             return SignInLoginOutcome.Completed;
         }
-        #region ISignInFlowHost
-
-        Task<SignInLoginOutcome?> ISignInFlowHost.ShowActivationDialogAsync(
+        // Shows the activation dialog once for the current mode (selectedFirst; selectedSecond is the
+        // other mode). Detection runs again after it closes: Completed once the license passes,
+        // null while it still does not, so LoginWorker shows the dialog again.
+        private async Task<SignInLoginOutcome?> ShowActivationDialogAsync(
             LicenseModeEnum selectedFirst,
-            LicenseModeEnum selectedSecond) =>
-            ShowActivationDialogAsync(selectedFirst, selectedSecond);
-        #endregion
+            LicenseModeEnum selectedSecond)
+        {
+            var activationDialog = new LicenseActivationDialog() { RequestedTheme = CurrentTheme, XamlRoot = MyWindowPage.XamlRoot };
+            await activationDialog.ShowAsync();
+
+            var (state, _) = await MyLicenseManager.DetectLicenseAccessPermissionAsync();
+            CurrentLicenseDetectState = state;
+            return state is LicenseDetectStateEnum.ProductNotFeasible or LicenseDetectStateEnum.NotAuthorized
+                ? null
+                : SignInLoginOutcome.Completed;
+        }
     }
 }
