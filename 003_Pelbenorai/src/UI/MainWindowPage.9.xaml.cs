@@ -32,13 +32,13 @@ namespace Pelbenor.ai.UI
             SizeChanged += MainWindowPage_SizeChanged;
 
             // Register UI event listeners.
-            Messenger.Register<DeveloperApiSiteModeChangedMessage>(this, OnDeveloperApiSiteModeChanged);
+            WeakReferenceMessenger.Default.Register<DeveloperApiSiteModeChangedMessage>(this, OnDeveloperApiSiteModeChanged);
             // Each Register call pairs this page with one message type; registering the same type
             // twice for the same recipient throws, so this method must run once per page instance.
-            Messenger.Register<LicenseChangedMessage>(this, OnLicenseChanged);
-            Messenger.Register<PlanChangedMessage>(this, OnPlanChanged);
-            Messenger.Register<GlobalToastMessage>(this, OnGlobalToast);
-            Messenger.Register<AlertErrorMessage>(this, OnAlertError);
+            WeakReferenceMessenger.Default.Register<LicenseChangedMessage>(this, OnLicenseChanged);
+            WeakReferenceMessenger.Default.Register<PlanChangedMessage>(this, OnPlanChanged);
+            WeakReferenceMessenger.Default.Register<GlobalToastMessage>(this, OnGlobalToast);
+            WeakReferenceMessenger.Default.Register<AlertErrorMessage>(this, OnAlertError);
 
             // Messenger events.
             ViewModel.ActivateMessenger();
@@ -48,11 +48,11 @@ namespace Pelbenor.ai.UI
             MyLicenseManager.OnLicenseModeChanged += (sender, e) =>
             {
                 // Relay license mode changed events.
-                Messenger.Send(new LicenseModeChangedMessage(e));
+                WeakReferenceMessenger.Default.Send(new LicenseModeChangedMessage(e));
             };
 
             // Reset developer cloud translation settings text.
-            Messenger.Send(new DeveloperCloudTranslationChangedMessage());
+            WeakReferenceMessenger.Default.Send(new DeveloperCloudTranslationChangedMessage());
 
             // Update workflow.
             await CheckUpdateWorkflow();

@@ -339,11 +339,11 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
             
             var file = await picker.PickSaveFileAsync();
             if (file == null) {
-                MyLogger("使用者取消了儲存對話框");
+                Logger.Info("使用者取消了儲存對話框");
                 return;
             }
 
-            MyLogger($"使用者選擇儲存路徑: {file.Path}");
+            Logger.Info($"使用者選擇儲存路徑: {file.Path}");
 
             // 重新從 base64 或 url 取得原始圖片資料
             byte[] imageBytes;
@@ -352,7 +352,7 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
             if (VisualizedImage.ImageSource == VisualizedImageSourceState.Generated && !String.IsNullOrEmpty(VisualizedImage.ReferenceUrl)) {
                 using var httpClient = new HttpClient();
                 imageBytes = await httpClient.GetByteArrayAsync(VisualizedImage.ReferenceUrl);
-                MyLogger("從 URL 重新下載圖片用於下載");
+                Logger.Info("從 URL 重新下載圖片用於下載");
             }
             else {
                 var base64Data = VisualizedImage.ReferenceUrl;
@@ -365,13 +365,13 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
                     }
                 }
                 imageBytes = Convert.FromBase64String(base64Data);
-                MyLogger("從 base64 取得圖片用於下載");
+                Logger.Info("從 base64 取得圖片用於下載");
             }
 
             // 根據選中的格式轉換圖片
             var outputFormat = ImageFormat;
             var convertedBytes = Pelbenor.ai.VisualSummarizer.VisualPrompts.ConvertImageToFormat(imageBytes, outputFormat);
-            MyLogger($"轉換下載圖片為 {outputFormat} 格式");
+            Logger.Info($"轉換下載圖片為 {outputFormat} 格式");
 
             // 使用 SDK Library 將檔案寫入使用者指定的位置
             using var stream = await file.OpenStreamForWriteAsync();

@@ -589,6 +589,12 @@ namespace Pelbenor.ai.UI
             CurrentMatchSearchLocation = MatchLocation(IsSearchTextBackward);
         }
 
+        /// <summary>The match the search buttons last moved to; null before the first step.</summary>
+        public MatchTextLocation? CurrentMatchSearchLocation { get; set; }
+
+        /// <summary>Direction of the last search step: true after the previous-result button.</summary>
+        public bool IsSearchTextBackward { get; set; }
+
         /// <summary>
         /// Finds the next match after or before CurrentMatchSearchLocation, using culture-sensitive
         /// comparison. With no current match it returns the first match, or the last one when going
