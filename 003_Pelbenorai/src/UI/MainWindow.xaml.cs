@@ -25,6 +25,12 @@ public sealed partial class MainWindow : BaseWindow
         get { return MyWindowPage; }
     }
 
+    /// <summary>The clipboard package the pages fill before Clipboard.SetContent.</summary>
+    public Windows.ApplicationModel.DataTransfer.DataPackage DataPackage { get; } = new();
+
+    /// <summary>This window's handle, the owner window that desktop WinRT calls need.</summary>
+    public IntPtr WindowHandle => WinRT.Interop.WindowNative.GetWindowHandle(this);
+
     public MainWindow()
     {
         InitializeComponent();

@@ -79,7 +79,7 @@ public sealed partial class TranscriptRecordPage : BasePage, ITranscriptRecordPa
 
         MyDispatcherQueue.TryEnqueue(async () =>
         {
-            await ContentDialogHelper.ShowMessageDialogAsync(XamlRoot, ViewModel.MyLanguageHelper.Notice_, ViewModel.MyLanguageHelper.invite_code_rti, ViewModel.MyLanguageHelper.yes_, ViewModel.MyLanguageHelper.no_);
+            await ContentDialogHelper.ShowMessageDialogAsync(XamlRoot, ViewModel.MyLanguageHelper.Notice_, ViewModel.MyLanguageHelper.invite_code_rti, ViewModel.MyLanguageHelper.Yes_, ViewModel.MyLanguageHelper.No_);
             // This runs after the dialog's await returns.
             ViewModel.NavigateToSettings(nameof(AdvancedPage));
         });

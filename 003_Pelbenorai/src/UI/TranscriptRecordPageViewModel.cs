@@ -55,7 +55,7 @@ namespace Pelbenor.ai.UI
         /// <summary>The page's sentence list, for scrolling to search results.</summary>
         public ListView? MySentencesView { get; set; }
 
-        private PelbenorPlanEngine MyPelbenorPlanEngine;
+        public PelbenorPlanEngine MyPelbenorPlanEngine;
         private LibraryService MyLibraryService;
         private IWordSetService MyWordSetService;
         private IAutoExportCoordinator MyAutoExportCoordinator;
@@ -64,7 +64,7 @@ namespace Pelbenor.ai.UI
         private IVisualSummaryBatchService? _visualBatchService;
 
         private Transcriber? mTranscriber;
-        private CloudTranslationModule? cloudTranslation;
+        public CloudTranslationModule? cloudTranslation;
         private CancellationTokenSource? m_TranslatorCancellationTokenSource;
         private long _sttSeqNo;
 
