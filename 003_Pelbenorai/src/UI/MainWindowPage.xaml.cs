@@ -14,6 +14,7 @@ using Windows.Storage;
 using Pelbenor.ai.Core.CameraKits;
 using Pelbenor.ai.Core.Features.FileTranscriptionModule.Interfaces;
 using Pelbenor.ai.Core.Features.VisualSummaryModule.Interfaces;
+using Pelbenor.ai.Core.Features.WordSetModule.Interfaces;
 using Pelbenor.ai.Core.Helpers;
 using Pelbenor.ai.Core.Messages;
 using Pelbenor.ai.Core.Models;
@@ -272,7 +273,7 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
         //Tray icon at system start-up should not show notification
         if (!shouldEnterTray)
         {
-            ServiceProvider.GetService<ITaskNotificationService>().Activate(NotificationQueue);
+            App.GetService<ITaskNotificationService>().Activate(NotificationQueue);
         }
 
         //Need to check machine SN first for Localhost if any existing license SN is present
@@ -286,7 +287,7 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
         _ = TryLoadImageForCustomizedMenuItemAsync();
         _ = TryShowLaunchGuideAsync();
 
-        _ = ServiceProvider.GetService<IWordSetService>().EnsureSeedListsAsync();
+        _ = App.GetService<IWordSetService>().EnsureSeedListsAsync();
 
         InitializeMeetingDetection();
         RefreshMeetingButtonState();
