@@ -12,6 +12,8 @@ using Pelbenor.ai.Core.Features.WordSetModule.Interfaces;
 using Pelbenor.ai.Core.Features.WordSetModule.Models;
 using Pelbenor.ai.Core.Messages;
 using Pelbenor.ai.Core.Models;
+using Pelbenor.ai.Core.Services;
+using Pelbenor.ai.Core.Services.Interfaces;
 using Pelbenor.ai.Languages;
 using Pelbenor.ai.UI.Base;
 

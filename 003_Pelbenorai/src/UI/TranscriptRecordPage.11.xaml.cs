@@ -11,6 +11,7 @@ using Markdig;
 using Microsoft.UI.Input;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
+using TextBox = Microsoft.UI.Xaml.Controls.TextBox;
 using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Markup;
 using Microsoft.Web.WebView2.Core;

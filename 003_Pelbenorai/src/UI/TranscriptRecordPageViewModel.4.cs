@@ -14,6 +14,7 @@ using Microsoft.Extensions.DependencyInjection;
 using com.dormetro.windows.license.enums;
 using com.dormetro.windows.license.structs;
 using com.dormetro.windows.license.utils;
+using LicenseManager = com.dormetro.windows.license.utils.LicenseManager;
 using NLog;
 using QuanoDex;
 using Pelbenor.ai.Core.Audio;
