@@ -2,6 +2,7 @@ using CommunityToolkit.Mvvm.Messaging;
 using CommunityToolkit.WinUI;
 using com.dormetro.windows.license;
 using com.dormetro.windows.license.utils;
+using LicenseManager = com.dormetro.windows.license.utils.LicenseManager;
 using Microsoft.UI.Dispatching;
 using Microsoft.UI.Windowing;
 using Microsoft.UI.Xaml;
@@ -21,18 +22,16 @@ using Microsoft.UI.Xaml.Media.Animation;
 using Microsoft.Windows.AppLifecycle;
 using Microsoft.Windows.AppNotifications;
 using Microsoft.Windows.AppNotifications.Builder;
-using Awareness = Pelbenor.ai.Core.Models.Awareness;
 using Pelbenor.ai.UI.Animations;
 using Pelbenor.ai.UI.Helpers;
 using WinUIEx;
-using FileImportWorkflowService = Pelbenor.ai.Core.Services.FileImportWorkflowService;
 
 #if PROD
 using QuanoDex;
 #endif
 
 namespace Pelbenor.ai.UI;
-public sealed partial class MainWindowPage : Microsoft.UI.Xaml.Markup.IComponentConnector
+public sealed partial class MainWindowPage
 {
 
 

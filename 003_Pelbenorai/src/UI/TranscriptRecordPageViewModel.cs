@@ -2,6 +2,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using com.dormetro.windows.license.utils;
+using LicenseManager = com.dormetro.windows.license.utils.LicenseManager;
 using Microsoft.UI.Dispatching;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
@@ -55,7 +56,7 @@ namespace Pelbenor.ai.UI
         /// <summary>The page's sentence list, for scrolling to search results.</summary>
         public ListView? MySentencesView { get; set; }
 
-        private PelbenorPlanEngine MyPelbenorPlanEngine;
+        public PelbenorPlanEngine MyPelbenorPlanEngine;
         private LibraryService MyLibraryService;
         private IWordSetService MyWordSetService;
         private IAutoExportCoordinator MyAutoExportCoordinator;
@@ -64,7 +65,7 @@ namespace Pelbenor.ai.UI
         private IVisualSummaryBatchService? _visualBatchService;
 
         private Transcriber? mTranscriber;
-        private CloudTranslationModule? cloudTranslation;
+        public CloudTranslationModule? cloudTranslation;
         private CancellationTokenSource? m_TranslatorCancellationTokenSource;
         private long _sttSeqNo;
 
