@@ -641,7 +641,7 @@ public sealed partial class ScenesPage : BasePage
                 // Audio separation needs a multi-channel stream. If the microphone is absent from
                 // the list, channelCount stays 0, and 0 is then tested for separability.
                 if (!needVerify
-                    && config.DiarizationMode is SpeakerDiarizationMode.AudioSeparation or SpeakerDiarizationMode.Auto
+                    && config.DiarizationMode is SpeakerDiarizationMode.Microphone or SpeakerDiarizationMode.Combined
                     && MicArrayDevice.IsVocalTranscriber(config.InputMicrophone))
                 {
                     // 麥克風存在，檢查是否能分離音訊

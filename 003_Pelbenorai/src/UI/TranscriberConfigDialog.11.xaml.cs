@@ -80,7 +80,7 @@ public partial class TranscriberConfigDialog : BaseContentDialog
         var pickerWindow = new LanguagePickerWindow(MyParentWindow,
                                 LanguagePickerPanelUserControlViewModel.DataOptions.Default,
                                 lang.Locale);
-        await pickerWindow.ShowModalAsync();
+        await pickerWindow.ShowModalAsync(BaseModalWindow.ModalType.ParentCenter);
 
         // A result with an empty locale counts as no selection, so the existing language stays.
         if (pickerWindow.IsClickOk && pickerWindow.ResultLanguageInfo.Locale != "")

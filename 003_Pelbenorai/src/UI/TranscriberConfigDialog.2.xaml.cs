@@ -275,11 +275,8 @@ namespace Pelbenor.ai.UI
             }
 
             var dialog = new LanguagePickerWindow(
-                parentWindow: this.MyParentWindow,
-                LanguagePickerPanelUserControlViewModel.DataOptions.Default,
-                title: null,
-                actionMode: LanguagePickerWindow.LanguageActionMode.Add,
-                includeAuto: false);
+                this.MyParentWindow,
+                LanguagePickerPanelUserControlViewModel.DataOptions.Default);
             await dialog.ShowModalAsync(BaseModalWindow.ModalType.ParentCenter);
             // The language is added only when the user confirmed and picked a non-empty locale.
             if (dialog.IsClickOk && dialog.ResultLanguageInfo.Locale != "")

@@ -272,6 +272,9 @@ public partial class TranscriberConfigDialog :
     public RenderTargetBitmap ConfirmSnapshot { get; private set; }
     public Task FlyAnimationTask { get; private set; }
     public Size ConfirmSnapshotSize { get; private set; }
+    /// <summary>Size of the dialog's content while it is still shown; null when the content is no element.</summary>
+    private Size? ContentPanelSizeBeforeHidden =>
+        Content is FrameworkElement root ? new Size(root.ActualWidth, root.ActualHeight) : null;
 
     private async Task CaptureConfirmSnapshotAsync()
     {
@@ -308,8 +311,8 @@ public partial class TranscriberConfigDialog :
         // width is used as is. Height always adds the title bar and padding. Example: panel
         // 600x400 gives 760 by 592 (400+32+160).
         ConfirmSnapshotSize = new Size(
-            (aspectSize?.Width + totalPadding) ?? MyParentWindow.ActualWidth,
-            (aspectSize?.Height ?? MyParentWindow.ActualHeight) + verticalTitleBar + totalPadding);
+            (aspectSize?.Width + totalPadding) ?? MyParentWindow.Width,
+            (aspectSize?.Height ?? MyParentWindow.Height) + verticalTitleBar + totalPadding);
     }
 
     private void InputMicrophone_Menu_Opening(object sender, object e)

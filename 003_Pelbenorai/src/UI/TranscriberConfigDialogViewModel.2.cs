@@ -270,6 +270,12 @@ public partial class TranscriberConfigDialogViewModel : BaseWindowPageViewModel,
         UpdatePresetGlossarySetting();
     }
 
+    /// <summary>Folder of the app's sample files, which the dialog's download button copies from.</summary>
+    public string BackendSampleDirectory => System.IO.Path.Combine(System.AppContext.BaseDirectory, "Assets", "Samples");
+
+    /// <summary>Name of the word set sample file in <see cref="BackendSampleDirectory"/>.</summary>
+    public string BackendSampleFileDisplayName => "WordSetSample.csv";
+
     public void AddSttLanguage(LanguageInfo languageInfo)
     {
         // A locale already in the list is ignored without refreshing anything.
@@ -395,7 +401,7 @@ public partial class TranscriberConfigDialogViewModel : BaseWindowPageViewModel,
         ShowMicSeparation8chGuide = true;
 
         // 降級
-        return SpeakerDiarizationModePolicy.ResolveEffectiveMode(mode, CanUseMicSeparation: false);
+        return SpeakerDiarizationModePolicy.ResolveEffectiveMode(mode, isSeparable: false);
     }
 
     /// <summary>

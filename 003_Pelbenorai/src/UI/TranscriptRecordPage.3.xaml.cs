@@ -209,7 +209,7 @@ namespace Pelbenor.ai.UI
             string oldLocale = ViewModel.SelectedTranslateLanguageInfo.Locale;
 
             App.MainWindow.ShowWindowOverlay();
-            var languagePicker = new UserControls.LanguagePickerWindow(this.GetBaseWindow(), languagePickerPanelUserControlViewModelDataOptions, oldLocale, (int)Languages.MyLanguages.LocaleType.Translation, true);
+            var languagePicker = new UserControls.LanguagePickerWindow(this.GetBaseWindow(), languagePickerPanelUserControlViewModelDataOptions, oldLocale, includeBeta: true);
 
             try
             {
@@ -270,7 +270,7 @@ namespace Pelbenor.ai.UI
             }
             // The generation is not awaited, so this handler returns at once and failures in it do
             // not surface here.
-            _ = OnRegenerateVisualizedImage();
+            _ = ViewModel.RegenerateVisualizedImageCommand.ExecuteAsync(null);
         }
 
         private async void RegenerateVisualizedImageButton_Click(object sender, RoutedEventArgs e)
@@ -317,7 +317,7 @@ namespace Pelbenor.ai.UI
             ContentDialog dialog = new ContentDialog
             {
                 Title = ViewModel.MyLanguageHelper.Reached_Limit_Of_How_Many_In_Visualized_Summary_,
-                CloseButtonText = ViewModel.MyLanguageHelper.Cancel,
+                CloseButtonText = ViewModel.MyLanguageHelper.Cancel_,
                 PrimaryButtonText = ViewModel.MyLanguageHelper.Copy_LANNENO_PLUS_,
                 DefaultButton = ContentDialogButton.Primary,
                 Content = new StackPanel()
@@ -358,7 +358,7 @@ namespace Pelbenor.ai.UI
             ContentDialog dialog = new ContentDialog
             {
                 Title = ViewModel.MyLanguageHelper.Pro_Feature,
-                CloseButtonText = ViewModel.MyLanguageHelper.Cancel,
+                CloseButtonText = ViewModel.MyLanguageHelper.Cancel_,
                 PrimaryButtonText = ViewModel.MyLanguageHelper.Visit_Pricing_Page,
                 DefaultButton = ContentDialogButton.Primary,
                 Content = new TextBlock
@@ -401,7 +401,7 @@ namespace Pelbenor.ai.UI
 
             var languagePickerPanelUserControlViewModelDataOptions = UserControls.LanguagePickerPanelUserControlViewModel.DataOptions.Off | UserControls.LanguagePickerPanelUserControlViewModel.DataOptions.IncludeTranslationOnly;
 
-            var languagePicker = new UserControls.LanguagePickerWindow(this.GetBaseWindow(), languagePickerPanelUserControlViewModelDataOptions, ViewModel.SelectedSummaryTranslateLanguageInfo.Locale, (int)Languages.MyLanguages.LocaleType.Translation, true);
+            var languagePicker = new UserControls.LanguagePickerWindow(this.GetBaseWindow(), languagePickerPanelUserControlViewModelDataOptions, ViewModel.SelectedSummaryTranslateLanguageInfo.Locale, includeBeta: true);
             try
             {
                 await languagePicker.ShowModalAsync(Base.BaseModalWindow.ModalType.ParentCenter);
@@ -723,13 +723,13 @@ namespace Pelbenor.ai.UI
                 // connected before the UI shows the connected state.
                 if (ViewModel.cloudTranslation.IsConnected())
                 {
-                    CloudTranslationButton.SetArrowButtonEnabled(true);
+                    CloudTranslationSplitButtonExtensions.SetArrowButtonEnabled(CloudTranslationButton, true);
                     await ViewModel.UpdateLicenseCustomizationAsync(true);
                     CloudTranslationButton.IsChecked = true;
 
                     OnShowCloudTranslationLinkView();
                     // 設置連接狀態指示器為可見
-                    CloudTranslationButton.SetConnectionIndicatorVisibility(Visibility.Visible);
+                    CloudTranslationSplitButtonExtensions.SetConnectionIndicatorVisibility(CloudTranslationButton, Visibility.Visible);
 
                     return true;
                 }
@@ -796,8 +796,8 @@ namespace Pelbenor.ai.UI
                         }
                     }
 
-                    CloudTranslationButton.SetArrowButtonEnabled(false);
-                    CloudTranslationButton.SetConnectionIndicatorVisibility(Visibility.Collapsed);
+                    CloudTranslationSplitButtonExtensions.SetArrowButtonEnabled(CloudTranslationButton, false);
+                    CloudTranslationSplitButtonExtensions.SetConnectionIndicatorVisibility(CloudTranslationButton, Visibility.Collapsed);
                 }
                 finally
                 {
