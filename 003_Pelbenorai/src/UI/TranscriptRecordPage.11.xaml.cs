@@ -185,6 +185,18 @@ namespace Pelbenor.ai.UI
             }
         }
 
+        /// <summary>
+        /// Puts the speaker textbox of <paramref name="sentence"/> back on <paramref name="speakerId"/>
+        /// after a rename that is refused or dropped; the sentence data stays as it is.
+        /// </summary>
+        private static void RestoreSpeakerNameUiBinding(string speakerId, TextBox textBox, Sentence sentence)
+        {
+            if (textBox.DataContext == sentence)
+            {
+                textBox.Text = speakerId;
+            }
+        }
+
         private async void VisualModePickerButton_Click(object sender, RoutedEventArgs e)
         {
             // Rapid repeated clicks are ignored so only one picker dialog opens.

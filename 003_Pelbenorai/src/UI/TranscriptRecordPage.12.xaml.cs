@@ -645,7 +645,7 @@ namespace Pelbenor.ai.UI
 			{
 				try
 				{
-					await transcriber.ChangeAudioCapturerConfigAsync(newConfig);
+					await transcriber.ModifyAsync(newConfig);
 				}
 				catch (Exception ex)
 				{

@@ -88,9 +88,9 @@ namespace Pelbenor.ai.UI
                         string oldSpeakerName = ViewModel.Transcript.SpeakersListInfoTable[i].OldPlaceHolderText;
                         // The old placeholder maps to the new name; renaming again overwrites the
                         // entry for that placeholder instead of adding a second one.
-                        ViewModel.speakerNameReplaceDictionary.UpdateOrInsert(oldSpeakerName, speakerName);
+                        ViewModel.speakerNameReplaceDictionary[oldSpeakerName] = speakerName;
 
-                        foreach (Sentence ustn in ViewModel.Transcript.Sentences)
+                        foreach (Sentence ustn in ViewModel.Transcript.DetailData.Sentences)
                         {
                             input += ustn.Text;
                         }
@@ -305,6 +305,9 @@ namespace Pelbenor.ai.UI
 
             await ViewModel.RegenerateVisualizedImageCommand.ExecuteAsync(null);
         }
+
+        /// <summary>Set when one of the page's visual summary dialogs has been shown.</summary>
+        private bool IsDialogShown { get; set; }
 
         /// <summary>
         /// Shows a dialog when the visual generation quota is exhausted.

@@ -159,7 +159,7 @@ public sealed partial class TranscriptRecordPage : BasePage, ITranscriptRecordPa
         // The provider is called only here, so the title and content are read when the dialog is
         // shown.
         var (title, content) = contentProvider();
-        await ContentDialogHelper.ShowMessageDialogAsync(XamlRoot, title, content, StringResources.Button_OK, StringResources.Button_Cancel);
+        await ContentDialogHelper.ShowMessageDialogAsync(XamlRoot, title, content, ViewModel.MyLanguageHelper.OK_, ViewModel.MyLanguageHelper.Cancel_);
     }
 
     private static Windows.UI.Color ToOpaque(Windows.UI.Color c) =>
