@@ -220,11 +220,11 @@ namespace Pelbenor.ai.UI
                 // below.
                 await ViewModel.CalculateAndDisplayRemainingTimeAsync();
                 //if useron airis one of deleted items, switch another on air
-                if (this.ViewModel.LanguageInfoCollection.Where(x => x.IsOnAir).IsEmpty())
+                if (this.ViewModel.SttLanguages.Where(x => x.IsOnAir).IsEmpty())
                 {
                     // First throws if the collection became empty, so at least one language must
                     // remain after deletion.
-                    this.ViewModel.LanguageInfoCollection.First().IsOnAir = true;
+                    this.ViewModel.SttLanguages.First().IsOnAir = true;
                 }
                 //if useron airis one of deleted items, switch another on air
                 if (this.ViewModel.RtiAvailableLanguageInfoCollection.Where(x => x.IsOnAir).IsEmpty())
@@ -240,7 +240,7 @@ namespace Pelbenor.ai.UI
         {
             // With one language or none, clicking does nothing, so the only language cannot be
             // switched off air; a null collection compares false and falls through to the toggle.
-            if (ViewModel.LanguageInfoCollection?.Count() <= 1)
+            if (ViewModel.SttLanguages?.Count() <= 1)
                 {
                 }
             else
