@@ -61,7 +61,7 @@ public sealed partial class MainWindowPage : BaseWindowPage , ISignInFlowHost
         // detection returns no message.
         MyPelbenorPlanEngine.DeterminePlan();
 
-        WeakReferenceMessenger.Default.Send(new CheckPlanCapabilityMessage());
+        WeakReferenceMessenger.Default.Send(new CheckPlanCapabilityMessage(""));
 
         if (result.Item2 is not ResponseMessage msg)
         {
@@ -80,7 +80,7 @@ public sealed partial class MainWindowPage : BaseWindowPage , ISignInFlowHost
             var errno = result.Item2?.errno;
 
             // Recording is stopped before the alert is sent and before the sign-in flow begins.
-            WeakReferenceMessenger.Default.Send(new TranscriptRecordStopMessage());
+            WeakReferenceMessenger.Default.Send(new TranscriptRecordStopMessage(""));
 
             // The alert text comes from a delegate, so the strings are read when the alert builds
             // it. The values it uses are captured here.

@@ -55,7 +55,7 @@ public sealed partial class MainWindowPage
             }
 
             WeakReferenceMessenger.Default.Send(new LoggedInUserChangeMessage(null));
-            await SignInLicensePortalAgain();
+            await SignInLicensePortalAgain(false);
         }
         catch (Exception ex)
         {

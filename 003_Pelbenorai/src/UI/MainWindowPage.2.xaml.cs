@@ -522,7 +522,7 @@ namespace Pelbenor.ai.UI
 
             // The error is sent before the license change, so the alert is queued ahead of the
             // forced re-login.
-            WeakReferenceMessenger.Default.Send(new LicenseChangedMessage(shouldForceRelogin: true));
+            WeakReferenceMessenger.Default.Send(new LicenseChangedMessage(true));
         }
 
         private async void TwoWayTranslationButton_Click(object sender, RoutedEventArgs e)

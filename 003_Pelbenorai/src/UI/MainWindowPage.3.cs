@@ -316,42 +316,6 @@ public sealed partial class MainWindowPage : BaseWindowPage, ISignInFlowHost
     #region --- Popup Dialogs ---
     
 
-    public void HandleLicenseDetachmentNotifier(LicenseDetachmentInfo detachmentInfo) {
-        ExceptionLogger?.LogInformation($"(TID: {Environment.CurrentManagedThreadId}) CheckingPopup - HandleLicenseDetachmentNotifier: {detachmentInfo.DeviceIdentifier}, DetachState: {(int)detachmentInfo.DetachmentReason}, UpdateState: {(int)detachmentInfo.UpdateResult}");
-
-        var account = !string.IsNullOrEmpty(detachmentInfo.DeviceIdentifier)
-            ? $"Account: {detachmentInfo.DeviceIdentifier}"
-            : "";
-
-        ExceptionLogger.SetMetadata(account);
-        ExceptionLogger.LogException(new Exception(), ReportType.HandleLicenseDetachmentNotifier);
-
-        bool isDeviceLimitReached = detachmentInfo.DetachmentReason == LoginLimitDetectState.AccountDuplicationVersion;
-		
-        var languageHelper = MyLanguageHelper;
-
-		int? errno = LicenseHelper.TryGetCode(detachmentInfo.DetachmentReason, out int errorCode) ? (int)errorCode : null;
-
-        var msgArgs = (!isDeviceLimitReached)
-            ? (languageHelper.Sign_in_Expired_Notification_, $"{languageHelper.Your_sign_in_has_expired__Please_sign_in_again_to_continue_using_} ({errno})")
-            : (languageHelper.Account_Duplication_Notice_, languageHelper.Your_account_has_been_signed_in_on_another_device__Current_opera_);
-
-        var dialog = new NotifierDialog(
-            msgArgs.Item1,
-            msgArgs.Item2,
-            null,
-            MyConfigData,
-            ContentDialogButton.Primary,
-            MyLanguageHelper.Sign_In,
-            MyLanguageHelper.Ok);
-
-        dialog.PrimaryButtonClick += ((s, e) =>
-        {
-            LicenseHelper.ShowCurrentLicenseWebPage(MyLicenseManager.BaseConfig, MyAppSettings.UiLanguage);
-        });
-
-        var dlgResult = dialog.TryShowAsync();
-    }
 
    
     #endregion

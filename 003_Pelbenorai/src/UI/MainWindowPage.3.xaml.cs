@@ -688,7 +688,7 @@ namespace Pelbenor.ai.UI
         /// </summary>
         private bool IsAddAccountLoginSucceeded(LoginDialogResult result)
         {
-            if (result.Outcome != LoginDialogOutcome.LoggedIn)
+            if (result.Outcome != LoginDialogOutcome.Submitted)
             {
                 return false;
             }

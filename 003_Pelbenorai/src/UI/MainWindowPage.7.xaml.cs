@@ -147,7 +147,7 @@ namespace Pelbenor.ai.UI
 
                             // Confirm saves the summary. Any other result drops the edits. Either
                             // way edit mode is closed before the page is replaced.
-                            if (dialog.Result == UnsavedChangesDialog.UnsavedChangesResult.Confirm)
+                            if (dialog.Result == UnsavedChangesDialog.UnsavedChangesResult.Save)
                                 currentContent.ViewModel.SaveSummaryEditCommand.Execute(null);
                             else
                                 currentContent.ViewModel.CancelSummaryEditCommand.Execute(null);

@@ -52,7 +52,7 @@ namespace Pelbenor.ai.UI
             };
 
             // Reset developer cloud translation settings text.
-            WeakReferenceMessenger.Default.Send(new DeveloperCloudTranslationChangedMessage());
+            WeakReferenceMessenger.Default.Send(new DeveloperCloudTranslationChangedMessage(""));
 
             // Update workflow.
             await CheckUpdateWorkflow();

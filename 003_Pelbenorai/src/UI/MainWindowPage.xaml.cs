@@ -40,6 +40,7 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
     private BackgroundTaskManager.BackgroundTaskManagerWindow _backgroundTaskManagerWindow;
     private ModelManager.ModelManagerWindow _modelManagerWindow;
     private Transcript _presentedHistoryItem;
+    private Transcript _selectedHistoryItem;
     private Button focusLitsItemOptionButton;
     private bool _transcribeUnlimitPlanBegun;
     private bool _ignorePointerExit;
