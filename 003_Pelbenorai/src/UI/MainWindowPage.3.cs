@@ -112,15 +112,16 @@ public sealed partial class MainWindowPage : BaseWindowPage, ISignInFlowHost
             }
         }
 
-        transcript.FeaturesRequiringPoints = (int)MyPelbenorPlanEngine.GetCurrentPointConsuming(config) ;
+        transcript.FeaturesRequiringPoints = (int)MyPelbenorPlanEngine.GetCurrentPointConsuming(config, false) ;
 
         if (usage.HasFlag(LicenseManager.UsageFlags.Unlimited)) {
             var res = await MyPelbenorPlanEngine.DecreaseTranscribePointUsage(
                 transcript.FeaturesRequiringPoints, 
                 minutes, 
                 0, 
-                locales:locales, 
-                multiLocales:multiSpokenLangList);
+                null, null, 
+                transcribeLanguages:locales, 
+                translationLanguages:multiSpokenLangList);
 
             if (res.err) {
                 Logger logger = NLog.LogManager.GetCurrentClassLogger();
@@ -142,9 +143,10 @@ public sealed partial class MainWindowPage : BaseWindowPage, ISignInFlowHost
                 transcript.FeaturesRequiringPoints, 
                 minutes, 
                 0, 
-                locales:locales, 
-                multiLocales:multiSpokenLangList, 
-                shouldRecordOnly: true);
+                null, null, 
+                transcribeLanguages:locales, 
+                translationLanguages:multiSpokenLangList, 
+                isForStatisticsOnly: true);
 
             transcript.MaxRecordableMinutes = (int)(config.MaxRecordSeconds / 60d);
 
@@ -171,7 +173,7 @@ public sealed partial class MainWindowPage : BaseWindowPage, ISignInFlowHost
         // Time Unlimited
         // Billing the record time
         else {
-            var res = await MyPelbenorPlanEngine.DecreaseTranscribeTimeUsage( importFile: isImportFile);
+            var res = await MyPelbenorPlanEngine.DecreaseTranscribeTimeUsage( isImportMode: isImportFile);
 
 			if (res.err) {
                 HandleCreditsDeductionError(res);

@@ -582,6 +582,33 @@ namespace Pelbenor.ai.UI
             }
         }
 
+        /// <summary>
+        /// An account action goes ahead only when no work is cut short by it. A running
+        /// transcription is ended once the user confirms <paramref name="busyMessage"/>; a visual
+        /// summary or a transcript edit in progress refuses the action with its alert.
+        /// </summary>
+        private async Task<bool> EnsureSafeForAccountActionAsync(string busyMessage)
+        {
+            switch (GetExitBlockReason())
+            {
+                case ExitBlockReason.None:
+                    return true;
+                case ExitBlockReason.Recording:
+                    if (!await ShowMessageWithConfirmationAsync(busyMessage))
+                        return false;
+                    WeakReferenceMessenger.Default.Send(new TranscriptRecordStopMessage(""));
+                    return true;
+                case ExitBlockReason.VisualizeRunning:
+                    await AlertMessage(() =>
+                        (MyLanguageHelper.Generating_Visual_Summary_,
+                         MyLanguageHelper.Do_not_close_the_app_or_log_out__or_generation_may_be_interrupte_));
+                    return false;
+                default:
+                    AlertTranscriptEditInProgress();
+                    return false;
+            }
+        }
+
         private string SwitchAccountBusyMessage =>
             MyLanguageHelper.Transcribed_Are_you_sure_you_want_to_end_this_task_and_switch_account_;
 

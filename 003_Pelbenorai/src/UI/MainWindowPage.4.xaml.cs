@@ -191,7 +191,7 @@ public sealed partial class MainWindowPage : BaseWindowPage, ISignInFlowHost
     public void StartPresetFromTray(int index) => ScenesPage.StartPresetFromTray(index);
     public void ImportFileFromTray() => ScenesPage.ImportFileFromTray();
     public void ShowBackgroundTaskManagerFromTray() => OpenBackgroundTaskManagerWindow();
-    public void CheckUpdateFromTray() => CheckUpdateWorkflow(true);
+    public void CheckUpdateFromTray() => CheckUpdateAsync(true);
     public void ShowModelManagerFromTray() => OpenModelManagerWindow();
 
     public void ShowMainWindowFromTray()

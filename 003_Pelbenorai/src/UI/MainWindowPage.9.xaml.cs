@@ -55,7 +55,7 @@ namespace Pelbenor.ai.UI
             WeakReferenceMessenger.Default.Send(new DeveloperCloudTranslationChangedMessage(""));
 
             // Update workflow.
-            await CheckUpdateWorkflow();
+            await CheckUpdateAsync();
 
             // Observe if proxy server requires authentication.
             while (await ProxyHelper.CheckProxyIfNeedAutheticationAsync("https://license.vendor.example:443") is string url && !ProxyHelper.UseDefaultCredentials)

@@ -599,7 +599,7 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
 
     private async void OnCheckUpdate_Click(object sender, RoutedEventArgs e)
     {
-        await CheckUpdateWorkflow(true);
+        await CheckUpdateAsync(true);
     }
 
     private void OnAbout_Click(object sender, RoutedEventArgs e)
