@@ -102,7 +102,7 @@ namespace Pelbenor.ai.UI
             else
             {
                 // Optional: ask the user whether to open the QuickStart guide on first launch.
-                await ShowQuickStartGuideIfNeeded();
+                await ShowQuickStartGuideDialogAsync();
 
                 // Show PresetGuide once per license session (after login).
                 await ShowPresetGuideIfNeeded();

@@ -314,7 +314,7 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
 
         // The quick start guide is awaited before the preset guide so the two modal windows never
         // open together.
-        await ShowQuickStartGuideIfNeeded();
+        await ShowQuickStartGuideDialogAsync();
         await ShowPresetGuideIfNeeded();
         InitializeMeetingDetection();
     }
@@ -336,13 +336,13 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
     {
         try
         {
-            var attr = MyAppSettings.Load(Pelbenor.ai.Core.Settings.AppSettings.USER_SHOW_QUICK_GUIDE_DIALOG, true);
+            var attr = !MyAppSettings.QuickStartGuideHadSeen;
 
 
             if (attr)
             {
-                QuickStartWindow window = new(GetBaseWindow());
-                await window.ShowModalAsync(BaseModalWindow.ModalType.OwnerCenter);
+                Dialogs.QuickStartGuideDialog window = new(GetBaseWindow());
+                await window.ShowAsync();
             }
         }
         catch (Exception ex)
@@ -571,8 +571,8 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
 
     private async void OnQuickStart_Click(object sender, RoutedEventArgs e)
     {
-        QuickStartWindow window = new(GetBaseWindow());
-        await window.ShowModalAsync(BaseModalWindow.ModalType.OwnerCenter);
+        Dialogs.QuickStartGuideDialog window = new(GetBaseWindow());
+        await window.ShowAsync();
     }
     
     private async void OnUserGuide_Click(object sender, RoutedEventArgs e)
@@ -646,7 +646,7 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
         var isOverlappedFrame = owner.AppWindow.Presenter is OverlappedPresenter owontPresenter && (owontPresenter.State == OverlappedPresenterState.Minimized);
         // When the owner is hidden or minimized, the window is centered on the owner's display
         // area instead of the owner, since there is no visible parent to center on.
-        var modalType = !owner.AppWindow.IsVisible || isOverlappedFrame ? BaseModalWindow.ModalType.OwnerCenter : BaseModalWindow.ModalType.ParentCenter;
+        var modalType = !owner.AppWindow.IsVisible || isOverlappedFrame ? BaseModalWindow.ModalType.ScreenCenter : BaseModalWindow.ModalType.ParentCenter;
         var frame = (owner.AppWindow.IsVisible && !isOverlappedFrame) ? null : WindowHelper.GetDisplayAreaForWindow(owner);
 
         window.ShowModalDeferred(modalType, frame);
@@ -691,7 +691,7 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
 
         window.SetRequestedTheme(owner.ActiveTheme);
         var isOverlappedFrame = owner.AppWindow.Presenter is OverlappedPresenter mwnoontPresenter && (mwnoontPresenter.State == OverlappedPresenterState.Minimized);
-        var modalType = !owner.AppWindow.IsVisible || isOverlappedFrame ? BaseModalWindow.ModalType.OwnerCenter : BaseModalWindow.ModalType.ParentCenter;
+        var modalType = !owner.AppWindow.IsVisible || isOverlappedFrame ? BaseModalWindow.ModalType.ScreenCenter : BaseModalWindow.ModalType.ParentCenter;
         var frame = (owner.AppWindow.IsVisible && !isOverlappedFrame) ? null : WindowHelper.GetDisplayAreaForWindow(owner);
 
         window.ShowModal(modalType, frame);

@@ -105,6 +105,11 @@ public partial class MainWindowPageViewModel : BaseWindowPageViewModel,
     [ObservableProperty]
     bool _canMergeSelectedTranscripts = false;
 
+    [ObservableProperty]
+    bool _isWelcomeMessageDisplayed = false;
+
+    public bool IsPackagedMode => PackageHelper.IsAppPackaged();
+
     public MainWindowPageViewModel()
     {
         MyAppSettings     = App.GetService<AppSettings>();
