@@ -332,6 +332,7 @@ namespace Pelbenor.ai
                     () => IsExiting));
 
                 allServices.AddSingleton<PelbenorPlanEngine>(serviceProvider => new PelbenorPlanEngine());
+                allServices.AddSingleton<FacilityLogger>();
 
                 // TelnoVio（單例，因為是靜態資料）
                 var pelbenorPromptCollection = PelbenorPromptCollection.GetInstance();

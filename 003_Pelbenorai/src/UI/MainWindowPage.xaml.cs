@@ -242,7 +242,7 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
                 $"[Startup] 初始化-MainContentStage 結束  elapsed={s.ElapsedMilliseconds}ms");
         });
 
-        SetTitleBar(MyWindowTitleBar);
+        App.MainWindow.SetTitleBar(MyWindowTitleBar);
 
         UiBehaviorSettings uiBehaviorSettings = await BackToTrayHelper.LoadSettingsAsync();
         // The window goes to the tray at launch only when it was not started by user sign-in and
@@ -300,7 +300,7 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
         // LoadHistoryAsync fetches the transcript / library list.
         // HistoryListView / TextProcessingMode are still Collapsed at this point,
         // so this does NOT trigger any visual-tree flip.
-        LibraryDataLoadedAsync();
+        LoadHistoryAsync();
     }
 
     private async Task RunDeferredLaunchStepsIfNeededAsync()
@@ -365,6 +365,15 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
 
     public override FrameworkElement TitleBar => MyWindowTitleBar;
     public override FrameworkElement[] TitleBarElements => MyWindowTitleBar.FindChildren().ToArray();
+
+    /// <summary>
+    /// Runs a start-up stage of the main content on the UI thread once the current work there is
+    /// done, so the stage's cost falls after the window's first layout.
+    /// </summary>
+    private void ScheduleMainContentStageWork(Action work)
+    {
+        MyDispatcherQueue.TryEnqueue(Microsoft.UI.Dispatching.DispatcherQueuePriority.Low, () => work());
+    }
 
     private void TitleBarElements_SizeChanged(object sender, SizeChangedEventArgs e)
     {
