@@ -112,15 +112,16 @@ public sealed partial class MainWindowPage : BaseWindowPage, ISignInFlowHost
             }
         }
 
-        transcript.FeaturesRequiringPoints = (int)MyPelbenorPlanEngine.GetCurrentPointConsuming(config) ;
+        transcript.FeaturesRequiringPoints = (int)MyPelbenorPlanEngine.GetCurrentPointConsuming(config, false) ;
 
         if (usage.HasFlag(LicenseManager.UsageFlags.Unlimited)) {
             var res = await MyPelbenorPlanEngine.DecreaseTranscribePointUsage(
                 transcript.FeaturesRequiringPoints, 
                 minutes, 
                 0, 
-                locales:locales, 
-                multiLocales:multiSpokenLangList);
+                null, null, 
+                transcribeLanguages:locales, 
+                translationLanguages:multiSpokenLangList);
 
             if (res.err) {
                 Logger logger = NLog.LogManager.GetCurrentClassLogger();
@@ -142,9 +143,10 @@ public sealed partial class MainWindowPage : BaseWindowPage, ISignInFlowHost
                 transcript.FeaturesRequiringPoints, 
                 minutes, 
                 0, 
-                locales:locales, 
-                multiLocales:multiSpokenLangList, 
-                shouldRecordOnly: true);
+                null, null, 
+                transcribeLanguages:locales, 
+                translationLanguages:multiSpokenLangList, 
+                isForStatisticsOnly: true);
 
             transcript.MaxRecordableMinutes = (int)(config.MaxRecordSeconds / 60d);
 
@@ -171,7 +173,7 @@ public sealed partial class MainWindowPage : BaseWindowPage, ISignInFlowHost
         // Time Unlimited
         // Billing the record time
         else {
-            var res = await MyPelbenorPlanEngine.DecreaseTranscribeTimeUsage( importFile: isImportFile);
+            var res = await MyPelbenorPlanEngine.DecreaseTranscribeTimeUsage( isImportMode: isImportFile);
 
 			if (res.err) {
                 HandleCreditsDeductionError(res);
@@ -316,42 +318,6 @@ public sealed partial class MainWindowPage : BaseWindowPage, ISignInFlowHost
     #region --- Popup Dialogs ---
     
 
-    public void HandleLicenseDetachmentNotifier(LicenseDetachmentInfo detachmentInfo) {
-        ExceptionLogger?.LogInformation($"(TID: {Environment.CurrentManagedThreadId}) CheckingPopup - HandleLicenseDetachmentNotifier: {detachmentInfo.DeviceIdentifier}, DetachState: {(int)detachmentInfo.DetachmentReason}, UpdateState: {(int)detachmentInfo.UpdateResult}");
-
-        var account = !string.IsNullOrEmpty(detachmentInfo.DeviceIdentifier)
-            ? $"Account: {detachmentInfo.DeviceIdentifier}"
-            : "";
-
-        ExceptionLogger.SetMetadata(account);
-        ExceptionLogger.LogException(new Exception(), ReportType.HandleLicenseDetachmentNotifier);
-
-        bool isDeviceLimitReached = detachmentInfo.DetachmentReason == LoginLimitDetectState.AccountDuplicationVersion;
-		
-        var languageHelper = MyLanguageHelper;
-
-		int? errno = LicenseHelper.TryGetCode(detachmentInfo.DetachmentReason, out int errorCode) ? (int)errorCode : null;
-
-        var msgArgs = (!isDeviceLimitReached)
-            ? (languageHelper.Sign_in_Expired_Notification_, $"{languageHelper.Your_sign_in_has_expired__Please_sign_in_again_to_continue_using_} ({errno})")
-            : (languageHelper.Account_Duplication_Notice_, languageHelper.Your_account_has_been_signed_in_on_another_device__Current_opera_);
-
-        var dialog = new NotifierDialog(
-            msgArgs.Item1,
-            msgArgs.Item2,
-            null,
-            MyConfigData,
-            ContentDialogButton.Primary,
-            MyLanguageHelper.Sign_In,
-            MyLanguageHelper.Ok);
-
-        dialog.PrimaryButtonClick += ((s, e) =>
-        {
-            LicenseHelper.ShowCurrentLicenseWebPage(MyLicenseManager.BaseConfig, MyAppSettings.UiLanguage);
-        });
-
-        var dlgResult = dialog.TryShowAsync();
-    }
 
    
     #endregion

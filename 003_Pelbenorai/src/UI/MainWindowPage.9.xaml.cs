@@ -52,10 +52,10 @@ namespace Pelbenor.ai.UI
             };
 
             // Reset developer cloud translation settings text.
-            WeakReferenceMessenger.Default.Send(new DeveloperCloudTranslationChangedMessage());
+            WeakReferenceMessenger.Default.Send(new DeveloperCloudTranslationChangedMessage(""));
 
             // Update workflow.
-            await CheckUpdateWorkflow();
+            await CheckUpdateAsync();
 
             // Observe if proxy server requires authentication.
             while (await ProxyHelper.CheckProxyIfNeedAutheticationAsync("https://license.vendor.example:443") is string url && !ProxyHelper.UseDefaultCredentials)
@@ -102,7 +102,7 @@ namespace Pelbenor.ai.UI
             else
             {
                 // Optional: ask the user whether to open the QuickStart guide on first launch.
-                await ShowQuickStartGuideIfNeeded();
+                await ShowQuickStartGuideDialogAsync();
 
                 // Show PresetGuide once per license session (after login).
                 await ShowPresetGuideIfNeeded();

@@ -40,6 +40,7 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
     private BackgroundTaskManager.BackgroundTaskManagerWindow _backgroundTaskManagerWindow;
     private ModelManager.ModelManagerWindow _modelManagerWindow;
     private Transcript _presentedHistoryItem;
+    private Transcript _selectedHistoryItem;
     private Button focusLitsItemOptionButton;
     private bool _transcribeUnlimitPlanBegun;
     private bool _ignorePointerExit;
@@ -241,7 +242,7 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
                 $"[Startup] 初始化-MainContentStage 結束  elapsed={s.ElapsedMilliseconds}ms");
         });
 
-        SetTitleBar(MyWindowTitleBar);
+        App.MainWindow.SetTitleBar(MyWindowTitleBar);
 
         UiBehaviorSettings uiBehaviorSettings = await BackToTrayHelper.LoadSettingsAsync();
         // The window goes to the tray at launch only when it was not started by user sign-in and
@@ -299,7 +300,7 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
         // LoadHistoryAsync fetches the transcript / library list.
         // HistoryListView / TextProcessingMode are still Collapsed at this point,
         // so this does NOT trigger any visual-tree flip.
-        LibraryDataLoadedAsync();
+        LoadHistoryAsync();
     }
 
     private async Task RunDeferredLaunchStepsIfNeededAsync()
@@ -313,7 +314,7 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
 
         // The quick start guide is awaited before the preset guide so the two modal windows never
         // open together.
-        await ShowQuickStartGuideIfNeeded();
+        await ShowQuickStartGuideDialogAsync();
         await ShowPresetGuideIfNeeded();
         InitializeMeetingDetection();
     }
@@ -335,13 +336,13 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
     {
         try
         {
-            var attr = MyAppSettings.Load(Pelbenor.ai.Core.Settings.AppSettings.USER_SHOW_QUICK_GUIDE_DIALOG, true);
+            var attr = !MyAppSettings.QuickStartGuideHadSeen;
 
 
             if (attr)
             {
-                QuickStartWindow window = new(GetBaseWindow());
-                await window.ShowModalAsync(BaseModalWindow.ModalType.OwnerCenter);
+                Dialogs.QuickStartGuideDialog window = new(GetBaseWindow());
+                await window.ShowAsync();
             }
         }
         catch (Exception ex)
@@ -364,6 +365,15 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
 
     public override FrameworkElement TitleBar => MyWindowTitleBar;
     public override FrameworkElement[] TitleBarElements => MyWindowTitleBar.FindChildren().ToArray();
+
+    /// <summary>
+    /// Runs a start-up stage of the main content on the UI thread once the current work there is
+    /// done, so the stage's cost falls after the window's first layout.
+    /// </summary>
+    private void ScheduleMainContentStageWork(Action work)
+    {
+        MyDispatcherQueue.TryEnqueue(Microsoft.UI.Dispatching.DispatcherQueuePriority.Low, () => work());
+    }
 
     private void TitleBarElements_SizeChanged(object sender, SizeChangedEventArgs e)
     {
@@ -570,8 +580,8 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
 
     private async void OnQuickStart_Click(object sender, RoutedEventArgs e)
     {
-        QuickStartWindow window = new(GetBaseWindow());
-        await window.ShowModalAsync(BaseModalWindow.ModalType.OwnerCenter);
+        Dialogs.QuickStartGuideDialog window = new(GetBaseWindow());
+        await window.ShowAsync();
     }
     
     private async void OnUserGuide_Click(object sender, RoutedEventArgs e)
@@ -598,7 +608,7 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
 
     private async void OnCheckUpdate_Click(object sender, RoutedEventArgs e)
     {
-        await CheckUpdateWorkflow(true);
+        await CheckUpdateAsync(true);
     }
 
     private void OnAbout_Click(object sender, RoutedEventArgs e)
@@ -645,7 +655,7 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
         var isOverlappedFrame = owner.AppWindow.Presenter is OverlappedPresenter owontPresenter && (owontPresenter.State == OverlappedPresenterState.Minimized);
         // When the owner is hidden or minimized, the window is centered on the owner's display
         // area instead of the owner, since there is no visible parent to center on.
-        var modalType = !owner.AppWindow.IsVisible || isOverlappedFrame ? BaseModalWindow.ModalType.OwnerCenter : BaseModalWindow.ModalType.ParentCenter;
+        var modalType = !owner.AppWindow.IsVisible || isOverlappedFrame ? BaseModalWindow.ModalType.ScreenCenter : BaseModalWindow.ModalType.ParentCenter;
         var frame = (owner.AppWindow.IsVisible && !isOverlappedFrame) ? null : WindowHelper.GetDisplayAreaForWindow(owner);
 
         window.ShowModalDeferred(modalType, frame);
@@ -690,7 +700,7 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
 
         window.SetRequestedTheme(owner.ActiveTheme);
         var isOverlappedFrame = owner.AppWindow.Presenter is OverlappedPresenter mwnoontPresenter && (mwnoontPresenter.State == OverlappedPresenterState.Minimized);
-        var modalType = !owner.AppWindow.IsVisible || isOverlappedFrame ? BaseModalWindow.ModalType.OwnerCenter : BaseModalWindow.ModalType.ParentCenter;
+        var modalType = !owner.AppWindow.IsVisible || isOverlappedFrame ? BaseModalWindow.ModalType.ScreenCenter : BaseModalWindow.ModalType.ParentCenter;
         var frame = (owner.AppWindow.IsVisible && !isOverlappedFrame) ? null : WindowHelper.GetDisplayAreaForWindow(owner);
 
         window.ShowModal(modalType, frame);
