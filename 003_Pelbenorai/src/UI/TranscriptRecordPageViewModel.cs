@@ -92,6 +92,16 @@ namespace Pelbenor.ai.UI
         private string? _watchedMicName;
         private string? _watchedSpeakerName;
         private bool _watchedMicSeparation;
+        public const int AutoSaveIntervalSeconds = 10;
+        private const string VisualSummaryDurationsKey = "VisualSummaryDurations";
+        private const string UnknownSpeakerLabel = "Unknown";
+        private Action<Transcript>? FinishTranscriberAction;
+        private bool IsTitleChanged;
+        private int LastDeductionPointMinutes;
+        private DateTime? LastMessageToCloudTranslatorTime;
+        private TranscriberConfigDialog? transcriberConfigDialog;
+
+        private static bool IsDevSite(com.dormetro.windows.license.enums.LicensePortalApiSiteEnum site) => site == com.dormetro.windows.license.enums.LicensePortalApiSiteEnum.Developer;
 
         #endregion
 
