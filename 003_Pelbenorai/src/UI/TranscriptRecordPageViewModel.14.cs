@@ -316,6 +316,12 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel,
         }
     }
 
+    private static byte[] ComposeVisualSummaryImage(VisualizedImageService.GenerateResult result, string title, DateTime createdAt, string logoPath) =>
+        VisualSummaryImageHelper.ComposeWithPoweredByLogo(result.ImageBytes, logoPath, title, createdAt);
+
+    private (string title, string description) GetConfirmationDialogMessage() =>
+        (MyLanguageHelper.Are_you_sure_you_want_to_specify_a_new_summary_template_, MyLanguageHelper.The_software_will_generate_a_more_appropriate_summary_content_ba_);
+
     /// <summary>
     /// Returns true only if the user confirmed; if showing the dialog throws, IsOK is read as it
     /// stands.

@@ -706,12 +706,12 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
 
         var result = await _visualBatchService.EnqueueAsync(
             transcriptUuid: Transcript!.Uuid,
-            transcriptTitle: Transcript.Title ?? string.Empty,
+            name: Transcript.Title ?? string.Empty,
             mode: mode,
-            summaryText: SummaryText,
+            summary: SummaryText,
             languageLocale: languageLocale,
             SelectedImageProvider,
-            expectedDurationSec: VisualSummaryProgressDuration);
+            expectedDurationSeconds: VisualSummaryProgressDuration);
 
         // On success the UI stays in the generating state. The completion and failure events from
         // the batch service finish it.
@@ -820,7 +820,7 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
     [RelayCommand]
     private async Task OnCopyVisualizedImageAsync()
     {
-        if (await CpoyVisualizedImageAsync())
+        if (await TryCopyComposedImageToClipboardAsync())
         {
             if (MyDelegate is not null)
                 await MyDelegate.OnShowCopyImageToastNotification();
@@ -915,7 +915,7 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
 
         // The worker and the UI waiter are started without awaiting them, so the generation
         // survives when the UI detaches.
-        _ = RunVisualizeWorkerAsync(record, mode, languageLocale, provider);
+        _ = RunVisualizeTaskAsync(record, mode, provider, languageLocale);
         _ = AwaitAndUpdateUiAsync(record, mode, languageLocale);
         return Task.CompletedTask;
     }

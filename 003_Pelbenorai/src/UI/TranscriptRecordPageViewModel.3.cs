@@ -962,7 +962,7 @@ namespace Pelbenor.ai.UI
                                     {
                                         if (!String.IsNullOrEmpty(generatedTitle))
                                         {
-                                            this.Transcript.DetailData.Title = generatedTitle;
+                                            this.Transcript.Title = generatedTitle;
                                             WeakReferenceMessenger.Default.Send(new UpdateTranscriptDetailDataMessage(this.Transcript));
                                         }
                                         else

@@ -128,7 +128,7 @@ namespace Pelbenor.ai.UI
                     else
                     {
                         // 一般轉錄功能加總
-                        Transcript.FeaturesRequiringPoints = (int)MyPelbenorPlanEngine.GetCurrentPointConsuming(transcriberConfig);
+                        Transcript.FeaturesRequiringPoints = (int)MyPelbenorPlanEngine.GetCurrentPointConsuming(transcriberConfig, false);
                     }
 
                     string[]? sl = transcriberConfig?.SpeechServiceConfig?.SpeechRecognitionLanguages;
@@ -192,7 +192,7 @@ namespace Pelbenor.ai.UI
                         deductionResult = await MyPelbenorPlanEngine.DecreaseTranscribePointUsage(
                             Transcript.FeaturesRequiringPoints, 1, 0,
                             translateC, translateCapacity,
-                            sl, tl, isFromLimitedService: true);
+                            sl, tl, isForStatisticsOnly: true);
                         hasItemsAvailable = !deductionResult.err;
                         points = deductionResult.errno;
                         httpErrorState = deductionResult.httpErrorState;

@@ -297,7 +297,7 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
             return;
         }
 
-        var confirmed = await ShowRegenerateSummaryConfirmAsync();
+        var confirmed = await ShowConfirmationDialogAsync();
         // On cancel, both the transcript and its config get the old content type back, and the
         // selection is restored. That re-enters this handler, which returns at the
         // equal-content-type check, so no second prompt appears.

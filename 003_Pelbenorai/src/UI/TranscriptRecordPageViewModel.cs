@@ -658,7 +658,7 @@ namespace Pelbenor.ai.UI
                             // have dropped since the config was saved.
                             if (!targetChannel.IsCompatibleWith(licenseManager))
                             {
-                                MyDelegate?.OnShowMessageDialog(static () => (
+                                MyDelegate?.OnShowMessageDialog(() => (
                                     MyLanguageHelper.Plan_Restriction_Reminder_,
                                     MyLanguageHelper.This_channel_is_temporarily_unavailable_due_to_a_license_downgra_));
                                 return;
@@ -666,7 +666,7 @@ namespace Pelbenor.ai.UI
                             // A channel already on air is refused with a dialog, not shared.
                             if (targetChannel.IsOnAir)
                             {
-                                MyDelegate?.OnShowMessageDialog(static () => (
+                                MyDelegate?.OnShowMessageDialog(() => (
                                     MyLanguageHelper.Channel_In_Use_,
                                     MyLanguageHelper.This_channel_is_currently_in_use__Please_choose_another_channel_));
                                 return;
@@ -800,7 +800,7 @@ namespace Pelbenor.ai.UI
             // Visualize state is reset before asking, so it is cleared even when the user cancels.
             ResetVisualizeState();
 
-            var confirmed = await ShowRegenerateSummaryConfirmAsync();
+            var confirmed = await ShowConfirmationDialogAsync();
             if (!confirmed)
                 return;
 
