@@ -535,6 +535,47 @@ namespace Pelbenor.ai.UI
             });
         }
 
+        /// <summary>
+        /// The recognised text at one offset stays the transcribing sentence until it finishes; it
+        /// is then added to the transcript's sentences. Every update is handed to the translators.
+        /// </summary>
+        private void InsertOrUpdateSentence(long offsetInTicks, string textLocale, long durationInTicks, bool isFinish, string text, string speakerId, DateTime now, bool isLastSegment)
+        {
+            var sentence = Transcript.TranscribingSentence;
+            if (sentence == Sentence.NaN || sentence.OffsetInTicks != offsetInTicks)
+            {
+                sentence = new Sentence(text, speakerId ?? "", offsetInTicks, durationInTicks, null, textLocale);
+            }
+            else
+            {
+                sentence.Text = text;
+                sentence.TextLocale = textLocale;
+                sentence.DurationInTicks = durationInTicks;
+                if (!string.IsNullOrEmpty(speakerId))
+                {
+                    sentence.SpeakerId = speakerId;
+                }
+            }
+
+            ApplyMicSeparationLabel(sentence, offsetInTicks, durationInTicks);
+            if (Transcript.IdentifySpeaker && !sentence.IsMicSeat)
+            {
+                sentence.GuestIndex = GetGuestIndex(sentence.SpeakerId);
+            }
+
+            if (isFinish)
+            {
+                Transcript.DetailData.Sentences.Add(sentence);
+                Transcript.TranscribingSentence = Sentence.NaN;
+            }
+            else
+            {
+                Transcript.TranscribingSentence = sentence;
+            }
+
+            SendToSentenceTranslator(sentence, now, isLastSegment, isFinish);
+        }
+
         private void SendToSentenceTranslator(Sentence sentence, DateTime now, bool isLastSegment, bool isFinish, bool isTextRefined = false)
         {
             // The cloud channel gets every update, even when local translation is off.
