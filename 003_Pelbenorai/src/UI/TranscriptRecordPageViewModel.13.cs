@@ -51,6 +51,28 @@ namespace Pelbenor.ai.UI
         }
 
         /// <summary>
+        /// The context of a translation: the texts of up to five sentences before the given one,
+        /// oldest first, and the (text, translation) pairs of those already translated into locale.
+        /// </summary>
+        private (List<TelnoVio.TranslationResult>, List<string>) GetPreviousTranslationsAndSentences(Transcript transcript, string locale, Sentence sentence)
+        {
+            var previousTranslations = new List<TelnoVio.TranslationResult>();
+            var previousSentences = new List<string>();
+            var sentences = transcript.DetailData.Sentences.ToList();
+            int index = sentences.IndexOf(sentence);
+            for (int i = Math.Max(0, index - 5); i < index; i++)
+            {
+                previousSentences.Add(sentences[i].Text);
+                var translation = sentences[i].GetTranslation(locale);
+                if (!string.IsNullOrEmpty(translation))
+                {
+                    previousTranslations.Add(new TelnoVio.TranslationResult(sentences[i].Text, translation));
+                }
+            }
+            return (previousTranslations, previousSentences);
+        }
+
+        /// <summary>
         /// Translates one sentence through either the custom translation service or the language
         /// model. Every result is applied on the UI dispatcher, and only if the sentence's
         /// TranslationSequence still equals translationSequence, so a newer request always wins
@@ -160,10 +182,10 @@ namespace Pelbenor.ai.UI
                 });
             }
 
-            bool sttCustomTranslationIsEnabled = Transcript.IsSttCustomTranslationEnabled(translationLanguageInfo.Locale);
+            bool sttCustomTranslationIsEnabled = GetCustomTranslationParam(sttLocale, translationLanguageInfo.Locale) != null;
             if (sttCustomTranslationIsEnabled)
             {
-                CustomTranslationParam customTranslationParam = Transcript.GetCustomTranslationParam(translationLanguageInfo.Locale);
+                CustomTranslationParam customTranslationParam = GetCustomTranslationParam(sttLocale, translationLanguageInfo.Locale)!.Value;
                 string inputTranslationLocale = customTranslationParam.InputLocale;
                 // Streams chunks from the custom service and concatenates them in the order they
                 // are handled on the UI thread.
