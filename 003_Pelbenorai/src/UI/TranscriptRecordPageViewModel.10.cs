@@ -123,7 +123,7 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
         }
         // This runs on every non-null change, including Off, so the helper has to handle the Off
         // value itself.
-        DoGptTranslateAllSentences(newValue);
+        ChangeTranslationLanguageAsync(newValue);
     }
 
     async partial void OnSelectedSummaryTranslateLanguageInfoChanged(LanguageInfo? oldValue, LanguageInfo? newValue){

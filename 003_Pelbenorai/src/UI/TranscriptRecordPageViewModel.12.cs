@@ -25,7 +25,7 @@ namespace Pelbenor.ai.UI
         /// so totalItemCount must equal the number of sentences that will finish or the bar never
         /// reaches 100.
         /// </summary>
-        private async Task TranslateCurrentSentences()
+        private async Task TranslateSentencesAsync(LanguageInfo languageInfo, List<Sentence> currentSentences, int totalItemCount, CancellationTokenSource cancellationTokenSource)
         {
             // Only touched inside dispatcher callbacks, so the increments run on the UI thread one
             // at a time.
@@ -154,7 +154,7 @@ namespace Pelbenor.ai.UI
                 {
                     //先翻譯成英文, 再翻譯成目標語言
                     var info = MyLanguageHelper.GetLanguageInfo("en-US", "");
-                    var result = await PelbenorLlm.TwoStepTranslateTextAsync(text, info.englishTitle, translationLanguageInfo.englishTitle, llmType, LlmType.Gpt4O, resultHandler, stone, prompts);
+                    var result = await PelbenorLlm.TwoStepTranslateTextAsync(text, info.englishTitle, translationLanguageInfo.englishTitle, llmType, LlmType.Gpt4O, resultHandler, stone, prompts, cancellationTokenSource.Token);
                     if (!result.IsSuccess)
                     {
                         // On failure the error text is stored as the sentence's translation and
@@ -274,7 +274,7 @@ namespace Pelbenor.ai.UI
                         }
                         else
                         {
-                            var result = await PelbenorLlm.TranslateTextAsync(text, inputLanguageTitle, keyTerms, new List<TranslationResult>(), new List<string>(), llmType, translationResultHandler, stone, prompts);
+                            var result = await PelbenorLlm.TranslateTextAsync(text, inputLanguageTitle, keyTerms, new List<TranslationResult>(), new List<string>(), llmType, translationResultHandler, stone, prompts, cancellationTokenSource.Token);
                             if (!result.IsSuccess)
                             {
                                 translationResultHandler(this.GetLlmServiceCompleteInfoString(result));
@@ -293,6 +293,11 @@ namespace Pelbenor.ai.UI
             cancellationTokenSource.Dispose();
             this.m_TranslatorCancellationTokenSource = null;
         }
+        private void SetTranslateFinishedMessage()
+        {
+            TranslatingProgressText = MyLanguageHelper.Translation_Complete_;
+        }
+
         private async Task SwitchCaptureDevicesOnUnplug(Transcriber transcriber, TranscriberConfig newConfig, bool micMissing)
         {
             try
