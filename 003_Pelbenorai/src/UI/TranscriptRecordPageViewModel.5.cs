@@ -1054,7 +1054,7 @@ namespace Pelbenor.ai.UI
                 return;
             }
 
-            var ret = await this.cloudTranslation.TriggerSummaryAsync(this.cloudTranslation.CurrentChannel);
+            (bool success, string message) ret = await this.cloudTranslation.TriggerSummaryAsync(this.cloudTranslation.CurrentChannel);
             if (ret.success == false)
             {
                 MyDelegate?.OnShowMessageDialog(() => new System.ValueTuple<string, string>(MyLanguageHelper.Error_, ret.message));
@@ -1150,7 +1150,7 @@ namespace Pelbenor.ai.UI
 
             if (shouldSend)
             {
-                var convertedLicense = LicenseProtalConvertToCloudLicenseSafely(CurrentCustomizedLicenseType);
+                var convertedLicense = CurrentCustomizedLicenseType.LicenseProtalConvertToCloudLicenseSafely();
                 if (cloudTranslation != null)
                 {
                     await cloudTranslation.UpdateLicenseCustomizationAsync(convertedLicense);

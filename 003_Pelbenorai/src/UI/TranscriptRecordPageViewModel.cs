@@ -100,6 +100,7 @@ namespace Pelbenor.ai.UI
         private int LastDeductionPointMinutes;
         private DateTime? LastMessageToCloudTranslatorTime;
         private TranscriberConfigDialog? transcriberConfigDialog;
+        private LicenseManager.CustomizedLicenseFlags CurrentCustomizedLicenseType;
 
         private static bool IsDevSite(com.dormetro.windows.license.enums.LicensePortalApiSiteEnum site) => site == com.dormetro.windows.license.enums.LicensePortalApiSiteEnum.Developer;
 
