@@ -950,7 +950,7 @@ namespace Pelbenor.ai.UI
                             // leaves the title unchanged.
                             JsonObject jsonObject = JsonNode.Parse(response).AsObject();
                             var shouldReplace = ((bool?)jsonObject["should_replace"]).GetValueOrDefault();
-                            var generatedTitle = ((string?)jsonObject["generated_title"]).GetSafeString();
+                            var generatedTitle = (string?)jsonObject["generated_title"] ?? "";
                             if (shouldReplace)
                             {
                                 // The title is set and broadcast through the first window's
@@ -967,12 +967,12 @@ namespace Pelbenor.ai.UI
                                         }
                                         else
                                         {
-                                            LogFileHelper.Log(null, "GenerateTitle success but generatedTitle is empty");
+                                            Logger.Info("GenerateTitle success but generatedTitle is empty");
                                         }
                                     }
                                     catch (Exception ex)
                                     {
-                                        LogFileHelper.Log(ex, "TranscriptRecordPageViewModel GenerateTitle dispatcher enqueue");
+                                        Logger.Error(ex, "TranscriptRecordPageViewModel GenerateTitle dispatcher enqueue");
                                     }
                                 });
                             }
