@@ -128,7 +128,7 @@ namespace Pelbenor.ai.UI
                     else
                     {
                         // 一般轉錄功能加總
-                        Transcript.FeaturesRequiringPoints = (int)MyPelbenorPlanEngine.GetCurrentPointConsuming(transcriberConfig);
+                        Transcript.FeaturesRequiringPoints = (int)MyPelbenorPlanEngine.GetCurrentPointConsuming(transcriberConfig, false);
                     }
 
                     string[]? sl = transcriberConfig?.SpeechServiceConfig?.SpeechRecognitionLanguages;
@@ -192,7 +192,7 @@ namespace Pelbenor.ai.UI
                         deductionResult = await MyPelbenorPlanEngine.DecreaseTranscribePointUsage(
                             Transcript.FeaturesRequiringPoints, 1, 0,
                             translateC, translateCapacity,
-                            sl, tl, isFromLimitedService: true);
+                            sl, tl, isForStatisticsOnly: true);
                         hasItemsAvailable = !deductionResult.err;
                         points = deductionResult.errno;
                         httpErrorState = deductionResult.httpErrorState;
@@ -533,6 +533,47 @@ namespace Pelbenor.ai.UI
             {
                 InsertOrUpdateSentence(offsetInTicks, textLocale, durationInTicks, isFinish, cookingText, speakerId, now, isLastSegment);
             });
+        }
+
+        /// <summary>
+        /// The recognised text at one offset stays the transcribing sentence until it finishes; it
+        /// is then added to the transcript's sentences. Every update is handed to the translators.
+        /// </summary>
+        private void InsertOrUpdateSentence(long offsetInTicks, string textLocale, long durationInTicks, bool isFinish, string text, string speakerId, DateTime now, bool isLastSegment)
+        {
+            var sentence = Transcript.TranscribingSentence;
+            if (sentence == Sentence.NaN || sentence.OffsetInTicks != offsetInTicks)
+            {
+                sentence = new Sentence(text, speakerId ?? "", offsetInTicks, durationInTicks, null, textLocale);
+            }
+            else
+            {
+                sentence.Text = text;
+                sentence.TextLocale = textLocale;
+                sentence.DurationInTicks = durationInTicks;
+                if (!string.IsNullOrEmpty(speakerId))
+                {
+                    sentence.SpeakerId = speakerId;
+                }
+            }
+
+            ApplyMicSeparationLabel(sentence, offsetInTicks, durationInTicks);
+            if (Transcript.IdentifySpeaker && !sentence.IsMicSeat)
+            {
+                sentence.GuestIndex = GetGuestIndex(sentence.SpeakerId);
+            }
+
+            if (isFinish)
+            {
+                Transcript.DetailData.Sentences.Add(sentence);
+                Transcript.TranscribingSentence = Sentence.NaN;
+            }
+            else
+            {
+                Transcript.TranscribingSentence = sentence;
+            }
+
+            SendToSentenceTranslator(sentence, now, isLastSegment, isFinish);
         }
 
         private void SendToSentenceTranslator(Sentence sentence, DateTime now, bool isLastSegment, bool isFinish, bool isTextRefined = false)

@@ -92,6 +92,17 @@ namespace Pelbenor.ai.UI
         private string? _watchedMicName;
         private string? _watchedSpeakerName;
         private bool _watchedMicSeparation;
+        public const int AutoSaveIntervalSeconds = 10;
+        private const string VisualSummaryDurationsKey = "VisualSummaryDurations";
+        private const string UnknownSpeakerLabel = "Unknown";
+        private Action<Transcript>? FinishTranscriberAction;
+        private bool IsTitleChanged;
+        private int LastDeductionPointMinutes;
+        private DateTime? LastMessageToCloudTranslatorTime;
+        private TranscriberConfigDialog? transcriberConfigDialog;
+        private LicenseManager.CustomizedLicenseFlags CurrentCustomizedLicenseType;
+
+        private static bool IsDevSite(com.dormetro.windows.license.enums.LicensePortalApiSiteEnum site) => site == com.dormetro.windows.license.enums.LicensePortalApiSiteEnum.Developer;
 
         #endregion
 
@@ -648,7 +659,7 @@ namespace Pelbenor.ai.UI
                             // have dropped since the config was saved.
                             if (!targetChannel.IsCompatibleWith(licenseManager))
                             {
-                                MyDelegate?.OnShowMessageDialog(static () => (
+                                MyDelegate?.OnShowMessageDialog(() => (
                                     MyLanguageHelper.Plan_Restriction_Reminder_,
                                     MyLanguageHelper.This_channel_is_temporarily_unavailable_due_to_a_license_downgra_));
                                 return;
@@ -656,7 +667,7 @@ namespace Pelbenor.ai.UI
                             // A channel already on air is refused with a dialog, not shared.
                             if (targetChannel.IsOnAir)
                             {
-                                MyDelegate?.OnShowMessageDialog(static () => (
+                                MyDelegate?.OnShowMessageDialog(() => (
                                     MyLanguageHelper.Channel_In_Use_,
                                     MyLanguageHelper.This_channel_is_currently_in_use__Please_choose_another_channel_));
                                 return;
@@ -790,7 +801,7 @@ namespace Pelbenor.ai.UI
             // Visualize state is reset before asking, so it is cleared even when the user cancels.
             ResetVisualizeState();
 
-            var confirmed = await ShowRegenerateSummaryConfirmAsync();
+            var confirmed = await ShowConfirmationDialogAsync();
             if (!confirmed)
                 return;
 
