@@ -237,7 +237,7 @@ public partial class LanguageHelper : LocalizationHelperBase
         catch (CultureNotFoundException) { uiLocale = CultureInfo.CurrentCulture.Name; }
 
         // Source Language
-        if (appSettings.AutoTitleSummaryLanguageType == LLMResultsOutputLanguages.FirstLanguage)
+        if (appSettings.AutoTitleSummaryLanguageType == AutoTitleSummaryLanguageType.Default)
             return uiLocale;
 
         string dominantLocale = string.Empty;
@@ -541,6 +541,19 @@ public class LanguageInfo : INotifyPropertyChanged
 
     public string azureTTSFemale = default;
     public string azureTTSMale = default;
+
+    public LanguageInfo() { }
+
+    /// <summary>
+    /// For the SpecialLanguages entries, which are not in languages.json: the locale, the title and
+    /// the English title, then further names of the language that have no field here.
+    /// </summary>
+    public LanguageInfo(string locale, string title, string englishTitle, params string[] otherTitles)
+    {
+        this.locale = locale;
+        this.title = title;
+        this.englishTitle = englishTitle;
+    }
 
     public string Locale => locale;
 

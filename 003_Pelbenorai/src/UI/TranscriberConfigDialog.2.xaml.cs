@@ -200,59 +200,6 @@ namespace Pelbenor.ai.UI
             this.ViewModel.UpdateWordSetList(ViewModel.SelectedWordSet.Id);
         }
 
-        private async void LanguageInfoButtonUserControl_DeleteClicked(object sender, RoutedEventArgs e)
-        {
-            var languageInfoButtonUserControl = sender as LanguageInfoButtonUserControl;
-            var result = await languageInfoButtonUserControl.ShowDeleteConfirmationDialog(MyLanguageHelper.Delete_language_,
-                                        MyLanguageHelper.DeleteConfirmationForLanguageCannotBeCanceled_,
-                                        MyLanguageHelper.Delete_,
-                                        MyLanguageHelper.Cancel_,
-                                        Microsoft.UI.Xaml.Controls.ContentDialogButton.Secondary,
-                                        null,
-                                        null,
-                                        0);
-            // Only the primary (Delete) button removes the language; cancel or closing the dialog
-            // leaves it untouched.
-            if (result == Microsoft.UI.Xaml.Controls.ContentDialogResult.Primary)
-            {
-                languageInfoButtonUserControl.DeleteSelfFromDataSource();
-                // The remaining time is recalculated after deletion, before the on-air fix-up
-                // below.
-                await ViewModel.CalculateAndDisplayRemainingTimeAsync();
-                //if useron airis one of deleted items, switch another on air
-                if (this.ViewModel.SttLanguages.Where(x => x.IsOnAir).IsEmpty())
-                {
-                    // First throws if the collection became empty, so at least one language must
-                    // remain after deletion.
-                    this.ViewModel.SttLanguages.First().IsOnAir = true;
-                }
-                //if useron airis one of deleted items, switch another on air
-                if (this.ViewModel.RtiAvailableLanguageInfoCollection.Where(x => x.IsOnAir).IsEmpty())
-                {
-                    // The RTI collection gets the same fix-up independently, so each list keeps
-                    // exactly one on-air fallback when its active item was deleted.
-                    this.ViewModel.RtiAvailableLanguageInfoCollection.First().IsOnAir = true;
-                }
-            }
-        }
-
-        private async void LanguageInfoButtonUserControl_Clicked(object sender, RoutedEventArgs e)
-        {
-            // With one language or none, clicking does nothing, so the only language cannot be
-            // switched off air; a null collection compares false and falls through to the toggle.
-            if (ViewModel.SttLanguages?.Count() <= 1)
-                {
-                }
-            else
-                {
-                    var languageInfoButtonUserControl = sender as LanguageInfoButtonUserControl;
-                    // Clicking toggles the on-air state of that language, and the remaining time
-                    // is recalculated to match.
-                    languageInfoButtonUserControl.IsOnAir = !languageInfoButtonUserControl.IsOnAir;
-                    await ViewModel.CalculateAndDisplayRemainingTimeAsync();
-                }
-        }
-
         private void OpenModelManagerButton_Click(object sender, RoutedEventArgs e)
         {
             App.MainWindow?.MainPage?.OpenModelManagerWindow();

@@ -247,7 +247,7 @@ public partial class TranscriberConfigDialog :
         MakeFinishConfig();
 
         // Capture snapshot before closing dialog
-        await CaptureConfirmSnapshotAsync();
+        await SnapshotConfirm();
 
         // In batch mode, start fly animation before closing
         if (ViewModel.IsBatchMode && ConfirmSnapshot != null)
@@ -272,48 +272,6 @@ public partial class TranscriberConfigDialog :
     public RenderTargetBitmap ConfirmSnapshot { get; private set; }
     public Task FlyAnimationTask { get; private set; }
     public Size ConfirmSnapshotSize { get; private set; }
-    /// <summary>Size of the dialog's content while it is still shown; null when the content is no element.</summary>
-    private Size? ContentPanelSizeBeforeHidden =>
-        Content is FrameworkElement root ? new Size(root.ActualWidth, root.ActualHeight) : null;
-
-    private async Task CaptureConfirmSnapshotAsync()
-    {
-        /*
-         ┌──────────────────────────── Page ────────────────────────────────┐   
-         │10pix padding    10pix padding    10pix padding    10pix padding │
-         │░░░┌───────────────────────Grid ────────────────────────┐       │
-         │░░░│                50pix margin                        │       │  
-         │░░░│   ┌─────────────────ScrollViewer ───────────────┐   │       │
-         │░░░│   │                  10pix margin               │   │       │
-         │░░░│   │   ┌──────────────contentPanel ────────┐     │   │       │
-         │░░░│   │   │                 10 pix padding     │     │   │       │
-         │░░░│   │   │  Dialog                            │     │   │       │
-         │░░░│   │   │                                    │     │   │       │
-         │░░░│   │   │                                    │     │   │       │
-         │░░░│   │   │                                    │     │   │       │
-         │░░░│   │   │                                    │     │   │       │
-         │░░░│   │   │                                    │     │   │       │
-         │░░░│   │   └────────────────────────────────────┘     │   │       │
-         │░░░│   └──────────────────────────────────────────────┘   │       │
-         │░░░└──────────────────────────────────────────────────────┘       │
-         └──────────────────────────────────────────────────────────────────┘
-         */
-        int totalPadding = 160; // window margin 50x2, page padding 10x4, contentPanel padding 10x2, ScrollViewer margin 10x2
-        int verticalTitleBar = 32; // This dialog is not using BaseWindow
-        // Null means no size was recorded, and the fallback below switches to the parent window's
-        // actual size.
-        Size? aspectSize = ContentPanelSizeBeforeHidden;
-        double scale = Settings.ConfirmSnapshotScale;
-        // The bitmap is rendered while the dialog is still visible, before Opacity is set to 0 and
-        // Ok() closes it.
-        ConfirmSnapshot = await ImageRenderer.RenderDialogAsBitmapAsync(this, scale);
-        // Width adds the padding only when a pre-hidden panel size exists; otherwise the parent
-        // width is used as is. Height always adds the title bar and padding. Example: panel
-        // 600x400 gives 760 by 592 (400+32+160).
-        ConfirmSnapshotSize = new Size(
-            (aspectSize?.Width + totalPadding) ?? MyParentWindow.Width,
-            (aspectSize?.Height ?? MyParentWindow.Height) + verticalTitleBar + totalPadding);
-    }
 
     private void InputMicrophone_Menu_Opening(object sender, object e)
     {

@@ -265,6 +265,9 @@ namespace Pelbenor.ai.Core.Models
 
     public class TranslationConfig
     {
+        // Values of TranslationMode: 0 full sentence, 1 instant; any positive value translates in real time.
+        public enum TranslationModes { FullSentence, Instant, Bidirectional }
+
         public int TranslationMode;
         public bool EnableRTI;
         public string LanguageLocale = "";

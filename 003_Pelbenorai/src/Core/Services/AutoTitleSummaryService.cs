@@ -170,8 +170,7 @@ public sealed class AutoTitleSummaryService : IAutoTitleSummaryService
                             WeakReferenceMessenger.Default.Send(new UpdateHistoryRecordSortMessage(transcript));
                         });
                     },
-                    dormetroStone, prompts, ct,
-                    requireForcedSummaryTag: true);
+                    dormetroStone, prompts, ct);
 
                 // A model call that finishes without success is only logged. If the finished
                 // callback never ran, finally reports the summary as unavailable.

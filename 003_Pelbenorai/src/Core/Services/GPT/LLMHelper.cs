@@ -442,7 +442,7 @@ public class LLMHelper
         }
         else
         {
-            var messages = App.GetService<PelbenorPromptCollection>().GenerateEnhancedTranslationPrompt(responseLanguageEnglishTitle, text, previousTranslations, previousSentences);
+            var messages = App.GetService<PelbenorPromptCollection>().GenerateEnhancedTranslationPrompt(responseLanguageEnglishTitle, text, references: previousTranslations, previousSentences: previousSentences);
             
             if (model == ChatModel.TALDATEC_FineTuned)  // HACK: workaround for translation.
             {
