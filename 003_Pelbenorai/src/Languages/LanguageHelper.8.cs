@@ -837,5 +837,18 @@ namespace Pelbenor.ai.Languages
             get => languageInfo_103;
             private set => this.SetProperty(ref languageInfo_103, value);
         }
+        private string please_Confirm_;
+        public string Please_Confirm_
+        {
+            get => please_Confirm_;
+            private set => this.SetProperty(ref please_Confirm_, value);
+        }
+        private string confirm_;
+        public string Confirm_
+        {
+            get => confirm_;
+            private set => this.SetProperty(ref confirm_, value);
+        }
+
     }
 }

@@ -109,10 +109,13 @@ public sealed partial class MainWindowPage
     /// <summary>
     /// 從 [顯示一個通知] 訊息收到後的後續流程
     /// </summary>
-    private void OnGlobalToast(object r, GlobalToastMessage m) => MyDispatcherQueue.TryEnqueue(() =>
+    private void OnGlobalToast(object r, GlobalToastMessage m) => MyDispatcherQueue.TryEnqueue(async () =>
     {
-        NotificationQueue.Clear();
-        NotificationQueue.Show(m.Value.content, 3000, m.Value.type);
+        NotificationQueue.Children.Clear();
+        var toast = new InfoBar { Title = m.Value.title, Message = m.Value.message, IsOpen = true };
+        NotificationQueue.Children.Add(toast);
+        await Task.Delay(3000);
+        NotificationQueue.Children.Remove(toast);
     });
 
 

@@ -148,7 +148,7 @@ namespace Pelbenor.ai.UI
 
         public async Task AlertMessage(string title, string description)
         {
-            await ShowAlertDialogAsync(dialog => dialog.SetMessage(title, description));
+            await ShowMessageDialogAsync(dialog => dialog.SetMessage(title, description));
         }
         
         /// <summary>
@@ -157,40 +157,9 @@ namespace Pelbenor.ai.UI
         /// </summary>
         public async Task AlertMessage(Func<(string title, string description)> contentProvider)
         {
-            await ShowAlertDialogAsync(dialog => dialog.SetMessage(contentProvider));
+            await ShowMessageDialogAsync(dialog => dialog.SetMessage(contentProvider));
         }
         
-        private async Task ShowAlertDialogAsync(Action<MessageDialog> setContent)
-        {
-            var dialog = new MessageDialog();
-            setContent(dialog);
-            var content = new DialogHolderControl(dialog);
-            
-            // The live XamlRoot is only asked for once the window has loaded. Before that, or when
-            // it returns null, the cached root is used instead. With neither, the alert is dropped
-            // silently rather than thrown.
-            var xamlRoot = IsWindowLoaded ? GetXamlRootSafe() : null;
-            
-            if (xamlRoot == null && _cachedXamlRoot != null)
-                xamlRoot = _cachedXamlRoot;
-            
-            if (xamlRoot == null)
-                return;
-            
-            var alertDialog = new ContentDialog
-            {
-                XamlRoot = xamlRoot,
-                Content = content,
-                IsPrimaryButtonEnabled = true,
-            };
-            alertDialog.PrimaryButtonClick += (s, e) => dialog.OnPrimaryButtonClick();
-            alertDialog.Closing += (s, e) => dialog.OnClosing(e);
-            await alertDialog.ShowAsync();
-            // The dialog's XamlRoot is cleared after it closes so that it does not keep a
-            // reference to the window's visual tree.
-            alertDialog.XamlRoot = null;
-        }
-
         // MARK: - History List
 
         private async Task LoadHistoryAsync()

@@ -164,7 +164,6 @@ namespace Pelbenor.ai.UI
                     // The page gets a callback so it can ask this window to stop the transcriber.
                     var parameter = new Tuple<Transcript, Action<Transcript>>(selectedTranscript, OnTranscriptRecordPage_StopTranscriber);
                     TranscriptRecordFrame.Navigate(typeof(TranscriptRecordPage), parameter);
-                    ResetRecordPageTransition();
 
                     if (selectedTranscript != null)
                     {

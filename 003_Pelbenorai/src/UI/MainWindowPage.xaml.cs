@@ -225,81 +225,23 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
         MyVocal8Helper.StartMonitor();
     }
 
-    private async void MainWindowPage_Loaded(object sender, RoutedEventArgs e)
+    private void MainWindowPage_Loaded(object sender, RoutedEventArgs e)
     {
         var sw = Stopwatch.StartNew();
         App.GetService<Pelbenor.ai.Core.Services.FacilityLogger>().LogDebug($"[Startup] MainWindowPage_Loaded 開始執行");
 
-        // Content metadata and the speech engine are assigned inside the scheduled stage work, not
-        // at once, so their cost falls inside that stage and its elapsed time is logged on its
-        // own.
-        ScheduleMainContentStageWork(() =>
-        {
-            var s = Stopwatch.StartNew();
-            MainContentPageMetaData = MainContentViewModel.MyPageMetaData;
-            ViewModel.SpeechProcessEngine = App.GetService<SpeechProcessEngine>();
-            App.GetService<Pelbenor.ai.Core.Services.FacilityLogger>().LogDebug(
-                $"[Startup] 初始化-MainContentStage 結束  elapsed={s.ElapsedMilliseconds}ms");
-        });
-
         App.MainWindow.SetTitleBar(MyWindowTitleBar);
-
-        UiBehaviorSettings uiBehaviorSettings = await BackToTrayHelper.LoadSettingsAsync();
-        // The window goes to the tray at launch only when it was not started by user sign-in and
-        // the setting says to go back to the tray on minimize.
-        bool shouldEnterTray = !IsStartWithUserLogin() && uiBehaviorSettings.BackToTrayOption == BackToTrayOptions.OnMinimized;
-
-        //pass to App for LaunchActivated logic
-        App.IsStayOnTrayAfterLaunch = shouldEnterTray;
-
-        // Direct sign-in after entering the tray applies only when the window is headed for the
-        // tray, so both conditions must hold; otherwise the window opens normally.
-        bool shouldDirectSignInAfterTrayEnter = shouldEnterTray && ShouldRestoreDirectSignInState();
-        if (shouldDirectSignInAfterTrayEnter)
-        {
-            //pre-set Welcome displayed to prevent MainWindow flashing before Tray hide
-            ViewModel.IsWelcomeMessageDisplayed = true;
-        }
-
-        UnlockWindowSize();
-        EnsureTrayStateAsync();
-
-        // Placement on a display area is skipped when the window goes straight from the tray to
-        // sign-in, so it is not moved or shown before being hidden.
-        if (!shouldDirectSignInAfterTrayEnter)
-        {
-            App.MainWindow.PickOpenBoundsForDisplayArea();
-        }
-
-        //Tray icon at system start-up should not show notification
-        if (!shouldEnterTray)
-        {
-            App.GetService<ITaskNotificationService>().Activate(NotificationQueue);
-        }
 
         //Need to check machine SN first for Localhost if any existing license SN is present
         // The start: update check, proxy, licence mode, word sets, release notes, then sign-in.
         OnLoadActionAsync(this, true);
 
-        var triggerSwitch = new Action(BeginMultiLanguageTypingToggleBadgeAnimation);
-        ScenesPage.ViewModel.SceneSettingsTriggerSwitch = triggerSwitch;
-        App.GetService<Pelbenor.ai.Core.Services.FacilityLogger>().LogDebug($"[Startup] ScenesPage.ViewModel.SceneSettingsTriggerSwitch wired");
-
-        _ = TryLoadImageForCustomizedMenuItemAsync();
-        _ = TryShowLaunchGuideAsync();
-
-        _ = App.GetService<IWordSetService>().EnsureSeedListsAsync();
-
         InitializeMeetingDetection();
-        RefreshMeetingButtonState();
 
         App.GetService<Pelbenor.ai.Core.Services.FacilityLogger>().LogDebug($"[Startup] MainWindowPage_Loaded 結束  elapsed={sw.ElapsedMilliseconds}ms");
 
         // ── LibraryDataStage ──
-        // Runs AFTER ContentDataStage completes (RunLaunchOnContentDataStage guarantees it).
         // LoadHistoryAsync fetches the transcript / library list.
-        // HistoryListView / TextProcessingMode are still Collapsed at this point,
-        // so this does NOT trigger any visual-tree flip.
         LoadHistoryAsync();
     }
 
@@ -526,45 +468,15 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
         }
     }
 
-    private async Task OpenLicenseInformationDialog()
-    {
-        LicenseInfoWindow licenseInfoWindow = new(GetBaseWindow(), ViewModel.IsPackagedMode, MyLicenseManager, MyAppSettings, (isPrimaryAction) =>
-        {
-            _ = MyDispatcherQueue.TryEnqueue(async () =>
-            {
-                if (isPrimaryAction)
-                {
-                    // The primary action shows the waiting screen and disconnects both devices
-                    // before signing in again, so device events cannot reach the page during the
-                    // switch.
-                    ShowSignOutWaitingScreen();
-                    MyCameraKitHelper.Disconnect();
-                    MyVocal8Helper.Disconnect();
-                    await SignInLicensePortalAgain(true);
-                }
-                else
-                {
-                    await RefreshLicenseAfterChangeAsync();
-                }
-            });
-        });
-
-        await licenseInfoWindow.ShowModalAsync(BaseModalWindow.ModalType.ParentCenter);
-    }
-
     private async Task RefreshLicenseAfterChangeAsync()
     {
-        // Reconciling the usage journal is best effort; if it fails, the license data is still
-        // refreshed.
-        try { App.GetService<Pelbenor.ai.Core.Features.MicroPlanModule.Services.IEntitlementUsageJournalService>().ReconcileEpochToStore(); } catch { }
-
-        ViewModel.NotifyLicenseDataChanged();
-        await ViewModel.Initialize();
+        // The changed licence is reloaded through the sign-in flow, without signing out.
+        await SignInLicensePortalAgain(false);
     }
 
     private async void OnLicense_Click(object sender, RoutedEventArgs e)
     {
-        await OpenLicenseInformationDialog();
+        await OpenLicenseInformationAsync();
     }
 
     private async void RedeemCode_Click(object sender, RoutedEventArgs e)
@@ -584,21 +496,9 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
         await window.ShowAsync();
     }
     
-    private async void OnUserGuide_Click(object sender, RoutedEventArgs e)
+    private void OnUserGuide_Click(object sender, RoutedEventArgs e)
     {
-        string filePath = App.GetUserGuidePDTFilePath();
-
-        // The user guide is copied from the package assets on first use; this assumes the guide
-        // path lies in the cache folder under the same file name.
-        if (!File.Exists(filePath))
-        {
-            string name = Path.GetFileName(filePath);
-            StorageFile file = await StorageFile.GetFileFromApplicationUriAsync(new Uri($"ms-appx:///Assets/{name}"));
-
-            await file.CopyAsync(await StorageFolder.GetFolderFromPathAsync(App.GetCacheFolderPath()), name);
-        }
-
-        _ = await Windows.System.Launcher.LaunchFileAsync(await StorageFile.GetFileFromPathAsync(filePath));
+        OpenUserGuide();
     }
 
     private async void OnSupport_Click(object sender, RoutedEventArgs e)
@@ -611,10 +511,10 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
         await CheckUpdateAsync(true);
     }
 
-    private void OnAbout_Click(object sender, RoutedEventArgs e)
+    private async void OnAbout_Click(object sender, RoutedEventArgs e)
     {
-        AboutWindow window = new(GetBaseWindow());
-        window.ShowModal(BaseModalWindow.ModalType.ParentCenter);
+        // The about box is the app name and version in the page's message dialog.
+        await AlertMessage(MyLanguageHelper.About_, $"Pelbenor.ai {ProjectHelper.GetVersion()}");
     }
 
     private void BackgroundTaskManagerButton_Click(object sender, RoutedEventArgs e)

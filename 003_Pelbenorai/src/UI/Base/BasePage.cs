@@ -30,7 +30,7 @@ public class BasePage : Page
     /// Searched on every access; null while the page has no BaseWindowPage ancestor in the visual
     /// tree.
     /// </summary>
-    protected BaseWindowPage? BaseWindowPage => VisualHelper.FindParentOfType<BaseWindowPage>(this);
+    protected BaseWindowPage? BaseWindowPage => VisualHelper.GetAncestorOfType<BaseWindowPage>(this);
 
     protected virtual BaseWindow? GetBaseWindow()
     {

@@ -1,5 +1,6 @@
 using Pelbenor.ai.Core.Settings;
 using Pelbenor.ai.UI.Base;
+using WinUIEx;
 
 namespace Pelbenor.ai.UI.FeaturePages;
 

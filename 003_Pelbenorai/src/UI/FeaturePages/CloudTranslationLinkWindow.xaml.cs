@@ -17,7 +17,7 @@ public sealed partial class CloudTranslationLinkWindow : BaseModalWindow
     public CloudTranslationLinkWindow(BaseWindow parentWindow, CloudTranslationModule cloudTranslation) : base(parentWindow)
     {
         InitializeComponent();
-        this.SetWindowSizeControl(false, true, true);
+        WindowHelper.SetWindowSizeControl(this, false, true, true);
         MinHeight = 500;
         MinWidth = 350;
         this.SetWindowSize(350, 500);

@@ -235,7 +235,7 @@ public sealed partial class LiveTranslationChannelManagementPage : BaseWindowPag
         Button optionButton = (Button)sender;
 
         // 找到 Button 父控件（假設是 Border），並顯示其 ContextFlyout
-        var contentGrid = optionButton.FindParentOfType<Border>();
+        var contentGrid = VisualHelper.GetAncestorOfType<Border>(optionButton);
         if (contentGrid != null)
         {
             if (contentGrid.ContextFlyout is MenuFlyout flyout)
@@ -270,7 +270,7 @@ public sealed partial class LiveTranslationChannelManagementPage : BaseWindowPag
 
             // The channel is created with the voice gender opposite to the user's own setting: a
             // Female user setting gives Male, and anything else gives Female.
-            var voiceGender = LanguageInfo.ResolveEffectiveGender(MyAppSettings.VoiceGender) == Pelbenor.ai.Core.Enums.SpeakerGender.Female
+            var voiceGender = LanguageInfo.ResolveEffectiveGender(MyAppSettings.VoiceGender) == LanguageInfo.VoiceGender.Female
                 ? com.dormetro.windows.suncake.enums.VoiceGenderEnum.Male
                 : com.dormetro.windows.suncake.enums.VoiceGenderEnum.Female; // 對方的性別與自己相反
 
@@ -427,7 +427,7 @@ public sealed partial class LiveTranslationChannelManagementPage : BaseWindowPag
         {
             // The Border of the item whose menu is opening is remembered here. PointerExited skips
             // hiding its buttons, and the Closed handler resets them.
-            _currentMenuOpenBorder = triggerButton.FindParentOfType<Border>();
+            _currentMenuOpenBorder = VisualHelper.GetAncestorOfType<Border>(triggerButton);
             if (_currentMenuOpenBorder != null)
             {
                 if (_currentMenuOpenBorder.FindName("OptionButton") is Button optionButton)
