@@ -718,4 +718,53 @@ public partial class LanguageHelper : LocalizationHelperBase
 
     #endregion
 
+    private string notice_;
+    private string _invite_code_rti;
+    private string reached_Limit_Of_How_Many_In_Visualized_Summary_;
+    private string copy_LANNENO_PLUS_;
+    private string visualized_summary_limit_reason_;
+    private string pro_Feature;
+    private string visit_Pricing_Page;
+    private string visual_Summary_Not_Available;
+
+    public string Notice_
+    {
+        get => notice_; private set => SetProperty(ref notice_, value);
+    }
+
+    public string invite_code_rti
+    {
+        get => _invite_code_rti; private set => SetProperty(ref _invite_code_rti, value);
+    }
+
+    public string Reached_Limit_Of_How_Many_In_Visualized_Summary_
+    {
+        get => reached_Limit_Of_How_Many_In_Visualized_Summary_; private set => SetProperty(ref reached_Limit_Of_How_Many_In_Visualized_Summary_, value);
+    }
+
+    public string Copy_LANNENO_PLUS_
+    {
+        get => copy_LANNENO_PLUS_; private set => SetProperty(ref copy_LANNENO_PLUS_, value);
+    }
+
+    public string Visualized_summary_limit_reason_
+    {
+        get => visualized_summary_limit_reason_; private set => SetProperty(ref visualized_summary_limit_reason_, value);
+    }
+
+    public string Pro_Feature
+    {
+        get => pro_Feature; private set => SetProperty(ref pro_Feature, value);
+    }
+
+    public string Visit_Pricing_Page
+    {
+        get => visit_Pricing_Page; private set => SetProperty(ref visit_Pricing_Page, value);
+    }
+
+    public string Visual_Summary_Not_Available
+    {
+        get => visual_Summary_Not_Available; private set => SetProperty(ref visual_Summary_Not_Available, value);
+    }
+
 }

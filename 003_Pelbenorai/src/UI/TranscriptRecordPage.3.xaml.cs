@@ -64,60 +64,6 @@ namespace Pelbenor.ai.UI
             return;
         }
 
-        private async void SpeakerTextBox_LostFocus(object sender, RoutedEventArgs e)
-        {
-            Microsoft.UI.Xaml.Controls.TextBox text_box = (Microsoft.UI.Xaml.Controls.TextBox)sender;
-            // With no speakers in the table there is nothing to rename, but the editing flag below
-            // is still cleared.
-            if (ViewModel.Transcript.SpeakersListInfoTable.Count > 0)
-            {
-                string input = string.Empty;
-                // The box is bound to a speaker index, not to a list position, so the table is
-                // searched for the entry whose Index matches.
-                int speakerIndex = (int)text_box.DataContext;
-                for (int i = 0; i < ViewModel.Transcript.SpeakersListInfoTable.Count; i++)
-                {
-                    if (ViewModel.Transcript.SpeakersListInfoTable[i].Index == speakerIndex)
-                    {
-                        ViewModel.Transcript.SpeakersListInfoTable[i].Name = text_box.Text;
-                        // The name is stored first so sentence speaker indexes and the replace
-                        // dictionary both see the new name.
-                        UpdateSentencesSpeakerIndex();
-
-                        string speakerName = ViewModel.Transcript.SpeakersListInfoTable[i].Name;
-                        string oldSpeakerName = ViewModel.Transcript.SpeakersListInfoTable[i].OldPlaceHolderText;
-                        // The old placeholder maps to the new name; renaming again overwrites the
-                        // entry for that placeholder instead of adding a second one.
-                        ViewModel.speakerNameReplaceDictionary[oldSpeakerName] = speakerName;
-
-                        foreach (Sentence ustn in ViewModel.Transcript.DetailData.Sentences)
-                        {
-                            input += ustn.Text;
-                        }
-                        // Speaker names are part of the searchable text, so matches are recomputed
-                        // and the cursor resets to the first match, or null when there are none.
-                        ViewModel.MyMatchTextLocations = ViewModel.MyWordsMatchHelper.FindMatches(ViewModel.SearchText);
-                        ViewModel.CurrentMatchSearchLocation = ViewModel.MyMatchTextLocations.FirstOrDefault() ?? null;
-                        OnUpdatePrevAndNextSearchButton();
-
-                        // The dual-speaker summary is refreshed only for exactly two speakers,
-                        // while slide time remains and the plan allows cloud translation for the
-                        // summary locale.
-                        if (ViewModel.Transcript.SpeakersListInfoTable.Count == 2 && ViewModel.slideRemainedDurationInSeconds > 0 && ViewModel.MyPelbenorPlanEngine.CanUseCloudTranslation(ViewModel.Transcript.SummaryTranslateLocale))
-                        {
-                            await ViewModel.UpdateSummaryAndFiveQuestionsForDualSpeakerAsync();
-                        }
-
-                        // The table position i is passed, not the speaker Index.
-                        ViewModel.OnSpeakerNameChanged(i, text_box.Text);
-                    }
-                }
-            }
-            // Cleared after the awaited summary update, so the transcript reads as still editing
-            // while that update runs.
-            ViewModel.Transcript.IsEditingSpeaker = false;
-        }
-
         private void SpeakerTextBox_KeyDown(object sender, KeyRoutedEventArgs e)
         {
             if (e.Key == Windows.System.VirtualKey.Enter)
@@ -860,38 +806,7 @@ namespace Pelbenor.ai.UI
 
         private async void CopyImageKeyboardAccelerator_Invoked(KeyboardAccelerator sender, KeyboardAcceleratorInvokedEventArgs args)
         {
-            try
-            {
-                var visualizedImageUrl = ViewModel.VisualizedImageUrl;
-                if (string.IsNullOrEmpty(visualizedImageUrl)) return;
-
-                // copy file to clipboard
-                WinRT.Interop.InitializeWithWindow.Initialize(App.MainWindow.DataPackage, App.MainWindow.WindowHandle);
-
-                App.MainWindow.DataPackage.RequestedOperation = DataPackageOperation.Copy;
-
-                // On success the file itself goes to the clipboard; otherwise the same path is
-                // offered as a bitmap stream.
-                var (isSuccess, isTmp, filePath) = await ViewModel.GetFilePath();
-
-                if (isSuccess)
-                {
-                    StorageFile storageFile = await StorageFile.GetFileFromPathAsync(filePath);
-                    App.MainWindow.DataPackage.SetStorageItems(new List<StorageFile>() { storageFile });
-                    // Not awaited, so the toast timer runs while the clipboard is set.
-                    OnShowCopyImageToastNotification();
-                }
-                else
-                {
-                    App.MainWindow.DataPackage.SetBitmap(RandomAccessStreamReference.CreateFromFile(await StorageFile.GetFileFromPathAsync(filePath)));
-                }
-
-                Clipboard.SetContent(App.MainWindow.DataPackage);
-            }
-            catch (Exception exc)
-            {
-                NLog.LogManager.GetCurrentClassLogger().Error("Failed to copy image: " + exc.Message);
-            }
+            await ViewModel.CopyVisualizedImageCommand.ExecuteAsync(null);
         }
 
         /// <summary>

@@ -17,14 +17,15 @@ public sealed partial class TranscriptRecordPage : BasePage, ITranscriptRecordPa
     {
         MyDispatcherQueue.TryEnqueue(() =>
         {
-            ViewModel.TranscribeSelectUID = highlightTextLocation.UID;
-            MySentencesView.ScrollIntoView(MySentencesView.SelectedItem);
-            // The tab switches only when the match belongs to the other view than the one shown.
-            // Any selected item that is not a TabViewItem leaves the tab as is.
-            if (MyTabControl.SelectedItem is TabViewItem viewItem && highlightTextLocation.IsTranscriptWindow != (viewItem == MyTab1))
-            {
-                MyTabControl.SelectedItem = MyTab1;
-            }
+            // Null or a negative index means there is no match to show.
+            if (highlightTextLocation is null || highlightTextLocation.SentenceIndex < 0) return;
+            var sentence = ViewModel.Transcript.DetailData.Sentences[highlightTextLocation.SentenceIndex];
+            MySentencesView.ScrollIntoView(sentence);
+            // The match is coloured like a summary match, over [start, start+length) of its sentence.
+            var range = FindRichEditBoxForSentence(sentence)?.Document.GetRange(highlightTextLocation.StartPosition, highlightTextLocation.StartPosition + highlightTextLocation.Length);
+            if (range == null) return;
+            range.CharacterFormat.BackgroundColor = Windows.UI.Color.FromArgb(255, 0x74, 0xBA, 0x00);
+            range.CharacterFormat.ForegroundColor = Microsoft.UI.Colors.White;
         });
     }
 
@@ -81,7 +82,7 @@ public sealed partial class TranscriptRecordPage : BasePage, ITranscriptRecordPa
         {
             await ContentDialogHelper.ShowMessageDialogAsync(XamlRoot, ViewModel.MyLanguageHelper.Notice_, ViewModel.MyLanguageHelper.invite_code_rti, ViewModel.MyLanguageHelper.Yes_, ViewModel.MyLanguageHelper.No_);
             // This runs after the dialog's await returns.
-            ViewModel.NavigateToSettings(nameof(AdvancedPage));
+            await App.OpenSettingsWindowAsync(GetBaseWindow() ?? App.MainWindow);
         });
         // The flag is cleared straight away, while the dialog is only queued, so repeated calls
         // before it shows still produce one alert.

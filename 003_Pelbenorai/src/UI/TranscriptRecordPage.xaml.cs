@@ -91,7 +91,7 @@ namespace Pelbenor.ai.UI
             {
                 MyDispatcherQueue.TryEnqueue(() =>
                 {
-                    ViewModel.SetCurrentSentencePosition(ViewModel.Transcript.DetailData.Sentences[0]);
+                    ViewModel.SelectedSentence = ViewModel.Transcript.DetailData.Sentences[0];
                 });
             }
         }

@@ -11,6 +11,8 @@ public sealed class VisualSummaryStatisticsService
     private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
     private const string CloudFileName = "VisualSummary.statistics";
     private const string StatisticsFolderName = "VisualSummaryStatistics";
+    /// <summary>Visual summaries an unlicensed user may create.</summary>
+    public const int MaxFreeCount = 30;
 
     private readonly SemaphoreSlim _saveLock = new(1, 1);
     private readonly VisualSummaryStatistics _statistics;
