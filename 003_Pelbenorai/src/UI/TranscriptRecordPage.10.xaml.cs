@@ -821,7 +821,7 @@ namespace Pelbenor.ai.UI
                 else if (ViewModel.IsDownloadButtonVisible)
                 {
                     args.Handled = true;
-                    if (await ViewModel.CpoyVisualizedImageAsync())
+                    if (await ViewModel.TryCopyComposedImageToClipboardAsync())
                     {
                         await OnShowCopyImageToastNotification();
                     }

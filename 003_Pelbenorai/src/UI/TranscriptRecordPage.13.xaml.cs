@@ -19,7 +19,7 @@ namespace Pelbenor.ai.UI;
 
 public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipient<LogoutMessage>, IRecipient<TranscriptRecordStopMessage>, IRecipient<UiLanguageChangedMessage>, ITranscriberDelegate
 {
-    private async Task<bool> TryCopyComposedImageToClipboardAsync()
+    internal async Task<bool> TryCopyComposedImageToClipboardAsync()
     {
         // An empty or missing image is reported as failure without touching the clipboard.
         if (_composedImageBytes == null || _composedImageBytes.Length == 0)
