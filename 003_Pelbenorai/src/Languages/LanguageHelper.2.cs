@@ -800,5 +800,17 @@ namespace Pelbenor.ai.Languages
             get => export_;
             private set => SetProperty(ref export_, value);
         }
+        private string saved_to_;
+        public string Saved_to_
+        {
+            get => saved_to_;
+            private set => SetProperty(ref saved_to_, value);
+        }
+        private string the_channel_history_has_been_cleared_;
+        public string The_channel_history_has_been_cleared_
+        {
+            get => the_channel_history_has_been_cleared_;
+            private set => SetProperty(ref the_channel_history_has_been_cleared_, value);
+        }
     }
 }

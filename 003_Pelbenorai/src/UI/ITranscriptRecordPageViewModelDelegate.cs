@@ -43,4 +43,13 @@ public interface ITranscriptRecordPageViewModelDelegate
     /// </summary>
     Task OnShowCopySuccessedToastNotification();
     Task OnShowCopyImageToastNotification();
+    /// <summary>
+    /// Toast for a saved file; the provider gives the title and the saved path.
+    /// </summary>
+    void OnShowFileSavedToastNotification(Func<(string title, string message)> contentProvider);
+    void OnShowCleaningHistorySuccessedNonAutoDisappearToastNotification();
+    /// <summary>
+    /// Shows a sentence's finished translation; null means no translation came back.
+    /// </summary>
+    void OnTranslateSentenceCompleted(Sentence sentence, string? translatedText);
 }

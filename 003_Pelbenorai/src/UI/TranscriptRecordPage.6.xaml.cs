@@ -1,6 +1,9 @@
+using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.UI.Windowing;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
+using Pelbenor.ai.Core.Messages;
+using Pelbenor.ai.Core.Models;
 using Pelbenor.ai.UI.Base;
 using Pelbenor.ai.UI.UserControls;
 
@@ -60,4 +63,13 @@ public sealed partial class TranscriptRecordPage : BasePage, ITranscriptRecordPa
     /// </summary>
     private string GetUseHeadsetOrSpeakerphoneSuggestionDialogConfirmButtonCaption() =>
         MyLanguageHelper.Continue_!;
+
+    public void OnShowFileSavedToastNotification(Func<(string title, string message)> contentProvider) =>
+        WeakReferenceMessenger.Default.Send(new GlobalToastMessage(contentProvider()));
+
+    public void OnShowCleaningHistorySuccessedNonAutoDisappearToastNotification() =>
+        WeakReferenceMessenger.Default.Send(new GlobalToastMessage((MyLanguageHelper.Clear_History_!, MyLanguageHelper.The_channel_history_has_been_cleared_!)));
+
+    public void OnTranslateSentenceCompleted(Sentence sentence, string? translatedText) =>
+        DispatcherQueue.TryEnqueue(() => sentence.TranslatedText = translatedText ?? "");
 }

@@ -62,19 +62,19 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel,
 
     /// <summary>
     /// Does nothing unless a cloud translation channel exists and has a QR code URL; picker cancel
-    /// also returns silently.
+    /// also returns silently. Returns the saved file's path, or null when nothing was saved.
     /// </summary>
-    private async Task SaveQrCodeAsJpgAsync()
+    private async Task<string?> SaveQrCodeAsJpgAsync()
     {
         if (cloudTranslation == null)
         {
-            return;
+            return null;
         }
 
         var channel = cloudTranslation.CurrentChannel;
         if (channel == null || string.IsNullOrEmpty(channel.QrCodeUrl))
         {
-            return;
+            return null;
         }
 
         try
@@ -92,34 +92,36 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel,
             var file = await picker.PickSaveFileAsync();
             if (file == null)
             {
-                return;
+                return null;
             }
 
             // Rendered at 1024 pixels with the plan's logo placed in the QR code.
             await QRCodeUtility.GenerateAndSaveQRCodeWithIconAsJpg(channel.QrCodeUrl, file, 1024, App.SharedPelbenorPlanViewModel.LogoForQrCode);
+            return file.Path;
         }
         catch (Exception ex)
         {
             // Any failure, including picker or write errors, is shown to the user with the
             // exception message.
             MyDelegate?.OnShowMessageDialog(() => (string.Empty, ex.Message));
+            return null;
         }
     }
 
     /// <summary>
     /// Same preconditions and flow as the JPEG save, but writes a vector PDF.
     /// </summary>
-    private async Task SaveQrCodeAsPdfAsync()
+    private async Task<string?> SaveQrCodeAsPdfAsync()
     {
         if (cloudTranslation == null)
         {
-            return;
+            return null;
         }
 
         var channel = cloudTranslation.CurrentChannel;
         if (channel == null || string.IsNullOrEmpty(channel.QrCodeUrl))
         {
-            return;
+            return null;
         }
 
         try
@@ -134,14 +136,16 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel,
             var file = await picker.PickSaveFileAsync();
             if (file == null)
             {
-                return;
+                return null;
             }
 
             await QRCodeUtility.GenerateVectorQRCodeWithIconAsPdf(channel.QrCodeUrl, file, App.SharedPelbenorPlanViewModel.LogoForQrCode, default, 100f);
+            return file.Path;
         }
         catch (Exception ex)
         {
             MyDelegate?.OnShowMessageDialog(() => (string.Empty, ex.Message));
+            return null;
         }
     }
 

@@ -142,7 +142,7 @@ namespace Pelbenor.ai.UI
                                 ILlmService.ResultHandler twoStepResultHandler = (newText, isInterrupted, isEnd) =>
                                 {
                                     // DeepSeek V4/V3.2：只啟用 thinking（tag 名稱相同）
-                                    newText = BaseLlmService.RemoveThinkTag(newText, isPickResult: false);
+                                    newText = RemoveThinkTag(newText, isPickResult: false);
 
                                     // An interrupted callback shows only this chunk, which holds
                                     // the error text on failure, and ends the spinner. Accumulated
@@ -151,7 +151,7 @@ namespace Pelbenor.ai.UI
                                     {
                                         UpdateSummaryTranslationViewTextAsync(newText);
                                         IsSummaryTranslating = false;
-                                        return true;
+                                        return;
                                     }
 
                                     responsingTwoStepText.Append(newText);
@@ -159,7 +159,7 @@ namespace Pelbenor.ai.UI
                                     // Each callback rebuilds the whole visible text from confirmed
                                     // plus in-progress text, with think tags stripped. The view is
                                     // replaced, not appended, on every chunk.
-                                    var pickResultText = confirmedTwoStepText.ToString() + BaseLlmService.RemoveThinkTag(responsingTwoStepText.ToString(), isPickResult: true);
+                                    var pickResultText = confirmedTwoStepText.ToString() + RemoveThinkTag(responsingTwoStepText.ToString(), isPickResult: true);
 
                                     UpdateSummaryTranslationViewTextAsync(pickResultText);
 
@@ -171,7 +171,7 @@ namespace Pelbenor.ai.UI
                                         responsingTwoStepText.Clear();
                                         IsSummaryTranslating = false;
                                     }
-                                    return true;
+                                    return;
                                 };
                                 var twoStepTranslationResult = await PelbenorLlm.TwoStepTranslateTextAsync(
                                     summary,
@@ -180,7 +180,7 @@ namespace Pelbenor.ai.UI
                                     LlmType.DeepSeekV32,
                                     PelbenorLlm.DefaultLlmType,
                                     twoStepResultHandler,
-                                    rallyStone, promptCollection
+                                    rallyStone, promptCollection, CancellationToken.None
                                     );
 
                                 if (!twoStepTranslationResult.IsSuccess)
@@ -207,18 +207,18 @@ namespace Pelbenor.ai.UI
                     ILlmService.ResultHandler resultHandler = (newText, isInterrupted, isEnd) =>
                         {
                             // DeepSeek V4/V3.2：只啟用 thinking（tag 名稱相同）
-                            newText = BaseLlmService.RemoveThinkTag(newText, isPickResult: false);
+                            newText = RemoveThinkTag(newText, isPickResult: false);
 
                             if (isInterrupted)
                             {
                                 UpdateSummaryTranslationViewTextAsync(newText);
                                 IsSummaryTranslating = false;
-                                return true;
+                                return;
                             }
                             
                             responsingText.Append(newText);
 
-                            var pickResultText = confirmedText.ToString() + BaseLlmService.RemoveThinkTag(responsingText.ToString(), isPickResult: true);
+                            var pickResultText = confirmedText.ToString() + RemoveThinkTag(responsingText.ToString(), isPickResult: true);
 
                             UpdateSummaryTranslationViewTextAsync(pickResultText);
                             
@@ -228,11 +228,11 @@ namespace Pelbenor.ai.UI
                                 responsingText.Clear();
                                 IsSummaryTranslating = false;
                             }
-                            return true;
+                            return;
                         };
                     var result = await PelbenorLlm.TranslateTextAsync(summary, translationLanguageInfo.englishTitle, 
                         new List<Tuple<string, string, bool>>(), new List<TranslationResult>(), new List<string>(), 
-                        llmType, resultHandler, rallyStone, promptCollection
+                        llmType, resultHandler, rallyStone, promptCollection, CancellationToken.None
                     );
                     
                     if (!result.IsSuccess)

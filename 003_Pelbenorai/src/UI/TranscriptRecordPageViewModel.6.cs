@@ -630,14 +630,20 @@ namespace Pelbenor.ai.UI
 
                 var previousSentences = this.mTranscriber?.GetPreviousSentences().ToList();
 
+                // The locale the translation lands in: in bidirectional mode, the spoken locale the
+                // sentence was not in.
+                string translateLocale = translationLanguageInfo.IsBidirectionalTranslation()
+                    ? (sentence.TextLocale == Transcript.SpokenLocale1 ? Transcript.SpokenLocale2 : Transcript.SpokenLocale1) ?? ""
+                    : translationLanguageInfo.Locale;
+
                 DoTranslateSentenceTask(sentence, translationLanguageInfo, previousSentences, isFinalTranslation && IsEnableRTI,
-                (Sentence sentence, bool success, string translation, string translateLocale) =>
+                (Exception? error) =>
                 {
                     MyDispatcherQueue.TryEnqueue(() =>
                     {
-                        if (success)
+                        if (error == null)
                         {
-                            sentence.SetTranslation(translateLocale, translation);
+                            sentence.SetTranslation(translateLocale, sentence.TranslatedText);
 
                             if (isFinalTranslation)
                             {
@@ -653,27 +659,22 @@ namespace Pelbenor.ai.UI
                         {
                             // A failed translation removes any earlier partial translation for
                             // that locale instead of leaving stale text.
-                            sentence.DeleteTranslation(translateLocale);
+                            sentence.Translations?.Remove(translateLocale);
                         }
                     });
                 },
 
-                (Sentence sentence, long startTimeInTicks, long endTimeInTicks, int chunkCount, string translateLocale, bool isFinish) =>
+                (long startTimeInTicks, long endTimeInTicks, TextReplacerHelper.TextReplaceResult translationReplacedResult) =>
                 {
                     MyDispatcherQueue.TryEnqueue(() =>
                     {
-                        if (App.IsDebug)
+                        if (System.Diagnostics.Debugger.IsAttached)
                         {
-                            var time = ToMillisecondString(endTimeInTicks - startTimeInTicks);
-                            var msg = $"*=*=* Time: {time}, Chunk: {chunkCount}, translateLocale: {translateLocale}, Sentence => OffsetInTicks: {sentence.OffsetInTicks}, TextLocale: {sentence.TextLocale}, Text: {sentence.Text} *=*=*";
-                            Log.Debug(msg);
+                            var time = $"{TimeSpan.FromTicks(endTimeInTicks - startTimeInTicks).TotalMilliseconds:0} ms";
+                            var msg = $"*=*=* Time: {time}, translateLocale: {translateLocale}, Sentence => OffsetInTicks: {sentence.OffsetInTicks}, TextLocale: {sentence.TextLocale}, Text: {sentence.Text} *=*=*";
+                            Logger.Debug(msg);
 
-                            if (this.DebugViewModel != null)
-                            {
-                                this.DebugViewModel.LastTranslationTime = sentence.Text;
-                            }
-
-                            Log.Debug("Translation Time => " + time);
+                            Logger.Debug("Translation Time => " + time);
                         }
                     });
                 },
@@ -699,8 +700,8 @@ namespace Pelbenor.ai.UI
 
             var diarizationMode = transcriberConfig.DiarizationMode;
 
-            // 一定要Stereo才有辦法MicSeparation，MineMic將麥克風通道靜音，所以也支援
-            if (diarizationMode != SpeakerDiarizationMode.Stereo && diarizationMode != SpeakerDiarizationMode.MineMic)
+            // 一定要Microphone才有辦法MicSeparation，Combined將麥克風通道靜音，所以也支援
+            if (diarizationMode != SpeakerDiarizationMode.Microphone && diarizationMode != SpeakerDiarizationMode.Combined)
             {
                 return;
             }
@@ -716,12 +717,12 @@ namespace Pelbenor.ai.UI
             // first active channel is non-negative.
             var isOn = !attribution.IsSystemAudio && chs is not null && chs.Count > 0 && chs[0] >= 0;
 
-            if (diarizationMode == SpeakerDiarizationMode.Stereo)
+            if (diarizationMode == SpeakerDiarizationMode.Microphone)
             {
                 sentence.SpeakerId = isOn ? chLabel : "Guest";
                 sentence.IsMicSeat = isOn;
             }
-            else if (isOn) // MineMic 只有 "有聲麥克風" 會出字
+            else if (isOn) // Combined 只有 "有聲麥克風" 會出字
             {
                 sentence.SpeakerId = chLabel;
                 sentence.IsMicSeat = true;

@@ -171,16 +171,16 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
     /// set.
     /// </summary>
     [ObservableProperty]
-    private LanguageInfo _selectedTranslateLanguageInfo = erNotSupported;
+    private LanguageInfo _selectedTranslateLanguageInfo = LanguageInfo.Off;
 
     [ObservableProperty]
-    private LanguageInfo? _deductionPointsTranslateLanguage = erNotSupported;
+    private LanguageInfo? _deductionPointsTranslateLanguage = LanguageInfo.Off;
 
     [ObservableProperty]
     private bool _isShowTranslateProgress = false;
 
     [ObservableProperty]
-    private LanguageInfo _selectedSummaryTranslateLanguageInfo = erNotSupported;
+    private LanguageInfo _selectedSummaryTranslateLanguageInfo = LanguageInfo.Off;
 
     /// <summary>
     /// Changing this also raises change notifications for the two dependent properties, so their

@@ -133,5 +133,32 @@ namespace Pelbenor.ai.UI
 
         [ObservableProperty]
         private bool _isPlaying;
+
+        /// <summary>
+        /// Shows the summary translation streamed so far; the model's callbacks may arrive off the UI
+        /// thread.
+        /// </summary>
+        private Task UpdateSummaryTranslationViewTextAsync(string text)
+        {
+            MyDispatcherQueue.TryEnqueue(() => SummaryText = text);
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Drops the model's &lt;think&gt;…&lt;/think&gt; reasoning. A streamed chunk loses only whole
+        /// blocks; with isPickResult the text keeps what follows the last &lt;/think&gt; and hides an
+        /// unclosed &lt;think&gt; and all after it.
+        /// </summary>
+        private static string RemoveThinkTag(string text, bool isPickResult)
+        {
+            text = System.Text.RegularExpressions.Regex.Replace(text ?? "", "<think>.*?</think>", "", System.Text.RegularExpressions.RegexOptions.Singleline);
+            if (!isPickResult)
+                return text;
+            int end = text.LastIndexOf("</think>", StringComparison.Ordinal);
+            if (end >= 0)
+                text = text.Substring(end + "</think>".Length);
+            int start = text.IndexOf("<think>", StringComparison.Ordinal);
+            return start >= 0 ? text.Substring(0, start) : text;
+        }
     }
 }
