@@ -850,5 +850,48 @@ namespace Pelbenor.ai.Languages
             private set => this.SetProperty(ref confirm_, value);
         }
 
+            private string automatic_Export_File_;
+        public string Automatic_Export_File_
+        {
+            get => automatic_Export_File_;
+            private set => this.SetProperty(ref automatic_Export_File_, value);
+        }
+        private string copy_Image_;
+        public string Copy_Image_
+        {
+            get => copy_Image_;
+            private set => this.SetProperty(ref copy_Image_, value);
+        }
+        private string copy_Url_;
+        public string Copy_Url_
+        {
+            get => copy_Url_;
+            private set => this.SetProperty(ref copy_Url_, value);
+        }
+        private string disable_;
+        public string Disable_
+        {
+            get => disable_;
+            private set => this.SetProperty(ref disable_, value);
+        }
+        private string enable_;
+        public string Enable_
+        {
+            get => enable_;
+            private set => this.SetProperty(ref enable_, value);
+        }
+        private string open_Url_;
+        public string Open_Url_
+        {
+            get => open_Url_;
+            private set => this.SetProperty(ref open_Url_, value);
+        }
+        private string save_QRCode_;
+        public string Save_QRCode_
+        {
+            get => save_QRCode_;
+            private set => this.SetProperty(ref save_QRCode_, value);
+        }
+
     }
 }

@@ -65,6 +65,13 @@ public class BaseContentDialog : ContentDialog
 
     public bool IsOK { get; private set; }
 
+    /// <summary>Shows the close button, with the UI's Close text, when true.</summary>
+    public bool ShowCloseButton
+    {
+        get => !string.IsNullOrEmpty(CloseButtonText);
+        set => CloseButtonText = value ? MyLanguageHelper.Close_ : null;
+    }
+
     public async Task<bool> ShowOkCancelAsync()
     {
         try

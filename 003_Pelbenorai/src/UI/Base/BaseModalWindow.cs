@@ -31,6 +31,38 @@ public class BaseModalWindow : BaseWindow
         ParentCenter
     }
 
+    public enum BackdropType { None, Mica, Acrylic }
+
+    public enum SizeStyle { Small, Medium, Large }
+
+    /// <summary>The window's system backdrop, set from XAML.</summary>
+    public BackdropType WindowBackdropType
+    {
+        get => field;
+        set
+        {
+            field = value;
+            SystemBackdrop = value switch
+            {
+                BackdropType.Mica => new MicaBackdrop(),
+                BackdropType.Acrylic => new DesktopAcrylicBackdrop(),
+                _ => null
+            };
+        }
+    }
+
+    /// <summary>A fixed window size in place of the parent's size, set from XAML.</summary>
+    public SizeStyle WindowSizeStyle
+    {
+        get => field;
+        set
+        {
+            field = value;
+            var (width, height) = value switch { SizeStyle.Small => (480, 400), SizeStyle.Medium => (720, 540), _ => (960, 720) };
+            this.SetWindowSize(width, height);
+        }
+    }
+
     /// <summary>
     /// Every live modal is tracked here from construction until Closed, so exit code can find and
     /// close them.

@@ -98,7 +98,7 @@ namespace Pelbenor.ai.UI.UserControls
             };
         }
 
-        public static Microsoft.UI.Xaml.Visibility GetSettingVisibility(bool isHover, bool hasMoreButton, bool keepMoreButtonArea)
+        public Microsoft.UI.Xaml.Visibility GetSettingVisibility(bool isHover, bool hasMoreButton, bool keepMoreButtonArea)
         {
             // The more button shows only while the pointer is over the tile and both flags are
             // true; with either flag false it stays collapsed even on hover. Collapsed frees the
