@@ -1159,9 +1159,9 @@ namespace Pelbenor.ai
         {
             // Failures writing to the event log go to the local log instead, so logging never
             // throws back to the caller.
-            var log = new EventLog() { Source = "Application Error" };
             try
             {
+                var log = new EventLog() { Source = "Application Error" };
                 log.WriteEntry($"Pelbenor.ai: {featureMessage}{Environment.NewLine}" +
                     $"{ExceptionIgnoreFilePathMessage(ex)}", EventLogEntryType.Error);
             }

@@ -1,0 +1,66 @@
+// Job: importing an audio file for batch transcription (FileTranscriptionBatchService, the cloud
+// path) in a signed-in user's temporary folder, against the stand-in's batch transcription
+// routes: the job is uploaded, polled to its result and saved as a library transcript.
+using com.dormetro.windows.license.enums;
+using NAudio.Wave;
+using Pelbenor.ai.Core.Features.FileTranscriptionModule.Interfaces;
+using Pelbenor.ai.Core.Features.FileTranscriptionModule.Models;
+using Pelbenor.ai.Core.Features.FileTranscriptionModule.Services;
+using Pelbenor.ai.Core.Helpers;
+using Pelbenor.ai.Core.Models;
+using Pelbenor.ai.Core.Services;
+using Pelbenorai.Tests.Common;
+using Xunit;
+using PelbenoraiApp = Pelbenor.ai.App;
+
+namespace Pelbenorai.Tests.Library;
+
+[Collection("app user folder")]
+public sealed class FileTranscriptionJobTests(StandInServerFixture server) : IClassFixture<StandInServerFixture>, IAsyncLifetime
+{
+    private readonly string _dir = Directory.CreateTempSubdirectory("filejob-").FullName;
+
+    public async Task InitializeAsync()
+    {
+        TranscriptionBatchApiService.SetEndpoint($"{server.BaseUrl}/core/api/transcription/batch");
+        TranscriptionBatchApiService.SetToken("token");
+        await PelbenoraiApp.InitializeUserContextAsync(LicenseModeEnum.Personal, _dir);
+    }
+
+    public Task DisposeAsync()
+    {
+        PelbenoraiApp.ResetUserContext();
+        Directory.Delete(_dir, true);
+        return Task.CompletedTask;
+    }
+
+    [Fact]
+    public async Task ImportedAudioIsTranscribedInTheCloudAndSavedToTheLibrary()
+    {
+        var wav = Path.Combine(_dir, "standup.wav");
+        using (var writer = new WaveFileWriter(wav, new WaveFormat(16000, 16, 1)))
+            writer.Write(new byte[16000], 0, 16000);
+        var service = PelbenoraiApp.GetService<IFileTranscriptionBatchService>();
+        var completed = new TaskCompletionSource<FileTranscriptionJob>();
+        service.JobCompleted += (_, job) => completed.TrySetResult(job);
+
+        var enqueued = await service.EnqueueAsync([wav], new FileTranscriptionOption { Locales = ["en-US"], Engine = SttEngineType.Azure });
+        Assert.True(enqueued.Success);
+
+        // The service polls every ten seconds; the stand-in's job is ready after one. The client's
+        // address is static and other tests point it at their own server: keep it on this one.
+        for (var i = 0; i < 150 && !completed.Task.IsCompleted; i++)
+        {
+            TranscriptionBatchApiService.SetEndpoint($"{server.BaseUrl}/core/api/transcription/batch");
+            await Task.WhenAny(completed.Task, Task.Delay(200));
+        }
+        var job = await completed.Task.WaitAsync(TimeSpan.Zero);
+        Assert.Equal(FileTranscriptionJobState.Completed, job.State);
+        var transcript = Assert.Single(PelbenoraiApp.GetService<LibraryService>().SharedLibrary.Transcripts);
+        Assert.Equal(job.TranscriptUuid, transcript.Uuid);
+        Assert.Equal("standup", transcript.Title);
+        // The stand-in's phrase names the uploaded (staged) copy and its size.
+        Assert.EndsWith($".wav ({new FileInfo(wav).Length} bytes)", Assert.Single(transcript.DetailData.Sentences).Text);
+        Assert.Equal(await File.ReadAllBytesAsync(wav), await File.ReadAllBytesAsync(PathHelper.GetAudioFilePath(transcript.Audio)));
+    }
+}
