@@ -15,7 +15,7 @@ using PelbenoraiApp = Pelbenor.ai.App;
 
 namespace Pelbenorai.Tests.Library;
 
-[Collection("app user folder")]
+[Collection(FileTranscriptionJobCollection.Name)]
 public sealed class FileTranscriptionJobTests(StandInServerFixture server) : IClassFixture<StandInServerFixture>, IAsyncLifetime
 {
     private readonly string _dir = Directory.CreateTempSubdirectory("filejob-").FullName;
@@ -47,14 +47,8 @@ public sealed class FileTranscriptionJobTests(StandInServerFixture server) : ICl
         var enqueued = await service.EnqueueAsync([wav], new FileTranscriptionOption { Locales = ["en-US"], Engine = SttEngineType.Azure });
         Assert.True(enqueued.Success);
 
-        // The service polls every ten seconds; the stand-in's job is ready after one. The client's
-        // address is static and other tests point it at their own server: keep it on this one.
-        for (var i = 0; i < 150 && !completed.Task.IsCompleted; i++)
-        {
-            TranscriptionBatchApiService.SetEndpoint($"{server.BaseUrl}/core/api/transcription/batch");
-            await Task.WhenAny(completed.Task, Task.Delay(200));
-        }
-        var job = await completed.Task.WaitAsync(TimeSpan.Zero);
+        // The service polls every ten seconds; the stand-in's job is ready after one.
+        var job = await completed.Task.WaitAsync(TimeSpan.FromSeconds(30));
         Assert.Equal(FileTranscriptionJobState.Completed, job.State);
         var transcript = Assert.Single(PelbenoraiApp.GetService<LibraryService>().SharedLibrary.Transcripts);
         Assert.Equal(job.TranscriptUuid, transcript.Uuid);
@@ -63,4 +57,12 @@ public sealed class FileTranscriptionJobTests(StandInServerFixture server) : ICl
         Assert.EndsWith($".wav ({new FileInfo(wav).Length} bytes)", Assert.Single(transcript.DetailData.Sentences).Text);
         Assert.Equal(await File.ReadAllBytesAsync(wav), await File.ReadAllBytesAsync(PathHelper.GetAudioFilePath(transcript.Audio)));
     }
+}
+
+// The batch client's address and token, and the user folder, are statics that other tests set:
+// the job runs alone, after the parallel collections.
+[CollectionDefinition(Name, DisableParallelization = true)]
+public sealed class FileTranscriptionJobCollection
+{
+    public const string Name = "file transcription job";
 }
