@@ -34,12 +34,18 @@ public sealed class FileTranscriptionJobTests(StandInServerFixture server) : ICl
         return Task.CompletedTask;
     }
 
+    private string Wav(string name)
+    {
+        var wav = Path.Combine(_dir, name);
+        using var writer = new WaveFileWriter(wav, new WaveFormat(16000, 16, 1));
+        writer.Write(new byte[16000], 0, 16000);
+        return wav;
+    }
+
     [Fact]
     public async Task ImportedAudioIsTranscribedInTheCloudAndSavedToTheLibrary()
     {
-        var wav = Path.Combine(_dir, "standup.wav");
-        using (var writer = new WaveFileWriter(wav, new WaveFormat(16000, 16, 1)))
-            writer.Write(new byte[16000], 0, 16000);
+        var wav = Wav("standup.wav");
         var service = PelbenoraiApp.GetService<IFileTranscriptionBatchService>();
         var completed = new TaskCompletionSource<FileTranscriptionJob>();
         service.JobCompleted += (_, job) => completed.TrySetResult(job);
@@ -56,6 +62,27 @@ public sealed class FileTranscriptionJobTests(StandInServerFixture server) : ICl
         // The stand-in's phrase names the uploaded (staged) copy and its size.
         Assert.EndsWith($".wav ({new FileInfo(wav).Length} bytes)", Assert.Single(transcript.DetailData.Sentences).Text);
         Assert.Equal(await File.ReadAllBytesAsync(wav), await File.ReadAllBytesAsync(PathHelper.GetAudioFilePath(transcript.Audio)));
+    }
+
+    [Fact]
+    public async Task RefusedUploadFailsTheJobAtOnceAndClearingItDropsTheStagedAudio()
+    {
+        TranscriptionBatchApiService.SetToken(string.Empty);
+        var service = PelbenoraiApp.GetService<IFileTranscriptionBatchService>();
+        var failed = new TaskCompletionSource<FileTranscriptionJob>();
+        service.JobChanged += (_, job) => { if (job.State == FileTranscriptionJobState.Failed) failed.TrySetResult(job); };
+
+        var enqueued = await service.EnqueueAsync([Wav("refused.wav"), Path.Combine(_dir, "missing.wav")],
+            new FileTranscriptionOption { Locales = ["en-US"], Engine = SttEngineType.Azure });
+
+        var job = Assert.Single(enqueued.Jobs); // a missing file is skipped
+        await failed.Task.WaitAsync(TimeSpan.FromSeconds(10));
+        Assert.Equal("unauthorized", job.ErrorMessage);
+        Assert.Equal(0, job.RetryCount);
+        Assert.True(File.Exists(job.AudioStagingFullPath));
+        service.ClearFinished();
+        Assert.Empty(service.Jobs);
+        Assert.False(File.Exists(job.AudioStagingFullPath));
     }
 }
 
