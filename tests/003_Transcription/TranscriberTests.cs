@@ -68,7 +68,7 @@ public sealed class TranscriberTests : IDisposable
     }
 
     [Fact]
-    public async Task CapturedAudioIsRecordedTimedAndFinishedOnceWhenStoppedFromPause()
+    public async Task CapturedAudioIsRecordedAcrossPauseAndResumeAndFinishedOnceWhenStoppedFromPause()
     {
         var config = Config();
         config.SpeechAudioCapturerConfig.OutputFolderPath = _dir;
@@ -83,22 +83,32 @@ public sealed class TranscriberTests : IDisposable
         var chunk = new byte[9600]; // 0.1 s at 48 kHz, 16-bit mono
         for (var i = 0; i < chunk.Length; i += 2)
             BitConverter.TryWriteBytes(chunk.AsSpan(i), (short)(8000 * Math.Sin(i * Math.PI / 48)));
-        for (var i = 0; i < 25; i++)
+        void Capture(int chunks)
         {
-            transcriber.OnVolumeMeter(-20);
-            transcriber.OnBuffer(chunk, chunk.Length, 0.1);
+            for (var i = 0; i < chunks; i++)
+            {
+                transcriber.OnVolumeMeter(-20);
+                transcriber.OnBuffer(chunk, chunk.Length, 0.1);
+            }
         }
+        Capture(25);
         await transcriber.PauseAsync();
-        await transcriber.StopAsync();
         await session.WaitAsync(TimeSpan.FromSeconds(5));
+        Capture(5); // dropped while paused
+        // Resuming continues the same recording and its running duration.
+        var resumed = transcriber.ResumeAsync();
+        Capture(10);
+        await transcriber.PauseAsync();
+        await resumed.WaitAsync(TimeSpan.FromSeconds(5));
+        await transcriber.StopAsync();
 
-        Assert.Equal([1, 2], listener.Durations.Select(d => (int)d));
-        Assert.Equal(25, listener.Volumes.Count);
+        Assert.Equal([1, 2, 3], listener.Durations.Select(d => (int)d));
+        Assert.Equal(40, listener.Volumes.Count);
         Assert.Equal(1, listener.Stopped);
         Assert.Equal(1, listener.Converting);
         // Without an AAC encoder (Media Foundation) the recording is written and kept as WAV.
         Assert.Equal([""], listener.Converted);
         using var reader = new WaveFileReader(wav);
-        Assert.Equal(TimeSpan.FromSeconds(2.5), reader.TotalTime);
+        Assert.Equal(TimeSpan.FromSeconds(3.5), reader.TotalTime);
     }
 }
