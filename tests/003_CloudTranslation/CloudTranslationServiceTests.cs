@@ -1,6 +1,4 @@
-// Ready for when ChannelInfo, ICloudTranslationService and CloudTranslationService compile in the
-// app build (ChannelInfo waits on App.xaml.cs for the QR logo): drop this #if and its #endif.
-#if APP_SERVICES_IN_BUILD
+// Job (issue 13): a cloud-translation channel created, joined, fed, edited and deleted through the app's service.
 using com.dormetro.windows.suncake.enums;
 using com.dormetro.windows.suncake.utils;
 using Newtonsoft.Json.Linq;
@@ -91,4 +89,3 @@ public class CloudTranslationServiceTests : IDisposable
         Assert.Empty(await _service.GetChannelsAsync());
     }
 }
-#endif

@@ -1,6 +1,4 @@
-// Ready for when WordSetService, SignInFlowCoordinator and AppSettings compile in the app build
-// (they wait on App.xaml.cs and the settings/language classes): drop this #if and its #endif.
-#if APP_SERVICES_IN_BUILD
+// Job (issue 12): the settings window's values saved and loaded again.
 using Microsoft.UI.Xaml;
 using Nucs.JsonSettings;
 using Pelbenor.ai.Core.Enums;
@@ -47,4 +45,3 @@ public class SettingsTests
         Assert.Equal("de-DE", loaded.UiLanguage);
     }
 }
-#endif

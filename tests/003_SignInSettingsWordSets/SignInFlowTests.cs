@@ -1,6 +1,4 @@
-// Ready for when WordSetService, SignInFlowCoordinator and AppSettings compile in the app build
-// (they wait on App.xaml.cs and the settings/language classes): drop this #if and its #endif.
-#if APP_SERVICES_IN_BUILD
+// Job (issue 12): sign-in through LicenseManager and the sign-in flow coordinator, refused by the stand-in.
 using CommunityToolkit.Mvvm.Messaging;
 using com.dormetro.windows.license.enums;
 using com.dormetro.windows.license.utils;
@@ -19,7 +17,7 @@ namespace Pelbenorai.Tests.App;
 /// The sign-in gate: the flow coordinator with a host that signs in the way the login dialog does
 /// (LicenseManager against the licence stand-in, which refuses every licence).
 /// </summary>
-[Collection(StandInServerCollection.Name)]
+[Collection(SignInFlowCollection.Name)]
 public class SignInFlowTests
 {
     private sealed class Host(LicenseManager licenseManager) : ISignInFlowHost
@@ -78,4 +76,13 @@ public class SignInFlowTests
         Assert.Equal(1, host.BusyHidden);
     }
 }
-#endif
+
+/// <summary>
+/// The stand-in server, run apart from every other test: a refused sign-in clears the static tokens
+/// of the background-task clients (VisualizedImageService, TranscriptionBatchApiService).
+/// </summary>
+[CollectionDefinition(Name, DisableParallelization = true)]
+public sealed class SignInFlowCollection : ICollectionFixture<StandInServerFixture>
+{
+    public const string Name = "sign-in flow";
+}

@@ -1,6 +1,4 @@
-// Ready for when WordSetService, SignInFlowCoordinator and AppSettings compile in the app build
-// (they wait on App.xaml.cs and the settings/language classes): drop this #if and its #endif.
-#if APP_SERVICES_IN_BUILD
+// Job (issue 12): the word-set manager's service: create, edit, and import a generated xlsx.
 using System.Text.Json;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
@@ -86,4 +84,3 @@ public class WordSetServiceTests
         workbook.Workbook.AppendChild(new Sheets(new Sheet { Id = workbook.GetIdOfPart(sheetPart), SheetId = 1, Name = sheetName }));
     }
 }
-#endif
