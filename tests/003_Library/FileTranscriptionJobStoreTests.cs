@@ -3,12 +3,13 @@
 using Pelbenor.ai.Core.Features.FileTranscriptionModule.Models;
 using Pelbenor.ai.Core.Features.FileTranscriptionModule.Services;
 using Pelbenor.ai.Core.Helpers;
+using Pelbenorai.Tests.App;
 using Xunit;
 using State = Pelbenor.ai.Core.Features.FileTranscriptionModule.Models.FileTranscriptionJobState;
 
 namespace Pelbenorai.Tests.Library;
 
-[Collection("app user folder")]
+[Collection(AppUserFolderCollection.Name)]
 public sealed class FileTranscriptionJobStoreTests : IDisposable
 {
     private readonly string _dir = Directory.CreateTempSubdirectory("jobs-").FullName;

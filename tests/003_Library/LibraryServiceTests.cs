@@ -4,12 +4,12 @@ using Pelbenor.ai.Core.Helpers;
 using Pelbenor.ai.Core.Models;
 using Pelbenor.ai.Core.Services;
 using Pelbenor.ai.Core.VisualSummary;
+using Pelbenorai.Tests.App;
 using Xunit;
 
 namespace Pelbenorai.Tests.Library;
 
-// Tests that point the app's per-user folder (PathHelper) somewhere run one at a time.
-[Collection("app user folder")]
+[Collection(AppUserFolderCollection.Name)]
 public sealed class LibraryServiceTests : IDisposable
 {
     private readonly string _dir = Directory.CreateTempSubdirectory("library-").FullName;

@@ -6,11 +6,12 @@ using Pelbenor.ai.Core.Audio;
 using Pelbenor.ai.Core.Helpers;
 using Pelbenor.ai.Core.Models;
 using Pelbenor.ai.Core.Services;
+using Pelbenorai.Tests.App;
 using Xunit;
 
 namespace Pelbenorai.Tests.Library;
 
-[Collection("app user folder")]
+[Collection(AppUserFolderCollection.Name)]
 public sealed class TranscriptEditTests : IDisposable
 {
     private readonly string _dir = Directory.CreateTempSubdirectory("edit-").FullName;
