@@ -226,6 +226,7 @@ namespace Pelbenor.ai
                     Nucs.JsonSettings.JsonSettings.Save<SubtitlesWindowSettings>(subtitlesWindowSettings, subtitlesWindowSettingsPath);
                     allServices.AddSingleton(typeof(SubtitlesWindowSettings), subtitlesWindowSettings);
                 }
+                com.dormetro.windows.suncake.utils.API.SetProductionUrl(appSettings.CloudTranslationApiUrl);
 
                 // DORMETRO Stone signaling（單例服務，獨立於 UserContext）
                 var dormetroStone = new DormetroStone();

@@ -28,6 +28,11 @@ public partial class AppSettings : JsonSettings, INotifyPropertyChanged
     /// Address of the update version file; empty uses the built-in update server.
     /// </summary>
     public string UpdateSourceUrl { get; set; } = "";
+    /// <summary>
+    /// Address of the cloud-translation channel service (001's production site); empty uses the
+    /// built-in server.
+    /// </summary>
+    public string CloudTranslationApiUrl { get; set; } = "";
     public bool IsAutoDetectSystemProxySettings { get; set; } = true;
     public bool ShouldDisplayCreditConversion { get; set; } = true;
     public bool QuickStartGuideHadSeen { get; set; }

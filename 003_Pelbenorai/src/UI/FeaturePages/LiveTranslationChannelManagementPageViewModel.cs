@@ -293,6 +293,36 @@ namespace Pelbenor.ai.UI.FeaturePages
             }
         }
 
+        /// <summary>
+        /// Copies the channel's QR code, as the JPG export draws it, to the clipboard as an image.
+        /// </summary>
+        [RelayCommand]
+        private async Task OnCopyImage(ChannelInfo? channel)
+        {
+            if (channel == null || string.IsNullOrEmpty(channel.QrCodeUrl))
+            {
+                return;
+            }
+
+            try
+            {
+                var path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), $"{channel.Code}_qrcode.jpg");
+                System.IO.File.WriteAllBytes(path, []);
+                StorageFile file = await StorageFile.GetFileFromPathAsync(path);
+                await Pelbenor.ai.Core.Helpers.QRCodeUtility.GenerateAndSaveQRCodeWithIconAsJpg(
+                    channel.QrCodeUrl, file, targetSize: 1024, iconImage: App.SharedPelbenorPlanViewModel.LogoForQrCode);
+
+                var dataPackage = new DataPackage();
+                dataPackage.SetBitmap(Windows.Storage.Streams.RandomAccessStreamReference.CreateFromFile(file));
+                Clipboard.SetContent(dataPackage);
+                ShowCopySuccessedToastNotification?.Invoke();
+            }
+            catch (Exception ex)
+            {
+                ShowMessageDialog?.Invoke(() => (MyLanguageHelper.Error_, ex.Message));
+            }
+        }
+
         [RelayCommand]
         private async Task OnExportQrCodePdf(ChannelInfo? channel)
         {
