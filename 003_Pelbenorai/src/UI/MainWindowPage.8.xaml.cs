@@ -229,21 +229,28 @@ namespace Pelbenor.ai.UI
 
             return SignInLoginOutcome.Completed;
         }
-        // Shows the activation dialog once for the current mode (selectedFirst; selectedSecond is the
-        // other mode). Detection runs again after it closes: Completed once the license passes,
-        // null while it still does not, so LoginWorker shows the dialog again.
+        // Shows the sign-in dialog for the current mode (selectedFirst). Cancel ends the run,
+        // an interrupt from the account chooser goes back to it, and a mode switch changes to
+        // selectedSecond and returns null so LoginWorker shows the dialog again. After a
+        // submitted sign-in the licence is detected again by a fresh LoginWorker pass.
         private async Task<SignInLoginOutcome?> ShowActivationDialogAsync(
             LicenseModeEnum selectedFirst,
             LicenseModeEnum selectedSecond)
         {
-            var activationDialog = new LicenseActivationDialog() { RequestedTheme = CurrentTheme, XamlRoot = MyWindowPage.XamlRoot };
-            await activationDialog.ShowAsync();
-
-            var (state, _) = await MyLicenseManager.DetectLicenseAccessPermissionAsync();
-            CurrentLicenseDetectState = state;
-            return state is LicenseDetectStateEnum.ProductNotFeasible or LicenseDetectStateEnum.NotAuthorized
-                ? null
-                : SignInLoginOutcome.Completed;
+            var allowCancel = App.TryGetService<IWindowBehaviorService>()?.IsTrayAvailable ?? false;
+            var result = await ShowLoginDialogAsync(selectedFirst, allowCancel);
+            switch (result.Outcome)
+            {
+                case Login.LoginDialogOutcome.Cancelled:
+                    return SignInLoginOutcome.Cancelled;
+                case Login.LoginDialogOutcome.Interrupted:
+                    return SignInLoginOutcome.SwitchAccountRequested;
+                case Login.LoginDialogOutcome.SwitchMode:
+                    MyLicenseManager.SwitchLicenseMode(selectedSecond);
+                    return null;
+                default:
+                    return await LoginWorker();
+            }
         }
     }
 }
