@@ -101,6 +101,8 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
 
         ViewModel = new MainWindowPageViewModel();
         InitializeComponent();
+        LicenseStateButton.SwitchToAccountRequested += LicenseStateButton_SwitchToAccountRequested;
+        LicenseStateButton.AddAccountRequested += LicenseStateButton_AddAccountRequested;
 
         Loaded += MainWindowPage_Loaded;
         Unloaded += MainWindowPage_Unloaded;
