@@ -38,7 +38,8 @@ namespace Pelbenor.ai.UI.Login
 
         public EnterpriseLoginDialog(BaseWindow parentWindow) : base(parentWindow)
         {
-            ViewModel = new EnterpriseLoginDialogViewModel();
+            // The personal sign-in is offered here as the personal dialog offers this one.
+            ViewModel = new EnterpriseLoginDialogViewModel { CanSwitchToPersonalMode = true };
             this.InitializeComponent();
 
             ViewModel.PropertyChanged += ViewModel_PropertyChanged;
