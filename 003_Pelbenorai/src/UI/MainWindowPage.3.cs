@@ -114,7 +114,7 @@ public sealed partial class MainWindowPage : BaseWindowPage, ISignInFlowHost
 
         transcript.FeaturesRequiringPoints = (int)MyPelbenorPlanEngine.GetCurrentPointConsuming(config, false) ;
 
-        if (usage.HasFlag(LicenseManager.UsageFlags.Unlimited)) {
+        if (usage.HasFlag(LicenseManager.UsageFlags.Points)) {
             var res = await MyPelbenorPlanEngine.DecreaseTranscribePointUsage(
                 transcript.FeaturesRequiringPoints, 
                 minutes, 
@@ -138,7 +138,7 @@ public sealed partial class MainWindowPage : BaseWindowPage, ISignInFlowHost
 
             transcript.MaxRecordableMinutes = (int)(config.MaxRecordSeconds / 60d);
         }
-        else if (!usage.HasFlag(LicenseManager.UsageFlags.Lifetime)){
+        else if (!usage.HasFlag(LicenseManager.UsageFlags.Hourly)){
             var res = await MyPelbenorPlanEngine.DecreaseTranscribePointUsage(
                 transcript.FeaturesRequiringPoints, 
                 minutes, 
