@@ -158,10 +158,11 @@ namespace Pelbenor.ai.Core.Services
             try
             {
                 // TrySetResult does not throw when the task is already complete, so repeated
-                // stops, or a stop racing the Canceled handler, keep the first result. A pause
-                // completes as RanToCompletion and a stop as Canceled, and StartAsync returns that
+                // stops, or a stop racing the Canceled handler, keep the first result. A stop
+                // completes as RanToCompletion, so the Transcriber finishes the recording; a pause
+                // as Canceled, which leaves the file open for the resume. StartAsync returns that
                 // status.
-                mStopRecognition?.TrySetResult(isPause ? TaskStatus.RanToCompletion : TaskStatus.Canceled);
+                mStopRecognition?.TrySetResult(isPause ? TaskStatus.Canceled : TaskStatus.RanToCompletion);
             }
             catch (Exception e)
             {
