@@ -1055,12 +1055,24 @@ namespace Pelbenor.ai.UI
                     App.UserContextCancellationToken,
                     true
                 );
+                IsSummarizing = false;
                 if (finishedArgs.IsSuccess is false)
                 {
                     // A failed result is passed with isSucceeded true, so its info text is
                     // appended to confirmedText and stays in SummaryText.
                     summarizeResultHandler(GetLlmServiceCompleteInfoString(finishedArgs), true, true);
+                    MyAutoExportCoordinator.NoteSummaryUnavailable(Transcript.Uuid);
+                    return;
                 }
+
+                // The finished summary is stored and saved, and auto export is told it is ready.
+                string confirmedSnapshot = confirmedText.ToString();
+                Transcript.DetailData.Summary = SummaryResponseParser.ExtractSummary(confirmedSnapshot, isFinished: true);
+                Transcript.DetailData.RecommendedTemplates = SummaryResponseParser.ExtractRecommendedTemplates(confirmedSnapshot);
+                Transcript.SummaryLocale = locale;
+                SummaryText = Transcript.DetailData.Summary;
+                UpdateTranscriptDetailData();
+                MyAutoExportCoordinator.NoteSummaryComplete(Transcript.Uuid);
 
             }
             catch (OperationCanceledException ex)
