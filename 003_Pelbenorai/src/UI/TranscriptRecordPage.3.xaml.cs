@@ -486,6 +486,8 @@ namespace Pelbenor.ai.UI
                 if (item.Name == SplitFromSentenceFlyoutItemName)
                 {
                     item.Text = ViewModel.MyLanguageHelper.Split_into_Two_Transcripts_from_This_Sentence_;
+                    item.Command = ViewModel.SplitFromSentenceCommand;
+                    item.CommandParameter = target.DataContext;
                 }
             }
         }
