@@ -60,8 +60,8 @@ namespace Pelbenor.ai.UI
         private LibraryService MyLibraryService;
         private IWordSetService MyWordSetService;
         private IAutoExportCoordinator MyAutoExportCoordinator;
-        private AppSettings MyAppSettings;
-        private RuntimeSettings MyRuntimeSettings;
+        public AppSettings MyAppSettings;
+        public RuntimeSettings MyRuntimeSettings;
         private IVisualSummaryBatchService? _visualBatchService;
 
         private Transcriber? mTranscriber;
