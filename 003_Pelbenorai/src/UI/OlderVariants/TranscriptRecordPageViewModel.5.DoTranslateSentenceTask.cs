@@ -1,4 +1,4 @@
-// The foreign-version DoTranslateSentenceTask (JapaneseZhPromptTranslation, AzureTranslation/APIClient, LLmGenerativeAITranslation, TtsRtiPlayerFactory, AppDelegate exist nowhere); its live form in TranscriptRecordPageViewModel.5.cs hands on to DoTranslationAsync (.13). Out of the build.
+// The foreign-version ending of DoTranslateSentenceTask (JapaneseZhPromptTranslation, AzureTranslation/APIClient, LLmGenerativeAITranslation, TtsRtiPlayerFactory, AppDelegate exist nowhere); its live form in TranscriptRecordPageViewModel.5.cs hands on to DoTranslationAsync (.13). Out of the build.
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
@@ -47,93 +47,10 @@ namespace Pelbenor.ai.UI
 {
     public partial class TranscriptRecordPageViewModel
     {
-        /// <param name="sendToRTI">Whether this sentence is queued for local RTI playback.</param>
-        private void DoTranslateSentenceTask(
-            Sentence sentence,
-            LanguageInfo translationLanguageInfo,
-            List<string>? previousSentences = null,
-            bool sendToRTI = false,
-            TranslationCompletionHandler? completion = null,
-            TranslationPerformanceHandler? translationPerformanceHandler = null,
-            bool isSentenceFinalized = false,
-            bool dictionaryOnly = false)
-        {
-            if (translationLanguageInfo.IsOff())
-            {
-                return;
-            }
-
-            var sttLocale = sentence.TextLocale ?? "";
-            bool isBidirectionalTranslation = translationLanguageInfo.IsBidirectionalTranslation();
-
-            if (isBidirectionalTranslation)
-            {
-                // In bidirectional mode the target is whichever spoken locale the sentence was not
-                // in. Text in SpokenLocale1 goes to SpokenLocale2, and any other locale, including
-                // an empty one, goes to SpokenLocale1.
-                string targetLanguageLocale = sttLocale == Transcript.SpokenLocale1 ?
-                    Transcript.SpokenLocale2! :
-                    Transcript.SpokenLocale1!;
-                translationLanguageInfo = MyLanguageHelper.GetLanguageInfo(targetLanguageLocale ?? "", "");
-            }
-
-            // 日繁直接翻譯
-            bool isJapaneseZhPromptTranslate = false;
-            var dormetroStone = App.GetService<DormetroStone>();
-            var pelbenorPromptCollection = App.GetService<PelbenorPromptCollection>();
-            var llmType = MyPelbenorPlanEngine.GetLlmTypeForSttTranslation(false);
-            // With the MarianMT model, only zh-TW input keeps that model. Any other input locale
-            // is switched to Gemini 2.0 Flash Lite for the LLM path below.
-            if (llmType == LlmType.Dormetro_MarianMTModel)
-            {
-                bool isChineseZhInput = sttLocale == "zh-TW";
-                // Any target that does not start with "en-" counts here, so every non-English
-                // output from zh-TW input takes the prompt path.
-                bool isJapaneseZhOutput = translationLanguageInfo.Locale.StartsWith("en-") == false;
-                if (isChineseZhInput && isJapaneseZhOutput)
-                {
-                    isJapaneseZhPromptTranslate = true;
-                }
-                if (!isChineseZhInput)
-                    llmType = LlmType.Gemini2FlashLite;
-            }
-
-
-            var sentenceSourceText = sentence.Text;
-
-            // The dictionary-only pass reports a result only when the dictionary covers the whole
-            // sentence and the result differs from the current translation. Otherwise it leaves
-            // the sentence untouched.
-            if (dictionaryOnly)
-            {
-                // 字典替換
-                var textReplacerHelper = Transcript.GetTranslationTextReplacerHelper(sttLocale);
-                var dictionaryResult = textReplacerHelper?.Replace(sentenceSourceText);
-                if (dictionaryResult == null || !dictionaryResult.IsFullyReplaced)
-                {
-                    return;
-                }
-
-                var fullyReplaced = dictionaryResult.GetFullyReplacedText();
-                if (sentence.TranslatedText == fullyReplaced)
-                {
-                    return;
-                }
-
-                // Bumping the sequence makes any LLM translation still in flight for this sentence
-                // stale, so its late result cannot overwrite the dictionary text.
-                sentence.TranslationSequence++;
-                var completedAt = DateTime.Now.Ticks;
-                MyDelegate.OnTranslateSentenceCompleted(sentence, fullyReplaced);
-                translationPerformanceHandler?.Invoke(completedAt, completedAt, dictionaryResult);
-                completion?.Invoke(null);
-                return;
-            }
-
-            // This request's sequence number is captured here. Each callback compares it with the
-            // sentence's current value and drops results from older requests.
-            var translationSequence = ++sentence.TranslationSequence;
-
+        // DoTranslateSentenceTask: its signature and opening checks, down to
+        // `var translationSequence = ++sentence.TranslationSequence;`, stand unchanged in the live
+        // method (TranscriptRecordPageViewModel.5.cs). The original ending, which the live method
+        // replaces with a call to DoTranslationAsync, follows.
             if (isJapaneseZhPromptTranslate)
             {
                 _ = Task.Run(async () =>
