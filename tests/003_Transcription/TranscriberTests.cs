@@ -54,6 +54,8 @@ public sealed class TranscriberTests : IDisposable
             writer.Write(new byte[32000], 0, 32000);
         var config = Config();
         config.SpeechServiceConfig.AudioFilenamePath = wav;
+        config.SpeechAudioCapturerConfig.OutputFolderPath = _dir;
+        config.SpeechAudioCapturerConfig.OutputFileName = "recording";
         var listener = new Listener();
         var transcriber = new Transcriber(listener, config);
 
@@ -65,6 +67,10 @@ public sealed class TranscriberTests : IDisposable
         var reported = listener.Disconnected;
         await Task.Delay(1500);
         Assert.Equal(reported, listener.Disconnected);
+        // No session result finishes the recording, so the stop itself does, and reports once.
+        Assert.Equal(1, listener.Stopped);
+        var recording = File.ReadAllBytes(Path.Combine(_dir, "recording.wav"));
+        Assert.Equal(recording.Length - 8, BitConverter.ToInt32(recording, 4));
     }
 
     [Fact]

@@ -214,11 +214,15 @@ public class Transcriber : IAudioFileStreamReaderDelegate, ISpeechAudioCapturerD
             return;
         } else {
             // Any other result is treated as a drop. A stop during the one second delay clears
-            // mSpeechService, which cancels the retry. The retry recurses with no limit.
+            // mSpeechService, which cancels the retry and finishes the recording here, since no
+            // session result will. The retry recurses with no limit.
             await Task.Delay(1000);
             if (mSpeechService != null) {
                 mDelegate.OnSttDisconnectedUnexpectedly();
                 await StartSpeechService();
+            } else if (IsPaused == false) {
+                await FinishFileWriterIfNeed();
+                mDelegate.OnTranscriberStopped();
             }
         }
     }
