@@ -1,5 +1,12 @@
+using System.Collections.ObjectModel;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
+using Pelbenor.ai.Core.Helpers;
 using Pelbenor.ai.Core.Models;
+using Pelbenor.ai.Core.Services;
+using Pelbenor.ai.Core.Settings;
+using Pelbenor.ai.UI;
 using Xunit;
 
 namespace Pelbenorai.Tests.Transcription;
@@ -34,6 +41,33 @@ public class PresetTests
         // The file to import and the output place belong to one run, not to the preset.
         Assert.Null(loaded.SpeechServiceConfig.AudioFilenamePath);
         Assert.Equal("", loaded.SpeechAudioCapturerConfig.OutputFolderPath);
+    }
+
+    [Fact]
+    public void EditedCopyOfAPresetIsSavedApartFromTheOriginal()
+    {
+        // The presets page's view model and the presets manager need the running app (dispatcher,
+        // language helper), so both are made bare and given the preset lists the page works on.
+        var file = Path.GetTempFileName();
+        var manager = (ScenesManager)RuntimeHelpers.GetUninitializedObject(typeof(ScenesManager));
+        foreach (var scenes in typeof(ScenesManager).GetProperties().Where(p => p.Name.StartsWith("Scene")))
+            scenes.SetValue(manager, Activator.CreateInstance(scenes.PropertyType));
+        manager.ScenesForCustom.FileName = file;
+        var lecture = new TranscriberConfig { Title = "Lecture" };
+        manager.ScenesForCustom.Config.Add(lecture);
+        var page = (ScenesPageViewModel)RuntimeHelpers.GetUninitializedObject(typeof(ScenesPageViewModel));
+        typeof(ScenesPageViewModel).GetField("<MyScenesManager>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(page, manager);
+        page.GetType().GetProperty(nameof(page.MyCustomScenesConfig))!.SetValue(page, new ObservableCollection<TranscriberConfig>([lecture, new TranscriberConfig()]));
+
+        // The page's copy button adds a deep clone; the preset dialog's save sends a new config
+        // under the edited preset's Id.
+        var copy = lecture.DeepClone();
+        page.AddCustomScene(copy);
+        page.UpdateScene(new TranscriberConfig { Id = copy.Id, Title = "Lecture, room 2" });
+
+        var saved = JsonSettingsSafe.LoadOrDefault<TranscriberConfigForCustom>(file);
+        File.Delete(file);
+        Assert.Equal(["Lecture", "Lecture, room 2"], saved.Config.Select(c => c.Title));
     }
 
     [Theory]

@@ -181,6 +181,8 @@ namespace Pelbenor.ai.UI {
 
         public void AddCustomScene(TranscriberConfig newConfig)
         {
+            // A copy or a preset made from the add entry carries another preset's Id.
+            newConfig.Id = Core.Helpers.Generic.CreateUUID();
             MyScenesManager.AddCustomScene(newConfig);
             // Puts the new scene just before the trailing "add" entry, which must stay last. Count
             // - 1 relies on that entry always being present.
