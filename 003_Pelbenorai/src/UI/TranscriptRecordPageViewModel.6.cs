@@ -556,6 +556,10 @@ namespace Pelbenor.ai.UI
                     sentence.SpeakerId = speakerId;
                 }
             }
+            // The subtitles window shows the locale columns: in bidirectional translation text in
+            // spoken locale 2 is translated into locale 1, so its original goes in column 2.
+            sentence.IsTextByLocale1Original = !SelectedTranslateLanguageInfo.IsBidirectionalTranslation() || textLocale == Transcript.SpokenLocale1;
+            sentence.SyncEditedTextToLocaleColumn();
 
             ApplyMicSeparationLabel(sentence, offsetInTicks, durationInTicks);
             if (Transcript.IdentifySpeaker && !sentence.IsMicSeat)
