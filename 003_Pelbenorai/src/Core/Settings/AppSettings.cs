@@ -33,6 +33,16 @@ public partial class AppSettings : JsonSettings, INotifyPropertyChanged
     /// built-in server.
     /// </summary>
     public string CloudTranslationApiUrl { get; set; } = "";
+    /// <summary>
+    /// Domain of the licence portal (007's Api.CustomApiDomain, also the model catalogue); empty
+    /// uses the built-in site.
+    /// </summary>
+    public string LicensePortalDomain { get; set; } = "";
+    /// <summary>
+    /// Base address of the app service (visual summary and batch transcription under
+    /// /core/api/...); empty uses the built-in server.
+    /// </summary>
+    public string AppServiceUrl { get; set; } = "";
     public bool IsAutoDetectSystemProxySettings { get; set; } = true;
     public bool ShouldDisplayCreditConversion { get; set; } = true;
     public bool QuickStartGuideHadSeen { get; set; }
