@@ -1,6 +1,11 @@
 using System.IO.Compression;
 using System.Net.Http.Headers;
+using System.Reflection;
+using com.dormetro.windows.license.enums;
+using com.dormetro.windows.license.utils;
 using Dormetro.LocalModels;
+using Microsoft.Extensions.DependencyInjection;
+using Pelbenor.ai.Core.Services.LocalAi;
 using Pelbenorai.Tests.Common;
 using StandInServer;
 using Xunit;
@@ -77,6 +82,27 @@ public class ModelDownloaderTests
 
         Assert.Equal(ModelPhase.Available, Store.GetModelStatus(guid).Phase);
         Assert.Equal([$"bytes={DropFirstBodyHandler.Kept}-", $"\"{info.Zip.Md5}\""], transfer.Requests[1]);
+    }
+
+    [Fact]
+    public async Task AppModelManagerSyncsTheCatalogueFromThePortalDomainWithItsPort()
+    {
+        // As after sign-in: the app's base container holds the signed-in LicenseManager.
+        var baseProvider = typeof(Pelbenor.ai.App).GetField("_baseServiceProvider", BindingFlags.NonPublic | BindingFlags.Static);
+        baseProvider.SetValue(null, new ServiceCollection()
+            .AddSingleton(new LicenseManager(ProductCodeEnum.VOCAL_ASSISTANT) { Token = "t" }).BuildServiceProvider());
+        Api.CustomApiDomain = server.BaseUrl;
+        try
+        {
+            var models = new LocalAiModelService();
+
+            Assert.True(await models.SyncInfosAsync());
+            Assert.Equal(guid, models.Store.TryReadInfo(guid)?.Guid);
+        }
+        finally
+        {
+            baseProvider.SetValue(null, null);
+        }
     }
 
     [Fact]

@@ -550,7 +550,7 @@ namespace Pelbenor.ai.UI
         private void SwitchLicenseApiProxy(LicenseModeEnum mode)
         {
             string apiDomain = Api.GetApiSiteDomain(mode);
-            WebProxy proxy = ProxyHelper.GetSystemWebProxy($"{apiDomain}:443");
+            WebProxy proxy = ProxyHelper.GetSystemWebProxy($"https://{new Uri(apiDomain).Host}:443");
             if (proxy != null)
             {
                 Api.SetProxy(proxy);

@@ -514,8 +514,9 @@ namespace Pelbenor.ai.Core.Services.LocalAi
         private static HttpClientHandler CreateInnerHandler(string domain)
         {
             var handler = new HttpClientHandler();
-            // The proxy is resolved for the domain with port 443 appended.
-            var proxy = ProxyHelper.GetSystemWebProxy(domain + ":443");
+            // The proxy is resolved for an https URL on port 443 with the domain's host, whatever
+            // scheme or port the domain itself carries.
+            var proxy = ProxyHelper.GetSystemWebProxy($"https://{new Uri(domain).Host}:443");
             if (proxy is not null)
             {
                 handler.Proxy = proxy;
