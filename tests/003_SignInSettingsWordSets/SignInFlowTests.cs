@@ -1,5 +1,8 @@
 // Job (issue 12): sign-in through LicenseManager and the sign-in flow coordinator, refused by the stand-in.
+// Job (issue 19): a signed-in account without a licence comes to activation, refused by the stand-in.
 using CommunityToolkit.Mvvm.Messaging;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using com.dormetro.windows.license.enums;
 using com.dormetro.windows.license.utils;
 using Pelbenor.ai;
@@ -7,7 +10,9 @@ using Pelbenor.ai.Core.Features.WordSetModule.Services;
 using Pelbenor.ai.Core.Models;
 using Pelbenor.ai.Core.Services;
 using Pelbenor.ai.Core.Services.Interfaces;
+using Pelbenor.ai.UI.License;
 using Pelbenorai.Tests.Common;
+using StandInServer;
 using Xunit;
 using LicenseManager = com.dormetro.windows.license.utils.LicenseManager;
 
@@ -74,6 +79,27 @@ public class SignInFlowTests
         Assert.Equal(0, host.Watchdog);
         Assert.Equal(0, host.Deferred);
         Assert.Equal(1, host.BusyHidden);
+    }
+
+    [Fact]
+    public async Task SignedInAccountWithoutLicenceComesToActivationWhichIsRefused()
+    {
+        // The stand-in refuses the licence query itself (403); here it gives the portal's answer for
+        // a signed-in account that holds no licence. Trial, key and delete stay the stand-in's refusals.
+        var portal = StandIn.Build(new[] { "--urls", "http://127.0.0.1:0" });
+        portal.MapPost("/api/v1/user/getProductLicenseInfo", () => Results.Json(new { msg = "ok", err = false, errno = 0, data = new { hasProduct = false, hasTrialLicense = false } }));
+        await portal.StartAsync();
+        Api.CustomApiDomain = portal.Urls.First();
+        var licenseManager = new LicenseManager(ProductCodeEnum.VOCAL_ASSISTANT);
+
+        var (signedIn, _) = await licenseManager.LoginFromServerAsyncEx("someone@example.org", "secret");
+        var activated = await LicenseActivationDialog.TryActivateAsync(licenseManager, null);
+        var (after, _) = await licenseManager.DetectLicenseAccessPermissionAsync();
+        await portal.DisposeAsync();
+
+        Assert.Equal(LicenseDetectStateEnum.NoAnyLicense, signedIn);
+        Assert.False(activated);
+        Assert.NotEqual(LicenseDetectStateEnum.Viliable, after);
     }
 }
 

@@ -63,7 +63,7 @@ namespace Pelbenor.ai.UI
 
             // State is never reassigned in the LoginFailed branch, so that state leaves the loop
             // only by returning a dialog outcome.
-            while (state == LicenseDetectStateEnum.ProductNotFeasible || state == LicenseDetectStateEnum.NotAuthorized)
+            while (state == LicenseDetectStateEnum.ProductNotFeasible || (state == LicenseDetectStateEnum.NoAnyLicense && MyLicenseManager.CurrentMode == LicenseModeEnum.Personal))
             {
                 // 2. if there's no internet, show the no internet detect dialog
                 // 3. if the user close the dialog manually, we will continue to show the dialog.
@@ -133,7 +133,7 @@ namespace Pelbenor.ai.UI
                 }
 
                 // 5. if the user click the login button, we will manually login the account.
-                if (state == LicenseDetectStateEnum.NotAuthorized && MyLicenseManager.CurrentMode == LicenseModeEnum.Personal)
+                if (state == LicenseDetectStateEnum.NoAnyLicense && MyLicenseManager.CurrentMode == LicenseModeEnum.Personal)
                 {
                     var activationDialog = new LicenseActivationDialog() { RequestedTheme = CurrentTheme, XamlRoot = MyWindowPage.XamlRoot };
                     try

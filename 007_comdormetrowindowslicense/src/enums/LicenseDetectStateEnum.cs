@@ -49,10 +49,6 @@ namespace com.dormetro.windows.license.enums
         /// </summary>
         READY_TO_GET_FORMAL_LICENSE = 9,
         /// <summary>
-        /// This device may be activated. LicenseManager does not return it.
-        /// </summary>
-        Active_Device = 10,
-        /// <summary>
         /// A trial may be granted. LicenseManager does not return it.
         /// </summary>
         TrialAuthorized = 11

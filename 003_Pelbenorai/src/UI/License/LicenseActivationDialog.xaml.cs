@@ -111,27 +111,11 @@ public sealed partial class LicenseActivationDialog : ContentDialog
         LicenseActiveLoadingProgressRing.Visibility = Visibility.Visible;
         try
             {
-            var (accessState, _) = await MyLicenseManager.DetectLicenseAccessPermissionAsync(null);
-            // For any other access state, the method returns without a message, and the finally
-            // block hides the progress ring.
-            if (accessState != LicenseDetectStateEnum.Active_Device)
+            // For any other access state than NoAnyLicense (signed in, no licence), the method
+            // returns without a message, and the finally block hides the progress ring.
+            if (await TryActivateAsync(MyLicenseManager, ValidLicenseKey) is not bool isActiveSuccess)
                 {
                 return;
-                }
-
-            // The trial is always activated first, even when a key was entered. The key is only
-            // tried after the trial succeeds.
-            bool isActiveSuccess = await MyLicenseManager.ActiveTrialLicenseAsync(7);
-            if (isActiveSuccess && ValidLicenseKey != null)
-                {
-                isActiveSuccess = (await MyLicenseManager.ActiveFormalLicenseAsync(ValidLicenseKey, true)).Item1;
-                }
-
-            // If either step fails, the trial is deleted from the server so a failed attempt
-            // leaves no partial activation behind.
-            if (!isActiveSuccess)
-                {
-                await MyLicenseManager.DeleteTrialLicenseFromServerAsync();
                 }
 
             LicenseActiveLoadingProgressRing.Visibility = Visibility.Collapsed;
@@ -147,6 +131,34 @@ public sealed partial class LicenseActivationDialog : ContentDialog
             {
             LicenseActiveLoadingProgressRing.Visibility = Visibility.Collapsed;
             }
+        }
+
+    // The activate step with the dialog's UI left out: null when the account may not activate
+    // this device, otherwise whether the activation succeeded.
+    internal static async Task<bool?> TryActivateAsync(LicenseManager licenseManager, string? licenseKey)
+        {
+        var (accessState, _) = await licenseManager.DetectLicenseAccessPermissionAsync(null);
+        if (accessState != LicenseDetectStateEnum.NoAnyLicense)
+            {
+            return null;
+            }
+
+        // The trial is always activated first, even when a key was entered. The key is only
+        // tried after the trial succeeds.
+        bool isActiveSuccess = await licenseManager.ActiveTrialLicenseAsync(7);
+        if (isActiveSuccess && licenseKey != null)
+            {
+            isActiveSuccess = (await licenseManager.ActiveFormalLicenseAsync(licenseKey, true)).Item1;
+            }
+
+        // If either step fails, the trial is deleted from the server so a failed attempt
+        // leaves no partial activation behind.
+        if (!isActiveSuccess)
+            {
+            await licenseManager.DeleteTrialLicenseFromServerAsync();
+            }
+
+        return isActiveSuccess;
         }
 
     private void LicenseActivationDialog_Closing(ContentDialog sender, ContentDialogClosingEventArgs args)
