@@ -228,11 +228,6 @@ namespace Pelbenor.ai
                 }
                 com.dormetro.windows.suncake.utils.API.SetProductionUrl(appSettings.CloudTranslationApiUrl);
                 Api.CustomApiDomain = appSettings.LicensePortalDomain;
-                if (!string.IsNullOrEmpty(appSettings.AppServiceUrl))
-                {
-                    VisualizedImageService.SetEndpoint($"{appSettings.AppServiceUrl}/core/api/visual-mode/generate");
-                    TranscriptionBatchApiService.SetEndpoint($"{appSettings.AppServiceUrl}/core/api/transcription/batch");
-                }
 
                 // DORMETRO Stone signaling（單例服務，獨立於 UserContext）
                 var dormetroStone = new DormetroStone();

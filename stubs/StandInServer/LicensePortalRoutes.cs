@@ -1,8 +1,9 @@
 // Licence portal stand-in (part 007, com.dormetro.windows.license): not the real portal.
 // Routes are <base>/api/v1/<prefix>/<name>, requests form-encoded (GET: query string), replies
 // the portal's envelope {msg, err, errno, data}. Sign-in is a plain stand-in: any login that
-// names an account is accepted and gets a token (no real authentication). Every other route
-// (licence, trial, key, usage and entitlement) refuses, as a licence-server stand-in always does;
+// names an account is accepted and gets a token (no real authentication). No account here holds
+// a licence: the licence query answers so (hasProduct and hasTrialLicense false), and every other
+// route (trial, key, usage and entitlement) refuses, as a licence-server stand-in always does;
 // a request without a token this server issued gets errno 45 (sign-in expired).
 using System.Collections.Concurrent;
 using Microsoft.AspNetCore.Builder;
@@ -62,6 +63,8 @@ public static class LicensePortalRoutes
                 return Reply("ok", false, 0, new { token = renewed });
             case "getProfileInfo":
                 return Reply("ok", false, 0, new { dormetroID = user, email = user });
+            case "getProductLicenseInfo":
+                return Reply("ok", false, 0, new { hasProduct = false, hasTrialLicense = false });
             default:
                 return Reply("refused: the licence-server stand-in grants no licence", true, Refused);
         }

@@ -1,8 +1,6 @@
-// Job (issue 12): sign-in through LicenseManager and the sign-in flow coordinator, refused by the stand-in.
-// Job (issue 19): a signed-in account without a licence comes to activation, refused by the stand-in.
+// Job (issues 12, 19): sign-in through LicenseManager and the sign-in flow coordinator; the account
+// holds no licence, comes to activation, and the stand-in refuses it.
 using CommunityToolkit.Mvvm.Messaging;
-using Microsoft.AspNetCore.Builder;
-using Microsoft.AspNetCore.Http;
 using com.dormetro.windows.license.enums;
 using com.dormetro.windows.license.utils;
 using Pelbenor.ai;
@@ -12,7 +10,6 @@ using Pelbenor.ai.Core.Services;
 using Pelbenor.ai.Core.Services.Interfaces;
 using Pelbenor.ai.UI.License;
 using Pelbenorai.Tests.Common;
-using StandInServer;
 using Xunit;
 using LicenseManager = com.dormetro.windows.license.utils.LicenseManager;
 
@@ -28,21 +25,25 @@ public class SignInFlowTests
     private sealed class Host(LicenseManager licenseManager) : ISignInFlowHost
     {
         public LicenseDetectStateEnum State = LicenseDetectStateEnum.NONE;
+        public bool? Activated;
         public int Logins, Chooser, Watchdog, Deferred, BusyHidden;
 
         public void ResetForAttempt() { }
         public void ResetLoginInterruptRequest() { }
         public Task<bool> OfferAccountChooserAsync() { Chooser++; return Task.FromResult(true); }
 
-        // The login dialog closes only on Viliable or NoAnyLicense; otherwise it shows the refusal
-        // and the user leaves it.
+        // As LoginWorker: a signed-in account with no licence comes to LicenseActivationDialog,
+        // whose activate step runs, then detection again; while not licensed the user leaves it.
         public async Task<SignInLoginOutcome> RunLoginAsync()
         {
             Logins++;
             (State, _) = await licenseManager.LoginFromServerAsyncEx("someone@example.org", "secret");
-            return State is LicenseDetectStateEnum.Viliable or LicenseDetectStateEnum.NoAnyLicense
-                ? SignInLoginOutcome.Completed
-                : SignInLoginOutcome.Cancelled;
+            if (State == LicenseDetectStateEnum.NoAnyLicense)
+            {
+                Activated = await LicenseActivationDialog.TryActivateAsync(licenseManager, null);
+                (State, _) = await licenseManager.DetectLicenseAccessPermissionAsync();
+            }
+            return State == LicenseDetectStateEnum.Viliable ? SignInLoginOutcome.Completed : SignInLoginOutcome.Cancelled;
         }
 
         public void HideLaunchBusyIndicator() => BusyHidden++;
@@ -63,7 +64,7 @@ public class SignInFlowTests
     }
 
     [Fact]
-    public async Task RefusedLicenceEndsTheFlowIdleInTrayWithoutTheSignedInSteps()
+    public async Task UnlicensedAccountsRefusedActivationEndsTheFlowIdleInTrayWithoutTheSignedInSteps()
     {
         var licenseManager = new LicenseManager(ProductCodeEnum.VOCAL_ASSISTANT);
         var coordinator = new SignInFlowCoordinator(licenseManager, new PelbenorPlanEngine(), new WindowBehaviorService(),
@@ -73,33 +74,13 @@ public class SignInFlowTests
 
         await coordinator.RunAsync(host, state);
 
-        Assert.Equal(LicenseDetectStateEnum.ProductNotFeasible, host.State);
+        Assert.False(host.Activated);
+        Assert.Equal(LicenseDetectStateEnum.NoAnyLicense, host.State);
         Assert.Equal(1, host.Logins);
         Assert.True(state.IsIdleInTray);
         Assert.Equal(0, host.Watchdog);
         Assert.Equal(0, host.Deferred);
         Assert.Equal(1, host.BusyHidden);
-    }
-
-    [Fact]
-    public async Task SignedInAccountWithoutLicenceComesToActivationWhichIsRefused()
-    {
-        // The stand-in refuses the licence query itself (403); here it gives the portal's answer for
-        // a signed-in account that holds no licence. Trial, key and delete stay the stand-in's refusals.
-        var portal = StandIn.Build(new[] { "--urls", "http://127.0.0.1:0" });
-        portal.MapPost("/api/v1/user/getProductLicenseInfo", () => Results.Json(new { msg = "ok", err = false, errno = 0, data = new { hasProduct = false, hasTrialLicense = false } }));
-        await portal.StartAsync();
-        Api.CustomApiDomain = portal.Urls.First();
-        var licenseManager = new LicenseManager(ProductCodeEnum.VOCAL_ASSISTANT);
-
-        var (signedIn, _) = await licenseManager.LoginFromServerAsyncEx("someone@example.org", "secret");
-        var activated = await LicenseActivationDialog.TryActivateAsync(licenseManager, null);
-        var (after, _) = await licenseManager.DetectLicenseAccessPermissionAsync();
-        await portal.DisposeAsync();
-
-        Assert.Equal(LicenseDetectStateEnum.NoAnyLicense, signedIn);
-        Assert.False(activated);
-        Assert.NotEqual(LicenseDetectStateEnum.Viliable, after);
     }
 }
 

@@ -22,16 +22,15 @@ public class LicenseManagerTests
     }
 
     [Fact]
-    public async Task SignInStoresTokenAndLicenceCheckCarriesItAndIsRefused()
+    public async Task SignInStoresTokenAndLicenceCheckCarriesItAndFindsNoLicence()
     {
         var manager = new LicenseManager(ProductCodeEnum.VOCAL_ASSISTANT);
         var (state, reply) = await manager.LoginFromServerAsyncEx("someone@example.org", "secret");
 
         Assert.False(string.IsNullOrEmpty(manager.Token));
         Assert.Equal(manager.Token, Api.Token);
-        Assert.Equal(LicenseDetectStateEnum.ProductNotFeasible, state);
-        Assert.True(reply.err);
-        Assert.Equal(403, reply.errno);
+        Assert.Equal(LicenseDetectStateEnum.NoAnyLicense, state);
+        Assert.False((bool)reply.data.hasProduct);
     }
 
     [Fact]

@@ -182,6 +182,12 @@ namespace Pelbenor.ai.UI
             VisualizedImageService.SetToken(MyLicenseManager.Token);
             TranscriptionBatchApiService.SetApiSite(MyLicenseManager.ApiSiteMode);
             TranscriptionBatchApiService.SetToken(MyLicenseManager.Token);
+            // AppSettings.AppServiceUrl points a run at another app service; empty keeps the site's.
+            if (!string.IsNullOrEmpty(MyAppSettings.AppServiceUrl))
+            {
+                VisualizedImageService.SetEndpoint($"{MyAppSettings.AppServiceUrl}/core/api/visual-mode/generate");
+                TranscriptionBatchApiService.SetEndpoint($"{MyAppSettings.AppServiceUrl}/core/api/transcription/batch");
+            }
 
             if (App.GetService<ExperimentalFeatureService>().IsEnabled)
             {

@@ -44,7 +44,7 @@ namespace Pelbenor.ai.Core.Services
             get
             {
                 var uri = new Uri(_endpoint);
-                return $"wss://{uri.Host}/ws";
+                return $"{(uri.Scheme == Uri.UriSchemeHttp ? "ws" : "wss")}://{uri.Authority}/ws";
             }
         }
 
