@@ -214,9 +214,9 @@ namespace Pelbenor.ai.UI
                     return;
                 }
             }
-            // The generation is not awaited, so this handler returns at once and failures in it do
-            // not surface here.
-            _ = ViewModel.RegenerateVisualizedImageCommand.ExecuteAsync(null);
+            // The mode picker is not awaited, so this handler returns at once; a mode confirmed in
+            // it generates its visual summary through SelectVisualModeCommand.
+            VisualModePickerButton_Click(sender, e);
         }
 
         private async void RegenerateVisualizedImageButton_Click(object sender, RoutedEventArgs e)
