@@ -435,8 +435,12 @@ namespace Pelbenor.ai.UI
                 CanUseCloudTranslationRealtimeInterpretation = !IsImportFile && MyPelbenorPlanEngine.HasCloudTranslationRealtimeInterpretationCapability();
 
                 // Cloud translation is restored after the capability flags are set, because it
-                // returns early when not allowed.
-                UpdateTranscriptCloudTranslationByConfig();
+                // returns early when not allowed. A channel picked in channel management while
+                // nothing recorded is taken by this recording, as a live change would be.
+                if (App.GetService<FeaturePages.DownstreamManagementViewModel>().SelectedChannel is null)
+                    UpdateTranscriptCloudTranslationByConfig();
+                else
+                    _ = AuditionDownstreamChangeAsync();
 
                 StartTranscriber();
             }
