@@ -1,27 +1,24 @@
 // Job (issue 17): the app's start from the build output: the language list and UI texts embedded
 // in the app, and the folders ResourceProvider reads beside the program.
-using System.Reflection;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.UI.Xaml;
 using Pelbenor.ai.Core.Settings;
 using Pelbenor.ai.Languages;
 using Pelbenor.ai.Themes.Resource;
+using Pelbenorai.Tests.Common;
 using WinAppTools.MultiLanguage;
 using Xunit;
-using PelbenoraiApp = Pelbenor.ai.App;
 
 namespace Pelbenorai.Tests.Start;
 
-[Collection(StartCollection.Name)]
+[Collection(AppServicesCollection.Name)]
 public class StartTests
 {
     [Fact]
     public async Task LanguagesTextsAndResourceFoldersShipWithTheProgram()
     {
         // The start's base container holds the AppSettings the language pickers read.
-        var baseProvider = typeof(PelbenoraiApp).GetField("_baseServiceProvider", BindingFlags.NonPublic | BindingFlags.Static);
-        var before = baseProvider.GetValue(null);
-        baseProvider.SetValue(null, new ServiceCollection().AddSingleton(new AppSettings()).BuildServiceProvider());
+        AppBaseServices.Set(new ServiceCollection().AddSingleton(new AppSettings()).BuildServiceProvider());
         try
         {
             var languageHelper = LocalizationHelperBase.CreateInstance<LanguageHelper>("");
@@ -33,7 +30,7 @@ public class StartTests
         }
         finally
         {
-            baseProvider.SetValue(null, before);
+            AppBaseServices.Set(null);
         }
 
         // WinUI's SvgImageSource can't be made off Windows: the provider has to get past its
@@ -41,11 +38,4 @@ public class StartTests
         var error = Record.Exception(() => new ResourceProvider("", "", "", "", ElementTheme.Light));
         Assert.IsNotType<DirectoryNotFoundException>(error);
     }
-}
-
-// The app's service container is a static: the start runs alone, after the parallel collections.
-[CollectionDefinition(Name, DisableParallelization = true)]
-public sealed class StartCollection
-{
-    public const string Name = "start";
 }

@@ -1,6 +1,5 @@
 using System.IO.Compression;
 using System.Net.Http.Headers;
-using System.Reflection;
 using com.dormetro.windows.license.enums;
 using com.dormetro.windows.license.utils;
 using Dormetro.LocalModels;
@@ -88,8 +87,7 @@ public class ModelDownloaderTests
     public async Task AppModelManagerSyncsTheCatalogueFromThePortalDomainWithItsPort()
     {
         // As after sign-in: the app's base container holds the signed-in LicenseManager.
-        var baseProvider = typeof(Pelbenor.ai.App).GetField("_baseServiceProvider", BindingFlags.NonPublic | BindingFlags.Static);
-        baseProvider.SetValue(null, new ServiceCollection()
+        AppBaseServices.Set(new ServiceCollection()
             .AddSingleton(new LicenseManager(ProductCodeEnum.VOCAL_ASSISTANT) { Token = "t" }).BuildServiceProvider());
         Api.CustomApiDomain = server.BaseUrl;
         try
@@ -101,7 +99,7 @@ public class ModelDownloaderTests
         }
         finally
         {
-            baseProvider.SetValue(null, null);
+            AppBaseServices.Set(null);
         }
     }
 
