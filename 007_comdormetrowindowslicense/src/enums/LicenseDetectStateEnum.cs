@@ -43,15 +43,7 @@ namespace com.dormetro.windows.license.enums
         /// <summary>
         /// The sign-in has expired. LicenseManager does not return it; an expired sign-in (errno 45) clears the token.
         /// </summary>
-        SignInExpired = 8,
-        /// <summary>
-        /// The account may now take a formal licence. LicenseManager does not return it.
-        /// </summary>
-        READY_TO_GET_FORMAL_LICENSE = 9,
-        /// <summary>
-        /// A trial may be granted. LicenseManager does not return it.
-        /// </summary>
-        TrialAuthorized = 11
+        SignInExpired = 8
 
     }
 }
