@@ -15,7 +15,7 @@ using PelbenoraiApp = Pelbenor.ai.App;
 
 namespace Pelbenorai.Tests.Library;
 
-[Collection(FileTranscriptionJobCollection.Name)]
+[Collection(AppServicesCollection.Name)]
 public sealed class FileTranscriptionJobTests(StandInServerFixture server) : IClassFixture<StandInServerFixture>, IAsyncLifetime
 {
     private readonly string _dir = Directory.CreateTempSubdirectory("filejob-").FullName;
@@ -84,12 +84,4 @@ public sealed class FileTranscriptionJobTests(StandInServerFixture server) : ICl
         Assert.Empty(service.Jobs);
         Assert.False(File.Exists(job.AudioStagingFullPath));
     }
-}
-
-// The batch client's address and token, and the user folder, are statics that other tests set:
-// the job runs alone, after the parallel collections.
-[CollectionDefinition(Name, DisableParallelization = true)]
-public sealed class FileTranscriptionJobCollection
-{
-    public const string Name = "file transcription job";
 }

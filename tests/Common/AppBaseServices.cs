@@ -13,7 +13,7 @@ public static class AppBaseServices
         typeof(Pelbenor.ai.App).GetField("_baseServiceProvider", BindingFlags.NonPublic | BindingFlags.Static)!.SetValue(null, provider);
 }
 
-/// <summary>The app's containers and the background clients' addresses are statics: these tests run alone.</summary>
+/// <summary>The app's containers, its user folder and the background clients' addresses and tokens are statics: these tests run alone, after the parallel collections.</summary>
 [CollectionDefinition(Name, DisableParallelization = true)]
 public sealed class AppServicesCollection
 {
