@@ -636,9 +636,7 @@ namespace Pelbenor.ai.UI
 
                 // The locale the translation lands in: in bidirectional mode, the spoken locale the
                 // sentence was not in.
-                string translateLocale = translationLanguageInfo.IsBidirectionalTranslation()
-                    ? (sentence.TextLocale == Transcript.SpokenLocale1 ? Transcript.SpokenLocale2 : Transcript.SpokenLocale1) ?? ""
-                    : translationLanguageInfo.Locale;
+                string translateLocale = GetEffectiveLocale(sentence, translationLanguageInfo.Locale);
 
                 DoTranslateSentenceTask(sentence, translationLanguageInfo, previousSentences, isFinalTranslation && IsEnableRTI,
                 (Exception? error) =>
