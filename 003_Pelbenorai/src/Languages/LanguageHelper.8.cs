@@ -850,7 +850,7 @@ namespace Pelbenor.ai.Languages
             private set => this.SetProperty(ref confirm_, value);
         }
 
-            private string automatic_Export_File_;
+        private string automatic_Export_File_;
         public string Automatic_Export_File_
         {
             get => automatic_Export_File_;
