@@ -34,8 +34,7 @@ public sealed class VisualModeJobTests(StandInServerFixture server) : IClassFixt
     {
         PelbenoraiApp.ResetUserContext();
         AppBaseServices.Set(null);
-        Directory.Delete(_dir, true);
-        return Task.CompletedTask;
+        return UserFolder.DeleteAsync(_dir);
     }
 
     [Fact]

@@ -30,8 +30,7 @@ public sealed class FileTranscriptionJobTests(StandInServerFixture server) : ICl
     public Task DisposeAsync()
     {
         PelbenoraiApp.ResetUserContext();
-        Directory.Delete(_dir, true);
-        return Task.CompletedTask;
+        return UserFolder.DeleteAsync(_dir);
     }
 
     private string Wav(string name)
