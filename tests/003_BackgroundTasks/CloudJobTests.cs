@@ -25,7 +25,7 @@ public sealed class CloudJobTests : IAsyncLifetime
         _app.Urls.Add("http://127.0.0.1:0");
         _app.UseWebSockets();
         AppServiceRoutes.Map(_app);
-        AppServiceRoutes.JobDelay = TimeSpan.FromMilliseconds(300);
+        AppServiceRoutes.JobDelay = TimeSpan.FromSeconds(1);
         await _app.StartAsync();
         _baseUrl = _app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()!.Addresses.First().TrimEnd('/');
         VisualizedImageService.SetEndpoint($"{_baseUrl}/core/api/visual-mode/generate");
@@ -46,7 +46,7 @@ public sealed class CloudJobTests : IAsyncLifetime
         var first = await VisualizedImageService.GetResultAsync(submit.JobId!);
         Assert.Equal(VisualizedImageService.BatchResultStatus.Pending, first.Status);
 
-        await Task.Delay(400);
+        await Task.Delay(1200);
         var done = await VisualizedImageService.GetResultAsync(submit.JobId!);
         Assert.Equal(VisualizedImageService.BatchResultStatus.Completed, done.Status);
         Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, done.ImageBytes![..4]);
@@ -80,7 +80,7 @@ public sealed class CloudJobTests : IAsyncLifetime
             var pending = await TranscriptionBatchApiService.GetResultAsync(upload.JobId!);
             Assert.Equal(TranscriptionResultStatus.Pending, pending.Status);
 
-            await Task.Delay(400);
+            await Task.Delay(1200);
             var done = await TranscriptionBatchApiService.GetResultAsync(upload.JobId!);
             Assert.Equal(TranscriptionResultStatus.Completed, done.Status);
             Assert.Contains("\"recognizedPhrases\"", done.ResultJson);
