@@ -354,10 +354,9 @@ namespace com.dormetro.windows.suncake.enums {
         SOLVOFEN
     }
     /// <summary>
-    /// Uses the System.Text.Json attribute type while naming Newtonsoft's StringEnumConverter, so
-    /// Newtonsoft ignores it and does not treat it as a string enum.
+    /// Uses Newtonsoft's StringEnumConverter, so the EnumMember values are written as strings.
     /// </summary>
-    [System.Text.Json.Serialization.JsonConverter(typeof(StringEnumConverter))]
+    [JsonConverter(typeof(StringEnumConverter))]
     public enum SSETypeEnum {
         [EnumMember(Value = "size")]
         Size,
