@@ -46,8 +46,7 @@ public static class API
       SetApiVersion(ApiVersionEnum.V1);
     }
 
-    // Built without a proxy; a later SetProxy replaces this client, while SetTimeout changes it in
-    // place.
+    // Built without a proxy; a later SetProxy or SetTimeout replaces this client.
     HttpClient = new HttpClient()
     {
       Timeout = TimeSpan.FromSeconds(_timeout)
@@ -156,10 +155,13 @@ public static class API
   /// <param name="timeout">timeout 時間</param>
   public static void SetTimeout(int timeout)
   {
-    // Assigns the field and the live client in one step, so a client created later by SetProxy
-    // keeps the same timeout. HttpClient rejects zero or negative seconds, so such values throw
-    // here.
-    HttpClient.Timeout = TimeSpan.FromSeconds(_timeout = timeout);
+    // Stores the field and replaces the shared client, since a client that has sent a request
+    // cannot change its timeout; a client created later by SetProxy keeps the same timeout.
+    // HttpClient rejects zero or negative seconds, so such values throw here.
+    _timeout = timeout;
+    HttpClient = _HttpClientHandler != null
+      ? new HttpClient(_HttpClientHandler) { Timeout = TimeSpan.FromSeconds(_timeout) }
+      : new HttpClient() { Timeout = TimeSpan.FromSeconds(_timeout) };
   }
 
   /// <summary>
@@ -296,10 +298,9 @@ public static class API
 
     if (httpMethod == HttpMethod.Get)
     {
-      // Keys and values are joined without URL-encoding, so a value with "&", "=" or spaces
-      // changes the query. For example, {id = "a1"} gives "url?id=a1".
+      // Keys and values are URL-encoded before joining. For example, {id = "a1"} gives "url?id=a1".
       url = formData.Count > 0
-        ? $"{url}?{string.Join("&", formData.Select(result => $"{result.Key}={result.Value}"))}"
+        ? $"{url}?{string.Join("&", formData.Select(result => $"{Uri.EscapeDataString(result.Key)}={Uri.EscapeDataString(result.Value ?? string.Empty)}"))}"
         : url;
     }
 
