@@ -71,12 +71,12 @@ public class WebSocketClient : IDisposable
 
   /// <summary>
   /// The timer already exists at this point, built with the default 5 s interval, and this
-  /// constructor does not update it. Only SetKeepAliveTime changes the interval after construction.
+  /// constructor updates it through SetKeepAliveTime.
   /// </summary>
   public WebSocketClient(string uri, string token, int keepAliveTime, int keepAliveTimeout)
     : this(uri, token)
   {
-    _keepAliveTime = keepAliveTime;
+    SetKeepAliveTime(keepAliveTime);
     _keepAliveTimeout = keepAliveTimeout;
   }
 
