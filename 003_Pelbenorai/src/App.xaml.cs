@@ -544,7 +544,18 @@ namespace Pelbenor.ai
                 userServices.AddSingleton(typeof(IFileTranscriptionBatchService), new FileTranscriptionBatchService());
 
                 // 建立使用者專屬服務提供者
-                _userServiceProvider = userServices.BuildServiceProvider();
+                IServiceProvider? replacedProvider;
+                lock (_initializeLock)
+                {
+                    replacedProvider = _userServiceProvider;
+                    _userServiceProvider = userServices.BuildServiceProvider();
+                    if (replacedProvider != null)
+                    {
+                        _retiredUserProviders.Add(replacedProvider);
+                    }
+                }
+                DisposeBackgroundService(replacedProvider, typeof(IFileTranscriptionBatchService));
+                DisposeBackgroundService(replacedProvider, typeof(IVisualSummaryBatchService));
 
                 // 初始化期間收到的 SummaryTemplates timestamp 同步新的使用者範圍服務
                 long? pendingTimestamp;
