@@ -129,7 +129,9 @@ public class WordSetService : IWordSetService
         // newer (for any cloud value above 0) and downloads.
         WeakReferenceMessenger.Default.Register<LoggedInUserChangeMessage>(this, (sender, args) =>
         {
-            // The cached list is not cleared here. Only the timestamp is reset.
+            // The cached list is cleared along with the timestamp, so the previous user's sets are
+            // neither shown nor uploaded.
+            _cachedWordSets = new List<WordSet>();
             _timestamp = 0;
             var tm = App.GetService<WordsetsTimestamp>();
             if (tm != null)
@@ -189,8 +191,10 @@ public class WordSetService : IWordSetService
                 _timestamp = App.GetService<WordsetsTimestamp>().WordSetsTimeStamp.GetValueOrDefault();
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            Logger.Error(ex, "讀取 WordSets 檔案失敗，原始檔案已另存為 .bak");
+            try { if (File.Exists(_filePath)) File.Copy(_filePath, _filePath + ".bak", true); } catch (Exception) { }
             _cachedWordSets = new List<WordSet>();
             // 若本地端沒有 WordSets，則插入一個示範 Set
             InsertDemoSet();
@@ -693,9 +697,9 @@ public class WordSetService : IWordSetService
     public async Task<List<WordSet>> UnzipWordSetFromBase64(string base64ZipData)
     {
         var result = await WordSetHelper.ExtractWordSetFromBase64(base64ZipData, GetCompressPwd(), "wordsets.json");
-        // A null from extraction gives an empty list. ReplaceAllWordSetsDirectAsync then clears
-        // every local set.
-        return result ?? new List<WordSet>();
+        // A null from extraction is returned as null. ReplaceAllWordSetsDirectAsync then refuses
+        // it and the local sets are kept.
+        return result;
     }
 
     #endregion
@@ -782,8 +786,13 @@ public class WordSetService : IWordSetService
                 Logger.Error("無法取得 LicenseManager 服務");
                 return false;
             }
-            // A failed compression gives an empty array, which is still uploaded.
+            // A failed compression gives an empty array, which is not uploaded.
             var data = await CompressWordSetsToBytesAsync(GetAllWordSets());
+            if (data == null || data.Length == 0)
+            {
+                Logger.Error("上傳失敗。壓縮結果為空");
+                return false;
+            }
             // The timestamp is sent as a decimal string, and the same value is stored locally by
             // SaveAsync.
             var response = await _licenseManager.UploadWordSetsVwssDataAsync(localTimestamp.ToString(), data, "wordsets.vwss", "en-US");
@@ -1600,10 +1609,10 @@ public class WordSetService : IWordSetService
             // position of its last occurrence.
             if (cellValue == "Glossary" || cellValue == "FuzzyWord" || cellValue == "Correction" || cellValue == "Original" || cellValue == "Translation")
             {
-                // The stored index is the cell's position in the header row's list.
+                // The stored index is the 0-based column taken from the cell's letter reference.
                 // GetExcelCellValueAtIndex compares it with the column letters of data cells, so
-                // the two only agree when the header row has no gaps from column A.
-                columnIndexes[cellValue] = i;
+                // gaps in the header row do not shift it.
+                columnIndexes[cellValue] = GetExcelColumnIndex(cells[i].CellReference?.Value ?? string.Empty);
             }
         }
 
