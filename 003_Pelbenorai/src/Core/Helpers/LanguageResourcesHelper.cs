@@ -434,10 +434,10 @@ namespace Pelbenor.ai.Core.Helpers
                 var lines = document.GetPages()
                             .SelectMany(page =>
                             {
-                                // PDF coordinates grow upward, so sorting by ascending bottom
-                                // lists lines from the bottom of the page to the top.
+                                // PDF coordinates grow upward, so sorting by descending bottom
+                                // lists lines from the top of the page to the bottom.
                                 var groups = page.GetWords().GroupBy(word => word.BoundingBox.Bottom)
-                                                .OrderBy(group => group.Key);
+                                                .OrderByDescending(group => group.Key);
 
                                 return groups.Select(group =>
                                 {
