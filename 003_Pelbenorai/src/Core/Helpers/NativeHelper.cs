@@ -96,7 +96,7 @@ namespace Pelbenor.ai.Core.Helpers
         /// <returns>A string representation of the rectangle.</returns>
         public static string RectToString(Windows.Foundation.Rect rect)
         {
-            return $"{rect.X},{rect.Y},{rect.Width},{rect.Height}";
+            return FormattableString.Invariant($"{rect.X},{rect.Y},{rect.Width},{rect.Height}");
         }
         /// <summary>
         /// Parses the "X,Y,Width,Height" form, e.g. "10,20,300,200", with invariant-culture
