@@ -348,7 +348,7 @@ public static class QRCodeUtility
             using (DataWriter writer = new(stream.GetOutputStreamAt(0)))
             {
                 writer.WriteBytes(imageBytes);
-                writer.StoreAsync().GetResults();
+                writer.StoreAsync().AsTask().GetAwaiter().GetResult();
             }
 
             // The position is rewound so that SetSource reads the image from its first byte.
