@@ -241,7 +241,7 @@ public static class EncryptedZip
         {
             if (!entry.IsFile) continue;
 
-            string outputPath = Path.Combine(outputDirectory, entry.Name.Replace('/', Path.DirectorySeparatorChar));
+            string outputPath = EntryPath(outputDirectory, entry.Name.Replace('/', Path.DirectorySeparatorChar));
             string? directoryName = Path.GetDirectoryName(outputPath);
 
             if (!string.IsNullOrEmpty(directoryName))
@@ -338,7 +338,7 @@ public static class EncryptedZip
 
                     if (string.Equals(Path.GetFileName(entry.Name), targetFileName, StringComparison.OrdinalIgnoreCase))
                     {
-                        extractedFilePath = Path.Combine(outputDirectory, entry.Name);
+                        extractedFilePath = EntryPath(outputDirectory, entry.Name);
 
                         string? directoryName = Path.GetDirectoryName(extractedFilePath);
                         if (!string.IsNullOrEmpty(directoryName))
@@ -423,7 +423,7 @@ public static class EncryptedZip
 
                     if (string.Equals(Path.GetFileName(entry.Name), targetFileName, StringComparison.OrdinalIgnoreCase))
                     {
-                        extractedFilePath = Path.Combine(outputDirectory, entry.Name);
+                        extractedFilePath = EntryPath(outputDirectory, entry.Name);
 
                         string? directoryName = Path.GetDirectoryName(extractedFilePath);
                         if (!string.IsNullOrEmpty(directoryName))
@@ -502,7 +502,7 @@ public static class EncryptedZip
                 {
                     if (entry.FullName.EndsWith("/") || entry.FullName.EndsWith("\\")) continue;
 
-                    extractedFilePath = Path.Combine(outputDirectory, entry.FullName);
+                    extractedFilePath = EntryPath(outputDirectory, entry.FullName);
 
                     string? directoryName = Path.GetDirectoryName(extractedFilePath);
                     if (!string.IsNullOrEmpty(directoryName))
@@ -520,6 +520,16 @@ public static class EncryptedZip
         }
 
         return extractedFilePath ?? throw new InvalidDataException("ZIP 檔案中沒有找到任何檔案");
+    }
+
+    /// <summary>
+    /// 條目在輸出目錄內的路徑；超出輸出目錄的條目名稱不解壓縮
+    /// </summary>
+    private static string EntryPath(string outputDirectory, string entryName)
+    {
+        string root = Path.GetFullPath(outputDirectory).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+        string path = Path.Combine(outputDirectory, entryName);
+        return Path.GetFullPath(path).StartsWith(root, StringComparison.Ordinal) ? path : throw new InvalidDataException($"條目路徑超出輸出目錄: {entryName}");
     }
 
     /// <summary>

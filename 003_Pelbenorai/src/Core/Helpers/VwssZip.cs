@@ -178,6 +178,10 @@ namespace Pelbenor.ai.Core.Helpers
                             if (string.Equals(fileName, targetFileName, StringComparison.OrdinalIgnoreCase))
                             {
                                 extractedFilePath = IO.Path.Combine(outputDirectory, entry.Name);
+                                if (!IsPathInsideDirectory(extractedFilePath, outputDirectory))
+                                {
+                                    throw new InvalidDataException($"條目路徑超出輸出目錄: {entry.Name}");
+                                }
                                 string entryDir = IO.Path.GetDirectoryName(extractedFilePath);
                                 
                                 // 確保檔案所在的目錄存在
@@ -301,6 +305,10 @@ namespace Pelbenor.ai.Core.Helpers
                             if (string.Equals(fileName, targetFileName, StringComparison.OrdinalIgnoreCase))
                             {
                                 extractedFilePath = IO.Path.Combine(outputDirectory, entry.Name);
+                                if (!IsPathInsideDirectory(extractedFilePath, outputDirectory))
+                                {
+                                    throw new InvalidDataException($"條目路徑超出輸出目錄: {entry.Name}");
+                                }
                                 string entryDir = IO.Path.GetDirectoryName(extractedFilePath);
                                 
                                 // 確保檔案所在的目錄存在
@@ -419,6 +427,10 @@ namespace Pelbenor.ai.Core.Helpers
                         }
 
                         extractedFilePath = IO.Path.Combine(outputDirectory, entry.FullName);
+                        if (!IsPathInsideDirectory(extractedFilePath, outputDirectory))
+                        {
+                            throw new InvalidDataException($"條目路徑超出輸出目錄: {entry.FullName}");
+                        }
                         string entryDir = IO.Path.GetDirectoryName(extractedFilePath);
                         
                         // 確保檔案所在的目錄存在
@@ -443,6 +455,12 @@ namespace Pelbenor.ai.Core.Helpers
             }
 
             return extractedFilePath;
+        }
+
+        private static bool IsPathInsideDirectory(string path, string directory)
+        {
+            string root = IO.Path.GetFullPath(directory).TrimEnd(IO.Path.DirectorySeparatorChar, IO.Path.AltDirectorySeparatorChar) + IO.Path.DirectorySeparatorChar;
+            return IO.Path.GetFullPath(path).StartsWith(root, StringComparison.Ordinal);
         }
 
         /// <summary>
