@@ -57,8 +57,8 @@ namespace Pelbenor.ai.Core.Models
                     }
                     catch (Exception ex)
                     {
-                        // Fallback to empty data if load fails
-                        _detailData = new ChatRecordDetailData();
+                        // Fallback to empty data if load fails; not cached so a later access retries
+                        return new ChatRecordDetailData();
                     }
                 }
 
@@ -81,7 +81,14 @@ namespace Pelbenor.ai.Core.Models
 
             // Going through DetailData loads the file first if nothing is cached, so saving an
             // untouched record rewrites what it read.
-            await _detailDataManager.SaveAsync(DetailData);
+            var data = DetailData;
+            if (_detailData == null)
+            {
+                // Nothing could be loaded, so the file on disk is left untouched.
+                return;
+            }
+
+            await _detailDataManager.SaveAsync(data);
         }
 
         /// <summary>
