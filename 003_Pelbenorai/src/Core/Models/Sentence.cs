@@ -494,10 +494,9 @@ namespace Pelbenor.ai.Core.Models
 
         public long SttStartInTicks => OffsetInTicks;
         /// <summary>
-        /// Because + binds tighter than ??, this reads as (Offset + Duration) ?? 0; a null duration
-        /// makes the end 0, not the offset.
+        /// A null duration is treated as 0, so the end equals the offset.
         /// </summary>
-        public long SttEndInTicks => OffsetInTicks + DurationInTicks ?? 0;
+        public long SttEndInTicks => OffsetInTicks + (DurationInTicks ?? 0);
 
         public string GetSttStartTimestampString(DateTime createTime)
         {
