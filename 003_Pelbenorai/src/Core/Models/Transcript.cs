@@ -71,9 +71,10 @@ public partial class Transcript : ObservableObject
         {
             if (_detailData == null)
             {
+                string filePath = null;
                 try
                 {
-                    var filePath = PathHelper.GetDetailDataFilePath(Uuid);
+                    filePath = PathHelper.GetDetailDataFilePath(Uuid);
                     // The manager is created once and reused, so later saves and deletes target
                     // the same file path even if Uuid changes afterwards.
                     _detailDataManager ??= new SafeJsonManagerAsync<TranscriptDetailData>(filePath);
@@ -81,9 +82,12 @@ public partial class Transcript : ObservableObject
                 }
                 catch
                 {
-                    // Any load failure, including a missing or unreadable file, yields an empty
-                    // detail object instead of throwing; a later save then overwrites the file
-                    // with that empty data.
+                    // A missing file yields an empty detail object instead of throwing; a file
+                    // that exists but cannot be read rethrows, so no empty data is cached over it.
+                    if (filePath != null && File.Exists(filePath))
+                    {
+                        throw;
+                    }
                     _detailData = new TranscriptDetailData();
                 }
             }
