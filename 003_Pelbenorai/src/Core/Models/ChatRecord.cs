@@ -96,11 +96,12 @@ namespace Pelbenor.ai.Core.Models
         /// </summary>
         public async Task DeleteDetailData()
         {
-            // Without a manager, neither a load nor a save has happened on this instance, so
-            // nothing is deleted and the cache is left as is.
+            // Without a manager, neither a load nor a save has happened on this instance, so it is
+            // created here and the conversation file is still deleted.
             if (_detailDataManager == null)
             {
-                return;
+                var detailPath = PathHelper.GetDetailDataFilePath(this.Uuid);
+                _detailDataManager = new SafeJsonManagerAsync<ChatRecordDetailData>(detailPath);
             }
 
             await _detailDataManager.DeleteAsync(true);

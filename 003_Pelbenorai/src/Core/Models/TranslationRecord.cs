@@ -45,8 +45,8 @@ public partial class TranslationRecord : ObservableObject
 	/// </summary>
 	public TranslationRecordDetailData DetailData
 	{
-		// Loads the detail file only on first access and caches it; a failed load leaves an empty
-		// detail object, which a later SaveDetailData would write over the file.
+		// Loads the detail file only on first access and caches it; a failed load returns an empty
+		// detail object without caching it, so the next access tries the file again.
 		get
 		{
 			if (_detailData == null)
@@ -61,7 +61,7 @@ public partial class TranslationRecord : ObservableObject
 				}
 				catch
 				{
-					_detailData = new TranslationRecordDetailData();
+					return new TranslationRecordDetailData();
 				}
 			}
 			return _detailData;
@@ -83,7 +83,12 @@ public partial class TranslationRecord : ObservableObject
 
 		// Reading DetailData here loads the file first if it has not been loaded yet, so saving
 		// never writes a detail object that was skipped.
-		await _detailDataManager.SaveAsync(DetailData);
+		var detail = DetailData;
+		if (_detailData == null)
+		{
+			throw new InvalidOperationException("Detail data could not be loaded.");
+		}
+		await _detailDataManager.SaveAsync(detail);
 	}
 
 	/// <summary>
@@ -93,10 +98,11 @@ public partial class TranslationRecord : ObservableObject
 	public async Task DeleteDetailData()
 	{
 		// If the manager was never created, because DetailData was never read and nothing was
-		// saved, nothing is deleted and the in-memory detail stays as it was.
+		// saved, it is created here so the detail file is still deleted.
 		if (_detailDataManager == null)
 		{
-			return;
+			string detailPath = PathHelper.GetDetailDataFilePath(Uuid);
+			_detailDataManager = new SafeJsonManagerAsync<TranslationRecordDetailData>(detailPath);
 		}
 
 		// 刪除主明細檔案
