@@ -164,6 +164,7 @@ internal partial class LibraryService
                 CachedFileManager.DeferUpdates(storageFile);
                 using (Stream stream = await storageFile.OpenStreamForWriteAsync())
                 {
+                    stream.SetLength(0);
                     // Disposing the writer flushes it before the deferred updates are completed.
                     using (StreamWriter f = new StreamWriter(stream))
                     {

@@ -96,6 +96,7 @@ namespace Pelbenor.ai.Core.Services
                     using (var writer = new StreamWriter(stream, Encoding.UTF8))
                     using (var csv = new CsvWriter(writer, System.Globalization.CultureInfo.InvariantCulture, leaveOpen: false))
                     {
+                        stream.SetLength(0);
                         // Header row
                         csv.WriteField("Timestamp");
                         csv.WriteField("Speaker");
