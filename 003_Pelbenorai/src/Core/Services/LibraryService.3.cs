@@ -109,6 +109,7 @@ internal partial class LibraryService
         }
         catch (Exception)
         {
+            throw;
         }
         await Task.CompletedTask;
     }

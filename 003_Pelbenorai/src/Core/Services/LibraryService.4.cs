@@ -246,7 +246,7 @@ namespace Pelbenor.ai.Core.Services
             }
             catch (Exception ex)
             {
-
+                throw;
             }
 
             await Task.CompletedTask;

@@ -196,6 +196,7 @@ internal partial class LibraryService
             }
         }catch(Exception ex) 
         {
+            throw;
         }
         await Task.CompletedTask;
     }
