@@ -188,7 +188,7 @@ public class Transcriber : IAudioFileStreamReaderDelegate, ISpeechAudioCapturerD
     private async Task StartSpeechService()
     {
         await mSttSemaphore.WaitAsync();
-        mSpeechService = new SpeechService();
+        var speechService = mSpeechService = new SpeechService();
         TaskStatus startResult;
         try {
             // Passing mTotalDuration lets the service offset its results to the position already
@@ -217,10 +217,10 @@ public class Transcriber : IAudioFileStreamReaderDelegate, ISpeechAudioCapturerD
             // mSpeechService, which cancels the retry and finishes the recording here, since no
             // session result will. The retry recurses with no limit.
             await Task.Delay(1000);
-            if (mSpeechService != null) {
+            if (mSpeechService != null && mSpeechService == speechService) {
                 mDelegate.OnSttDisconnectedUnexpectedly();
                 await StartSpeechService();
-            } else if (IsPaused == false) {
+            } else if (mSpeechService == null && IsPaused == false) {
                 await FinishFileWriterIfNeed();
                 mDelegate.OnTranscriberStopped();
             }
