@@ -354,6 +354,11 @@ internal class TtsRtiPlayerByDownloaded : ITtsRtiPlayer, IDisposable
 
         _ttsQueue.Clear();
         _audioQueue.Clear();
+
+        lock (_playLock)
+        {
+            _isPlaying = false;
+        }
     }
 
     private async Task ProcessTTSQueueAsync(CancellationToken cancellationToken)
