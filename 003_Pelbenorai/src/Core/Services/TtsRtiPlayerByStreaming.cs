@@ -390,10 +390,17 @@ namespace Pelbenor.ai.Core.Services
                 }
                 else if (result.Reason == ResultReason.Canceled)
                 {
-                    // The details are fetched here but not used; every kind of cancellation raises
-                    // only the Canceled event.
+                    // A cancellation caused by an error raises the Error event with its details;
+                    // any other cancellation raises the Canceled event.
                     var cancellation = SpeechSynthesisCancellationDetails.FromResult(result);
-                    OnTTSPlaybackCanceled(text);
+                    if (cancellation.Reason == CancellationReason.Error)
+                    {
+                        OnTTSPlaybackError(new Exception($"語音合成失敗: {cancellation.ErrorCode} {cancellation.ErrorDetails}"));
+                    }
+                    else
+                    {
+                        OnTTSPlaybackCanceled(text);
+                    }
                 }
                 else
                 {
