@@ -166,8 +166,7 @@ namespace Pelbenor.ai.Core.Services
             try
             {
                 _currentSynthesizer?.StopSpeakingAsync();
-                // After Stop, the device is not restarted; the next SpeakTextDirectlyAsync creates
-                // a device only when _waveOut is null.
+                // After Stop, the device is restarted by the next SpeakTextDirectlyAsync.
                 _waveOut?.Stop();
                 _bufferedWaveProvider.ClearBuffer();
                 
@@ -342,6 +341,10 @@ namespace Pelbenor.ai.Core.Services
                     _waveOut.Init(_bufferedWaveProvider);
                     _waveOut.Play();
                 }
+                else if (_waveOut.PlaybackState != PlaybackState.Playing)
+                {
+                    _waveOut.Play();
+                }
 
                 var speechConfig = SpeechService.NewTtsSpeechConfig();
                 // The voice is set on the config and plain text is spoken, so PlaybackRate and the
@@ -375,7 +378,10 @@ namespace Pelbenor.ai.Core.Services
                 else if (result.Reason == ResultReason.Canceled)
                 {
                     var cancellation = SpeechSynthesisCancellationDetails.FromResult(result);
-                    OnTTSPlaybackCanceled(text);
+                    if (cancellation.Reason == CancellationReason.Error)
+                        OnTTSPlaybackError(new Exception($"語音合成失敗: {cancellation.ErrorCode} {cancellation.ErrorDetails}"));
+                    else
+                        OnTTSPlaybackCanceled(text);
                 }
                 else
                 {
