@@ -93,18 +93,23 @@ namespace Pelbenor.ai.Core.Services
                     {
                         // The result bytes must be a WAV stream with a header, or WaveFileReader
                         // throws, which ends up in the catch below.
+                        StopPlayback();
                         _waveStream = new WaveFileReader(new MemoryStream(e.Result.AudioData));
 
                         if (_waveStream is not null)
                         {
-                            // The previous _waveOutEvent and _waveStream are overwritten without
-                            // being disposed, unless StopPlayback ran first.
+                            // The previous _waveOutEvent and _waveStream were stopped and disposed
+                            // by StopPlayback above.
                             _waveOutEvent = new WaveOutEvent();
                             _waveOutEvent.Init(_waveStream);
                             // PlaybackStopped also fires after StopPlayback, so PlaybackCompleted
                             // is raised for manual stops as well.
                             _waveOutEvent.PlaybackStopped += (s, eventArgs) =>
                             {
+                                if (_waveOutEvent != null && !ReferenceEquals(s, _waveOutEvent))
+                                {
+                                    return;
+                                }
                                 _isPlaying = false;
                                 PlaybackCompleted?.Invoke(this, EventArgs.Empty);
                             };
