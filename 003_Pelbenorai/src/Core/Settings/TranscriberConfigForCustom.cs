@@ -55,10 +55,9 @@ namespace Pelbenor.ai.Core.Settings
             // which case es-ES is used, so the pair never holds the same locale twice. Example:
             // fr-FR gives [fr-FR, en-US], en-US gives [en-US, es-ES].
             string cfgBiLocale2 = (cfgBiLocale != "en-US") ? "en-US" : "es-ES";
-            // Same rule as above, used as the translation target for the English-recognition
-            // presets: English speech is translated into es-ES when the UI is English, otherwise
-            // into en-US.
-            string cfgForSpeechi = (cfgBiLocale != "en-US") ? "en-US" : "es-ES";
+            // Translation target for the English-recognition presets: English speech is
+            // translated into es-ES when the UI is English, otherwise into the UI locale.
+            string cfgForSpeechi = (cfgBiLocale != "en-US") ? cfgBiLocale : "es-ES";
 
             ObservableCollection<TranscriberConfig> cfgs = new ObservableCollection<TranscriberConfig>
             {
