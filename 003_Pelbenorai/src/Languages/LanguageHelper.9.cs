@@ -594,12 +594,12 @@ public class LanguageInfo : INotifyPropertyChanged
 
     public static VoiceGender ResolveEffectiveGender(VoiceGender setting, SpeakerGender? detectedGender = null)
     {
-        // Explicit Male and Female are returned as they are. Auto maps detected Male to Female,
+        // Explicit Male and Female are returned as they are. Auto maps detected Female to Female,
         // and anything else, including null, to Male. Unknown settings default to Female.
         return setting switch
         {
             VoiceGender.Male => VoiceGender.Male,
-            VoiceGender.Auto => detectedGender == SpeakerGender.Male ? VoiceGender.Female : VoiceGender.Male,
+            VoiceGender.Auto => detectedGender == SpeakerGender.Female ? VoiceGender.Female : VoiceGender.Male,
             _ => VoiceGender.Female,
         };
     }
