@@ -63,7 +63,7 @@ public partial class AiChatPageViewModel : UI.Base.BasePageViewModel
     {
         base.OnActivated();
         _isPageActive = true;
-        CanUseMicrophone = false;
+        CanUseMicrophone = await AudioCapturePermissions.RequestMicrophonePermission();
         if (CanUseMicrophone)
         {
             UpdateMicrophones();
@@ -75,7 +75,9 @@ public partial class AiChatPageViewModel : UI.Base.BasePageViewModel
     {
         base.OnDeactivated();
         _isPageActive = false;
-        OnStopPlay();
+        _ttsService.StopPlayback();
+        IsMicrophoneOn = false;
+        IsSpeechRecognizing = false;
         // Stopping the recognizer and speech synthesis runs off the UI thread and is not awaited,
         // so deactivation returns immediately.
         _ = Task.Run(async () =>
