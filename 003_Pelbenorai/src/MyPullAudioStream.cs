@@ -56,7 +56,15 @@ public class MyPullAudioStream : PullAudioInputStreamCallback
             byte[] buffer = bytePool.Rent(bytesRecorded);
             Array.Copy(newBuffer, 0, buffer, 0, bytesRecorded);
             // Blocks the capture caller while 50 chunks are waiting to be read.
-            audioQueue.Add((buffer, bytesRecorded));
+            try
+            {
+                audioQueue.Add((buffer, bytesRecorded));
+            }
+            catch (InvalidOperationException)
+            {
+                // Adding was completed by Stop while this chunk was pending.
+                bytePool.Return(buffer);
+            }
         }
     }
 
@@ -77,7 +85,11 @@ public class MyPullAudioStream : PullAudioInputStreamCallback
                 // before this returns false.
                 if (!audioQueue.TryTake(out var audioItem, TimeSpan.FromMilliseconds(500)))
                 {
-                    return totalBytesRead; // If no data, return what has been read so far, wait for data input.
+                    if (totalBytesRead > 0 || audioQueue.IsCompleted)
+                    {
+                        return totalBytesRead; // Return what has been read so far; 0 only once input is complete.
+                    }
+                    continue; // Nothing read yet, keep waiting for data input.
                 }
 
                 byte[] audioData = audioItem.Data;
