@@ -68,6 +68,7 @@ public class TextReplacerHelper
         node.Replacement = replacement;
         node.Original = original;
         node.TokenCount = tokenCount;
+        node.IgnoreCase = !caseSensitive;
     }
 
     public TextReplaceResult Replace(string text)
@@ -126,7 +127,7 @@ public class TextReplacerHelper
                 replacementsUsed.Add(Tuple.Create(
                     matchedNode.Original,
                     matchedNode.Replacement,
-                    matchedNode.IgnoreCaseChildren.Count > 0 // ignore-case replacement if available
+                    matchedNode.IgnoreCase // ignore-case replacement if the matched rule ignores case
                 ));
 
                 // The matched tokens collapse into one replacement token, so later indexes refer
@@ -280,6 +281,7 @@ public class TextReplacerHelper
         public string? Replacement { get; set; }
         public string? Original { get; set; }
         public int TokenCount { get; set; }
+        public bool IgnoreCase { get; set; }
     }
 
     // -----------------------------
