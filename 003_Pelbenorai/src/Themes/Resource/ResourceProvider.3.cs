@@ -272,8 +272,11 @@ namespace Pelbenor.ai.Themes.Resource
                 using (var stream = new MemoryStream())
                 {
                     data.SaveTo(stream);
-                    var result = System.Drawing.Image.FromStream(stream);
-                    return result as Bitmap;
+                    stream.Position = 0;
+                    using (var result = System.Drawing.Image.FromStream(stream))
+                    {
+                        return new Bitmap(result);
+                    }
                 }
             }
         }
