@@ -38,6 +38,10 @@ public sealed partial class DiagnosticSttPage : BaseWindowPage
 
         // Directory where logs and temp files will be stored:
         var initialFolder = await SelectLogFolder();
+        if (initialFolder == null)
+        {
+            return;
+        }
         var logDir = Path.Combine(initialFolder, "Pelbenor-Diagnostics");
 
         // Ensure the folder exists before creating any files or logging:
@@ -62,15 +66,14 @@ public sealed partial class DiagnosticSttPage : BaseWindowPage
             return desktop;
         }
 
-        // The picker starts at the computer folder and its result is used without a null check, so
-        // cancelling it is not handled here.
+        // The picker starts at the computer folder; if it is cancelled, null is returned.
         var folder = await Pelbenor.ai.Core.Helpers.FileAndFolderPickerHelper.PickSingleFolderAsync(
             GetBaseWindow(),
             null,
             Windows.Storage.Pickers.PickerLocationId.ComputerFolder,
             Windows.Storage.Pickers.PickerViewMode.Thumbnail);
 
-        return folder.Path;
+        return folder?.Path;
     }
 
     /// <summary>

@@ -34,6 +34,8 @@ public sealed partial class DiagnosticToolPage : BaseWindowPage
         // Save logs to the user's Desktop.
         // If Desktop is not writable, prompt the user to pick a folder.
         string baseDir = await SelectLogFolder();
+        if (baseDir == null)
+            return;
         // CreateDirectory also succeeds when the folder already exists, so the Exists check only
         // skips a redundant call.
         string logDir = Path.Combine(baseDir, "Pelbenor-Diagnostics");
@@ -55,7 +57,7 @@ public sealed partial class DiagnosticToolPage : BaseWindowPage
         }
 
         var picked = await FileAndFolderPickerHelper.PickSingleFolderAsync(GetBaseWindow()!, suggestedStartLocation: PickerLocationId.ComputerFolder);
-        return picked.Path;
+        return picked?.Path;
     }
 
     private static bool IsDirectoryWritable(string dirPath)
