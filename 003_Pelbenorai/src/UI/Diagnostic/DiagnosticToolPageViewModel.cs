@@ -172,7 +172,6 @@ public partial class DiagnosticToolPageViewModel : BasePageViewModel
         using var recognizer = new SpeechRecognizer(config, audioConfig);
 
         var stopRecognition = new TaskCompletionSource<int>();
-        stopRecognition.SetResult(0);
         bool gotError = false;
 
         recognizer.Recognized += (s, e) => { };
