@@ -16,7 +16,7 @@ public sealed partial class CheckUpdateResultMessageDialog : BaseContentDialog
 
         // The state is read once, here, to make one of the three panels visible. Any other state
         // leaves all three collapsed.
-        if (ViewModel.CheckUpdateState == CheckUpdateState.NoNeedToUpdate)
+        if (ViewModel.CheckUpdateState == CheckUpdateState.NoUpdate)
         {
             UpdatedUI.Visibility = Visibility.Visible;
         }
@@ -24,7 +24,7 @@ public sealed partial class CheckUpdateResultMessageDialog : BaseContentDialog
         {
             DownloadingUI.Visibility = Visibility.Visible;
         }
-        else if (ViewModel.CheckUpdateState == CheckUpdateState.DownloadingFailed)
+        else if (ViewModel.CheckUpdateState == CheckUpdateState.DownloadFailed)
         {
             DownloadFailedUI.Visibility = Visibility.Visible;
         }
