@@ -111,9 +111,9 @@ namespace Pelbenor.ai.UI.Dialogs
             Cards.Add(MakeCloseCard(currentMode, MyLanguageHelper.Off_, isDark, MyLanguageHelper.Do_not_apply_a_visualization_style__Keep_the_original_summary_on_));
             Cards.Add(MakeCard(VisualMode.KeyCard, VisualModeExtensions.GetDisplayName(VisualMode.KeyCard, MyLanguageHelper), "#fff7ed", currentMode, generatedModes, recommended, isDark, MyLanguageHelper.Present_multiple_key_points_as_cards__ideal_for_meeting_conclusi_));
             Cards.Add(MakeCard(VisualMode.InfoGraph, VisualModeExtensions.GetDisplayName(VisualMode.InfoGraph, MyLanguageHelper), "#eef2ff", currentMode, generatedModes, recommended, isDark, MyLanguageHelper.Present_the_summary_in_an_integrated_visual_text_format__ideal_f_));
-            Cards.Add(MakeCard(VisualMode.MindMap, VisualModeExtensions.GetDisplayName(VisualMode.MindMap, MyLanguageHelper), "#f0fdf4", currentMode, generatedModes, recommended, isDark, MyLanguageHelper.Present_possible_outcomes_through_conditional_branches__ideal_fo_));
-            Cards.Add(MakeCard(VisualMode.Flowchart, VisualModeExtensions.GetDisplayName(VisualMode.Flowchart, MyLanguageHelper), "#faf5ff", currentMode, generatedModes, recommended, isDark, MyLanguageHelper.Organize_key_points_outward_from_a_central_topic__ideal_for_mapp_));
-            Cards.Add(MakeCard(VisualMode.DecisionTree, VisualModeExtensions.GetDisplayName(VisualMode.DecisionTree, MyLanguageHelper), "#f0f9ff", currentMode, generatedModes, recommended, isDark, MyLanguageHelper.Present_content_in_step_by_step_order__ideal_for_explaining_proc_));
+            Cards.Add(MakeCard(VisualMode.MindMap, VisualModeExtensions.GetDisplayName(VisualMode.MindMap, MyLanguageHelper), "#f0fdf4", currentMode, generatedModes, recommended, isDark, MyLanguageHelper.Organize_key_points_outward_from_a_central_topic__ideal_for_mapp_));
+            Cards.Add(MakeCard(VisualMode.Flowchart, VisualModeExtensions.GetDisplayName(VisualMode.Flowchart, MyLanguageHelper), "#faf5ff", currentMode, generatedModes, recommended, isDark, MyLanguageHelper.Present_content_in_step_by_step_order__ideal_for_explaining_proc_));
+            Cards.Add(MakeCard(VisualMode.DecisionTree, VisualModeExtensions.GetDisplayName(VisualMode.DecisionTree, MyLanguageHelper), "#f0f9ff", currentMode, generatedModes, recommended, isDark, MyLanguageHelper.Present_possible_outcomes_through_conditional_branches__ideal_fo_));
             Cards.Add(MakeCard(VisualMode.Timeline, VisualModeExtensions.GetDisplayName(VisualMode.Timeline, MyLanguageHelper), "#fff1f2", currentMode, generatedModes, recommended, isDark, MyLanguageHelper.Arrange_key_events_in_chronological_order__ideal_for_showing_pro_));
             Cards.Add(MakeCard(VisualMode.Storyboard, VisualModeExtensions.GetDisplayName(VisualMode.Storyboard, MyLanguageHelper), "#fefce8", currentMode, generatedModes, recommended, isDark, MyLanguageHelper.Break_content_into_sequential_frames__ideal_for_presenting_story_));
             Cards.Add(MakeCard(VisualMode.Comic, VisualModeExtensions.GetDisplayName(VisualMode.Comic, MyLanguageHelper), "#fffbeb", currentMode, generatedModes, recommended, isDark, MyLanguageHelper.Condense_key_content_into_four_panels__ideal_for_quickly_communi_));
@@ -546,6 +546,7 @@ namespace Pelbenor.ai.UI.Dialogs
                         if (card.IsGenerated != isGenerated)
                         {
                             card.IsGenerated = isGenerated;
+                            card.IsBlocked = IsLimitReached && !isGenerated;
                         }
                     }
 
