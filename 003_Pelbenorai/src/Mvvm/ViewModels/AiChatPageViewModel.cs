@@ -338,7 +338,7 @@ public partial class AiChatPageViewModel : UI.Base.BasePageViewModel
             {
                 await recognizer.StopContinuousRecognitionAsync();
                 recognizer.Dispose();
-                mSpeechRecognizer = null;
+                Interlocked.CompareExchange(ref mSpeechRecognizer, null, recognizer);
             }
         });
     }

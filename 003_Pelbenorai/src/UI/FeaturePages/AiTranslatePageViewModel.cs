@@ -105,7 +105,9 @@ public partial class AiTranslatePageViewModel : BasePageViewModel
     {
         base.OnDeactivated();
         _isPageActive = false;
-        OnStopPlay();
+        _ttsService.StopPlayback();
+        IsMicrophoneOn = false;
+        IsSpeechRecognizing = false;
         // Speech recognition and text-to-speech are stopped in the background and in order, after
         // playback has been halted.
         Task.Run(async () =>
@@ -415,7 +417,7 @@ public partial class AiTranslatePageViewModel : BasePageViewModel
             {
                 await recognizer.StopContinuousRecognitionAsync();
                 recognizer.Dispose();
-                mSpeechRecognizer = null;
+                Interlocked.CompareExchange(ref mSpeechRecognizer, null, recognizer);
             }
         });
     }
