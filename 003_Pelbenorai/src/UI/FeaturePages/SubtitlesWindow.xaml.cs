@@ -531,7 +531,8 @@ namespace Pelbenor.ai.UI.FeaturePages
         private void ResizeIconLeftBottom_PointerPressed(object sender, PointerRoutedEventArgs e)
         {
             _isResizingLeftBottom = true;
-            _startPointerPosition = e.GetCurrentPoint(null).Position;
+            var startCursor = GetCursorPosition();
+            _startPointerPosition = new Point(startCursor.X, startCursor.Y);
             _startWindowBounds = new Windows.Graphics.RectInt32(_appWindow.Position.X, _appWindow.Position.Y, _appWindow.Size.Width, _appWindow.Size.Height);
 
             (sender as UIElement)?.CapturePointer(e.Pointer);
@@ -550,7 +551,9 @@ namespace Pelbenor.ai.UI.FeaturePages
         {
             if (_isResizingLeftBottom)
             {
-                var currentPointerPosition = e.GetCurrentPoint(null).Position;
+                // Screen coordinates stay stable while the window itself is moved.
+                var currentCursor = GetCursorPosition();
+                var currentPointerPosition = new Point(currentCursor.X, currentCursor.Y);
 
                 // 計算滑鼠移動的變化量
                 // 抓左下角向「左下拉」時，寬度應增加、X 應往左平移
