@@ -1156,10 +1156,12 @@ public partial class TextAssistantPageViewModel : BasePageViewModel
         IsPlaying = true;
 
         string voice = GetTtsVoiceWithText(contentText);
-        // An empty voice means detection failed; the method returns with Processing and IsPlaying
-        // already set to true.
+        // An empty voice means detection failed; Processing and IsPlaying are cleared before
+        // returning.
         if (voice == "")
         {
+            Processing = false;
+            IsPlaying = false;
             return Task.CompletedTask;
         }
 
@@ -1179,6 +1181,7 @@ public partial class TextAssistantPageViewModel : BasePageViewModel
     public async Task StartTextToSpeechAsync(string text, string voiceName)
     {
         mTextAssistantTtsTaskCompletionSource = new TaskCompletionSource<int>(TaskCreationOptions.RunContinuationsAsynchronously);
+        var completion = mTextAssistantTtsTaskCompletionSource;
         var speechConfig = SpeechService.NewTtsSpeechConfig();
 
         using var speechSynthesizer = new SpeechSynthesizer(speechConfig);
@@ -1197,13 +1200,24 @@ public partial class TextAssistantPageViewModel : BasePageViewModel
                 {
                     Processing = false;
                 });
+                completion.TrySetResult(1);
+            };
+
+            speechSynthesizer.SynthesisCanceled += (s, e) =>
+            {
+                MyDispatcherQueue.TryEnqueue(() =>
+                {
+                    Processing = false;
+                });
+                completion.TrySetResult(-1);
             };
 
             string ssml = GenerateSSML(text, voiceName);
 
             await speechSynthesizer.StartSpeakingSsmlAsync(ssml);
 
-            await Task.CompletedTask;
+            await completion.Task;
+            await speechSynthesizer.StopSpeakingAsync();
         }
     }
 
