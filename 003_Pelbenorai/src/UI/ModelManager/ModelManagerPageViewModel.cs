@@ -136,11 +136,20 @@ namespace Pelbenor.ai.UI.ModelManager
             // guid with no catalogue entry still gets a row, with a null info.
             guids.AddRange(infosByGuid.Keys.Where(g => !SupportedModels.All.Contains(g)));
 
+            // Rows with a download in progress are kept, so the running download keeps updating
+            // the row that is shown.
+            var activeRows = new Dictionary<Guid, ModelManagerItemViewModel>();
+            foreach (var row in Items)
+                if (row.IsDownloadActive) activeRows[row.Guid] = row;
+
             Items.Clear();
             foreach (var guid in guids)
             {
-                infosByGuid.TryGetValue(guid, out var info);
-                var vm = new ModelManagerItemViewModel(this, guid, info);
+                if (!activeRows.TryGetValue(guid, out var vm))
+                {
+                    infosByGuid.TryGetValue(guid, out var info);
+                    vm = new ModelManagerItemViewModel(this, guid, info);
+                }
                 vm.UpdateStatus(mService.GetStatusSafe(guid));
                 Items.Add(vm);
             }
