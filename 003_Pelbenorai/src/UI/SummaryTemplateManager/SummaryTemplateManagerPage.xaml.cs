@@ -32,6 +32,7 @@ public sealed partial class SummaryTemplateManagerPage : BaseWindowPage
 	private const string SystemRootId = "__system_root__";
 	private const string UserRootId = "__user_root__";
 	private bool _isShowingUnsavedChangesDialog;
+	private bool _unsavedChangesActionFailed;
 	private readonly System.Collections.Generic.HashSet<SummaryTemplateItem> _multiSelectedItems = new();
 	private SummaryTemplateItem _multiSelectAnchor;
 	private SummaryTemplateItem _shiftArrowCursor;
@@ -272,6 +273,8 @@ public sealed partial class SummaryTemplateManagerPage : BaseWindowPage
 				return;
 			}
 			await ExecuteUnsavedChangesActionAsync(action);
+			if (_unsavedChangesActionFailed)
+				return;
 			// The tapped row is selected again after Save or Don't Save, because saving a system
 			// template rebuilds the user rows and can reset the selection.
 			TemplateTreeControl.SetSingleSelection(targetItem);
@@ -718,6 +721,7 @@ public sealed partial class SummaryTemplateManagerPage : BaseWindowPage
 
 	private async Task ExecuteUnsavedChangesActionAsync(UnsavedChangesAction action)
 	{
+		_unsavedChangesActionFailed = false;
 		try
 		{
 			if (action == UnsavedChangesAction.Save)
@@ -732,6 +736,8 @@ public sealed partial class SummaryTemplateManagerPage : BaseWindowPage
 					return;
 				}
 				await ViewModel.SaveCommand.ExecuteAsync(null);
+				// SaveAsync logs its own failures and leaves the changes pending.
+				_unsavedChangesActionFailed = ViewModel.HasTemplatePendingChanges;
 			}
 			else
 				ViewModel.CancelCommand.Execute(null);
@@ -739,6 +745,7 @@ public sealed partial class SummaryTemplateManagerPage : BaseWindowPage
 		catch (Exception ex)
 		{
 			Logger.Error(ex, "執行未儲存變更決策時發生錯誤");
+			_unsavedChangesActionFailed = true;
 		}
 	}
 
