@@ -1048,6 +1048,7 @@ public partial class SummaryTemplateManagerViewModel : BasePageViewModel
         {
             _originalEditorContent = systemCachedContent;
             EditorContent = systemCachedContent;
+            IsLoading = false;
             _suppressPendingChanges = false;
             return;
         }
@@ -1107,6 +1108,7 @@ public partial class SummaryTemplateManagerViewModel : BasePageViewModel
         {
             _originalEditorContent = cachedContent;
             EditorContent = cachedContent;
+            IsLoading = false;
             _suppressPendingChanges = false;
             return;
         }
