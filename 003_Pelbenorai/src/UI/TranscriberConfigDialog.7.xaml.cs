@@ -39,12 +39,12 @@ namespace Pelbenor.ai.UI
             // The button's checked state follows the tip's IsOpen, so closing the tip also
             // unchecks the button.
             UnsupportInstantTranslateInfoButton.SetBinding(ToggleButton.IsCheckedProperty,
-                new Binding { Source = UnsupportInstantTranslateInfoButtonTeachingTip, Path = new PropertyPath("IsOpen") });
+                new Binding { Source = UnsupportInstantTranslateInfoButtonTeachingTip, Path = new PropertyPath("IsOpen"), Mode = BindingMode.TwoWay });
 
             // Same pairing as above, but this tip has no bound title.
             SpeakerInfoButtonTeachingTip.Target = SpeakerInfoButton;
             SpeakerInfoButton.SetBinding(ToggleButton.IsCheckedProperty,
-                new Binding { Source = SpeakerInfoButtonTeachingTip, Path = new PropertyPath("IsOpen") });
+                new Binding { Source = SpeakerInfoButtonTeachingTip, Path = new PropertyPath("IsOpen"), Mode = BindingMode.TwoWay });
         }
     }
 }
