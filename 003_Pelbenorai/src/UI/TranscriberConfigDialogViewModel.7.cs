@@ -275,7 +275,7 @@ namespace Pelbenor.ai.UI
                             string translationString = string.Empty;
 
                             // A sheet Id with no matching part makes GetPartById throw. That
-                            // exception is swallowed by the catch at the end.
+                            // exception is handled by the catch at the end.
                             var worksheetPart = (DocumentFormat.OpenXml.Packaging.WorksheetPart)
                                 workbookPart.GetPartById(selectedSheet.Id?.Value ?? string.Empty);
 
@@ -300,10 +300,12 @@ namespace Pelbenor.ai.UI
                             int translationIndex = -1;
 
                             // Header matching is exact and case-sensitive. When a name repeats,
-                            // the last column with that name wins.
-                            for (int i = 0; i < headerCells.Count; i++)
+                            // the last column with that name wins. The index is the column taken
+                            // from the cell's reference, as the data cells are matched by it.
+                            for (int j = 0; j < headerCells.Count; j++)
                             {
-                                var cellValue = GetExcelCellValue(headerCells[i], sharedStringTable);
+                                var cellValue = GetExcelCellValue(headerCells[j], sharedStringTable);
+                                int i = GetExcelColumnIndex(headerCells[j].CellReference?.Value ?? string.Empty);
                                 switch (cellValue)
                                 {
                                     case "Glossary":
@@ -340,9 +342,8 @@ namespace Pelbenor.ai.UI
                             // Parse data rows (skip header)
                             foreach (var row in rows.Skip(1))
                             {
-                                // Cells are taken by their position in the row, not by column
-                                // reference. A row with blank cells that are not stored may
-                                // therefore shift values into the wrong column.
+                                // Cells are matched by the column in their reference, so blank
+                                // cells that are not stored leave the other columns in place.
                                 var cells = row.Elements<DocumentFormat.OpenXml.Spreadsheet.Cell>().ToList();
 
                                 // Get cell values
@@ -404,9 +405,10 @@ namespace Pelbenor.ai.UI
                 }
                 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                
+                App.LogException(ex, "UploadExcelFile");
+                await App.AlertExceptionAsync(ex);
             }
         }
 
