@@ -662,6 +662,11 @@ public partial class TranscriberConfigDialogViewModel : BaseWindowPageViewModel,
     public bool ShowVoiceInputSource => !IsBatchMode;
 
     /// <summary>
+    /// Changes on every activation and deactivation, so a queued load can tell whether it is still current.
+    /// </summary>
+    private int _activationVersion;
+
+    /// <summary>
     /// The load runs on the dispatcher queue so it happens on the UI thread. IsInitConfigFinished
     /// is set only after UpdateConfig has filled every field, so handlers can tell loading apart
     /// from user edits. Device monitoring starts last, once the input selection has been loaded.
@@ -670,12 +675,21 @@ public partial class TranscriberConfigDialogViewModel : BaseWindowPageViewModel,
     {
         base.ActivateMessenger();
 
+        var version = ++_activationVersion;
         MyDispatcherQueue.TryEnqueue(async () =>
         {
             await UpdateConfig();
             IsInitConfigFinished = true;
             await CalculateAndDisplayRemainingTimeAsync();
-            StartMonitoringAudioDevices();
+            if (version == _activationVersion)
+            {
+                StartMonitoringAudioDevices();
+            }
+            else
+            {
+                // Deactivated while loading: stop the captures the load opened.
+                StopMonitoringAudioDevices();
+            }
         });
     }
 
@@ -685,6 +699,7 @@ public partial class TranscriberConfigDialogViewModel : BaseWindowPageViewModel,
 public override void DeactivateMessenger()
     {
         base.DeactivateMessenger();
+        _activationVersion++;
         StopMonitoringAudioDevices();
     }
 }
