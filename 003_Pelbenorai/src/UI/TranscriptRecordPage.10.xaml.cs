@@ -74,7 +74,7 @@ namespace Pelbenor.ai.UI
             // limitNum is never negative.
             int licenseLimit = ViewModel.LicenseManager.VisualSummaryQuotaInfo?.Limit ?? 0;
             int limitNum = Math.Max(0, licenseLimit);
-            int num = Math.Min(limitNum, 0);
+            int num = limitNum;
 
             // A null result becomes an empty list, so later Count checks and indexing never meet
             // null.
@@ -1088,8 +1088,12 @@ namespace Pelbenor.ai.UI
                 ViewModel.MyLanguageHelper.Network_error_,
                 ViewModel.MyLanguageHelper.No_network_connection_please_try_again_later));
 
-            // Unlike the other dialogs, exceptions from ShowAsync are not caught here.
-            await messageDialog.ShowAsync();
+            // As with the other dialogs, exceptions from ShowAsync are swallowed here.
+            try
+            {
+                await messageDialog.ShowAsync();
+            }
+            catch { /* ignored */ }
         }
 
         #endregion
