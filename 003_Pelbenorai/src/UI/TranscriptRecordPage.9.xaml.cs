@@ -774,7 +774,6 @@ namespace Pelbenor.ai.UI
 
             if (scrollViewer == null) { return; }
 
-            _viewModel.IsUserScrolling = !_viewModel.IsUserScrolling;
             if (!_viewModel.IsUserScrolling)
             {
                 _viewModel.IsAutoScrollEnabled = true;
