@@ -275,6 +275,7 @@ namespace Pelbenor.ai.UI
                     LlmType targetLlmType = llmType;
 
                     string finalText = "";
+                    string upgradeFallbackText = "";
                     bool succeeded = false;
                     string failureMessage = "";
 
@@ -346,6 +347,7 @@ namespace Pelbenor.ai.UI
                                 if (isSentenceFinalized && canUpgrade && !highQualityTranslation && IsTranslationSuspectedDuplicate(sentenceSourceText, finalText))
                                 {
                                     highQualityTranslation = true;
+                                    upgradeFallbackText = finalText;
                                     targetLlmType = advancedLlmType;
                                     continue;
                                 }
@@ -360,6 +362,8 @@ namespace Pelbenor.ai.UI
                             if (retryCount > maxRetries)
                             {
                                 failureMessage = GetLlmServiceCompleteInfoString(completeInfo);
+                                if (succeeded)
+                                    finalText = upgradeFallbackText;
                                 break;
                             }
                         }
