@@ -614,9 +614,9 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
             using (var writer = new Windows.Storage.Streams.DataWriter(stream.GetOutputStreamAt(0)))
             {
                 writer.WriteBytes(imageBytes);
-                // GetResults is called on the finished store operation so the bytes are in the
-                // stream before it is rewound.
-                writer.StoreAsync().GetResults();
+                // The store operation is waited on so the bytes are in the stream before it is
+                // rewound.
+                writer.StoreAsync().AsTask().GetAwaiter().GetResult();
             }
             // The stream has to be rewound to the start, otherwise SetSource reads from the end.
             stream.Seek(0);
@@ -842,7 +842,8 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
         }
 
         // 既存ノートを削除してから再生成する。
-        MyLibraryService.DeleteVisualNote(Transcript!, mode, languageLocale);
+        if (_visualBatchService is not null && !string.IsNullOrWhiteSpace(SummaryText) && SummaryText.Trim().Length > 50)
+            MyLibraryService.DeleteVisualNote(Transcript!, mode, languageLocale);
 
         await StartVisualSummaryBatchAsync(mode, languageLocale);
     }
