@@ -312,6 +312,7 @@ namespace Pelbenor.ai.UI
                 +
                 currentText.Substring(CurrentMatchSearchLocation.StartPosition + CurrentMatchSearchLocation.Length);
             Transcript.DetailData.Sentences[CurrentMatchSearchLocation.SentenceIndex].Text = newText;
+            CurrentMatchSearchLocation.Length = this.ReplaceText?.Length ?? 0;
 
             MyDelegate?.OnUpdateSentenceRichEditBoxContent(CurrentMatchSearchLocation.SentenceIndex, newText);
 
