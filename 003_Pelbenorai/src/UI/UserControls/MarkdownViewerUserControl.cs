@@ -156,7 +156,7 @@ public sealed partial class MarkdownViewerUserControl : UserControl, INotifyProp
         
         // This goes through the change callback. Before the core exists, that callback enqueues
         // only a no-op.
-        TextFontSize = 12;
+        TextFontSize = App.GetService<AppSettings>().ContentFontSize;
 
         WeakReferenceMessenger.Default.Register<ThemeChangedMessage>(this, (_, m) =>
         {
@@ -229,6 +229,11 @@ public sealed partial class MarkdownViewerUserControl : UserControl, INotifyProp
     /// </summary>
     private DispatcherQueue MyDispatcherQueue { get; } = DispatcherQueue.GetForCurrentThread();
     private LanguageHelper MyLanguageHelper { get; } = App.GetService<LanguageHelper>();
+
+    /// <summary>
+    /// Completes when the first page has loaded; null until the core is being created.
+    /// </summary>
+    private TaskCompletionSource<bool>? pageLoadedTcs;
 
     /// <summary>
     /// 產生初始 HTML 的函式，包括根據主題設定顏色等樣式。
@@ -459,8 +464,9 @@ public sealed partial class MarkdownViewerUserControl : UserControl, INotifyProp
         MyDispatcherQueue.TryEnqueue(async () =>
         {
             // 初始化 WebView2，並在其內容區載入初始 HTML 與相關設定。
-            if (MarkdownWebView2.CoreWebView2 == null)
+            if (MarkdownWebView2.CoreWebView2 == null && pageLoadedTcs == null)
             {
+                pageLoadedTcs = new TaskCompletionSource<bool>();
                 try
                 {
                     string userDataFolder = PathHelper.MyWebView2Folder;
@@ -476,6 +482,9 @@ public sealed partial class MarkdownViewerUserControl : UserControl, INotifyProp
 
                     if (MarkdownWebView2.CoreWebView2 != null)
                     {
+                        MarkdownWebView2.CoreWebView2.NavigationCompleted -= CoreWebView2_NavigationCompleted;
+                        MarkdownWebView2.CoreWebView2.NavigationCompleted += CoreWebView2_NavigationCompleted;
+
                         // 0. 載入包含目前內容與樣式的初始 HTML。
                         MarkdownWebView2.NavigateToString(InitialHtmlContent(html, isPlaceholder));
 
@@ -491,12 +500,19 @@ public sealed partial class MarkdownViewerUserControl : UserControl, INotifyProp
                         MarkdownWebView2.CoreWebView2.WebMessageReceived -= CoreWebView2_WebMessageReceived;
                         MarkdownWebView2.CoreWebView2.WebMessageReceived += CoreWebView2_WebMessageReceived;
                     }
+                    else
+                    {
+                        pageLoadedTcs?.TrySetResult(false);
+                        pageLoadedTcs = null;
+                    }
 
                     // 此分支（第一次建立 CoreWebView2）已把內容與樣式寫進初始 HTML，不需再更新。
                     return;
                 }
                 catch (Exception ex) when (ex is System.Runtime.InteropServices.COMException or ObjectDisposedException or InvalidOperationException)
                 {
+                    pageLoadedTcs?.TrySetResult(false);
+                    pageLoadedTcs = null;
                     // WebView2 尚未就緒即收到內容變更時（例如控制項仍在卸載中），
                     // 須吞掉例外並中止本次載入，而非讓例外傳播到整個應用程式的未處理例外。
                     // 若控制項仍在視覺樹中（IsLoaded == true），內容將顯示為空白，故以警告記錄。
@@ -511,6 +527,12 @@ public sealed partial class MarkdownViewerUserControl : UserControl, INotifyProp
                     }
                     return;
                 }
+            }
+
+            var pageLoaded = pageLoadedTcs;
+            if ((pageLoaded != null && !await pageLoaded.Task) || MarkdownWebView2.CoreWebView2 == null)
+            {
+                return;
             }
 
             // 直接操作 HTML 元素設置文字內容。
@@ -536,6 +558,11 @@ public sealed partial class MarkdownViewerUserControl : UserControl, INotifyProp
             {
             }
         });
+    }
+
+    private void CoreWebView2_NavigationCompleted(CoreWebView2 sender, CoreWebView2NavigationCompletedEventArgs args)
+    {
+        pageLoadedTcs?.TrySetResult(true);
     }
 
     private void CoreWebView2_ContextMenuRequested(CoreWebView2 sender, CoreWebView2ContextMenuRequestedEventArgs args)
