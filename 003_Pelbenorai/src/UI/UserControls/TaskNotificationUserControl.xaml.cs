@@ -30,6 +30,14 @@ public sealed partial class TaskNotificationUserControl : UserControl
         };
         _autoDismissTimer.Tick += OnAutoDismissTimerTick;
 
+        Loaded += (_, _) =>
+        {
+            _autoDismissTimer.Tick -= OnAutoDismissTimerTick;
+            _autoDismissTimer.Tick += OnAutoDismissTimerTick;
+            // Unloaded stopped the countdown; a banner still showing gets it back.
+            if (IsShowing) _autoDismissTimer.Start();
+        };
+
         Unloaded += (_, _) =>
         {
             // Unloaded stops the timer, so no Tick reaches a control that has left the tree.
