@@ -622,7 +622,8 @@ public static class TableViewExtensions
                     // The key is re-injected as a real key press after the editor opens, so the
                     // typed character lands in the new editing TextBox instead of being lost; the
                     // delay gives the editor time to appear and take focus first.
-                    tb.SimulateTextInput(e.Key);
+                    if (tb.IsCurrentSlotEditing())
+                        tb.SimulateTextInput(e.Key);
                     e.Handled = true;
                 }
                 break;
