@@ -33,7 +33,18 @@ namespace Pelbenor.ai.Core.Audio
                     myConvertedBuffer = new byte[resampledStream.Length];
                 }
 
-                _ = resampledStream.Read(myConvertedBuffer, 0, myConvertedBuffer.Length);
+                int total = 0;
+                int read;
+                while (total < myConvertedBuffer.Length &&
+                       (read = resampledStream.Read(myConvertedBuffer, total, myConvertedBuffer.Length - total)) > 0)
+                {
+                    total += read;
+                }
+
+                if (total < myConvertedBuffer.Length)
+                {
+                    Array.Resize(ref myConvertedBuffer, total);
+                }
             }
 
             return myConvertedBuffer;
