@@ -505,7 +505,14 @@ public class WasapiCaptureAec : IWaveIn
             var pData = captureOnMic.GetBuffer(out var numFramesAvailable, out var flags);
             var readBytes = numFramesAvailable * bytesPerFrameOnMic;
 
-            Marshal.Copy(pData, recordBufferOnMic, 0, readBytes);
+            if ((flags & AudioClientBufferFlags.Silent) != 0)
+            {
+                Array.Clear(recordBufferOnMic, 0, readBytes);
+            }
+            else
+            {
+                Marshal.Copy(pData, recordBufferOnMic, 0, readBytes);
+            }
             fifoOnMic.Write(recordBufferOnMic, 0, readBytes);
             
             captureOnMic.ReleaseBuffer(numFramesAvailable);
@@ -521,7 +528,14 @@ public class WasapiCaptureAec : IWaveIn
             
             var readBytes = numFramesAvailable * bytesPerFrameOnSpeaker;
 
-            Marshal.Copy(pData, recordBufferOnSpeaker, 0, readBytes);
+            if ((flags & AudioClientBufferFlags.Silent) != 0)
+            {
+                Array.Clear(recordBufferOnSpeaker, 0, readBytes);
+            }
+            else
+            {
+                Marshal.Copy(pData, recordBufferOnSpeaker, 0, readBytes);
+            }
             fifoOnSpeaker.Write(recordBufferOnSpeaker, 0, readBytes);
             
             captureOnSpeaker.ReleaseBuffer(numFramesAvailable);

@@ -318,7 +318,11 @@ public class WasapiCaptureDual : IWaveIn, IDisposable {
             IntPtr buffer = captureOnMic.GetBuffer(out int framesAvailable, out AudioClientBufferFlags flags);
 
             int bytes = framesAvailable * bytesPerFrameOnMic;
-            Marshal.Copy(buffer, recordBufferOnMic, 0, bytes);
+            if ((flags & AudioClientBufferFlags.Silent) != 0) {
+                Array.Clear(recordBufferOnMic, 0, bytes);
+            } else {
+                Marshal.Copy(buffer, recordBufferOnMic, 0, bytes);
+            }
             fifoOnMic.Write(recordBufferOnMic, 0, bytes);
             captureOnMic.ReleaseBuffer(framesAvailable);
         }
@@ -327,7 +331,11 @@ public class WasapiCaptureDual : IWaveIn, IDisposable {
             IntPtr buffer = captureOnSpeaker.GetBuffer(out int framesAvailable, out AudioClientBufferFlags flags);
 
             int bytes = framesAvailable * bytesPerFrameOnSpeaker;
-            Marshal.Copy(buffer, recordBufferOnSpeaker, 0, bytes);
+            if ((flags & AudioClientBufferFlags.Silent) != 0) {
+                Array.Clear(recordBufferOnSpeaker, 0, bytes);
+            } else {
+                Marshal.Copy(buffer, recordBufferOnSpeaker, 0, bytes);
+            }
             fifoOnSpeaker.Write(recordBufferOnSpeaker, 0, bytes);
             captureOnSpeaker.ReleaseBuffer(framesAvailable);
         }
