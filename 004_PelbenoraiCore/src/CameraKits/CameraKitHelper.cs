@@ -166,6 +166,7 @@ public class CameraKitHelper : IDisposable
         CamerasManager.SharedManager.StopMonitor();
         DealNotifyEventOfCameraManager(false);
         DealNotifyEventOfDeviceButtonClick(false);
+        ledFlashCts.Cancel();
         ledFlashCts.Dispose();
     }
 
