@@ -42,6 +42,7 @@ public class VocalTranscriberHidHelper : IDisposable
         }
 
         this.monitorCts = new();
+        var token = this.monitorCts.Token;
 
         Task.Run(() =>
         {
@@ -72,7 +73,7 @@ public class VocalTranscriberHidHelper : IDisposable
                 }
 
                 Thread.Sleep(100);
-            } while (this.monitorCts != null && !this.monitorCts.IsCancellationRequested);
+            } while (!token.IsCancellationRequested);
         });
     }
 
