@@ -25,10 +25,34 @@ namespace Pelbenor.ai.Core.Features.WordSetModule.Models
         public WordDictionary()
         {
             // Locales is derived from the entries. This subscription keeps it in step with adds,
-            // removes and item edits, but only for the collection created here. If Entries is
-            // replaced, for example by the deserializer or the setter, the new collection is not
-            // subscribed.
+            // removes and item edits. If Entries is replaced, for example by the deserializer or
+            // the setter, the subscription moves to the new collection.
             Entries.CollectionChanged += OnEntriesCollectionChanged;
+        }
+
+        partial void OnEntriesChanging(ObservableCollection<DictWrapper> value)
+        {
+            if (Entries != null)
+            {
+                Entries.CollectionChanged -= OnEntriesCollectionChanged;
+                foreach (var wrapper in Entries)
+                {
+                    wrapper.PropertyChanged -= OnWrapperPropertyChanged;
+                }
+            }
+        }
+
+        partial void OnEntriesChanged(ObservableCollection<DictWrapper> value)
+        {
+            if (value != null)
+            {
+                value.CollectionChanged += OnEntriesCollectionChanged;
+                foreach (var wrapper in value)
+                {
+                    wrapper.PropertyChanged += OnWrapperPropertyChanged;
+                }
+                RefreshLocales();
+            }
         }
 
         public WordDictionary(IEnumerable<Dictionary<string, string>> entries) : this()
