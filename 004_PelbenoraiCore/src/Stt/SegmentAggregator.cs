@@ -36,6 +36,18 @@ public class SegmentAggregator
                                                                                                {
                                                                                                    comparison = x.DurationInTicks.CompareTo(y.DurationInTicks);
                                                                                                }
+                                                                                               if (comparison == 0)
+                                                                                               {
+                                                                                                   comparison = x.IsCompleted.CompareTo(y.IsCompleted);
+                                                                                               }
+                                                                                               if (comparison == 0)
+                                                                                               {
+                                                                                                   comparison = string.CompareOrdinal(x.SpeakerId, y.SpeakerId);
+                                                                                               }
+                                                                                               if (comparison == 0)
+                                                                                               {
+                                                                                                   comparison = string.CompareOrdinal(x.Text, y.Text);
+                                                                                               }
                                                                                                return comparison;
                                                                                            }));
 
