@@ -129,7 +129,7 @@ namespace com.dormetro.windows.license.utils {
                 return CustomApiDomain;
             }
             if (!_apiSite.HasValue) {
-                return "";
+                return BackendApi.GetDomain(mode, ApiSite);
             }
 
             return BackendApi.GetDomain(mode, _apiSite!.Value);
@@ -140,7 +140,7 @@ namespace com.dormetro.windows.license.utils {
                 return CustomApiDomain + "/api";
             }
             if (!_apiSite.HasValue) {
-                return "";
+                return BackendApi.GetApiBaseUrl(mode, ApiSite);
             }
 
             return BackendApi.GetApiBaseUrl(mode, _apiSite!.Value);
@@ -311,7 +311,7 @@ namespace com.dormetro.windows.license.utils {
 
         public static async Task<ResponseMessage> GetResult(HttpMethod httpMethod, List<KeyValuePair<string, string>> data, string url, string lang) {
             if (httpMethod == HttpMethod.Get && data.Count > 0) {
-                url = $"{url}?{string.Join("&", data.Select(result => $"{result.Key}={result.Value}"))}";
+                url = $"{url}?{string.Join("&", data.Select(result => $"{Uri.EscapeDataString(result.Key ?? "")}={Uri.EscapeDataString(result.Value ?? "")}"))}";
             }
 
             // 檢查是否為登入請求，登入請求不附上 Authorization header
@@ -375,7 +375,7 @@ namespace com.dormetro.windows.license.utils {
 
         public static async Task<ResponseMessage> GetResultForFileDownload(HttpMethod httpMethod, List<KeyValuePair<string, string>> data, string url, string lang) {
             if (httpMethod == HttpMethod.Get && data.Count > 0) {
-                url = url + "?" + string.Join("&", data.Select(r => r.Key + "=" + r.Value));
+                url = url + "?" + string.Join("&", data.Select(r => Uri.EscapeDataString(r.Key ?? "") + "=" + Uri.EscapeDataString(r.Value ?? "")));
             }
 
             using (var request = new HttpRequestMessage(httpMethod, url)) {
