@@ -40,6 +40,9 @@ namespace Dormetro.LocalASR.Core.Cyberon
             // IsFinal = false result, then an IsFinal = true result per closure point
             // (recognizer finish or end of stream).
             recognizer.RecogStart();
+            bool sessionOpen = true;
+            try
+            {
             // Counts 16-bit samples fed across all sessions; an odd trailing byte in a chunk is
             // dropped from the count (e.g. 3201 bytes adds 1600).
             long totalSamplesFed = 0;
@@ -102,11 +105,13 @@ namespace Dormetro.LocalASR.Core.Cyberon
                     // The session must be stopped before the final result is read, and restarted
                     // afterwards so later audio begins a fresh utterance.
                     recognizer.RecogStop();
+                    sessionOpen = false;
                     if (TakeFinal(segmentStartSamples, inferenceTime) is { } endMsFinal)
                     {
                         yield return endMsFinal;
                     }
                     recognizer.RecogStart();
+                    sessionOpen = true;
                     // Per-session state is reset so the next segment's timings, inference time and
                     // duplicate check do not carry over.
                     segmentStartSamples = totalSamplesFed;
@@ -133,11 +138,20 @@ namespace Dormetro.LocalASR.Core.Cyberon
 
             // EOF: close the session and flush whatever the native side still holds as a terminal result.
             recognizer.RecogStop();
+            sessionOpen = false;
             // At end of stream the open session is stopped and any pending text is flushed;
             // nothing is yielded if the recognizer holds no text.
             if (TakeFinal(segmentStartSamples, inferenceTime) is { } endMs)
             {
                 yield return endMs;
+            }
+            }
+            finally
+            {
+                if (sessionOpen)
+                {
+                    recognizer.RecogStop();
+                }
             }
         }
 
