@@ -53,12 +53,13 @@ internal sealed class MelFeatureExtractor
         for (int frameIdx = 0; frameIdx < frameCount; frameIdx++)
         {
             int start = frameIdx * HopLength;
-            // Only 400 windowed samples are used, so bins 400 to 511 must be zeroed again on every
-            // frame.
-            Array.Clear(frame, 0, NFft); // 零基礎補滿 NFft（前 400 為視窗樣點）
+            // Only 400 windowed samples are used, centred in the frame, so the samples on either
+            // side must be zeroed again on every frame.
+            Array.Clear(frame, 0, NFft); // 零基礎補滿 NFft（中央 400 為視窗樣點）
+            int winOffset = (NFft - WinLength) / 2;
             for (int i = 0; i < WinLength; i++)
             {
-                frame[i] = padded[start + i] * hannWindow[i];
+                frame[winOffset + i] = padded[start + winOffset + i] * hannWindow[i];
             }
 
             // With NoScaling, the power spectrum has the unnormalised scale that the mel basis and
