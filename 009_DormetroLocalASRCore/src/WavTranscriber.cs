@@ -109,8 +109,8 @@ public static class WavTranscriber
             }
             else
             {
-                // Skip unknown chunk
-                stream.Seek(chunkSize, SeekOrigin.Current);
+                // Skip unknown chunk (plus the RIFF pad byte when its size is odd)
+                stream.Seek(chunkSize + (chunkSize & 1), SeekOrigin.Current);
             }
         }
 
