@@ -32,6 +32,28 @@ public class EngineTests
     }
 
     [Fact]
+    public async Task WavTranscriberFindsTheDataChunkAfterAnOddSizedChunk()
+    {
+        var pcm = TestAudio.Pcm(TestAudio.ToneThenSilence(0.5, 1.0));
+        using var wav = new MemoryStream();
+        using (var w = new BinaryWriter(wav, System.Text.Encoding.ASCII, leaveOpen: true))
+        {
+            w.Write("RIFF"u8); w.Write(4 + 24 + 12 + 8 + pcm.Length); w.Write("WAVE"u8);
+            w.Write("fmt "u8); w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(16000); w.Write(32000); w.Write((short)2); w.Write((short)16);
+            w.Write("LIST"u8); w.Write(3); w.Write("abc\0"u8); // an odd-sized chunk and its pad byte
+            w.Write("data"u8); w.Write(pcm.Length); w.Write(pcm);
+        }
+        wav.Position = 0;
+        using var engine = NemotronEngineFactory.Create(NemotronDir);
+
+        var results = new List<AsrResult>();
+        await foreach (var r in WavTranscriber.TranscribeAsync(wav, engine))
+            results.Add(r);
+
+        Assert.Equal(["hi."], results.Where(r => r.IsFinal).Select(r => r.Text));
+    }
+
+    [Fact]
     public async Task WavTranscriberFeedsOnlyTheDataChunk()
     {
         var pcm = TestAudio.Pcm(TestAudio.ToneThenSilence(0.5, 1.0));
