@@ -40,6 +40,16 @@ public class TextTests
     }
 
     [Fact]
+    public void LoadedWordSetDictionaryTracksLocalesOfNewEntries()
+    {
+        var copy = WordSet.FromJson(new WordSet("Meeting", "terms").ToJson());
+
+        copy.AddTranslation(new Dictionary<string, string> { ["en-US"] = "meeting", ["ja-JP"] = "会議" });
+
+        Assert.True(copy.Dictionary.SupportsLocale("ja-JP"));
+    }
+
+    [Fact]
     public void ReplacerPrefersLongestPhraseAndHonoursCase()
     {
         var replacer = new TextReplacerHelper([
