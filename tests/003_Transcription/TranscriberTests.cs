@@ -74,6 +74,27 @@ public sealed class TranscriberTests : IDisposable
     }
 
     [Fact]
+    public async Task PauseAndResumeWhileARetryWaitsKeepsOneSessionAndStopFinishesOnce()
+    {
+        var listener = new Listener();
+        var transcriber = new Transcriber(listener, Config());
+
+        var session = transcriber.StartAsync();
+        await Until(() => listener.Disconnected >= 1);
+        // Paused and resumed within the retry's one second wait: the resumed session is the live one.
+        await transcriber.PauseAsync();
+        var resumed = transcriber.ResumeAsync();
+        await Task.Delay(2500);
+        Assert.Equal(0, listener.Stopped);
+
+        await transcriber.StopAsync();
+        await session.WaitAsync(TimeSpan.FromSeconds(5));
+        await resumed.WaitAsync(TimeSpan.FromSeconds(5));
+        await Task.Delay(1500);
+        Assert.Equal(1, listener.Stopped);
+    }
+
+    [Fact]
     public async Task CapturedAudioIsRecordedAcrossPauseAndResumeAndFinishedOnceWhenStoppedFromPause()
     {
         var config = Config();
