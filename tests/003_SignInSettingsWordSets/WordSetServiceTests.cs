@@ -63,6 +63,19 @@ public class WordSetServiceTests
         Assert.Contains(Stored(), w => w.Id == wordSet.Id);
     }
 
+    [Fact]
+    public async Task SheetWhoseColumnsStartAtBImportsItsTranslations()
+    {
+        var path = Path.Combine(_folder, "Glossary.xlsx");
+        WriteWorkbook(path, "Terms", new[] { new[] { "", "Original", "Translation" }, new[] { "", "meeting", "会議" } });
+        var service = new WordSetService();
+
+        var (success, _, wordSet) = await service.ImportWordSetFromExcelSheetAsync(path, "Terms", "en-US", "ja-JP", "en-US", "en-US");
+
+        Assert.True(success);
+        Assert.Equal("会議", wordSet.Dictionary.Translate("meeting", "en-US", "ja-JP"));
+    }
+
     private static void WriteWorkbook(string path, string sheetName, string[][] rows)
     {
         using var document = SpreadsheetDocument.Create(path, SpreadsheetDocumentType.Workbook);
