@@ -9,7 +9,11 @@ using Pelbenor.ai.Core.Features.VisualSummaryModule.Models;
 using Pelbenor.ai.Core.Models;
 using Pelbenor.ai.Core.Services;
 using Pelbenor.ai.Core.VisualSummary;
+using Pelbenor.ai.Languages;
+using Pelbenor.ai.UI;
 using Pelbenorai.Tests.Common;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using Xunit;
 using LicenseManager = com.dormetro.windows.license.utils.LicenseManager;
 using PelbenoraiApp = Pelbenor.ai.App;
@@ -57,5 +61,28 @@ public sealed class VisualModeJobTests(StandInServerFixture server) : IClassFixt
         // The note the page shows once the job completes (OnBatchJobCompleted), a PNG with the footer added.
         var note = await library.LoadVisualNoteAsync(transcript, VisualMode.MindMap, "en-US");
         Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, note![..4]);
+    }
+
+    [Fact]
+    public async Task RegeneratingFromATooShortSummaryKeepsTheStoredNote()
+    {
+        var library = PelbenoraiApp.GetService<LibraryService>();
+        var transcript = new Transcript { Uuid = Guid.NewGuid().ToString(), Title = "Budget review" };
+        await library.AddTranscriptToLibraryAsync(transcript);
+        await library.SaveVisualNoteAsync(transcript, VisualMode.MindMap, [0x89, (byte)'P', (byte)'N', (byte)'G'], "en-US");
+
+        // The page showing that note, its summary since cut short; regenerating is refused for it.
+        var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+        var page = (TranscriptRecordPageViewModel)RuntimeHelpers.GetUninitializedObject(typeof(TranscriptRecordPageViewModel));
+        page.Transcript = transcript;
+        void Set(string field, object value) => typeof(TranscriptRecordPageViewModel).GetField(field, flags)!.SetValue(page, value);
+        Set("MyLibraryService", library);
+        Set("_visualBatchService", PelbenoraiApp.GetService<IVisualSummaryBatchService>());
+        Set("_selectedVisualMode", VisualMode.MindMap);
+        Set("_selectedSummaryTranslateLanguageInfo", new LanguageInfo { locale = "en-US" });
+        Set("_summaryText", "Budget agreed.");
+        await (Task)typeof(TranscriptRecordPageViewModel).GetMethod("OnRegenerateVisualizedImageAsync", flags)!.Invoke(page, null)!;
+
+        Assert.True(library.VisualNoteExists(transcript, VisualMode.MindMap, "en-US"));
     }
 }
