@@ -1,5 +1,6 @@
 using Pelbenor.ai.Core.Audio.Analysis;
 using Pelbenor.ai.Core.Enums;
+using Pelbenor.ai.Languages;
 using Xunit;
 
 namespace Pelbenorai.Tests.PelbenoraiCore;
@@ -55,6 +56,14 @@ public class AnalysisTests
         Assert.Equal(SpeakerGender.Female, classifier.Classify(highF0, HalfSecond, 2 * HalfSecond));
         // An undecided sentence soon after keeps the last decision.
         Assert.Equal(SpeakerGender.Female, classifier.Classify(null, 2 * HalfSecond, 3 * HalfSecond));
+    }
+
+    [Fact]
+    public void AutoVoiceFollowsTheDetectedGender()
+    {
+        // Playback with the voice setting on Auto speaks in the speaker's detected gender.
+        Assert.Equal(LanguageInfo.VoiceGender.Male, LanguageInfo.ResolveEffectiveGender(LanguageInfo.VoiceGender.Auto, SpeakerGender.Male));
+        Assert.Equal(LanguageInfo.VoiceGender.Female, LanguageInfo.ResolveEffectiveGender(LanguageInfo.VoiceGender.Auto, SpeakerGender.Female));
     }
 
     [Fact]
