@@ -5,6 +5,7 @@ using com.dormetro.windows.license.utils;
 using Dormetro.LocalModels;
 using Microsoft.Extensions.DependencyInjection;
 using Pelbenor.ai.Core.Services.LocalAi;
+using Pelbenor.ai.UI.ModelManager;
 using Pelbenorai.Tests.Common;
 using StandInServer;
 using Xunit;
@@ -96,6 +97,30 @@ public class ModelDownloaderTests
 
             Assert.True(await models.SyncInfosAsync());
             Assert.Equal(guid, models.Store.TryReadInfo(guid)?.Guid);
+        }
+        finally
+        {
+            AppBaseServices.Set(null);
+        }
+    }
+
+    [Fact]
+    public async Task AppModelManagerKeepsTheRowOfARunningDownloadAcrossASync()
+    {
+        AppBaseServices.Set(new ServiceCollection()
+            .AddSingleton(new LicenseManager(ProductCodeEnum.VOCAL_ASSISTANT) { Token = "t" })
+            .AddSingleton(new LocalAiModelService()).BuildServiceProvider());
+        Api.CustomApiDomain = server.BaseUrl;
+        try
+        {
+            var page = new ModelManagerPageViewModel(null);
+            await page.SyncCommand.ExecuteAsync(null);
+            // As the row's Download marks it while the download runs.
+            page.Items.Single(i => i.Guid == guid).IsDownloadActive = true;
+
+            await page.SyncCommand.ExecuteAsync(null);
+
+            Assert.True(page.Items.Single(i => i.Guid == guid).IsCancelVisible);
         }
         finally
         {
