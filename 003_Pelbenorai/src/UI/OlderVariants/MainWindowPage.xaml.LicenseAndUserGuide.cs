@@ -1,4 +1,4 @@
-// Older forms of MainWindowPage members (MainWindowPage.xaml.cs): the licence window (LicenseInfoWindow), the licence refresh through MicroPlanModule and MainWindowPageViewModel.NotifyLicenseDataChanged/Initialize, and the user guide as a packaged PDF (App.GetUserGuidePDTFilePath/GetCacheFolderPath) name members that exist nowhere. The live handlers use OpenLicenseInformationAsync, SignInLicensePortalAgain(false) and OpenUserGuide (MainWindowPage.9.xaml.cs, MainWindowPage.3.xaml.cs). Out of the build.
+// Older forms of MainWindowPage members (MainWindowPage.xaml.cs): the licence window (LicenseInfoWindow), the licence refresh through MicroPlanModule and MainWindowPageViewModel.NotifyLicenseDataChanged/Initialize, and the user guide as a packaged PDF (App.GetUserGuidePDTFilePath/GetCacheFolderPath) name members that exist nowhere. The live handlers use OpenLicenseInformationAsync, SignInLicensePortalAgain(false) and OpenUserGuide (MainWindowPage.LoadAndMenuActions.cs, MainWindowPage.MeetingsAndAccounts.cs). Out of the build.
 using System;
 using System.IO;
 using System.Threading.Tasks;

@@ -1,4 +1,4 @@
-// Older form of the confirm snapshot (a scale setting and an ImageRenderer that exist nowhere in this version); OkButton_Click calls SnapshotConfirm (TranscriberConfigDialog.11.xaml.cs) instead. Out of the build (<Compile Remove="src\UI\OlderVariants\**" />).
+// Older form of the confirm snapshot (a scale setting and an ImageRenderer that exist nowhere in this version); OkButton_Click calls SnapshotConfirm (TranscriberConfigDialog.SnapshotAndLanguageButtons.cs) instead. Out of the build (<Compile Remove="src\UI\OlderVariants\**" />).
 using System.Threading.Tasks;
 using Microsoft.UI.Xaml;
 using Pelbenor.ai.UI.Base;

@@ -1,4 +1,4 @@
-// Older form of MainWindowPage.ShowAlertDialogAsync (MainWindowPage.2.xaml.cs): it wraps the dialog in a DialogHolderControl and cached-XamlRoot members that exist nowhere; AlertMessage now goes through ShowMessageDialogAsync (MainWindowPage.10.xaml.cs). Out of the build.
+// Older form of MainWindowPage.ShowAlertDialogAsync (MainWindowPage.ExitGuardAndHistory.cs): it wraps the dialog in a DialogHolderControl and cached-XamlRoot members that exist nowhere; AlertMessage now goes through ShowMessageDialogAsync (MainWindowPage.LicenseCheckAndDialogs.cs). Out of the build.
 using System;
 using System.Threading.Tasks;
 using Microsoft.UI.Xaml.Controls;

@@ -1,4 +1,4 @@
-// Older variant of the speaker-name LostFocus handler (int DataContext, Transcript.SpeakersListInfoTable, words-match helper of another program version); the XAML now uses the live SpeakerName_LostFocus (TranscriptRecordPage.11.xaml.cs); kept out of the build (<Compile Remove="src\UI\OlderVariants\**" />).
+// Older variant of the speaker-name LostFocus handler (int DataContext, Transcript.SpeakersListInfoTable, words-match helper of another program version); the XAML now uses the live SpeakerName_LostFocus (TranscriptRecordPage.SpeakerNameAndVisualMode.cs); kept out of the build (<Compile Remove="src\UI\OlderVariants\**" />).
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Older, unwired click handler that toggles a language button on air; the dialog XAML wires Language_Settings_Button_Click (TranscriberConfigDialog.11.xaml.cs) instead. Out of the build (<Compile Remove="src\UI\OlderVariants\**" />).
+// Older, unwired click handler that toggles a language button on air; the dialog XAML wires Language_Settings_Button_Click (TranscriberConfigDialog.SnapshotAndLanguageButtons.cs) instead. Out of the build (<Compile Remove="src\UI\OlderVariants\**" />).
 using System.Linq;
 using Microsoft.UI.Xaml;
 using Pelbenor.ai.Languages;

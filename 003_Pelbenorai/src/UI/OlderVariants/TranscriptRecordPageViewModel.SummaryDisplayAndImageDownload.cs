@@ -1,4 +1,4 @@
-// Older variants from TranscriptRecordPageViewModel.10.cs (another program version: OriginalSummaryText, Transcript.OriginalSummary/SpokenLocale, TryGetLanguageInfoFromLocale, an image type with ReferenceUrl/ImageSource, ImageFormat, VisualSummarizer, MyLocalizationManager). SetOriginal/TranslatedTextDisplayed are uncalled; the download command now runs DownloadVisualSummaryImageAsync (TranscriptRecordPageViewModel.14.cs). Kept out of the build (<Compile Remove="src\UI\OlderVariants\**" />).
+// Older variants from TranscriptRecordPageViewModel.LanguageAndPlayerChanges.cs (another program version: OriginalSummaryText, Transcript.OriginalSummary/SpokenLocale, TryGetLanguageInfoFromLocale, an image type with ReferenceUrl/ImageSource, ImageFormat, VisualSummarizer, MyLocalizationManager). SetOriginal/TranslatedTextDisplayed are uncalled; the download command now runs DownloadVisualSummaryImageAsync (TranscriptRecordPageViewModel.QrCodeAndVisualImage.cs). Kept out of the build (<Compile Remove="src\UI\OlderVariants\**" />).
 using System.Text;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;

@@ -1,4 +1,4 @@
-// The foreign-version ending of DoTranslateSentenceTask (JapaneseZhPromptTranslation, AzureTranslation/APIClient, LLmGenerativeAITranslation, TtsRtiPlayerFactory, AppDelegate exist nowhere); its live form in TranscriptRecordPageViewModel.5.cs hands on to DoTranslationAsync (.13). Out of the build.
+// The foreign-version ending of DoTranslateSentenceTask (JapaneseZhPromptTranslation, AzureTranslation/APIClient, LLmGenerativeAITranslation, TtsRtiPlayerFactory, AppDelegate exist nowhere); its live form in TranscriptRecordPageViewModel.SpeakersAndChannels.cs hands on to DoTranslationAsync (TranscriptRecordPageViewModel.SentenceTranslation.cs). Out of the build.
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
@@ -49,7 +49,7 @@ namespace Pelbenor.ai.UI
     {
         // DoTranslateSentenceTask: its signature and opening checks, down to
         // `var translationSequence = ++sentence.TranslationSequence;`, stand unchanged in the live
-        // method (TranscriptRecordPageViewModel.5.cs). The original ending, which the live method
+        // method (TranscriptRecordPageViewModel.SpeakersAndChannels.cs). The original ending, which the live method
         // replaces with a call to DoTranslationAsync, follows.
             if (isJapaneseZhPromptTranslate)
             {

@@ -1,4 +1,4 @@
-// Older variant of the Ctrl+Shift+C image-copy handler (copies a file path from VisualizedImageUrl/GetFilePath of another program version); the live handler in TranscriptRecordPage.3.xaml.cs runs CopyVisualizedImageCommand; kept out of the build (<Compile Remove="src\UI\OlderVariants\**" />).
+// Older variant of the Ctrl+Shift+C image-copy handler (copies a file path from VisualizedImageUrl/GetFilePath of another program version); the live handler in TranscriptRecordPage.VisualizeAndCloudTranslation.cs runs CopyVisualizedImageCommand; kept out of the build (<Compile Remove="src\UI\OlderVariants\**" />).
 using System;
 using System.Collections.Generic;
 using System.Linq;

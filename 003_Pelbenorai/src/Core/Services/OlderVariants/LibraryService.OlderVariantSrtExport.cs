@@ -1,4 +1,4 @@
-// The first commit's LibraryService.4.cs member that the build replaces (an older SRT export; LibraryService.5.cs holds the working one); the rest of that file stands unchanged in Core/Services/LibraryService.4.cs. Out of the build.
+// The member of the first commit's LibraryService.TranscriptDocxCsvExport.cs piece that the build replaces (an older SRT export; LibraryService.TranscriptTxtSrtExport.cs holds the working one); the rest of that file stands unchanged in Core/Services/LibraryService.TranscriptDocxCsvExport.cs. Out of the build.
 using CommunityToolkit.Mvvm.Messaging;
 using CsvHelper;
 using DocumentFormat.OpenXml;

@@ -1,4 +1,4 @@
-// Older, unwired delete handler for a language button (on-air languages, an RTI language list, a confirmation on the button); the dialog XAML wires Language_Delete_Button_Click (TranscriberConfigDialog.11.xaml.cs) instead. Out of the build (<Compile Remove="src\UI\OlderVariants\**" />).
+// Older, unwired delete handler for a language button (on-air languages, an RTI language list, a confirmation on the button); the dialog XAML wires Language_Delete_Button_Click (TranscriberConfigDialog.SnapshotAndLanguageButtons.cs) instead. Out of the build (<Compile Remove="src\UI\OlderVariants\**" />).
 using System.Linq;
 using Microsoft.UI.Xaml;
 using Pelbenor.ai.Languages;

@@ -1,4 +1,4 @@
-// Older, uncalled form of the errno-95 license-detachment handling (MainWindowPage.3.xaml.cs does it now); kept out of the build (<Compile Remove="src\UI\OlderVariants\**" />).
+// Older, uncalled form of the errno-95 license-detachment handling (MainWindowPage.MeetingsAndAccounts.cs does it now); kept out of the build (<Compile Remove="src\UI\OlderVariants\**" />).
 using System.Security.Claims;
 using Pelbenor.ai.Core;
 using Pelbenor.ai.Core.Data;

@@ -1,4 +1,4 @@
-// Older variant of OnHighlightMatchText (selects by UID and switches MyTabControl/MyTab1 of another program version); TranscriptRecordPage.4.xaml.cs highlights the match by SentenceIndex/StartPosition/Length now; kept out of the build (<Compile Remove="src\UI\OlderVariants\**" />).
+// Older variant of OnHighlightMatchText (selects by UID and switches MyTabControl/MyTab1 of another program version); TranscriptRecordPage.DialogsAndColorPickers.cs highlights the match by SentenceIndex/StartPosition/Length now; kept out of the build (<Compile Remove="src\UI\OlderVariants\**" />).
 using DevWinUI;
 using Dormetro.LocalASR.Core;
 using Microsoft.UI.Dispatching;
