@@ -1,4 +1,4 @@
-// Job (issue 11): AI chat, translation, polish and summary through PelbenorLlm and 004 to the LLM stand-in.
+// Job: AI chat, translation, polish and summary through PelbenorLlm and 004 to the LLM stand-in.
 using System.Text;
 using Pelbenor.ai.Core.Llm;
 using Pelbenor.ai.Core.Services;

@@ -1,4 +1,4 @@
-// Job (issue 11): the summary-template manager's service (add, move, delete, disable) and its docx/pdf import.
+// Job: the summary-template manager's service (add, move, delete, disable) and its docx/pdf import.
 using System.Text;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;

@@ -1,4 +1,4 @@
-// Job (issue 21): a visual mode chosen on the recording page generates its visual summary. The page's
+// Job: a visual mode chosen on the recording page generates its visual summary. The page's
 // view model makes WinUI timers that Linux can't create, so the job is driven from the step its
 // SelectVisualModeCommand hands the chosen mode to (IVisualSummaryBatchService.EnqueueAsync), in a
 // signed-in user's temporary folder, against the stand-in's visual summary routes.

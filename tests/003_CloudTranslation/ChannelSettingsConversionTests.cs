@@ -1,4 +1,4 @@
-// Job (issue 13): the licence and site settings a new cloud-translation channel is created with.
+// Job: the licence and site settings a new cloud-translation channel is created with.
 using com.dormetro.windows.license.enums;
 using com.dormetro.windows.suncake.enums;
 using Pelbenor.ai.Core.Helpers;

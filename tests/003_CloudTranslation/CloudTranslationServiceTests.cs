@@ -1,4 +1,4 @@
-// Job (issue 13): a cloud-translation channel created, joined, fed, edited and deleted through the app's service.
+// Job: a cloud-translation channel created, joined, fed, edited and deleted through the app's service.
 using com.dormetro.windows.suncake.enums;
 using com.dormetro.windows.suncake.utils;
 using Newtonsoft.Json.Linq;

@@ -1,4 +1,4 @@
-// Job (issue 21): a channel picked in channel management while nothing records is taken by the next
+// Job: a channel picked in channel management while nothing records is taken by the next
 // recording's cloud-translation config.
 using System.Runtime.CompilerServices;
 using com.dormetro.windows.license.enums;

@@ -1,4 +1,4 @@
-// Job (issue 12): the network diagnostic page's checks against a listener on this machine.
+// Job: the network diagnostic page's checks against a listener on this machine.
 using System.Net;
 using System.Net.Sockets;
 using Microsoft.UI.Xaml.Controls;

@@ -1,4 +1,4 @@
-// Job (issue 12): the settings window's values saved and loaded again.
+// Job: the settings window's values saved and loaded again.
 using Microsoft.UI.Xaml;
 using Nucs.JsonSettings;
 using Pelbenor.ai.Core.Enums;

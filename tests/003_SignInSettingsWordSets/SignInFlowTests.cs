@@ -1,4 +1,4 @@
-// Job (issues 12, 19): sign-in through LicenseManager and the sign-in flow coordinator; the account
+// Job: sign-in through LicenseManager and the sign-in flow coordinator; the account
 // holds no licence, comes to activation, and the stand-in refuses it.
 using CommunityToolkit.Mvvm.Messaging;
 using com.dormetro.windows.license.enums;

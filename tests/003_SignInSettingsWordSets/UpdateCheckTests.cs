@@ -1,4 +1,4 @@
-// Job (issue 18): the update check against the stand-in's update file, through the updater the
+// Job: the update check against the stand-in's update file, through the updater the
 // app's AutoUpdateHelper drives (AutoUpdateHelper itself needs Package.Current, Windows only).
 using Pelbenorai.Tests.Common;
 using WinAppTools.AutoUpdate;

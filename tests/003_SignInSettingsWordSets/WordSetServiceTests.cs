@@ -1,4 +1,4 @@
-// Job (issue 12): the word-set manager's service: create, edit, and import a generated xlsx.
+// Job: the word-set manager's service: create, edit, and import a generated xlsx.
 using System.Text.Json;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;

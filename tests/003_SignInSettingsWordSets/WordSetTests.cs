@@ -1,4 +1,4 @@
-// Job (issue 12): word-set export and import as .vws/.vwss archives.
+// Job: word-set export and import as .vws/.vwss archives.
 using Pelbenor.ai.Core.Features.WordSetModule.Models;
 using Pelbenor.ai.Core.Helpers;
 using Xunit;

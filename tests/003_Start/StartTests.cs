@@ -1,4 +1,4 @@
-// Job (issue 17): the app's start from the build output: the language list and UI texts embedded
+// Job: the app's start from the build output: the language list and UI texts embedded
 // in the app, and the folders ResourceProvider reads beside the program.
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.UI.Xaml;
