@@ -335,8 +335,7 @@ public class DeviceSource : IAudioSource
 
             if (dataAvailable != 0)
             {
-                // Frames share the capture buffers, so the next packet overwrites them; the
-                // downstream node must consume them during PushFrames.
+                // Each frame copies the capture buffers, so the next packet can reuse them.
                 frames.Add(dataAvailable2 != 0
                 ? new (MainDeviceId, SourceId, DateTime.Now, mainCaptureBuffer!, dataAvailable, mainFormat.Channels
                     , nextFlowIndex, syncCaptureBuffer, dataAvailable2)
