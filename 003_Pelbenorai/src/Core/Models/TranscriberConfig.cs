@@ -134,7 +134,7 @@ namespace Pelbenor.ai.Core.Models
         }
 
         [JsonIgnore]
-        public bool EnableProfanityFilter => SpeechServiceConfig.ProfanityOption != 2;  // (0 - Off / 1 - On / 2 - Masked)
+        public bool EnableProfanityFilter => SpeechServiceConfig.ProfanityOption != 2;  // (0 - Masked / 1 - Removed / 2 - Raw)
 
         [JsonIgnore]
         public string TranslationLanguageLocale => TranslationConfig.LanguageLocale;
@@ -222,7 +222,7 @@ namespace Pelbenor.ai.Core.Models
         /// Whether the per-session mic-separation flow runs at recording stop.
         /// </summary>
         public bool EnableMicSeparation;
-        /// <summary>(0 - Off / 1 - On / 2 - Masked)</summary>
+        /// <summary>(0 - Masked / 1 - Removed / 2 - Raw)</summary>
         public int ProfanityOption;
 
         [JsonIgnore]
