@@ -554,11 +554,11 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
         };
 
         window.SetRequestedTheme(owner.ActiveTheme);
-        var isOverlappedFrame = owner.AppWindow.Presenter is OverlappedPresenter owontPresenter && (owontPresenter.State == OverlappedPresenterState.Minimized);
+        var isOwnerMinimized = owner.AppWindow.Presenter is OverlappedPresenter presenter && (presenter.State == OverlappedPresenterState.Minimized);
         // When the owner is hidden or minimized, the window is centered on the owner's display
         // area instead of the owner, since there is no visible parent to center on.
-        var modalType = !owner.AppWindow.IsVisible || isOverlappedFrame ? BaseModalWindow.ModalType.ScreenCenter : BaseModalWindow.ModalType.ParentCenter;
-        var frame = (owner.AppWindow.IsVisible && !isOverlappedFrame) ? null : WindowHelper.GetDisplayAreaForWindow(owner);
+        var modalType = !owner.AppWindow.IsVisible || isOwnerMinimized ? BaseModalWindow.ModalType.ScreenCenter : BaseModalWindow.ModalType.ParentCenter;
+        var frame = (owner.AppWindow.IsVisible && !isOwnerMinimized) ? null : WindowHelper.GetDisplayAreaForWindow(owner);
 
         window.ShowModalDeferred(modalType, frame);
     }
@@ -601,9 +601,9 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
         };
 
         window.SetRequestedTheme(owner.ActiveTheme);
-        var isOverlappedFrame = owner.AppWindow.Presenter is OverlappedPresenter mwnoontPresenter && (mwnoontPresenter.State == OverlappedPresenterState.Minimized);
-        var modalType = !owner.AppWindow.IsVisible || isOverlappedFrame ? BaseModalWindow.ModalType.ScreenCenter : BaseModalWindow.ModalType.ParentCenter;
-        var frame = (owner.AppWindow.IsVisible && !isOverlappedFrame) ? null : WindowHelper.GetDisplayAreaForWindow(owner);
+        var isOwnerMinimized = owner.AppWindow.Presenter is OverlappedPresenter presenter && (presenter.State == OverlappedPresenterState.Minimized);
+        var modalType = !owner.AppWindow.IsVisible || isOwnerMinimized ? BaseModalWindow.ModalType.ScreenCenter : BaseModalWindow.ModalType.ParentCenter;
+        var frame = (owner.AppWindow.IsVisible && !isOwnerMinimized) ? null : WindowHelper.GetDisplayAreaForWindow(owner);
 
         window.ShowModal(modalType, frame);
     }
