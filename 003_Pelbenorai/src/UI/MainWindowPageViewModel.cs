@@ -758,11 +758,11 @@ public partial class MainWindowPageViewModel : BaseWindowPageViewModel,
             });
         }
 
-        var llmVallaServer = App.GetService<QuanoDex.DormetroStone>();
+        var dormetroStone = App.GetService<QuanoDex.DormetroStone>();
         var llmPromptCollection = App.GetService<TelnoVio.PelbenorPromptCollection>();
 
         var result = await Pelbenor.ai.Core.Services.PelbenorLlm.GenerateTitleAsync(allTranscribeText, localeName,
-            MyPelbenorPlanEngine.GetLlmTypeForGenerateTitle(), ResultHandler, llmVallaServer, llmPromptCollection,
+            MyPelbenorPlanEngine.GetLlmTypeForGenerateTitle(), ResultHandler, dormetroStone, llmPromptCollection,
             CancellationToken.None);
         if (!result.IsSuccess) {
             // On failure the service's completion info string is written into the title through

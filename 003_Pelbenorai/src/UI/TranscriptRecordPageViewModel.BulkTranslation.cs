@@ -146,7 +146,7 @@ namespace Pelbenor.ai.UI
                     }
                 }
 
-                var stone = App.GetService<DormetroStone>();
+                var dormetroStone = App.GetService<DormetroStone>();
                 var prompts = App.GetService<PelbenorPromptCollection>();
 
                 // The two-step path uses gpt_4_o for its second step, whatever llmType is.
@@ -154,7 +154,7 @@ namespace Pelbenor.ai.UI
                 {
                     //先翻譯成英文, 再翻譯成目標語言
                     var info = MyLanguageHelper.GetLanguageInfo("en-US", "");
-                    var result = await PelbenorLlm.TwoStepTranslateTextAsync(text, info.englishTitle, translationLanguageInfo.englishTitle, llmType, LlmType.Gpt4O, resultHandler, stone, prompts, cancellationTokenSource.Token);
+                    var result = await PelbenorLlm.TwoStepTranslateTextAsync(text, info.englishTitle, translationLanguageInfo.englishTitle, llmType, LlmType.Gpt4O, resultHandler, dormetroStone, prompts, cancellationTokenSource.Token);
                     if (!result.IsSuccess)
                     {
                         // On failure the error text is stored as the sentence's translation and
@@ -274,7 +274,7 @@ namespace Pelbenor.ai.UI
                         }
                         else
                         {
-                            var result = await PelbenorLlm.TranslateTextAsync(text, inputLanguageTitle, keyTerms, new List<TranslationResult>(), new List<string>(), llmType, translationResultHandler, stone, prompts, cancellationTokenSource.Token);
+                            var result = await PelbenorLlm.TranslateTextAsync(text, inputLanguageTitle, keyTerms, new List<TranslationResult>(), new List<string>(), llmType, translationResultHandler, dormetroStone, prompts, cancellationTokenSource.Token);
                             if (!result.IsSuccess)
                             {
                                 translationResultHandler(this.GetLlmServiceCompleteInfoString(result));

@@ -77,7 +77,7 @@ namespace Pelbenor.ai.UI
                         return; // 如果已經有翻譯過了，直接替換不需要再翻譯
                     }
 
-                    var rallyStone = App.GetService<DormetroStone>();
+                    var dormetroStone = App.GetService<DormetroStone>();
                     var promptCollection = App.GetService<PelbenorPromptCollection>();
 
                     var llmType = MyPelbenorPlanEngine.GetLlmType();
@@ -180,7 +180,7 @@ namespace Pelbenor.ai.UI
                                     LlmType.DeepSeekV32,
                                     PelbenorLlm.DefaultLlmType,
                                     twoStepResultHandler,
-                                    rallyStone, promptCollection, CancellationToken.None
+                                    dormetroStone, promptCollection, CancellationToken.None
                                     );
 
                                 if (!twoStepTranslationResult.IsSuccess)
@@ -232,7 +232,7 @@ namespace Pelbenor.ai.UI
                         };
                     var result = await PelbenorLlm.TranslateTextAsync(summary, translationLanguageInfo.englishTitle, 
                         new List<Tuple<string, string, bool>>(), new List<TranslationResult>(), new List<string>(), 
-                        llmType, resultHandler, rallyStone, promptCollection, CancellationToken.None
+                        llmType, resultHandler, dormetroStone, promptCollection, CancellationToken.None
                     );
                     
                     if (!result.IsSuccess)

@@ -311,13 +311,13 @@ public partial class AiChatPageViewModel : UI.Base.BasePageViewModel
             });
         }
 
-        DormetroStone stone = App.GetService<DormetroStone>();
+        DormetroStone dormetroStone = App.GetService<DormetroStone>();
         PelbenorPromptCollection promptCollection = App.GetService<PelbenorPromptCollection>();
         ILlmService.ServiceCompleteInfo info = await PelbenorLlm.ConversationAsync(
             conversation,
             MyPelbenorPlanEngine.GetLlmType(),
             ProcessResult,
-            stone,
+            dormetroStone,
             CancellationToken.None);
         // A failed request is shown as a finished assistant message, which also clears
         // IsTranslating.

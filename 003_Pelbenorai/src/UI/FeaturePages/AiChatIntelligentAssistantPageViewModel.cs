@@ -276,13 +276,13 @@ namespace Pelbenor.ai.UI.FeaturePages
                 Transcript.DetailData.JoinSentencesText(),
                 ChatRecord.DetailData.Sentences.ToList());
 
-            var stone = App.GetService<DormetroStone>();
+            var dormetroStone = App.GetService<DormetroStone>();
             // The request cannot be cancelled. The full context is sent in messages on every call.
             var serviceInfo = await PelbenorLlm.ConversationAsync(
                 messages,
                 MyPelbenorPlanEngine.GetLlmType(),
                 HandleResult,
-                stone,
+                dormetroStone,
                 CancellationToken.None,
                 isStreamMode: true,
                 keepCount: 20);

@@ -241,7 +241,7 @@ public partial class AiTranslatePageViewModel : BasePageViewModel
         var toLanguageInfo = textModel.IsDisplayOnRight ? SelectedLanguageInfo : SelectedLanguageInfo2;
         IsTranslating = true;
 
-        var dormetro = App.GetService<DormetroStone>();
+        var dormetroStone = App.GetService<DormetroStone>();
         var pelbenorPromptCollection = App.GetService<TelnoVio.PelbenorPromptCollection>();
         var llmType = MyPelbenorPlanEngine.GetLlmType();
 
@@ -318,7 +318,7 @@ public partial class AiTranslatePageViewModel : BasePageViewModel
                 // intermediate language of the two-step translation.
                 var result = await PelbenorLlm.TwoStepTranslateTextAsync(textToTranslate, localeEn.englishTitle,
                     toLanguageInfo.englishTitle, LlmType.Gpt4p1Nano, PelbenorLlm.DefaultLlmType, twoStepResultHandler,
-                    dormetro, pelbenorPromptCollection, CancellationToken.None);
+                    dormetroStone, pelbenorPromptCollection, CancellationToken.None);
 
                 if (!result.IsSuccess)
                 {
@@ -389,7 +389,7 @@ public partial class AiTranslatePageViewModel : BasePageViewModel
                 });
             };
             var result = await PelbenorLlm.TranslateTextAsync(textToTranslate, toLanguageInfo.englishTitle, [], [], [],
-                llmType, resultHandler, dormetro, pelbenorPromptCollection, CancellationToken.None);
+                llmType, resultHandler, dormetroStone, pelbenorPromptCollection, CancellationToken.None);
 
             if (!result.IsSuccess)
             {

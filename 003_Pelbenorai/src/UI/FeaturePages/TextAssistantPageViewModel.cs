@@ -652,14 +652,14 @@ public partial class TextAssistantPageViewModel : BasePageViewModel
         }
 
         // Execute polish operation
-        var quanoDex = App.GetService<DormetroStone>();
+        var dormetroStone = App.GetService<DormetroStone>();
         var pelbenorPromptCollection = App.GetService<PelbenorPromptCollection>();
         var llmType = MyPelbenorPlanEngine.GetLlmType();
         var result = await PelbenorLlm.PolishTextAsync(
             contentText,
             llmType,
             ResultHandler,
-            quanoDex,
+            dormetroStone,
             pelbenorPromptCollection,
             CancellationToken.None,
             isStreamMode: true,
@@ -785,7 +785,7 @@ public partial class TextAssistantPageViewModel : BasePageViewModel
         }
 
         // Execute summarize operation using template
-        var quanoDex = App.GetService<DormetroStone>();
+        var dormetroStone = App.GetService<DormetroStone>();
         var pelbenorPromptCollection = App.GetService<PelbenorPromptCollection>();
         var llmType = MyPelbenorPlanEngine.GetLlmType();
         var result = await PelbenorLlm.GenerateSummarizeTemplateAsync(
@@ -794,7 +794,7 @@ public partial class TextAssistantPageViewModel : BasePageViewModel
             promptTemplate,
             llmType,
             ResultHandler,
-            quanoDex,
+            dormetroStone,
             pelbenorPromptCollection,
             CancellationToken.None
             );
@@ -842,7 +842,7 @@ public partial class TextAssistantPageViewModel : BasePageViewModel
         IsProcessCompletion = false;
         ContentText = "";
 
-        var quanoDex = App.GetService<DormetroStone>();
+        var dormetroStone = App.GetService<DormetroStone>();
         var pelbenorPromptCollection = App.GetService<PelbenorPromptCollection>();
         var useStreaming = true;
         var llmType = MyPelbenorPlanEngine.GetLlmTypeForSttTranslation(useStreaming);
@@ -900,7 +900,7 @@ public partial class TextAssistantPageViewModel : BasePageViewModel
             new List<string>(),
             llmType,
             ResultHandler,
-            quanoDex,
+            dormetroStone,
             pelbenorPromptCollection,
             CancellationToken.None,
             isStreamMode: useStreaming,
