@@ -461,11 +461,11 @@ public class WasapiCaptureAec : IWaveIn
         }
 
         // 補滿 nag
-        int nagSize =3840 * 2;
-        // nagSize is two AEC frames (2 * 3840 bytes, 20 ms) of silence placed ahead of the speaker
+        int leadInSilenceBytes =3840 * 2;
+        // leadInSilenceBytes is two AEC frames (2 * 3840 bytes, 20 ms) of silence placed ahead of the speaker
         // data. Each mic frame is therefore paired with speaker audio from 20 ms earlier in the
         // stream.
-        fifoOnSpeaker.Write(new byte[nagSize],0,nagSize);
+        fifoOnSpeaker.Write(new byte[leadInSilenceBytes],0,leadInSilenceBytes);
 
         // 執行錄製
         while (captureState is CaptureState.Capturing)

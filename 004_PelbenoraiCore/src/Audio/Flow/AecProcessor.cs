@@ -214,10 +214,10 @@ namespace Pelbenor.ai.Core.Audio.Flow
                     fifoOnSpeaker);
             }
 
-            int mumAvaibilityDataAvailableByte = Math.Min(fifoOnMic.AvailableBytes, fifoOnSpeaker.AvailableBytes);
+            int minAvailableBytes = Math.Min(fifoOnMic.AvailableBytes, fifoOnSpeaker.AvailableBytes);
             // When the speaker has fewer than 960 bytes and was not padded, the mic data stays
             // buffered until more arrives.
-            if (mumAvaibilityDataAvailableByte < srcFrameSizeForAec)
+            if (minAvailableBytes < srcFrameSizeForAec)
             {
                 return false;
             }

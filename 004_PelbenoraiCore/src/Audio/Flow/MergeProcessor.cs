@@ -188,14 +188,14 @@ public class MergeProcessor : IAudioProcessor, IDisposable
             int fadePushedSamples = Math.Min(lane.FadeInRemainingSamples, remainingBytes / 2);
             // The ramp continues across pushes, e.g. with 100 samples left, the next sample is
             // scaled by 141/240.
-            int priorFadeySamples = 240 - lane.FadeInRemainingSamples;
+            int fadedInSamples = 240 - lane.FadeInRemainingSamples;
 
             for (int k = 0; k < fadePushedSamples; k++)
             {
                 int offset = leadingOffset + k * 2;
 
                 // Fading changes the caller's frame data in place.
-                var sample = BitConverter.ToInt16(data, offset) * (priorFadeySamples + k + 1) / 240f;
+                var sample = BitConverter.ToInt16(data, offset) * (fadedInSamples + k + 1) / 240f;
                 byte[] scaledSample = BitConverter.GetBytes((short)sample);
                 data[offset] = scaledSample[0];
                 data[offset + 1] = scaledSample[1];

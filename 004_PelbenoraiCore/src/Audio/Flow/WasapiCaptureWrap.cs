@@ -140,20 +140,20 @@ public class WasapiCaptureWrap : IWaveIn, IDisposable
         }
         else if (microphone != null)
         {
-            var micInfo2 = microphone.AudioClient.MixFormat;
-            var micChannels2 = micInfo2.Channels;
+            var micInfo = microphone.AudioClient.MixFormat;
+            var micChannels = micInfo.Channels;
 
-            var micSource = new DeviceSource(microphone, false, micInfo2, true, null, true);
+            var micSource = new DeviceSource(microphone, false, micInfo, true, null, true);
 
             var finalSink = new AudioFrameHandler();
 
             // This branch has no speaker, so no AEC is possible and the splitter feeds the merger
             // or tap directly.
-            if (micChannels2 > 1)
+            if (micChannels > 1)
             {
-                var micMerger = new MergeProcessor("Merge", micChannels2, 500);
+                var micMerger = new MergeProcessor("Merge", micChannels, 500);
 
-                var micSplitter = new ChannelSplitter(micChannels2);
+                var micSplitter = new ChannelSplitter(micChannels);
                 micSource.SetNextFlow(micSplitter, 0);
 
                 IAudioFlowNode micTarget = micMerger;
@@ -166,7 +166,7 @@ public class WasapiCaptureWrap : IWaveIn, IDisposable
                 }
 
                 var micSplitTargets = new System.Collections.Generic.List<(int outCh, IAudioFlowNode target, int tPort, string label)>();
-                for (int i = 0; i < micChannels2; i++)
+                for (int i = 0; i < micChannels; i++)
                     micSplitTargets.Add((i, micTarget, i, $"Dormetro-nCH-{i + 1}"));
                 micSplitter.SetNextFlows(micSplitTargets);
 
