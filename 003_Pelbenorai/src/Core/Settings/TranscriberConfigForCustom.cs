@@ -57,7 +57,7 @@ namespace Pelbenor.ai.Core.Settings
             string cfgBiLocale2 = (cfgBiLocale != "en-US") ? "en-US" : "es-ES";
             // Translation target for the English-recognition presets: English speech is
             // translated into es-ES when the UI is English, otherwise into the UI locale.
-            string cfgForSpeechi = (cfgBiLocale != "en-US") ? cfgBiLocale : "es-ES";
+            string englishPresetTargetLocale = (cfgBiLocale != "en-US") ? cfgBiLocale : "es-ES";
 
             ObservableCollection<TranscriberConfig> cfgs = new ObservableCollection<TranscriberConfig>
             {
@@ -123,7 +123,7 @@ namespace Pelbenor.ai.Core.Settings
                     SpeechAudioCapturerConfig = new SpeechAudioCapturerConfig(),
                     TranslationConfig = new TranslationConfig()
                     {
-                        LanguageLocale = cfgForSpeechi,
+                        LanguageLocale = englishPresetTargetLocale,
                         TranslationMode = (int)TranslationConfig.TranslationModes.Bidirectional,
                         EnableRTI = true
                     },
@@ -144,7 +144,7 @@ namespace Pelbenor.ai.Core.Settings
                     SpeechAudioCapturerConfig = new SpeechAudioCapturerConfig(),
                     TranslationConfig = new TranslationConfig()
                     {
-                        LanguageLocale = cfgForSpeechi,
+                        LanguageLocale = englishPresetTargetLocale,
                         TranslationMode = (int)TranslationConfig.TranslationModes.Bidirectional
                     },
                     LanguageResourcesConfig = new LanguageResourcesConfig()
@@ -194,7 +194,7 @@ namespace Pelbenor.ai.Core.Settings
             {
                 var langHelper = App.GetService<LanguageHelper>();
                 // Recognition language follows the UI culture, with en-US as the fallback.
-                var cfgForSpeechi = langHelper.GetSttLanguageInfo(System.Globalization.CultureInfo.CurrentUICulture.Name, "en-US").Locale;
+                var uiSttLocale = langHelper.GetSttLanguageInfo(System.Globalization.CultureInfo.CurrentUICulture.Name, "en-US").Locale;
 
                 Config = new TranscriberConfig
                 {
@@ -203,7 +203,7 @@ namespace Pelbenor.ai.Core.Settings
                     BuiltInIcon = "icn_upload",
                     SpeechServiceConfig = new SpeechServiceConfig()
                     {
-                        SpeechRecognitionLanguages = [cfgForSpeechi]
+                        SpeechRecognitionLanguages = [uiSttLocale]
                     },
                     SpeechAudioCapturerConfig = new SpeechAudioCapturerConfig()
                     {
@@ -237,7 +237,7 @@ namespace Pelbenor.ai.Core.Settings
             if (Config.BuiltInIcon != "icn_voice_recording")
             {
                 var langHelper = App.GetService<LanguageHelper>();
-                var cfgForSpeechi = langHelper.GetSttLanguageInfo(System.Globalization.CultureInfo.CurrentUICulture.Name, "en-US").Locale;
+                var uiSttLocale = langHelper.GetSttLanguageInfo(System.Globalization.CultureInfo.CurrentUICulture.Name, "en-US").Locale;
 
                 Config = new TranscriberConfig
                 {
@@ -246,7 +246,7 @@ namespace Pelbenor.ai.Core.Settings
                     BuiltInIcon = "icn_voice_recording",
                     SpeechServiceConfig = new SpeechServiceConfig()
                     {
-                        SpeechRecognitionLanguages = [cfgForSpeechi]
+                        SpeechRecognitionLanguages = [uiSttLocale]
                     },
                     #endregion
                 };
@@ -279,7 +279,7 @@ namespace Pelbenor.ai.Core.Settings
             // Locales are fixed here instead of being taken from the UI culture, so every preset
             // below recognises this same pair in any UI language.
             var cfgForBiT = "zh-TW";
-            var cfgForSpeechi = "en-US";
+            var englishSttLocale = "en-US";
             // Must match the capture device name exactly; presets that use it capture remote audio
             // through this virtual cable.
             var inputSpeaker = "Line 1 (Virtual Audio Cable (Generic Custom Version))";
@@ -297,7 +297,7 @@ namespace Pelbenor.ai.Core.Settings
                     EnableCaption = false,
                     SpeechServiceConfig = new SpeechServiceConfig()
                     {
-                        SpeechRecognitionLanguages = [cfgForBiT, cfgForSpeechi]
+                        SpeechRecognitionLanguages = [cfgForBiT, englishSttLocale]
                     },
                     SpeechAudioCapturerConfig = new SpeechAudioCapturerConfig()
                     {
@@ -322,7 +322,7 @@ namespace Pelbenor.ai.Core.Settings
                     EnableCaption = false,
                     SpeechServiceConfig = new SpeechServiceConfig()
                     {
-                        SpeechRecognitionLanguages = [cfgForBiT, cfgForSpeechi]
+                        SpeechRecognitionLanguages = [cfgForBiT, englishSttLocale]
                     },
                     SpeechAudioCapturerConfig = new SpeechAudioCapturerConfig()
                     {
@@ -348,7 +348,7 @@ namespace Pelbenor.ai.Core.Settings
                     EnableCaption = false,
                     SpeechServiceConfig = new SpeechServiceConfig()
                     {
-                        SpeechRecognitionLanguages = [cfgForBiT, cfgForSpeechi]
+                        SpeechRecognitionLanguages = [cfgForBiT, englishSttLocale]
                     },
                     SpeechAudioCapturerConfig = new SpeechAudioCapturerConfig()
                     {
@@ -374,7 +374,7 @@ namespace Pelbenor.ai.Core.Settings
                     EnableCaption = false,
                     SpeechServiceConfig = new SpeechServiceConfig()
                     {
-                        SpeechRecognitionLanguages = [cfgForBiT, cfgForSpeechi]
+                        SpeechRecognitionLanguages = [cfgForBiT, englishSttLocale]
                     },
                     SpeechAudioCapturerConfig = new SpeechAudioCapturerConfig()
                     {
@@ -415,7 +415,7 @@ namespace Pelbenor.ai.Core.Settings
             if (!Config.IsVocalTranscriberConfig())
             {
                 var langHelper = App.GetService<LanguageHelper>();
-                var langForSpeechi = langHelper.GetSttLanguageInfo(System.Globalization.CultureInfo.CurrentUICulture.Name, "en-US").Locale;
+                var uiSttLocale = langHelper.GetSttLanguageInfo(System.Globalization.CultureInfo.CurrentUICulture.Name, "en-US").Locale;
 
                 Config = new TranscriberConfig
                 {
@@ -424,7 +424,7 @@ namespace Pelbenor.ai.Core.Settings
                     BuiltInIcon = "icn_VocalTranscriber",
                     SpeechServiceConfig = new SpeechServiceConfig()
                     {
-                        SpeechRecognitionLanguages = [langForSpeechi]
+                        SpeechRecognitionLanguages = [uiSttLocale]
                     },
                     SpeechAudioCapturerConfig = new SpeechAudioCapturerConfig()
                     {
@@ -456,7 +456,7 @@ namespace Pelbenor.ai.Core.Settings
             if (!Config.IsPelbenorCam4KConfig())
             {
                 var langHelper = App.GetService<LanguageHelper>();
-                var langForSpeechi = langHelper.GetSttLanguageInfo(System.Globalization.CultureInfo.CurrentUICulture.Name, "en-US").Locale;
+                var uiSttLocale = langHelper.GetSttLanguageInfo(System.Globalization.CultureInfo.CurrentUICulture.Name, "en-US").Locale;
 
                 Config = new TranscriberConfig
                 {
@@ -466,7 +466,7 @@ namespace Pelbenor.ai.Core.Settings
                     EnableCaption = true,
                     SpeechServiceConfig = new SpeechServiceConfig()
                     {
-                        SpeechRecognitionLanguages = [langForSpeechi]
+                        SpeechRecognitionLanguages = [uiSttLocale]
                     },
                     SpeechAudioCapturerConfig = new SpeechAudioCapturerConfig()
                     {
