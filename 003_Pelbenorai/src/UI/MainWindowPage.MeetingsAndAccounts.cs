@@ -86,7 +86,7 @@ namespace Pelbenor.ai.UI
                 var selItems = HistoryListView.SelectedItems.OfType<Transcript>().ToList();
                 ViewModel.UpdateCanMergeSelectedTranscripts(selItems);
                 // Remembered so the Closed handler knows which button to hide afterwards.
-                focusLitsItemOptionButton = button;
+                focusListItemOptionButton = button;
 
                 flyoutMenu.ShowAt(button);
 
@@ -125,11 +125,11 @@ namespace Pelbenor.ai.UI
             // This keeps a pointer event raised during the close from showing the button again.
             DispatcherQueue.TryEnqueue(() =>
             {
-                if (focusLitsItemOptionButton != null)
+                if (focusListItemOptionButton != null)
                 {
                     //hiding the item option button
-                    focusLitsItemOptionButton.Opacity = 0;
-                    focusLitsItemOptionButton = null;
+                    focusListItemOptionButton.Opacity = 0;
+                    focusListItemOptionButton = null;
                 }
                 _ignorePointerExit = false;
             });

@@ -41,7 +41,7 @@ public sealed partial class MainWindowPage : Pelbenor.ai.UI.Base.BaseWindowPage,
     private ModelManager.ModelManagerWindow _modelManagerWindow;
     private Transcript _presentedHistoryItem;
     private Transcript _selectedHistoryItem;
-    private Button focusLitsItemOptionButton;
+    private Button focusListItemOptionButton;
     private bool _transcribeUnlimitPlanBegun;
     private bool _ignorePointerExit;
     private TaskNotificationWindow _taskNotificationWindow;

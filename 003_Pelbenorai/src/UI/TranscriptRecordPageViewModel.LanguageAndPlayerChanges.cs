@@ -76,8 +76,8 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
                 // In bidirectional mode, playback for spoken interpretation must be one of the
                 // spoken languages. If it is not, it is moved to the selected language's locale so
                 // the audio can be heard.
-                var paybackLocale = Transcript.TranscriberConfig!.TranslationConfig.PlaybackLocaleForRTI;
-                if (!Transcript.SttLanguages.Contains(paybackLocale)){
+                var playbackLocale = Transcript.TranscriberConfig!.TranslationConfig.PlaybackLocaleForRTI;
+                if (!Transcript.SttLanguages.Contains(playbackLocale)){
                     Transcript.TranscriberConfig.TranslationConfig.PlaybackLocaleForRTI = SelectedTranslateLanguageInfo.locale;
                 }
             }
