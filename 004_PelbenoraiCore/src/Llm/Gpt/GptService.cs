@@ -99,9 +99,9 @@ public class GptService : ILlmService
                         // PerTry puts the policy on every retry attempt, so each resend carries
                         // the gateway headers again.
                         aoaiOptions.AddPolicy(new ApimAuthPolicy(subscriptionKey, userId, isAoai: true, aoaiRegion: aoaiRegion), PipelinePosition.PerTry);
-                        var client2 = ProxyHelper.GetWebProxyClient(aoaiUri.AbsoluteUri);
-                        if (client2 != null)
-                            aoaiOptions.Transport = new HttpClientPipelineTransport(client2);
+                        var transportHttpClient = ProxyHelper.GetWebProxyClient(aoaiUri.AbsoluteUri);
+                        if (transportHttpClient != null)
+                            aoaiOptions.Transport = new HttpClientPipelineTransport(transportHttpClient);
                         // No real key is sent with this credential: ApimAuthPolicy strips the
                         // api-key and Authorization headers it produces and sets the subscription
                         // key instead.
@@ -124,9 +124,9 @@ public class GptService : ILlmService
                         var credential = new ApiKeyCredential(dormetroStone.ToString(keyId).FromBase64());
 
                         var aoaiOptions = new AzureOpenAIClientOptions();
-                        var client2 = ProxyHelper.GetWebProxyClient(azureEndPoint.AbsoluteUri);
-                        if (client2 != null)
-                            aoaiOptions.Transport = new HttpClientPipelineTransport(client2);
+                        var transportHttpClient = ProxyHelper.GetWebProxyClient(azureEndPoint.AbsoluteUri);
+                        if (transportHttpClient != null)
+                            aoaiOptions.Transport = new HttpClientPipelineTransport(transportHttpClient);
                         client = new AzureOpenAIClient(azureEndPoint, credential, aoaiOptions);
                     }
                     break;
@@ -156,9 +156,9 @@ public class GptService : ILlmService
                         var openAiUri = new Uri(apimBaseHost + "pelbenor-openai/v1/");
                         var openAiOptions = new OpenAIClientOptions { Endpoint = openAiUri };
                         openAiOptions.AddPolicy(new ApimAuthPolicy(subscriptionKey, userId), PipelinePosition.PerTry);
-                        var client2 = ProxyHelper.GetWebProxyClient(openAiUri.AbsoluteUri);
-                        if (client2 != null)
-                            openAiOptions.Transport = new HttpClientPipelineTransport(client2);
+                        var transportHttpClient = ProxyHelper.GetWebProxyClient(openAiUri.AbsoluteUri);
+                        if (transportHttpClient != null)
+                            openAiOptions.Transport = new HttpClientPipelineTransport(transportHttpClient);
                         client = new OpenAIClient(new ApiKeyCredential("apim"), openAiOptions);
                     }
                     else
@@ -170,9 +170,9 @@ public class GptService : ILlmService
                         var openAiOptions = new OpenAIClientOptions();
                         // The proxy lookup takes the public OpenAI host because no Endpoint is set
                         // and the client talks to its default address.
-                        var client2 = ProxyHelper.GetWebProxyClient("https://api.openai.com:443");
-                        if (client2 != null)
-                            openAiOptions.Transport = new HttpClientPipelineTransport(client2);
+                        var transportHttpClient = ProxyHelper.GetWebProxyClient("https://api.openai.com:443");
+                        if (transportHttpClient != null)
+                            openAiOptions.Transport = new HttpClientPipelineTransport(transportHttpClient);
                         client = new OpenAIClient(credential, openAiOptions);
                     }
                     break;
