@@ -86,11 +86,11 @@ public static class WavTranscriber
 
                 if (audioFormat != PcmAudioFormat)
                     throw new InvalidOperationException($"WAV audio format must be PCM ({PcmAudioFormat}), got {audioFormat}.");
-                if (channels != 1)
+                if (channels != AudioFormat.Channels)
                     throw new InvalidOperationException($"WAV must be mono (1 channel), got {channels}.");
-                if (sampleRate != 16000)
-                    throw new InvalidOperationException($"WAV sample rate must be {16000} Hz, got {sampleRate} Hz.");
-                if (bitsPerSample != 16)
+                if (sampleRate != AudioFormat.SampleRate)
+                    throw new InvalidOperationException($"WAV sample rate must be {AudioFormat.SampleRate} Hz, got {sampleRate} Hz.");
+                if (bitsPerSample != AudioFormat.BitsPerSample)
                     throw new InvalidOperationException($"WAV must be 16-bit, got {bitsPerSample}-bit.");
 
                 // Skip rest of fmt chunk (16 bytes read so far)

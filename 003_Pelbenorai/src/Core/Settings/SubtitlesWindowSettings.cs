@@ -40,9 +40,9 @@ public partial class SubtitlesWindowSettings : JsonSettings
         }
 
         // テキスト文字サイズ ユーザー設定値が 8~512 から外れる場合は 24 に正規化
-        if (double.IsNaN(TextFontSize) || TextFontSize < 8 || TextFontSize > 512)
+        if (double.IsNaN(TextFontSize) || TextFontSize < Global.SubtitlesWindowFontSizeMinimum || TextFontSize > Global.SubtitlesWindowFontSizeMaximum)
         {
-            TextFontSize = 24;
+            TextFontSize = Global.SubtitlesWindowFontSizeDefault;
         }
 
         // 背景色の透明度 ユーザー設定値が 0.0~1.0 から外れる場合、0.7 に正規化

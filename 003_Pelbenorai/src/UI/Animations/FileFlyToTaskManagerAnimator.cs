@@ -300,8 +300,8 @@ public static class FileFlyToTaskManagerAnimator
 
         return new Border
         {
-            Width  = 120,
-            Height = 120,
+            Width  = StartSize,
+            Height = StartSize,
             CornerRadius = new CornerRadius(9.96),
             Background = new SolidColorBrush(accentColor),
             Child = new FontIcon

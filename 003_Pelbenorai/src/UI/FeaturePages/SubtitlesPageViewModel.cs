@@ -414,13 +414,13 @@ namespace Pelbenor.ai.UI.FeaturePages {
         double _textFontSizeForNumberBox;
         partial void OnTextFontSizeForNumberBoxChanged(double oldValue, double newValue) {
             // クランプ(8〜512)
-            if (newValue < 8.0)
-                newValue = 8.0;
-            else if (newValue > 512.0)
-                newValue = 512.0;
+            if (newValue < Global.SubtitlesWindowFontSizeMinimum)
+                newValue = Global.SubtitlesWindowFontSizeMinimum;
+            else if (newValue > Global.SubtitlesWindowFontSizeMaximum)
+                newValue = Global.SubtitlesWindowFontSizeMaximum;
             // 非数値入力(ゴミ文字列など)→デフォルト値に戻す
             else if (double.IsNaN(newValue))
-                newValue = 24.0;
+                newValue = Global.SubtitlesWindowFontSizeDefault;
 			// 行儀が悪いが、こうしないとNumberBoxのValueChangedイベントが読み値が変わったときしか呼ばれない性質に符号しない
             if (TextFontSizeForNumberBox != newValue)
                 TextFontSizeForNumberBox = newValue;

@@ -170,7 +170,7 @@ public class MergeProcessor : IAudioProcessor, IDisposable
                 // Dropping samples causes a jump, so the held tail fades out and the remaining
                 // data fades back in.
                 FlushHeldTailWithFadeOut(lane);
-                lane.FadeInRemainingSamples = 240;
+                lane.FadeInRemainingSamples = FadeSamples;
                 leadingOffset += trimParityRoundedDown;
                 lane.TrimDebtBytes -= trimParityRoundedDown;
             }
@@ -188,14 +188,14 @@ public class MergeProcessor : IAudioProcessor, IDisposable
             int fadePushedSamples = Math.Min(lane.FadeInRemainingSamples, remainingBytes / 2);
             // The ramp continues across pushes, e.g. with 100 samples left, the next sample is
             // scaled by 141/240.
-            int fadedInSamples = 240 - lane.FadeInRemainingSamples;
+            int fadedInSamples = FadeSamples - lane.FadeInRemainingSamples;
 
             for (int k = 0; k < fadePushedSamples; k++)
             {
                 int offset = leadingOffset + k * 2;
 
                 // Fading changes the caller's frame data in place.
-                var sample = BitConverter.ToInt16(data, offset) * (fadedInSamples + k + 1) / 240f;
+                var sample = BitConverter.ToInt16(data, offset) * (fadedInSamples + k + 1) / (float)FadeSamples;
                 byte[] scaledSample = BitConverter.GetBytes((short)sample);
                 data[offset] = scaledSample[0];
                 data[offset + 1] = scaledSample[1];
