@@ -528,7 +528,7 @@ namespace Pelbenor.ai.UI
         private async void OnEnableCloudTranslationTts_Click(object sender, RoutedEventArgs e)
         {
             var clickedItem = (ToggleMenuFlyoutItem)sender;
-            string tag = (string)((FrameworkElement)clickedItem).Tag;
+            string tag = (string)clickedItem.Tag;
             // The menu item's Tag carries "1" for enable; any other tag disables.
             bool enable = tag == "1";
             // Without a joined channel the toggle does nothing.

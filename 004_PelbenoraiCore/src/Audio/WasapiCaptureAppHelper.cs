@@ -47,7 +47,7 @@ public static partial class WasapiCaptureAppHelper {
             WasapiCaptureApp captureApp = null!;
 
             var handler = new ActivateAudioInterfaceCompletionHandler(ac2Untyped => {
-                var ac2 = (IAudioClient) ac2Untyped;
+                var ac2 = ac2Untyped;
                 var audioClient = new AudioClient(ac2);
 
                 captureApp = new WasapiCaptureApp(audioClient, useEventSync, audioBufferMillisecondsLength);

@@ -366,13 +366,13 @@ public class WasapiCaptureDual : IWaveIn, IDisposable {
                     int bytes = fifoOnMic.AvailableBytes;
                     var buffer = System.Buffers.ArrayPool<byte>.Shared.Rent(bytes);
                     fifoOnMic.Read(bytes, buffer, 0);
-                    pumpingBuffer?.Write(buffer, 0, (int) bytes);
+                    pumpingBuffer?.Write(buffer, 0, bytes);
                     System.Buffers.ArrayPool<byte>.Shared.Return(buffer);
                 } else {
                     var bytes = fifoOnSpeaker.AvailableBytes;
                     var buffer = System.Buffers.ArrayPool<byte>.Shared.Rent(bytes);
                     fifoOnSpeaker.Read(bytes, buffer, 0);
-                    pumpingBuffer?.Write(buffer, 0, (int) bytes);
+                    pumpingBuffer?.Write(buffer, 0, bytes);
                     System.Buffers.ArrayPool<byte>.Shared.Return(buffer);
                 }
             }
@@ -388,7 +388,7 @@ public class WasapiCaptureDual : IWaveIn, IDisposable {
         int bytesPerSample = bits / 8;
         // 單通道
         var bytes = Math.Min(fifoOnMic.AvailableBytes, fifoOnSpeaker.AvailableBytes);
-        destBuffer = System.Buffers.ArrayPool<byte>.Shared.Rent((int) bytes);
+        destBuffer = System.Buffers.ArrayPool<byte>.Shared.Rent(bytes);
 
         var passLength = bytes / bytesPerSample;
         var bufferObjectOnMic = new byte[passLength * bytesPerSample];

@@ -123,7 +123,7 @@ public class VocalTranscriberHidHelper : IDisposable
             return;
         }
 
-        VocalTranscriber = new HidDeviceWrapper((HidDevice)device);
+        VocalTranscriber = new HidDeviceWrapper(device);
         VocalTranscriber.OnListenError += (ex) => { OnVocalTranscriberError?.Invoke(ex); };
 
         VocalTranscriber.OnInputReportReceived += (data, len) =>

@@ -174,8 +174,8 @@ namespace Pelbenor.ai.Core.Helpers
 
             // WM_SETICON with ICON_SMALL sets the title-bar icon, and ICON_BIG sets the Alt+Tab
             // and taskbar icon.
-            SendMessage(windowHandle, WM_SETICON, (IntPtr)ICON_SMALL, hSmallIcon);
-            SendMessage(windowHandle, WM_SETICON, (IntPtr)ICON_BIG, hBigIcon);
+            SendMessage(windowHandle, WM_SETICON, ICON_SMALL, hSmallIcon);
+            SendMessage(windowHandle, WM_SETICON, ICON_BIG, hBigIcon);
         }
 
         /// <summary>
@@ -186,8 +186,8 @@ namespace Pelbenor.ai.Core.Helpers
         {
             IntPtr windowHandle = WindowNative.GetWindowHandle(window);
 
-            SendMessage(windowHandle, WM_SETICON, (IntPtr)ICON_SMALL, smallIcon);
-            SendMessage(windowHandle, WM_SETICON, (IntPtr)ICON_BIG, bigIcon);
+            SendMessage(windowHandle, WM_SETICON, ICON_SMALL, smallIcon);
+            SendMessage(windowHandle, WM_SETICON, ICON_BIG, bigIcon);
         }
 
         /// <summary>

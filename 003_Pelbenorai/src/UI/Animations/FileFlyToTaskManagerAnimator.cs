@@ -185,7 +185,7 @@ public static class FileFlyToTaskManagerAnimator
         // wait forever.
         batch.Completed += (_, _) =>
         {
-            var dq = ((DependencyObject)ghost).DispatcherQueue;
+            var dq = ghost.DispatcherQueue;
             if (dq is null || !dq.TryEnqueue(() =>
             {
                 try

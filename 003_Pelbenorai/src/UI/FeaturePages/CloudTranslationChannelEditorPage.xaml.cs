@@ -78,7 +78,7 @@ namespace Pelbenor.ai.UI.FeaturePages
         {
             // The cast depends on the XAML declaring a MenuFlyout as the drop-down's Flyout;
             // anything else throws here.
-            MenuFlyout viewerCountFlyout = (MenuFlyout)((Button)ViewerCountDropDown).Flyout;
+            MenuFlyout viewerCountFlyout = (MenuFlyout)ViewerCountDropDown.Flyout;
             // Clearing first lets this public method be called again, e.g. after the licence
             // changes, without piling up duplicate entries.
             viewerCountFlyout.Items.Clear();

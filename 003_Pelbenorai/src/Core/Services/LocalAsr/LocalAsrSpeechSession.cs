@@ -295,7 +295,7 @@ namespace Pelbenor.ai.Core.Services.LocalAsr
                     if (n <= 0) break;
                     // The buffer is reused on every read, so each chunk is copied before it is
                     // queued.
-                    await mChannel.Writer.WriteAsync(pullBuf.AsSpan(0, (int)n).ToArray(), ct).ConfigureAwait(false);
+                    await mChannel.Writer.WriteAsync(pullBuf.AsSpan(0, n).ToArray(), ct).ConfigureAwait(false);
                 }
             }
             catch (OperationCanceledException) { }
