@@ -87,8 +87,6 @@ public partial class TranscriberConfigDialog : BaseContentDialog
         {
             ViewModel.ReplaceSttLanguage(pickerWindow.ResultLanguageInfo, index);
         }
-
-        pickerWindow = null;
     }
 
     private async void Language_Delete_Button_Click(object sender, RoutedEventArgs e)
