@@ -15,5 +15,32 @@ namespace Dormetro.LocalASR.Core
 
         /// <summary>Bits per sample — 16-bit signed (<see cref="short"/>) PCM.</summary>
         public const int BitsPerSample = 16;
+
+        /// <summary>
+        /// Passes the stream on in whole 16-bit samples: an odd trailing byte of a chunk is held
+        /// back and put in front of the next chunk, so no sample is split or lost.
+        /// </summary>
+        internal static async IAsyncEnumerable<ReadOnlyMemory<byte>> WholeSamples(IAsyncEnumerable<ReadOnlyMemory<byte>> audioStream)
+        {
+            int carryByte = -1;
+            await foreach (ReadOnlyMemory<byte> chunk in audioStream.ConfigureAwait(false))
+            {
+                ReadOnlyMemory<byte> data = chunk;
+                if (carryByte >= 0 && !chunk.IsEmpty)
+                {
+                    byte[] joined = new byte[chunk.Length + 1];
+                    joined[0] = (byte)carryByte;
+                    chunk.CopyTo(joined.AsMemory(1));
+                    data = joined;
+                    carryByte = -1;
+                }
+                if ((data.Length & 1) != 0)
+                {
+                    carryByte = data.Span[data.Length - 1];
+                    data = data[..^1];
+                }
+                yield return data;
+            }
+        }
     }
 }

@@ -46,7 +46,6 @@ namespace Dormetro.LocalASR.Core.Cyberon
             // Counts 16-bit samples fed across all sessions; an odd trailing byte in a chunk is
             // carried over to the next chunk rather than counted (e.g. 3201 bytes adds 1600).
             long totalSamplesFed = 0;
-            int carryByte = -1;
             // Sample offset where the current native session began; final timings from the
             // recognizer are relative to it.
             long segmentStartSamples = 0;
@@ -56,19 +55,18 @@ namespace Dormetro.LocalASR.Core.Cyberon
             TimeSpan inferenceTime = TimeSpan.Zero;
             string lastEmitted = string.Empty;
 
-            await foreach (ReadOnlyMemory<byte> chunk in audioStream.ConfigureAwait(false))
+            await foreach (ReadOnlyMemory<byte> chunk in AudioFormat.WholeSamples(audioStream).ConfigureAwait(false))
             {
                 ct.ThrowIfCancellationRequested();
 
-                byte[] sampleBuffer = carryByte >= 0 ? [(byte)carryByte, .. chunk.Span] : chunk.ToArray();
-                carryByte = (sampleBuffer.Length & 1) != 0 ? sampleBuffer[^1] : -1;
                 // A chunk shorter than one 16-bit sample carries nothing to feed and is skipped
                 // without touching the recognizer or the busy event.
-                if (sampleBuffer.Length < 2)
+                if (chunk.Length < 2)
                 {
                     continue;
                 }
 
+                byte[] sampleBuffer = chunk.ToArray();
                 bool isFinish = false;
                 bool partialChanged = false;
                 string? partialText = null;

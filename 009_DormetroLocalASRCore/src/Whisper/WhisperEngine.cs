@@ -153,23 +153,8 @@ internal sealed class WhisperEngine : IAsrEngine, IDisposable
         int windowFill = 0;
         var dataBuffer = new float[WindowSize];
 
-        int carryByte = -1;                                         // odd trailing byte held for the next chunk
-
-        await foreach (var incoming in audioStream.ConfigureAwait(false))
+        await foreach (var chunk in AudioFormat.WholeSamples(audioStream).ConfigureAwait(false))
         {
-            ReadOnlyMemory<byte> chunk = incoming;
-            if (carryByte >= 0 && !chunk.IsEmpty)
-            {
-                byte[] joined = new byte[chunk.Length + 1];
-                joined[0] = (byte)carryByte;
-                chunk.CopyTo(joined.AsMemory(1));
-                chunk = joined;
-                carryByte = -1;
-            }
-            if ((chunk.Length & 1) != 0)
-            {
-                carryByte = chunk.Span[chunk.Length - 1];
-            }
             // Process int16 samples (2 bytes each) interleaved as LE bytes
             int cursor = 0;
             while (cursor + 1 < chunk.Length)

@@ -102,7 +102,6 @@ internal sealed class NemotronStandardEngine : IAsrEngine, IDisposable
         float[] padMel = new float[melDim];       // silent mel for the cache-warm prefix
         List<float> buffer = new();               // PCM16 mono samples as floats
         int audioProcessed = 0, chunkIndex = 0;
-        int carryByte = -1;                       // odd trailing byte held for the next chunk
         List<int> recent = new();                 // tokens committed this phrase
         List<NemotronStandardRnntDecoder.TokenCandidate[]> tentativeAcoustics = new();
         SilenceEndpointer endpointer = new();
@@ -116,23 +115,10 @@ internal sealed class NemotronStandardEngine : IAsrEngine, IDisposable
         int pendingFinalChunkIndex = 0;
         TimeSpan pendingFinalInference = TimeSpan.Zero;
 
-        await foreach (ReadOnlyMemory<byte> chunk in audioStream.ConfigureAwait(false))
+        await foreach (ReadOnlyMemory<byte> chunk in AudioFormat.WholeSamples(audioStream).ConfigureAwait(false))
         {
             ct.ThrowIfCancellationRequested();
-            ReadOnlyMemory<byte> data = chunk;
-            if (carryByte >= 0 && !chunk.IsEmpty)
-            {
-                byte[] joined = new byte[chunk.Length + 1];
-                joined[0] = (byte)carryByte;
-                chunk.CopyTo(joined.AsMemory(1));
-                data = joined;
-                carryByte = -1;
-            }
-            if ((data.Length & 1) != 0)
-            {
-                carryByte = data.Span[data.Length - 1];
-            }
-            AppendPcm(data.Span, buffer);
+            AppendPcm(chunk.Span, buffer);
             // Until one analysis window of samples exists, the feature extractor has no frame to
             // return.
             if (buffer.Count < WinLength)
@@ -334,8 +320,8 @@ internal sealed class NemotronStandardEngine : IAsrEngine, IDisposable
 
     private static void AppendPcm(ReadOnlySpan<byte> pcm, List<float> buffer)
     {
-        // Samples are little-endian 16-bit. A trailing odd byte in a chunk is skipped here; the
-        // caller carries it over to the next chunk.
+        // Samples are little-endian 16-bit. Chunks come in whole samples: AudioFormat.WholeSamples
+        // carries an odd trailing byte over to the next chunk.
         for (int i = 0; i + 1 < pcm.Length; i += 2)
         {
             short sample = (short)(pcm[i] | (pcm[i + 1] << 8));
