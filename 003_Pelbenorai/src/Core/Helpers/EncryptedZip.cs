@@ -525,7 +525,7 @@ public static class EncryptedZip
     /// <summary>
     /// 條目在輸出目錄內的路徑；超出輸出目錄的條目名稱不解壓縮
     /// </summary>
-    private static string EntryPath(string outputDirectory, string entryName)
+    internal static string EntryPath(string outputDirectory, string entryName)
     {
         string root = Path.GetFullPath(outputDirectory).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
         string path = Path.Combine(outputDirectory, entryName);

@@ -177,11 +177,7 @@ namespace Pelbenor.ai.Core.Helpers
                             
                             if (string.Equals(fileName, targetFileName, StringComparison.OrdinalIgnoreCase))
                             {
-                                extractedFilePath = IO.Path.Combine(outputDirectory, entry.Name);
-                                if (!IsPathInsideDirectory(extractedFilePath, outputDirectory))
-                                {
-                                    throw new InvalidDataException($"條目路徑超出輸出目錄: {entry.Name}");
-                                }
+                                extractedFilePath = EncryptedZip.EntryPath(outputDirectory, entry.Name);
                                 string entryDir = IO.Path.GetDirectoryName(extractedFilePath);
                                 
                                 // 確保檔案所在的目錄存在
@@ -304,11 +300,7 @@ namespace Pelbenor.ai.Core.Helpers
                             
                             if (string.Equals(fileName, targetFileName, StringComparison.OrdinalIgnoreCase))
                             {
-                                extractedFilePath = IO.Path.Combine(outputDirectory, entry.Name);
-                                if (!IsPathInsideDirectory(extractedFilePath, outputDirectory))
-                                {
-                                    throw new InvalidDataException($"條目路徑超出輸出目錄: {entry.Name}");
-                                }
+                                extractedFilePath = EncryptedZip.EntryPath(outputDirectory, entry.Name);
                                 string entryDir = IO.Path.GetDirectoryName(extractedFilePath);
                                 
                                 // 確保檔案所在的目錄存在
@@ -426,11 +418,7 @@ namespace Pelbenor.ai.Core.Helpers
                             continue;
                         }
 
-                        extractedFilePath = IO.Path.Combine(outputDirectory, entry.FullName);
-                        if (!IsPathInsideDirectory(extractedFilePath, outputDirectory))
-                        {
-                            throw new InvalidDataException($"條目路徑超出輸出目錄: {entry.FullName}");
-                        }
+                        extractedFilePath = EncryptedZip.EntryPath(outputDirectory, entry.FullName);
                         string entryDir = IO.Path.GetDirectoryName(extractedFilePath);
                         
                         // 確保檔案所在的目錄存在
@@ -455,12 +443,6 @@ namespace Pelbenor.ai.Core.Helpers
             }
 
             return extractedFilePath;
-        }
-
-        private static bool IsPathInsideDirectory(string path, string directory)
-        {
-            string root = IO.Path.GetFullPath(directory).TrimEnd(IO.Path.DirectorySeparatorChar, IO.Path.AltDirectorySeparatorChar) + IO.Path.DirectorySeparatorChar;
-            return IO.Path.GetFullPath(path).StartsWith(root, StringComparison.Ordinal);
         }
 
         /// <summary>
