@@ -682,10 +682,14 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
         OnPropertyChanged(nameof(VisualizeButtonLabel));
     }
 
+    /// <summary>
+    /// Summaries of 50 characters or fewer after trimming are refused for a visual summary.
+    /// </summary>
+    private bool IsSummaryTooShortForVisual => string.IsNullOrWhiteSpace(SummaryText) || SummaryText.Trim().Length <= 50;
+
     private async Task StartVisualSummaryBatchAsync(VisualMode mode, string languageLocale)
     {
-        // Summaries of 50 characters or fewer after trimming are refused.
-        if (string.IsNullOrWhiteSpace(SummaryText) || SummaryText.Trim().Length <= 50)
+        if (IsSummaryTooShortForVisual)
         {
             MyDelegate?.OnShowMessageDialog(() => new(
                 MyLanguageHelper.Unable_to_Generate_Visual_Summary_,
@@ -842,7 +846,7 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
         }
 
         // 既存ノートを削除してから再生成する。
-        if (_visualBatchService is not null && !string.IsNullOrWhiteSpace(SummaryText) && SummaryText.Trim().Length > 50)
+        if (_visualBatchService is not null && !IsSummaryTooShortForVisual)
             MyLibraryService.DeleteVisualNote(Transcript!, mode, languageLocale);
 
         await StartVisualSummaryBatchAsync(mode, languageLocale);
@@ -893,7 +897,7 @@ public partial class TranscriptRecordPageViewModel : BasePageViewModel, IRecipie
         }
 
         // Validation: guard against extremely short summaries.
-        if (string.IsNullOrWhiteSpace(SummaryText) || SummaryText.Trim().Length <= 50)
+        if (IsSummaryTooShortForVisual)
         {
             MyDelegate?.OnShowMessageDialog(() => new(
                 MyLanguageHelper.Unable_to_Generate_Visual_Summary_,
