@@ -217,7 +217,7 @@ public class Transcriber : IAudioFileStreamReaderDelegate, ISpeechAudioCapturerD
             // mSpeechService, which cancels the retry and finishes the recording here, since no
             // session result will. The retry recurses with no limit.
             await Task.Delay(1000);
-            if (mSpeechService != null && mSpeechService == speechService) {
+            if (mSpeechService == speechService) {
                 mDelegate.OnSttDisconnectedUnexpectedly();
                 await StartSpeechService();
             } else if (mSpeechService == null && IsPaused == false) {
