@@ -64,10 +64,10 @@ namespace Pelbenor.ai.Core.Services
             try
             {
                 ObservableCollection<Sentence> sentences;
-                // Unlike the SRT and DOCX exports, this reads the file only when DetailData itself
-                // is null, and the loaded data is kept local instead of being stored on the
+                // As in the SRT and DOCX exports, the file is read when the sentences are not
+                // loaded, and the loaded data is kept local instead of being stored on the
                 // transcript.
-                if (transcript.DetailData is not null)
+                if (transcript.DetailData?.Sentences is not null)
                 {
                     sentences = transcript.DetailData.Sentences;
                 }

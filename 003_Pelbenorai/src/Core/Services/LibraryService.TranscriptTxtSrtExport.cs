@@ -103,7 +103,7 @@ internal partial class LibraryService
                         // file when they are not loaded.
                         var detailData = transcript.DetailData;
 
-                        if (detailData is not null)
+                        if (detailData?.Sentences is not null)
                         {
                             detailDatas = detailData.Sentences;
                         }
@@ -187,7 +187,7 @@ internal partial class LibraryService
 
                         var detailData = transcript.DetailData;
 
-                        if (detailData is not null)
+                        if (detailData?.Sentences is not null)
                         {
                             sentences = detailData.Sentences;
                         }
