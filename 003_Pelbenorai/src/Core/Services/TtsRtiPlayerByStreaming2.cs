@@ -1,5 +1,6 @@
 using Microsoft.CognitiveServices.Speech;
 using Microsoft.CognitiveServices.Speech.Audio;
+using NAudio.CoreAudioApi;
 using NAudio.Wave;
 using System.Collections.Concurrent;
 using System.Runtime.CompilerServices;
@@ -29,6 +30,9 @@ namespace Pelbenor.ai.Core.Services
                 if (_speakerUniqueId != value)
                 {
                     _speakerUniqueId = value;
+                    // The output is opened again on the chosen speaker by the next sentence.
+                    _waveOut?.Dispose();
+                    _waveOut = null;
                 }
             }
         }
@@ -93,7 +97,7 @@ namespace Pelbenor.ai.Core.Services
 
         private Task? _processTextTask;
         private SpeechSynthesizer? _currentSynthesizer;
-        private WaveOutEvent? _waveOut;
+        private IWavePlayer? _waveOut;
 
         /// <summary>
         /// Must match the Raw16Khz16BitMonoPcm output requested from the synthesizer, which is 16
@@ -333,11 +337,12 @@ namespace Pelbenor.ai.Core.Services
 
             try
             {
-                // The output device is created lazily and plays continuously, reading silence
-                // whenever the buffer is empty.
+                // The output device is created lazily, on the chosen speaker or else the system
+                // default, and plays continuously, reading silence whenever the buffer is empty.
                 if (_waveOut == null)
                 {
-                    _waveOut = new WaveOutEvent();
+                    _waveOut = string.IsNullOrEmpty(_speakerUniqueId) ? new WaveOutEvent()
+                        : new WasapiOut(new MMDeviceEnumerator().GetDevice(_speakerUniqueId), AudioClientShareMode.Shared, true, 200);
                     _waveOut.Init(_bufferedWaveProvider);
                     _waveOut.Play();
                 }
@@ -347,8 +352,8 @@ namespace Pelbenor.ai.Core.Services
                 }
 
                 var speechConfig = SpeechService.NewTtsSpeechConfig();
-                // The voice is set on the config and plain text is spoken, so PlaybackRate and the
-                // speaker id have no effect in this player, and CreateSSMLWithRate is not called.
+                // The voice is set on the config and plain text is spoken, so PlaybackRate has no
+                // effect in this player, and CreateSSMLWithRate is not called.
                 speechConfig.SpeechSynthesisVoiceName = voiceName;
                 speechConfig.SetSpeechSynthesisOutputFormat(SpeechSynthesisOutputFormat.Raw16Khz16BitMonoPcm);
 
