@@ -115,11 +115,12 @@ public class WasapiCaptureAec : IWaveIn
         isUsingEventSync = useEventSync;
         this.audioBufferMillisecondsLength = audioBufferMillisecondsLength;
         waveFormatOnMic = audioClientOnMic.MixFormat;
-        waveFormatOnSpeaker = audioClientOnSpeaker.MixFormat;
+        // The speaker is opened in the mic's format too; AutoConvertPcm makes WASAPI resample and
+        // rematrix the loopback stream, so both FIFOs carry the same rate and frame layout.
+        waveFormatOnSpeaker = waveFormatOnMic;
 
         // Only the mic's rate and bit depth are checked here. The two-channel rule is checked
-        // later on the capture thread, and a speaker layout mismatch surfaces in ReadNextPacket,
-        // so both fail through RecordingStopped rather than here.
+        // later on the capture thread, so it fails through RecordingStopped rather than here.
         if (!(waveFormatOnMic.SampleRate == 48000))
         {
             throw new NotSupportedException("目前只支援 48K 的音訊格式");

@@ -64,10 +64,10 @@ public class WasapiCaptureDual : IWaveIn, IDisposable {
         isUsingEventSync = useEventSync;
         this.audioBufferMillisecondsLength = audioBufferMillisecondsLength;
 
-        // Each side starts with its device's mix format. Setting WaveFormat replaces both with one
-        // shared format.
+        // Both sides start with the mic's mix format; AutoConvertPcm makes WASAPI convert the
+        // loopback stream to it. Setting WaveFormat replaces both with one shared format.
         waveFormatOnMic = audioClientOnMic.MixFormat;
-        waveFormatOnSpeaker = audioClientOnSpeaker.MixFormat;
+        waveFormatOnSpeaker = waveFormatOnMic;
     }
 
     /// <summary>
