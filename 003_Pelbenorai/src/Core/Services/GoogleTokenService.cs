@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
+using System.Security.Cryptography;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Pelbenor.ai.Core.Extensions;
@@ -23,23 +24,37 @@ class GoogleTokenService
     /// </summary>
     private static readonly HttpClient _httpClient = new HttpClient();
 
+    /// <summary>
+    /// The state sent by the last GetRequestURL; a callback must bring it back before its code is
+    /// exchanged.
+    /// </summary>
+    private static string _state = "";
+
     private static string GetClientID() => App.GetService<QuanoDex.DormetroStone>().ToString("RallySocialNipponLoginGoogleOAuthClientId").FromBase64();
 
     private static string GetClientSecret() => App.GetService<QuanoDex.DormetroStone>().ToString("RallySocialNipponLoginGoogleOAuthClientSecret").FromBase64();
 
     public static string GetRequestURL()
     {
+        _state = Convert.ToHexString(RandomNumberGenerator.GetBytes(16));
         var parameters = new Dictionary<string, string>
         {
             {"client_id", GetClientID()},
             {"redirect_uri", RedirectUri},
             {"response_type", "code"},
-            {"scope", "email profile"}
+            {"scope", "email profile"},
+            {"state", _state}
         };
         // Each value is escaped, so the space in "email profile" is sent as %20.
         var query = string.Join("&", parameters.Select(kv => kv.Key + "=" + Uri.EscapeDataString(kv.Value)));
         return OAuthServerEndpoint + "?" + query;
     }
+
+    /// <summary>
+    /// True only for the state of the last request URL, so a code this app did not ask for is
+    /// refused.
+    /// </summary>
+    public static bool IsRequestedState(string state) => !string.IsNullOrEmpty(state) && state == _state;
 
     public static async Task<string> GetIdToken(string code)
     {

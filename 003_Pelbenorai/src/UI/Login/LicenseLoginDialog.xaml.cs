@@ -97,6 +97,12 @@ namespace Pelbenor.ai.UI.Login
                     {
                         throw new ArgumentException("Code is empty");
                     }
+                    // A callback without the state of this app's own request is refused the same
+                    // way, so a code sent by another page is never exchanged.
+                    if (!GoogleTokenService.IsRequestedState(queryString["state"]))
+                    {
+                        throw new ArgumentException("State does not match");
+                    }
 
                     //導向 Account Center Endpoint
                     string idToken = await GoogleTokenService.GetIdToken(code);
