@@ -167,12 +167,12 @@ public class LLMHelper
         // Wrap the original completion with the stopped check
         CompletionHandler completionWrapper = (error) =>
         {
-            // The completion runs at most once. Setting stopped afterwards also mutes any late
-            // result callbacks.
+            // The completion runs at most once. Setting stopped first also mutes any late result
+            // callbacks, and leaves a request that the completion starts on this helper running.
             if (!stopped)
             {
-                completion?.Invoke(error);
                 stopped = true;
+                completion?.Invoke(error);
             }
         };
         // Reset only after both wrappers exist, so an earlier Stop() does not block this new
