@@ -1,6 +1,7 @@
 using System.Text;
 using Pelbenor.ai.Core.Diagnostics;
 using Pelbenor.ai.Core.Llm;
+using Pelbenor.ai.Core.Llm.Gpt;
 using Pelbenorai.Tests.Common;
 using QuanoDex;
 using StandInServer;
@@ -32,6 +33,20 @@ public class LlmTests(StandInServerFixture server)
         Assert.Equal(LlmRoutes.Reply, final);
         if (stream)
             Assert.Equal(LlmRoutes.Reply, string.Concat(parts));
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public async Task ResponsesCallWithASystemPromptLeavesTheCallersListUnchanged(bool stream)
+    {
+        List<Message> messages = [new Message(Role.User, "Hello")];
+        var service = GptService.GetInstance(LlmType.Gpt5Mini, "Be brief.", new GatewayStone(server.BaseUrl));
+
+        var result = await service.ChatAsync(messages, (_, _, _) => { }, CancellationToken.None, stream);
+
+        Assert.True(result.IsSuccess);
+        Assert.Equal(Role.User, Assert.Single(messages).Role);
     }
 }
 

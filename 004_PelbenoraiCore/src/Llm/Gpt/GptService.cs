@@ -227,9 +227,9 @@ public class GptService : ILlmService
             {
                 if (!string.IsNullOrEmpty(SysPrompts))
                 {
-                    // The system prompt is inserted into the caller's own list, so after this call
-                    // that list starts with the system message.
-                    messages.Insert(0, new Message(Role.System, SysPrompts));
+                    // The system prompt goes first in a new list, so the caller's own list is left
+                    // unchanged.
+                    messages = messages.Prepend(new Message(Role.System, SysPrompts)).ToList();
                 }
 
                 // 2025/08/08 OpenAI 新推出是 ResponsesClient，無法用 ChatClient 使用該參數
@@ -348,8 +348,8 @@ public class GptService : ILlmService
             {
                 if (!string.IsNullOrEmpty(SysPrompts))
                 {
-                    // As in ChatOnceAsync, this modifies the caller's list.
-                    messages.Insert(0, new Message(Role.System, SysPrompts));
+                    // As in ChatOnceAsync, a new list; the caller's list is left unchanged.
+                    messages = messages.Prepend(new Message(Role.System, SysPrompts)).ToList();
                 }
 
                 var body = BinaryData.FromObjectAsJson(new
