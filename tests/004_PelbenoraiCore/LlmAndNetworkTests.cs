@@ -1,4 +1,6 @@
 using System.Text;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using Pelbenor.ai.Core.Diagnostics;
 using Pelbenor.ai.Core.Llm;
 using Pelbenor.ai.Core.Llm.Gpt;
@@ -47,6 +49,27 @@ public class LlmTests(StandInServerFixture server)
 
         Assert.True(result.IsSuccess);
         Assert.Equal(Role.User, Assert.Single(messages).Role);
+    }
+
+    [Theory]
+    [InlineData("{\"type\":\"response.failed\",\"response\":{\"status\":\"failed\",\"error\":{\"code\":\"server_error\",\"message\":\"Model failed.\"}}}")]
+    [InlineData("{\"type\":\"error\",\"code\":\"server_error\",\"message\":\"Model failed.\"}")]
+    public async Task StreamedResponsesFailureEventIsReturnedAsAnError(string failureEvent)
+    {
+        await using var app = WebApplication.CreateBuilder().Build();
+        app.Urls.Add("http://127.0.0.1:0");
+        app.MapPost("/{**path}", (HttpContext context) =>
+        {
+            context.Response.ContentType = "text/event-stream";
+            return context.Response.WriteAsync($"data: {failureEvent}\n\n");
+        });
+        await app.StartAsync();
+
+        var result = await LlmServiceHelper.ConversationAsync([new Message(Role.User, "Hello")], "", LlmType.Gpt5Mini,
+            (_, _, _) => { }, new GatewayStone(app.Urls.First()), CancellationToken.None, true, 10);
+
+        Assert.False(result.IsSuccess);
+        Assert.Equal("Model failed.", result.Error?.Message);
     }
 }
 

@@ -441,6 +441,12 @@ public class GptService : ILlmService
                                     var answer = GetResponseText(doc);
                                     resultHandler.Invoke(answer, true, true);
                                     break;
+                                case "response.failed":
+                                    // Thrown so the catch below returns the failure as an error
+                                    // rather than as a success with no final answer.
+                                    throw new Exception(root.GetProperty("response").GetProperty("error").GetProperty("message").GetString());
+                                case "error":
+                                    throw new Exception(root.GetProperty("message").GetString());
                                 case "response.incomplete":
                                     // An incomplete response is reported with the same flag as a
                                     // content-filter block, and no final full-text call is made.
