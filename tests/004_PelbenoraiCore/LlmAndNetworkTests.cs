@@ -1,6 +1,9 @@
 using System.Text;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using Pelbenor.ai.Core.Diagnostics;
 using Pelbenor.ai.Core.Llm;
+using Pelbenor.ai.Core.Llm.Gpt;
 using Pelbenorai.Tests.Common;
 using QuanoDex;
 using StandInServer;
@@ -32,6 +35,41 @@ public class LlmTests(StandInServerFixture server)
         Assert.Equal(LlmRoutes.Reply, final);
         if (stream)
             Assert.Equal(LlmRoutes.Reply, string.Concat(parts));
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public async Task ResponsesCallWithASystemPromptLeavesTheCallersListUnchanged(bool stream)
+    {
+        List<Message> messages = [new Message(Role.User, "Hello")];
+        var service = GptService.GetInstance(LlmType.Gpt5Mini, "Be brief.", new GatewayStone(server.BaseUrl));
+
+        var result = await service.ChatAsync(messages, (_, _, _) => { }, CancellationToken.None, stream);
+
+        Assert.True(result.IsSuccess);
+        Assert.Equal(Role.User, Assert.Single(messages).Role);
+    }
+
+    [Theory]
+    [InlineData("{\"type\":\"response.failed\",\"response\":{\"status\":\"failed\",\"error\":{\"code\":\"server_error\",\"message\":\"Model failed.\"}}}")]
+    [InlineData("{\"type\":\"error\",\"code\":\"server_error\",\"message\":\"Model failed.\"}")]
+    public async Task StreamedResponsesFailureEventIsReturnedAsAnError(string failureEvent)
+    {
+        await using var app = WebApplication.CreateBuilder().Build();
+        app.Urls.Add("http://127.0.0.1:0");
+        app.MapPost("/{**path}", (HttpContext context) =>
+        {
+            context.Response.ContentType = "text/event-stream";
+            return context.Response.WriteAsync($"data: {failureEvent}\n\n");
+        });
+        await app.StartAsync();
+
+        var result = await LlmServiceHelper.ConversationAsync([new Message(Role.User, "Hello")], "", LlmType.Gpt5Mini,
+            (_, _, _) => { }, new GatewayStone(app.Urls.First()), CancellationToken.None, true, 10);
+
+        Assert.False(result.IsSuccess);
+        Assert.Equal("Model failed.", result.Error?.Message);
     }
 }
 

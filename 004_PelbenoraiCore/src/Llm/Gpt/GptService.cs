@@ -227,9 +227,9 @@ public class GptService : ILlmService
             {
                 if (!string.IsNullOrEmpty(SysPrompts))
                 {
-                    // The system prompt is inserted into the caller's own list, so after this call
-                    // that list starts with the system message.
-                    messages.Insert(0, new Message(Role.System, SysPrompts));
+                    // The system prompt goes first in a new list, so the caller's own list is left
+                    // unchanged.
+                    messages = messages.Prepend(new Message(Role.System, SysPrompts)).ToList();
                 }
 
                 // 2025/08/08 OpenAI 新推出是 ResponsesClient，無法用 ChatClient 使用該參數
@@ -348,8 +348,8 @@ public class GptService : ILlmService
             {
                 if (!string.IsNullOrEmpty(SysPrompts))
                 {
-                    // As in ChatOnceAsync, this modifies the caller's list.
-                    messages.Insert(0, new Message(Role.System, SysPrompts));
+                    // As in ChatOnceAsync, a new list; the caller's list is left unchanged.
+                    messages = messages.Prepend(new Message(Role.System, SysPrompts)).ToList();
                 }
 
                 var body = BinaryData.FromObjectAsJson(new
@@ -441,6 +441,12 @@ public class GptService : ILlmService
                                     var answer = GetResponseText(doc);
                                     resultHandler.Invoke(answer, true, true);
                                     break;
+                                case "response.failed":
+                                    // Thrown so the catch below returns the failure as an error
+                                    // rather than as a success with no final answer.
+                                    throw new Exception(root.GetProperty("response").GetProperty("error").GetProperty("message").GetString());
+                                case "error":
+                                    throw new Exception(root.GetProperty("message").GetString());
                                 case "response.incomplete":
                                     // An incomplete response is reported with the same flag as a
                                     // content-filter block, and no final full-text call is made.
