@@ -341,8 +341,9 @@ namespace Pelbenor.ai.Core.Services
                 // default, and plays continuously, reading silence whenever the buffer is empty.
                 if (_waveOut == null)
                 {
+                    using var enumerator = new MMDeviceEnumerator();
                     _waveOut = string.IsNullOrEmpty(_speakerUniqueId) ? new WaveOutEvent()
-                        : new WasapiOut(new MMDeviceEnumerator().GetDevice(_speakerUniqueId), AudioClientShareMode.Shared, true, 200);
+                        : new WasapiOut(enumerator.GetDevice(_speakerUniqueId), AudioClientShareMode.Shared, true, 200);
                     _waveOut.Init(_bufferedWaveProvider);
                     _waveOut.Play();
                 }
